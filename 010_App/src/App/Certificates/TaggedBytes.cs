@@ -1,0 +1,46 @@
+namespace App.Certificates
+{
+	/// <summary>
+	/// Clone is shallow, so the clone shares the data array with the original.
+	/// </summary>
+	internal sealed class TaggedBytes : CloneableConstants
+	{
+		private string name = "";
+		private byte[] data = new byte[0];
+		private bool isMarked = false;
+
+		public TaggedBytes(string name, byte[] data, bool isMarked)
+		{
+            this.name = name;
+            this.data = data;
+			this.isMarked = isMarked;
+	    }
+
+        public string GetName()
+        {
+            return this.name;
+        }
+
+        public byte[] GetData()
+        {
+            return data;
+        }
+
+        public bool GetIsMarked()
+        {
+            return isMarked;
+        }
+
+        public void SetData(byte[] value)
+        {
+            // Unlike the constructor, this stores the result of ByteSegments.kt rather than the
+            // array passed in.
+            data = ByteSegments.kt(value);
+        }
+
+		public override object Clone()
+		{
+			return MemberwiseClone();
+		}
+	}
+}

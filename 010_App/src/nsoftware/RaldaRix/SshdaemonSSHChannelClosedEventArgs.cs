@@ -1,0 +1,16 @@
+using System;
+
+using App.Certificates;
+
+namespace nsoftware.RaldaRix {
+	/// <summary>
+	/// Event data raised when a channel on a connection has closed.
+	/// </summary>
+	public class SshdaemonSSHChannelClosedEventArgs : EventArgs {
+		public string ConnectionId { get { return _ConnectionId; } }
+		public string ChannelId { get { return _ChannelId; } }
+		internal string Charset = null;
+		internal string _ConnectionId = null;
+		internal string _ChannelId = null;
+	}
+}

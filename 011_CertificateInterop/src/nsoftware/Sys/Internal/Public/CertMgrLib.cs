@@ -1,0 +1,138 @@
+using System;
+using System.ComponentModel;
+using nsoftware.Sys.Internal.Public;
+using CertificateInterop;
+
+namespace nsoftware.Sys.Internal.Public
+{
+	/// <summary>
+	/// Static wrappers for certificate creation, signing, PFX export and chain walking, all
+	/// forwarding to NativeCertMgr.
+	/// </summary>
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public class CertMgrLib
+	{
+		public static void SetCertInfoSignatureAlg(byte[] szOID, ref CERT_INFO certInfo)
+		{
+			NativeCertMgr.SetCertInfoSignatureAlg(szOID,  ref certInfo);
+		}
+		
+		public static void CryptExportPublicKeyInfo(int cbPKInfo, IntPtr hCryptProv, int dwKeyType, ref CERT_PUBLIC_KEY_INFO certPubKeyInfo)
+		{
+			NativeCertMgr.ExportPublicKeyInfo(cbPKInfo, hCryptProv,  dwKeyType, ref certPubKeyInfo);
+		} 
+		
+		/// <summary>
+		/// This overload has no provType. The overload below passes one explicitly.
+		/// </summary>
+		public static void CertSetCertificateContextProperty(String container, String CSP, uint flags, int keyType, IntPtr pcc)
+		{
+			NativeCertMgr.SetKeyProviderInfo(container, CSP, flags, keyType, pcc);
+		}
+		public static void CertSetCertificateContextProperty(String container, String CSP, uint flags, int keyType, uint provType, IntPtr pcc)
+		{
+			NativeCertMgr.SetKeyProviderInfo(container, CSP, flags, keyType, provType, pcc);
+		}
+		/// <summary>
+		/// certBuf receives the encoded certificate, and dwCertLen is passed by ref so the helper
+		/// can report the length.
+		/// </summary>
+		public static void CryptSignAndEncodeCertificate(IntPtr provider, int keyType, CERT_INFO certInfo, CRYPT_ALGORITHM_IDENTIFIER sigAlg, byte[] certBuf, ref int dwCertLen)
+		{
+			NativeCertMgr.SignAndEncodeCertificate(provider, keyType, certInfo, sigAlg, certBuf, ref dwCertLen);
+		}
+		public static CRYPT_ALGORITHM_IDENTIFIER GetSignatureAlgorithm(IntPtr pcc)
+		{
+			return NativeCertMgr.GetSignatureAlgorithm(pcc);
+		}
+		public static CRYPT_BLOB GetIssuerBlob(IntPtr pcc)
+		{
+			return NativeCertMgr.GetIssuerBlob(pcc);
+		}
+
+		/// <summary>
+		/// This overload signs a certificate request rather than a certificate, through
+		/// SignAndEncodeRequest.
+		/// </summary>
+		public static void CryptSignAndEncodeCertificate(IntPtr provider, int keyType, byte[] szOID, CERT_REQUEST_INFO CertReqInfo, byte[] certBuf, ref int cbCSR)
+		{
+			NativeCertMgr.SignAndEncodeRequest(provider, keyType, szOID, CertReqInfo, certBuf, ref cbCSR);
+		}
+		
+		public static byte[] GetPFXExportCertStore(int pubKeyLen, IntPtr hCertStore, CRYPT_BLOB blob, string password, uint flags)
+		{
+			return NativeCertMgr.ExportPfxStore(pubKeyLen, hCertStore, blob, password, flags);
+		}
+
+		public static CERT_REQUEST_INFO SetCSR(byte[] toBeSigned)
+		{
+			return NativeCertMgr.DecodeRequestInfo(toBeSigned);
+		}
+
+		/// <summary>
+		/// This is the same as GetChainContext(pcc, 0).
+		/// </summary>
+		public static IntPtr GetChainContext(IntPtr pcc)
+		{
+			return NativeCertMgr.GetChainContext(pcc, 0);
+		}
+
+		public static IntPtr GetChainContext(IntPtr pcc, int flags)
+		{
+			return NativeCertMgr.GetChainContext(pcc, flags);
+		}
+		
+		public static IntPtr GetChain(IntPtr pChainContext)
+		{
+			return NativeCertMgr.GetChain(pChainContext);
+		}
+
+		public static int GetChainCount(IntPtr pChainContext)
+		{
+			return NativeCertMgr.GetChainCount(pChainContext);
+		}
+	
+		/// <summary>
+		/// Walk the simple chains with GetChain followed by GetNextChain, using GetChainCount as
+		/// the bound.
+		/// </summary>
+		public static IntPtr GetNextChain(IntPtr chain)
+		{
+			return NativeCertMgr.GetNextChain(chain);
+		}
+
+		public static IntPtr GetChainElem(IntPtr pChain)
+		{
+			return NativeCertMgr.GetChainElement(pChain);
+		}
+    
+		public static int GetChainElemCount(IntPtr pChain)
+		{
+			return NativeCertMgr.GetChainElementCount(pChain);
+		}
+
+		public static IntPtr GetCertContext(IntPtr pElem)
+		{
+			return NativeCertMgr.GetCertContext(pElem);
+		}
+    
+		/// <summary>
+		/// Walk the elements of one chain the same way, starting from GetChainElem and bounded by
+		/// GetChainElemCount.
+		/// </summary>
+		public static IntPtr GetNextChainElem(IntPtr elem)
+		{
+			return NativeCertMgr.GetNextChainElement(elem);
+		}
+
+		public static CERT_TRUST_STATUS GetTrustStatus(IntPtr pChainContext)
+		{
+			return NativeCertMgr.GetTrustStatus(pChainContext);
+		}
+
+		public static IntPtr GetCertInfo(IntPtr cert)
+		{
+			return NativeCertMgr.GetCertInfo(cert);
+		}
+	}
+}

@@ -1,0 +1,206 @@
+using System;
+using System.ComponentModel;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+
+namespace nsoftware.Sys.Internal.Private {
+  [EditorBrowsable(EditorBrowsableState.Never)]
+  internal class IPHelperStruct : StructBase {
+    internal const int MAX_HOSTNAME_LEN = 128;
+    internal const int MAX_SCOPE_ID_LEN = 256;
+    internal const int MAX_ADAPTER_NAME_LENGTH = 256;
+    internal const int MAX_ADAPTER_DESCRIPTION_LENGTH = 128;
+    internal const int MAX_ADAPTER_ADDRESS_LENGTH = 8;
+    internal const int DEFAULT_GATEWAY_LENGTH = 128;
+    internal const int DHCP_LEASE_OBTAINED_LENGTH = 32;
+
+    /// <summary>
+    /// GetAdaptersInfo and GetPerAdapterInfo return this value when the supplied size is too small,
+    /// and they report the needed size.
+    /// </summary>
+    internal const int ERROR_BUFFER_OVERFLOW = 111;
+    internal const int NO_ERROR = 0;
+
+    internal IPHelperStruct() : this(true) {
+    }  
+    
+    protected bool owner = false;
+
+    internal IPHelperStruct(bool owner) : base(false, true) {
+      this.owner = owner;            
+    }
+
+    internal IPHelperStruct(IntPtr head) : this(false, head) { 
+    }
+
+    internal IPHelperStruct(bool owner, IntPtr head) : base(false, true, head) {
+      this.owner = owner;            
+    }
+
+    public override void Dispose() {
+      if(owner)
+        base.Dispose();
+    }
+
+    protected IP_ADAPTER_INFO readPIP_ADAPTER_INFO(int offset) {
+      return getPIP_ADAPTER_INFO(ReadStruct(offset, IP_ADAPTER_INFO.SIZE));
+    }
+    protected IP_ADAPTER_INFO getPIP_ADAPTER_INFO(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new IP_ADAPTER_INFO(false, ptr);
+    }     
+
+    protected IP_ADDR_STRING readPIP_ADDR_STRING(int offset) {
+      return getPIP_ADDR_STRING(ReadStruct(offset, IP_ADDR_STRING.SIZE));
+    }
+    protected IP_ADDR_STRING getPIP_ADDR_STRING(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new IP_ADDR_STRING(false, ptr);
+    }     
+
+    protected IP_ADDRESS_STRING readPIP_ADDRESS_STRING(int offset) {
+      return getPIP_ADDRESS_STRING(ReadStruct(offset, IP_ADDRESS_STRING.SIZE));
+    }
+    protected IP_ADDRESS_STRING getPIP_ADDRESS_STRING(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new IP_ADDRESS_STRING(false, ptr);
+    }     
+
+    protected nsoftware1Systeme readPMIB_ADAPTERINDEXMAP(int offset) {
+      return getPMIB_ADAPTERINDEXMAP(ReadStruct(offset, nsoftware1Systeme.an));
+    }
+    protected nsoftware1Systeme getPMIB_ADAPTERINDEXMAP(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new nsoftware1Systeme(false, ptr);
+    }     
+
+    protected nsoftware1Systemae readPMIB_ADAPTEROR_ADDRMAP(int offset) {
+      return getPMIB_ADAPTEROR_ADDRMAP(ReadStruct(offset, nsoftware1Systemae.l));
+    }
+    protected nsoftware1Systemae getPMIB_ADAPTEROR_ADDRMAP(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new nsoftware1Systemae(false, ptr);
+    }     
+
+    protected nsoftware1Systema readPMIB_ARP6TABLE(int offset) {
+      return getPMIB_ARP6TABLE(ReadStruct(offset, nsoftware1Systema.e));
+    }
+    protected nsoftware1Systema getPMIB_ARP6TABLE(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new nsoftware1Systema(false, ptr);
+    }     
+
+    protected nsoftware1Systemr readPMIB_ARPTABLE(int offset) {
+      return getPMIB_ARPTABLE(ReadStruct(offset, nsoftware1Systemr.e));
+    }
+    protected nsoftware1Systemr getPMIB_ARPTABLE(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new nsoftware1Systemr(false, ptr);
+    }     
+
+    protected nsoftware1Systemai readPMIB_IFROW(int offset) {
+      return getPMIB_IFROW(ReadStruct(offset, nsoftware1Systemai.e));
+    }
+    protected nsoftware1Systemai getPMIB_IFROW(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new nsoftware1Systemai(false, ptr);
+    }     
+
+    protected nsoftware1Systemac readPMIB_IPADDRTABLE(int offset) {
+      return getPMIB_IPADDRTABLE(ReadStruct(offset, nsoftware1Systemac.f));
+    }
+    protected nsoftware1Systemac getPMIB_IPADDRTABLE(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new nsoftware1Systemac(false, ptr);
+    }     
+
+    protected nsoftware1Systembi readPMIB_PERADAPTER_ADDRMAPTABLE(int offset) {
+      return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadStruct(offset, nsoftware1Systembi.d));
+    }
+    protected nsoftware1Systembi getPMIB_PERADAPTER_ADDRMAPTABLE(IntPtr ptr) {
+      if (ptr == IntPtr.Zero) {
+        return null;
+      }
+      return new nsoftware1Systembi(false, ptr);
+    }
+
+    /// <summary>
+    /// The field holds a sockaddr pointer followed by an int length. The address bytes are that
+    /// length minus 12, e.g. 16 - 12 = 4 bytes for IPv4 read from offset 4, and 28 - 12 = 16 for
+    /// IPv6 read from offset 8.
+    /// </summary>
+    protected IPAddress readPSOCKADDR_IN(int offset) {      
+      IntPtr sockaddr = ReadIntPtr(offset);
+      if (sockaddr == IntPtr.Zero) {
+        return null;
+      }
+      int sockaddr_VarStructSize = ReadInt32(offset + IntPtr.Size);
+      int sockaddr_AddressFamily = Marshal.ReadInt32 (sockaddr);
+      
+      if((int)System.Net.Sockets.AddressFamily.InterNetwork == sockaddr_AddressFamily) {
+        return new IPAddress(ReadBString(new IntPtr(sockaddr.ToInt64() + 4), sockaddr_VarStructSize-12));
+      }
+      else if((int)System.Net.Sockets.AddressFamily.InterNetworkV6 == sockaddr_AddressFamily) {
+        return new IPAddress(ReadBString(new IntPtr(sockaddr.ToInt64() + 8), sockaddr_VarStructSize-12));
+      }
+      // Families other than IPv4 and IPv6 yield null.
+      return null;
+    }
+
+    /// <summary>
+    /// The sockaddr is allocated with AllocHGlobal and only its pointer is stored; this struct does
+    /// not free it.
+    /// </summary>
+    protected void writePSOCKADDR_IN(int offset, IPAddress address) {
+      int length;
+      WriteIntPtr(offset, AllocSockAddr(address, out length));
+      WriteInt32(offset + IntPtr.Size, length);
+    }
+
+    public static IntPtr AllocSockAddr(IPAddress address) {
+      int length;
+      return AllocSockAddr(address, out length);
+    }
+
+    /// <summary>
+    /// Layout: the family as Int32 at 0, then the address bytes at 4 for IPv4 or at 8 for IPv6.
+    /// Total length is the byte count plus 12 (16 or 28).
+    /// </summary>
+    public static IntPtr AllocSockAddr(IPAddress address, out int length) {
+      byte[] bytes = address.GetAddressBytes();
+      length = bytes.Length + 12;
+
+      IntPtr ptr = Marshal.AllocHGlobal(length);
+
+      WriteInt32(ptr, 0, (int)address.AddressFamily);
+
+      int offset = 4;
+      if(address.AddressFamily == AddressFamily.InterNetworkV6) 
+        offset += 4;     
+               
+      WriteBString(new IntPtr(ptr.ToInt64() + offset), bytes);
+
+      return ptr;
+    }
+
+  }
+}

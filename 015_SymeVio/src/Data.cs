@@ -1,0 +1,11 @@
+namespace SymeVio
+{
+	class Data
+	{
+		#region Constructors
+		public Data()
+		{
+		}
+		#endregion
+	}
+}

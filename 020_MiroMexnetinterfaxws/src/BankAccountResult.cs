@@ -1,0 +1,32 @@
+namespace MiroMex.net.interfax.ws {
+    using System.Xml.Serialization;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.5420")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://interfax.net/Admin")]
+    public class BankAccountResult {
+        private BankAccount bankAccountField;
+        
+        private int resultCodeField;
+        
+        public BankAccount BankAccount {
+            get {
+                return this.bankAccountField;
+            }
+            set {
+                this.bankAccountField = value;
+            }
+        }
+        
+        public int ResultCode {
+            get {
+                return this.resultCodeField;
+            }
+            set {
+                this.resultCodeField = value;
+            }
+        }
+    }
+}
