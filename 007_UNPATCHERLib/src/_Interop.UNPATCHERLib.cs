@@ -70,6 +70,7 @@ namespace UNPATCHERLib
         public virtual extern bool TestPatch();
         [System.Runtime.InteropServices.DispIdAttribute(7)]
         public virtual extern bool ApplyPatch();
+        public virtual extern event _IPatcherEvents_OnProgressEventHandler OnProgress;
     }
     [System.Runtime.InteropServices.Guid("CB9D14DF-3C9D-11D4-AEEC-006008ACC68D")]
     [System.Runtime.InteropServices.TypeLibTypeAttribute((System.Int16)4096)]
@@ -85,7 +86,6 @@ namespace UNPATCHERLib
         [System.Runtime.InteropServices.DispIdAttribute(1)]
         void OnProgress([System.Runtime.InteropServices.InAttribute()] int CurrentPosition, [System.Runtime.InteropServices.InAttribute()] int MaximumPosition);
     }
-    [System.Runtime.InteropServices.TypeLibType((System.Int16)0x10)]
     [System.Runtime.InteropServices.ComVisible(false)]
     public delegate void _IPatcherEvents_OnProgressEventHandler([System.Runtime.InteropServices.InAttribute()] int CurrentPosition, [System.Runtime.InteropServices.InAttribute()] int MaximumPosition);
 }

@@ -99,7 +99,7 @@ namespace ALVORIARestClient
 
             // Credentials are read at send time, so changing restUser or restPass after init()
             // still takes effect.
-            client.Authenticator = new RestSharp.HttpBasicAuthenticator(restUser, restPass);
+            client.Authenticator = new RestSharp.Authenticators.HttpBasicAuthenticator(restUser, restPass);
             RestSharp.IRestResponse response = client.Execute(request);
             var content = response.Content;// raw content as string
             // This holds the status description text, not the numeric code.

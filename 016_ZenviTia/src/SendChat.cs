@@ -83,6 +83,7 @@ namespace ZenviTia
 						return ;
 					}
 					allcontacts.Sort();
+					Global.contactList.Clear();
 					foreach (object tempObj in allcontacts)
 					{
 						ccontact = new Eltalio_ChatControls.Eltalio_ChatContact();

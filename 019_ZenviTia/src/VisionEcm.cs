@@ -290,9 +290,10 @@ namespace ZenviTia
         {
             StringWriter stringWriter = new StringWriter(new StringBuilder());
             XmlSerializer xmlSerializer = new XmlSerializer(objectToSerialise.GetType());
-            // Serializing with an empty namespaces object stops the default xsi and xsd
-            // declarations from being added to the root element.
+            // Serializing with a namespaces object that holds only the empty prefix stops the
+            // default xsi and xsd declarations from being added to the root element.
             XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
+            ns.Add("", "");
             
             xmlSerializer.Serialize(stringWriter, objectToSerialise, ns);
             return stringWriter.ToString();

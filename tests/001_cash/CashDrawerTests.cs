@@ -48,7 +48,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Code1_OpensDrawers_SkipsNegativeState()
+        public void Code1_OpensPresentDrawers()
         {
             File.WriteAllText(stateFile, "0\n-1\n0\n0\n0\n0\n0\n");
             Assert.Equal("", Run("1"));

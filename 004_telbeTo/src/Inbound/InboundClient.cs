@@ -348,6 +348,8 @@ namespace telbeTo.Inbound
 				System.IO.StringReader inString = new System.IO.StringReader( xmlString );
 				XmlReader xmlReader = new XmlTextReader( inString );
 				XmlValidatingReader reader = new XmlValidatingReader( xmlReader );
+				reader.ValidationType = ValidationType.Schema;
+				reader.Schemas.Add( null, xsdPath );
 				xmlDoc.Load( reader );
 				xmlReader.Close();
 				reader.Close();

@@ -55,7 +55,7 @@ namespace telbeTo.Outbound
 		{
 			// A null contentString becomes "" through Convert.ToString and is rejected here rather
 			// than throwing NullReferenceException.
-			if ((System.Convert.ToString(contentString).Trim()).Length > 0 && (System.Convert.ToString(fileType).Trim()).Length > 0)
+			if ((System.Convert.ToString((object) contentString).Trim()).Length > 0 && (System.Convert.ToString((object) fileType).Trim()).Length > 0)
 			{
 				Base64Doc doc = new Base64Doc(contentString, fileType);
 				docCount++;
@@ -80,7 +80,7 @@ namespace telbeTo.Outbound
 			// A null array throws NullReferenceException here rather than the IOException.
 			if (bytes.Length > 0)
 			{
-				if ((System.Convert.ToString(fileType).Trim()).Length > 0)
+				if ((System.Convert.ToString((object) fileType).Trim()).Length > 0)
 				{
 					Base64Doc doc = new Base64Doc(bytes, fileType);
 					docCount++;

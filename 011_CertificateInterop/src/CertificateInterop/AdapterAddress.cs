@@ -2,11 +2,12 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class AdapterAddress : NativeBlock
+	internal sealed class AdapterAddress : IPHelperStruct
 	{
 		internal static readonly int SocketAddressOffset = 0;
 		internal static readonly int IndexOffset = SocketAddressOffset + SocketAddressInet.TotalSize;

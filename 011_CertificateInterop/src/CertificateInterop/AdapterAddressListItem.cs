@@ -3,11 +3,12 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class AdapterAddressListItem : NativeBlock
+	internal sealed class AdapterAddressListItem : IPHelperStruct
 	{
 		internal static readonly int FirstOffset = 0;
 		internal static readonly int SecondOffset = FirstOffset + 4;
@@ -38,12 +39,13 @@ namespace CertificateInterop
 		/// </summary>
 		internal AdapterAddressListItem Next()
 		{
-			return O(ReadIntPtr(NextOffset));
+			IntPtr next = ReadIntPtr(NextOffset);
+			return next == IntPtr.Zero ? null : new AdapterAddressListItem(false, next);
 		}
 
 		internal IPAddress IpAddress()
 		{
-			return w(IpAddressOffset);
+			return readPSOCKADDR_IN(IpAddressOffset);
 		}
 	}
 }

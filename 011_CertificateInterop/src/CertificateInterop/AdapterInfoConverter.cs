@@ -2,6 +2,7 @@ using System;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
@@ -11,25 +12,25 @@ namespace CertificateInterop
 		internal static AdapterInfo ConvertAdapter(object adapterPtr)
 		{
 			// Unknown input types give an empty AdapterInfo instead of throwing.
-			if (adapterPtr is AdapterAddressInfo)
+			if (adapterPtr is IP_ADAPTER_INFO)
 			{
-				return GetMyAdapter(((AdapterAddressInfo) adapterPtr));
+				return GetMyAdapter(((IP_ADAPTER_INFO) adapterPtr));
 			}
 
-			if (adapterPtr is LegacyAdapterInfo)
+			if (adapterPtr is nsoftware1Systeme)
 			{
-				return GetMyAdapter(((LegacyAdapterInfo) adapterPtr));
+				return GetMyAdapter(((nsoftware1Systeme) adapterPtr));
 			}
 
 			return new AdapterInfo();
 		}
 
-		private static AdapterInfo GetMyAdapter(LegacyAdapterInfo tptr)
+		private static AdapterInfo GetMyAdapter(nsoftware1Systeme tptr)
 		{
 			AdapterInfo adapter = new AdapterInfo();
 
-			adapter.AdapterName = tptr.X();
-			switch (tptr.S())
+			adapter.AdapterName = tptr.getAdapterId();
+			switch (tptr.getIfType())
 			{
 				case (int) NetworkInterfaceType.Ethernet:
 					adapter.AdapterType = "ETHERNET";
@@ -69,14 +70,14 @@ namespace CertificateInterop
 
 				default:
 					// Type codes with no known name are stored as their decimal number.
-					adapter.AdapterType = "" + tptr.S();
+					adapter.AdapterType = "" + tptr.getIfType();
 					break;
 			}
 
-			adapter.Description = tptr.m();
-			byte[] addr = tptr.j();
+			adapter.Description = tptr.getDescription();
+			byte[] addr = tptr.getPhysicalAddress();
 			System.Text.StringBuilder macAddress = new System.Text.StringBuilder();
-			for (int i = 0; i < tptr.O(); ++i)
+			for (int i = 0; i < tptr.getPhysicalAddressLength(); ++i)
 			{
 				// Each byte becomes a two-digit hex value joined by dashes, such as 0x05 then 0xAB
 				// giving "05-AB".
@@ -85,30 +86,31 @@ namespace CertificateInterop
 			}
 
 			adapter.PhysicalAddress = macAddress.ToString();
-			adapter.Index = tptr.g();
-			adapter.Luid = tptr.P();
+			adapter.Index = tptr.getOtherIfIndex();
+			adapter.Luid = tptr.getLuid();
 
-			DhcpInfo ipAddress = tptr.E();
+			nsoftware1Systemae ipAddress = tptr.getUniqueAddresses();
 			while (ipAddress != null)
 			{
 				// Only the first IPv4 address sets the IPv4 fields and the lease times; later IPv4
 				// addresses fall through to OtherIPAddresses.
-				if (adapter.IpAddress.Length == 0 && ipAddress.g().AddressFamily == AddressFamily.InterNetwork)
+				if (adapter.IpAddress.Length == 0 && ipAddress.getAddress().AddressFamily == AddressFamily.InterNetwork)
 				{
-					adapter.IpAddress = ipAddress.g().ToString();
-					// D is treated as the number of seconds until the lease ends, counted from
-					// now. The obtained time is then that end time minus X seconds.
+					adapter.IpAddress = ipAddress.getAddress().ToString();
+					// The lease lifetime is treated as the number of seconds until the lease ends,
+					// counted from now. The obtained time is then that end time minus the valid
+					// lifetime.
 					DateTime leaseExpires = DateTime.Now;
-					leaseExpires = leaseExpires.AddSeconds(ipAddress.D());
+					leaseExpires = leaseExpires.AddSeconds(ipAddress.getLeaseLifetime());
 					adapter.LeaseExpires = leaseExpires.ToString();
-					adapter.LeaseObtained = leaseExpires.Subtract(TimeSpan.FromSeconds(ipAddress.X())).ToString();
+					adapter.LeaseObtained = leaseExpires.Subtract(TimeSpan.FromSeconds(ipAddress.getValidLifetime())).ToString();
 
-					AdapterAddressListItem subnetMask = tptr.B();
+					nsoftware1Systemac subnetMask = tptr.getFirstPrefix();
 					while (subnetMask != null)
 					{
-						if (subnetMask.IpAddress().AddressFamily == AddressFamily.InterNetwork)
+						if (subnetMask.getAddress().AddressFamily == AddressFamily.InterNetwork)
 						{
-							string[] mask = subnetMask.IpAddress().ToString().Split('.');
+							string[] mask = subnetMask.getAddress().ToString().Split('.');
 							bool started = false;
 							for (int i = mask.Length - 1; i >= 0; --i)
 							{
@@ -127,12 +129,12 @@ namespace CertificateInterop
 							adapter.SubnetMask = string.Join(".", mask);
 						}
 
-						subnetMask = subnetMask.Next();
+						subnetMask = subnetMask.getNext();
 					}
 				}
-				else if (adapter.IpV6Address.Length == 0 && ipAddress.g().AddressFamily == AddressFamily.InterNetworkV6)
+				else if (adapter.IpV6Address.Length == 0 && ipAddress.getAddress().AddressFamily == AddressFamily.InterNetworkV6)
 				{
-					adapter.IpV6Address = ipAddress.g().ToString();
+					adapter.IpV6Address = ipAddress.getAddress().ToString();
 				}
 				else
 				{
@@ -141,16 +143,16 @@ namespace CertificateInterop
 						adapter.OtherIPAddresses += " ";
 					}
 
-					adapter.OtherIPAddresses += ipAddress.g().ToString();
+					adapter.OtherIPAddresses += ipAddress.getAddress().ToString();
 				}
 
-				ipAddress = ipAddress.y();
+				ipAddress = ipAddress.getNext();
 			}
 
 			// Bit 4 of the flags marks DHCP as enabled.
-			adapter.DhcpEnabled = (tptr.w() & 4) == 4;
+			adapter.DhcpEnabled = (tptr.getFlags() & 4) == 4;
 
-			IpAddressListItem dns = tptr.i();
+			nsoftware1Systemai dns = tptr.getDnsServerAddresses();
 			while (dns != null)
 			{
 				if (adapter.DnsServers.Length > 0)
@@ -158,33 +160,34 @@ namespace CertificateInterop
 					adapter.DnsServers += " ";
 				}
 
-				adapter.DnsServers += dns.IpAddress().ToString();
-				dns = dns.Next();
+				adapter.DnsServers += dns.getAddress().ToString();
+				dns = dns.getNext();
 			}
 
-			adapter.ZoneId = tptr.k()[1];
-			// These fields are read only when the reported size is at least gB, so smaller records
+			adapter.ZoneId = tptr.getZoneIndices()[1];
+			// These fields are read only when the record length (its first field) covers the DHCPv4
+			// server address, the socket address the view reads as getMldsQuerier; smaller records
 			// leave them at their defaults.
-			if (tptr.y() >= LegacyAdapterInfo.gB)
+			if (tptr.getIfIndex() >= nsoftware1Systeme.MldsQuerierUptimeOffset)
 			{
-				if (tptr.r() != null)
+				if (tptr.getMldsQuerier() != null)
 				{
-					adapter.DhcpServers = tptr.r().ToString();
+					adapter.DhcpServers = tptr.getMldsQuerier().ToString();
 				}
 
-				adapter.UsesWINS = tptr.U() != null;
+				adapter.UsesWINS = tptr.getWinsServerAddresses() != null;
 				if (adapter.UsesWINS)
 				{
-					adapter.PrimaryWINSServer = tptr.U().IpAddress().ToString();
+					adapter.PrimaryWINSServer = tptr.getWinsServerAddresses().getAddress().ToString();
 					// At most two WINS servers are reported; any further entries in the chain are
 					// ignored.
-					if (tptr.U().Next() != null)
+					if (tptr.getWinsServerAddresses().getNext() != null)
 					{
-						adapter.SecondaryWINSServer = tptr.U().Next().IpAddress().ToString();
+						adapter.SecondaryWINSServer = tptr.getWinsServerAddresses().getNext().getAddress().ToString();
 					}
 				}
 
-				IpAddressListItem gateways = tptr.f();
+				nsoftware1Systemai gateways = tptr.getGatewayAddresses();
 				while (gateways != null)
 				{
 					if (adapter.Gateways.Length > 0)
@@ -192,21 +195,21 @@ namespace CertificateInterop
 						adapter.Gateways += " ";
 					}
 
-					adapter.Gateways += gateways.IpAddress().ToString();
-					gateways = gateways.Next();
+					adapter.Gateways += gateways.getAddress().ToString();
+					gateways = gateways.getNext();
 				}
 			}
 
 			return adapter;
 		}
 
-		private static AdapterInfo GetMyAdapter(AdapterAddressInfo adapter)
+		private static AdapterInfo GetMyAdapter(IP_ADAPTER_INFO adapter)
 		{
 			AdapterInfo adap = new AdapterInfo();
 
-			adap.AdapterName = adapter.D();
-			adap.ComboIndex = adapter.g();
-			switch (adapter.j())
+			adap.AdapterName = adapter.AdapterName;
+			adap.ComboIndex = adapter.ComboIndex;
+			switch (adapter.Type)
 			{
 				case 1: // OTHER
 					adap.AdapterType = "OTHER";
@@ -237,33 +240,33 @@ namespace CertificateInterop
 					break;
 
 				default:
-					adap.AdapterType = "" + adapter.j();
+					adap.AdapterType = "" + adapter.Type;
 					break;
 			}
 
-			adap.Description = adapter.X();
-			byte[] addr = adapter.i();
+			adap.Description = adapter.Description;
+			byte[] addr = adapter.Address;
 			System.Text.StringBuilder macAddress = new System.Text.StringBuilder();
-			for (int i = 0; i < adapter.E(); ++i)
+			for (int i = 0; i < adapter.AddressLength; ++i)
 			{
 				macAddress.Append(string.Format("{0}{1}{2:X}", (i > 0 ? "-" : ""),
 					(addr[i] < 16 ? "0" : ""), addr[i]));
 			}
 
 			adap.PhysicalAddress = macAddress.ToString();
-			adap.Index = adapter.m();
-			adap.DhcpEnabled = adapter.O();
+			adap.Index = adapter.Index;
+			adap.DhcpEnabled = adapter.DhcpEnabled;
 
-			IpAddressEntry ipAddress = adapter.w();
+			IP_ADDR_STRING ipAddress = adapter.IP_List;
 			if (ipAddress != null)
 			{
-				if (ipAddress.g() != null)
+				if (ipAddress.IP_List != null)
 				{
-					adap.IpAddress = ipAddress.g().y();
+					adap.IpAddress = ipAddress.IP_List.String;
 				}
-				if (ipAddress.D() != null)
+				if (ipAddress.IP_Mask != null)
 				{
-					adap.SubnetMask = ipAddress.D().y();
+					adap.SubnetMask = ipAddress.IP_Mask.String;
 				}
 
 				// With includeDns false, the head address already stored in IpAddress is skipped
@@ -271,15 +274,15 @@ namespace CertificateInterop
 				adap.OtherIPAddresses = IpHelperNative.FormatIpAddressChain(ipAddress, false);
 			}
 
-			adap.Gateways = IpHelperNative.FormatIpAddressList(adapter.S());
-			adap.DhcpServers = IpHelperNative.FormatIpAddressList(adapter.k());
+			adap.Gateways = IpHelperNative.FormatIpAddressList(adapter.GatewayList);
+			adap.DhcpServers = IpHelperNative.FormatIpAddressList(adapter.DhcpServer);
 
 			// If the per-adapter DNS query throws, the system-wide DNS servers are used instead;
 			// when the extra list is empty this leaves a trailing space.
 			try
 			{
-				PerAdapterInfo primeDns = new PerAdapterInfo(adap.Index);
-				adap.DnsServers = IpHelperNative.FormatIpAddressList(primeDns.y());
+				IP_PER_ADAPTER_INFO primeDns = new IP_PER_ADAPTER_INFO(adap.Index);
+				adap.DnsServers = IpHelperNative.FormatIpAddressList(primeDns.DnsServerList);
 			}
 			catch (Exception)
 			{
@@ -287,22 +290,22 @@ namespace CertificateInterop
 				adap.DnsServers = iph.dnsServer + " " + iph.otherDNSServers;
 			}
 
-			adap.UsesWINS = adapter.B();
-			if (adapter.B())
+			adap.UsesWINS = adapter.HasWins;
+			if (adapter.HasWins)
 			{
-				if (adapter.U() != null)
+				if (adapter.PrimaryWins != null)
 				{
-					adap.PrimaryWINSServer = adapter.U().g().y();
+					adap.PrimaryWINSServer = adapter.PrimaryWins.IP_List.String;
 				}
 
-				if (adapter.f() != null)
+				if (adapter.SecondaryWins != null)
 				{
-					adap.SecondaryWINSServer = adapter.f().g().y();
+					adap.SecondaryWINSServer = adapter.SecondaryWins.IP_List.String;
 				}
 			}
 
-			adap.LeaseObtained = adapter.P().ToString();
-			adap.LeaseExpires = adapter.av().ToString();
+			adap.LeaseObtained = adapter.LeaseObtained.ToString();
+			adap.LeaseExpires = adapter.LeaseExpires.ToString();
 
 			return adap;
 		}

@@ -2,11 +2,12 @@ using System;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class AdapterInfoList : NativeBlock
+	internal sealed class AdapterInfoList : IPHelperStruct
 	{
 		internal static readonly int CountOffset = 0;
 		internal static readonly int ListOffset = CountOffset + 4;
@@ -21,13 +22,13 @@ namespace CertificateInterop
 		internal AdapterInfoList()
 		{
 			int structLen = TotalSize;
-			int ret = IpHelperNative.GetInterfaceInfo(p, ref structLen);
+			int ret = IpHelperNative.GetInterfaceInfo(head, ref structLen);
 			// 122 means the buffer was too short here, which differs from the 111 that
 			// GetNetworkParams checks.
 			if (ret == 122)
 			{
-				ReAlloc(structLen);
-				ret = IpHelperNative.GetInterfaceInfo(p, ref structLen);
+				ReallocMemory(structLen);
+				ret = IpHelperNative.GetInterfaceInfo(head, ref structLen);
 			}
 			if (ret != 0)
 			{
@@ -37,7 +38,7 @@ namespace CertificateInterop
 			// Records are laid out back to back after the count; with 2 adapters they begin at
 			// ListOffset and at ListOffset + 260.
 			adapters = new AdapterRecord[ReadInt32(CountOffset)];
-			long ptr = p.ToInt64() + ListOffset;
+			long ptr = head.ToInt64() + ListOffset;
 			for (int i = 0; i < adapters.Length; ++i)
 			{
 				IntPtr offset = new IntPtr(ptr + (i * AdapterRecord.TotalSize));

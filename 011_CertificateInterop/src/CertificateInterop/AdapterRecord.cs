@@ -2,11 +2,12 @@ using System;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class AdapterRecord : NativeBlock
+	internal sealed class AdapterRecord : IPHelperStruct
 	{
 		internal static readonly int IndexOffset = 0;
 		internal static readonly int NameOffset = IndexOffset + 4;

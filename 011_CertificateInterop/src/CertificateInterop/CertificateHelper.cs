@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop {
     /// <summary>
@@ -92,7 +93,7 @@ namespace CertificateInterop {
 
             fixed (char* ptr = buffer)
             {
-                if (CryptoNative.CertNameToStr(cert->dwCertEncodingType, ref cert->pCertInfo->Subject,
+                if (SecurityInterop.CertNameToStr(cert->dwCertEncodingType, ref cert->pCertInfo->Subject,
                     CERT_X500_NAME_STR_NO_PLUS, ptr, buffer.Length) != 0)
                 {
                     retVal = new string(ptr);
@@ -114,7 +115,7 @@ namespace CertificateInterop {
 
             fixed (char* ptr = buffer)
             {
-                if (CryptoNative.CertNameToStr(cert->dwCertEncodingType, ref cert->pCertInfo->Issuer,
+                if (SecurityInterop.CertNameToStr(cert->dwCertEncodingType, ref cert->pCertInfo->Issuer,
                     CERT_X500_NAME_STR_NO_PLUS, ptr, buffer.Length) != 0)
                     retVal = new string(ptr);
             }
@@ -156,7 +157,7 @@ namespace CertificateInterop {
                 (CERT_CONTEXT*) (void*) hCertificate;
 
 
-            if (!CryptoNative.CertAddCertificateContextToStore(hCertStore, cert, flags, null))
+            if (!SecurityInterop.CertAddCertificateContextToStore(hCertStore, cert, flags, null))
                 throw new nsoftware.Sys.Internal.Public.NSSystemException(
                     "Can't add certificate to store: " + NativeHelpers.FormatErrorMessage(NativeHelpers.GetLastErrorCode()));
         }
@@ -170,7 +171,7 @@ namespace CertificateInterop {
 
             fixed (byte* ptr = encoded)
             {
-                if ( !CryptoNative.CertAddEncodedCertificateToStore(hCertStore, X509_PKCS7_ENCODING, 
+                if ( !SecurityInterop.CertAddEncodedCertificateToStore(hCertStore, X509_PKCS7_ENCODING, 
                     ptr, encoded.Length, flags, ref previousContext) )
                 {
                     throw new nsoftware.Sys.Internal.Public.NSSystemException(
@@ -201,7 +202,7 @@ namespace CertificateInterop {
                     blob.pbData = new IntPtr((void*) ptr);
 
                     // Encode the name
-                    CryptoNative.CertStrToName(X509_PKCS7_ENCODING,
+                    SecurityInterop.CertStrToName(X509_PKCS7_ENCODING,
                                 commonName, 
                                 CERT_OID_NAME_STR,
                                 IntPtr.Zero,
@@ -209,7 +210,7 @@ namespace CertificateInterop {
                                 ref blob.cbData,
                                 IntPtr.Zero);
 
-                    certContext = CryptoNative.CertFindCertificateInStore(hCertStore,
+                    certContext = SecurityInterop.CertFindCertificateInStore(hCertStore,
                         X509_PKCS7_ENCODING,
                         0, //must be zero
                         CERT_FIND_SUBJECT_NAME,
@@ -223,7 +224,7 @@ namespace CertificateInterop {
 
                     // Enumerate the store for a certificate whose subject matches the name
                     while ( ((certContext =
-                        CryptoNative.CertFindCertificateInStore(hCertStore,
+                        SecurityInterop.CertFindCertificateInStore(hCertStore,
                         X509_PKCS7_ENCODING,
                         0, //must be zero
                         CERT_FIND_ANY, //find next
@@ -238,7 +239,7 @@ namespace CertificateInterop {
 
                         fixed(char* ptr = buffer)
                         {
-                            name = (CryptoNative.CertNameToStr(certContext->dwCertEncodingType, ref certContext->pCertInfo->Subject,
+                            name = (SecurityInterop.CertNameToStr(certContext->dwCertEncodingType, ref certContext->pCertInfo->Subject,
                                           CERT_X500_NAME_STR_NO_PLUS, ptr, buffer.Length) != 0) ? (new string(ptr)) : "";
 
                             name = name.ToLower();
@@ -262,7 +263,7 @@ namespace CertificateInterop {
                             p = new IntPtr( ( void*) ptr);
 
                             if (certContext == null )
-                                certContext = CryptoNative.CertFindCertificateInStore(hCertStore,
+                                certContext = SecurityInterop.CertFindCertificateInStore(hCertStore,
                                     X509_PKCS7_ENCODING,
                                     0, //must be zero
                                     CERT_FIND_SUBJECT_STR_W,
@@ -275,7 +276,7 @@ namespace CertificateInterop {
                         // Return the first certificate in the store
                         if (commonName.Equals("*"))
                             if (certContext == null )
-                                certContext = CryptoNative.CertFindCertificateInStore(hCertStore,
+                                certContext = SecurityInterop.CertFindCertificateInStore(hCertStore,
                                     X509_PKCS7_ENCODING,
                                     0, //must be zero
                                     CERT_FIND_ANY,
@@ -293,7 +294,7 @@ namespace CertificateInterop {
                         X509_PKCS7_ENCODING, certificate, certificate.Length));
 
 
-                    while ( ((certContext=CryptoNative.CertFindCertificateInStore(hCertStore,
+                    while ( ((certContext=SecurityInterop.CertFindCertificateInStore(hCertStore,
                         X509_PKCS7_ENCODING,
                         0, //must be zero
                         CERT_FIND_ANY,
@@ -334,7 +335,7 @@ namespace CertificateInterop {
 
             string currentIssuer;
             string currentSerial;
-            while (((certContext=CryptoNative.CertFindCertificateInStore(hCertStore,
+            while (((certContext=SecurityInterop.CertFindCertificateInStore(hCertStore,
                 X509_PKCS7_ENCODING,
                 0, //must be zero
                 CERT_FIND_ANY,
@@ -347,7 +348,7 @@ namespace CertificateInterop {
                 fixed(char* ptr1 = issuerBuffer)
                 {
                     // Cast Issuer into a readable string of the format CN=ab, E=cd, 0=gh ect.
-                    if ( 0 != CryptoNative.CertNameToStr(certContext->dwCertEncodingType, ref certContext->pCertInfo->Issuer,
+                    if ( 0 != SecurityInterop.CertNameToStr(certContext->dwCertEncodingType, ref certContext->pCertInfo->Issuer,
                         CERT_X500_NAME_STR_NO_PLUS, ptr1, issuerBuffer.Length) )
                         currentIssuer = new string(ptr1);
                 }
@@ -461,7 +462,7 @@ namespace CertificateInterop {
             fixed (byte* ptr = buffer)
             {
                 // get the key provider information of this certificate
-                bool fResult = CryptoNative.CertGetCertificateContextProperty(
+                bool fResult = SecurityInterop.CertGetCertificateContextProperty(
                     (CERT_CONTEXT*) (void*) hCertificate,
                     CERT_KEY_PROV_INFO_PROP_ID,
                     new IntPtr(ptr),                    
@@ -486,13 +487,13 @@ namespace CertificateInterop {
 
             /// Delete the key container of each certificate in the store.
             while ((hCert =
-                CryptoNative.CertFindCertificateInStore(hCollection, X509_PKCS7_ENCODING,
+                SecurityInterop.CertFindCertificateInStore(hCollection, X509_PKCS7_ENCODING,
                     0, CERT_FIND_ANY, IntPtr.Zero, hCert)) != null)
             {
                 cbData = 512;
 
                 IntPtr hProv = IntPtr.Zero;
-                if (CryptoNative.CertGetCertificateContextProperty(hCert,
+                if (SecurityInterop.CertGetCertificateContextProperty(hCert,
                         CERT_KEY_PROV_INFO_PROP_ID,
                         &info, ref cbData) )
                     WinSSL.CryptAcquireContext.Invoke(ref hProv, new string(info.pwszContainerName),
@@ -511,7 +512,7 @@ namespace CertificateInterop {
             {
 
                 // get the friendly name from the certificate context
-                bool fResult = CryptoNative.CertGetCertificateContextProperty(
+                bool fResult = SecurityInterop.CertGetCertificateContextProperty(
                     (CERT_CONTEXT*) (void*) hCertificate,
                     CERT_FRIENDLY_NAME_PROP_ID,
                     ( IntPtr) ((void*) ptr),
@@ -554,7 +555,7 @@ namespace CertificateInterop {
         {
 
             UInt32 dwFlags = CRYPT_EXPORTABLE;
-            IntPtr hCertStore = CryptoNative.PFXImportCertStore(
+            IntPtr hCertStore = SecurityInterop.PFXImportCertStore(
                 &blob,szPassword, dwFlags );
 
             // On failure, retry without a password when an empty one was given,
@@ -562,10 +563,10 @@ namespace CertificateInterop {
             if (hCertStore == IntPtr.Zero)
             {
                 if ( (szPassword != null) && (szPassword.Length == 0))
-                    hCertStore = CryptoNative.PFXImportCertStore(
+                    hCertStore = SecurityInterop.PFXImportCertStore(
                         &blob, (string) null,  dwFlags);
                 else
-                    hCertStore = CryptoNative.PFXImportCertStore(
+                    hCertStore = SecurityInterop.PFXImportCertStore(
                         &blob, szPassword, (
                         CRYPT_MACHINE_KEYSET | dwFlags) );
             }
@@ -698,6 +699,114 @@ namespace CertificateInterop {
             }
 
             return securityHandle;
+        }
+
+        /// Returns the DER encoding of the certificate.
+        internal static unsafe byte[] GetDEREncoded(IntPtr hCertificate)
+        {
+            CERT_CONTEXT* cert =
+                (CERT_CONTEXT*) (void*) hCertificate;
+
+            if (cert == null)
+                return new byte[0];
+
+            byte[] encoded = new byte[cert->cbCertEncoded];
+            System.Runtime.InteropServices.Marshal.Copy(new IntPtr(cert->pbCertEncoded), encoded, 0, encoded.Length);
+
+            return encoded;
+        }
+
+        /// Returns the serial number as upper-case hex, most significant byte first. CryptoAPI
+        /// stores it little-endian, so the bytes are read backwards, as FindCertificateByIssuerAndSerial
+        /// does when it matches a serial number.
+        internal static unsafe string GetSerialNumber(IntPtr hCertificate)
+        {
+            CERT_CONTEXT* cert =
+                (CERT_CONTEXT*) (void*) hCertificate;
+
+            if ( (cert == null) || (cert->pCertInfo == null) )
+                return "";
+
+            string serial = "";
+            byte* ptr = (byte*)((cert->pCertInfo->SerialNumber).pbData);
+            int i = cert->pCertInfo->SerialNumber.cbData;
+            while (i > 0)
+                serial += ptr[--i].ToString("X2");
+
+            return serial;
+        }
+
+        /// Returns the length in bits of the certificate's public key.
+        internal static unsafe int GetPublicKeyLength(IntPtr hCertificate)
+        {
+            CERT_CONTEXT* cert =
+                (CERT_CONTEXT*) (void*) hCertificate;
+
+            if ( (cert == null) || (cert->pCertInfo == null) )
+                return 0;
+
+            return SecurityInterop.CertGetPublicKeyLength(cert->dwCertEncodingType,
+                new IntPtr(&cert->pCertInfo->SubjectPublicKeyInfo));
+        }
+
+        /// Returns a copy of the public key info; its pointers still refer into the certificate
+        /// context, so it is valid only while the context is.
+        internal static unsafe CERT_PUBLIC_KEY_INFO GetSubjectPublicKeyInfo(IntPtr hCertificate)
+        {
+            CERT_CONTEXT* cert =
+                (CERT_CONTEXT*) (void*) hCertificate;
+
+            if ( (cert == null) || (cert->pCertInfo == null) )
+                return new CERT_PUBLIC_KEY_INFO();
+
+            return cert->pCertInfo->SubjectPublicKeyInfo;
+        }
+
+        /// Steps through the extensions: zero gives the first, any other extension the one after
+        /// it. The caller bounds the walk with GetExtensionCount.
+        internal static unsafe IntPtr GetNextExtension(IntPtr hCertificate, IntPtr hExtension)
+        {
+            CERT_CONTEXT* cert =
+                (CERT_CONTEXT*) (void*) hCertificate;
+
+            if (hExtension == IntPtr.Zero)
+            {
+                if ( (cert == null) || (cert->pCertInfo == null) )
+                    return IntPtr.Zero;
+
+                return new IntPtr(cert->pCertInfo->rgExtension);
+            }
+
+            return new IntPtr(((CERT_EXTENSION*) (void*) hExtension) + 1);
+        }
+
+        /// Returns the subject names along the certificate's first chain, from the certificate
+        /// itself up to the root.
+        internal static unsafe ArrayList GetChainSubjects(IntPtr hCertificate)
+        {
+            ArrayList subjects = new ArrayList();
+            IntPtr chainContext = CryptHelper.GetChainContext(hCertificate, 0);
+
+            try
+            {
+                IntPtr chain = CryptHelper.GetChain(chainContext);
+                if (CryptHelper.GetChainCount(chainContext) > 0)
+                {
+                    IntPtr element = CryptHelper.GetChainElement(chain);
+                    int count = CryptHelper.GetChainElementCount(chain);
+                    for (int i = 0; i < count; i++)
+                    {
+                        subjects.Add(GetSubjectName(CryptHelper.GetCertContext(element)));
+                        element = CryptHelper.PointerPastEntry(element);
+                    }
+                }
+            }
+            finally
+            {
+                SecurityInterop.CertFreeCertificateChain(chainContext);
+            }
+
+            return subjects;
         }
 
         internal static string OidToName(string objectIdentifier)

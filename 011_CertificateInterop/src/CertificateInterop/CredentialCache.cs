@@ -12,6 +12,13 @@ namespace CertificateInterop {
     public CredentialCache() {
     }
 
+    //Adds an entry; lookups return it while it is valid.
+    public void AddCredential(CredentialEntry entry) {
+      lock (this) {
+        this.entries.Add(entry);
+      }
+    }
+
     //Queries for a token of form "<serverName>-<domainName>-<packageName>". Returns a token.
     public CredentialEntry FindCredential(String serverName, String domainName, String packageName) {
       // Locks on the instance, which is the single static cache held by SecuritySession.

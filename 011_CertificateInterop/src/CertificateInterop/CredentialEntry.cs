@@ -17,6 +17,17 @@ namespace CertificateInterop {
 
     private Object syncRoot;
 
+    /*
+     * A new entry holds the credential under the key of its user, domain and package. It counts as
+     * valid only once SetValid(true) is called, and expires the cache lifetime after creation.
+     */
+    public CredentialEntry(string serverName, string domainName, string packageName, SecHandle credentialHandle) {
+      this.key = BuildKey(serverName, domainName, packageName);
+      this.credentialHandle = credentialHandle;
+      this.syncRoot = new Object();
+      this.expires = DateTime.Now.AddSeconds(SecuritySession.GetCacheLifetime());
+    }
+
     public string GetKey() {
       return key;
     }
@@ -39,6 +50,11 @@ namespace CertificateInterop {
     public bool IsInUse() {
       lock (syncRoot) {
         return referenceCount > 0;
+      }
+    }
+    public void SetValid(bool value) {
+      lock (syncRoot) {
+        valid = value;
       }
     }
     public bool IsValid() {

@@ -1,11 +1,12 @@
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class FixedNetworkInfo : NativeBlock
+	internal sealed class FixedNetworkInfo : IPHelperStruct
 	{
 		internal static readonly int HostNameOffset = 0;
 		/// <summary>
@@ -16,10 +17,10 @@ namespace CertificateInterop
 		internal static readonly int FirstDnsServerOffset = DomainNameOffset + 128 + 4;
 		internal static readonly int InlineDnsServerOffset = FirstDnsServerOffset + PTR_SIZE;
 		/// <summary>
-		/// The inline DNS entry is embedded in place, so its size IpAddressEntry.E pushes every
+		/// The inline DNS entry is embedded in place, so its size IP_ADDR_STRING.SIZE pushes every
 		/// later field down.
 		/// </summary>
-		internal static readonly int NodeTypeOffset = InlineDnsServerOffset + IpAddressEntry.E;
+		internal static readonly int NodeTypeOffset = InlineDnsServerOffset + IP_ADDR_STRING.SIZE;
 		internal static readonly int ScopeIdOffset = NodeTypeOffset + 4;
 		internal static readonly int RoutingEnabledOffset = ScopeIdOffset + 256 + 4;
 		internal static readonly int ProxyEnabledOffset = RoutingEnabledOffset + 4;
@@ -40,14 +41,14 @@ namespace CertificateInterop
 
 			// The first call uses the default-sized buffer; when that is too small, the API writes
 			// the size it needs into structSize.
-			int ret = IpHelperNative.GetNetworkParams(p, ref structSize);
+			int ret = IpHelperNative.GetNetworkParams(head, ref structSize);
 
 			// 111 means the buffer was too short; the block is grown to the reported size and the
 			// call is made once more.
 			if (ret == 111)
 			{
-				ReAlloc(structSize);
-				ret = IpHelperNative.GetNetworkParams(p, ref structSize);
+				ReallocMemory(structSize);
+				ret = IpHelperNative.GetNetworkParams(head, ref structSize);
 			}
 			// Any other failure, including a second size error, surfaces as a CSystemException
 			// carrying the raw code.
@@ -69,14 +70,14 @@ namespace CertificateInterop
 			return ReadCString(DomainNameOffset, FirstDnsServerOffset - DomainNameOffset);
 		}
 
-		internal IpAddressEntry FirstDnsServer()
+		internal IP_ADDR_STRING FirstDnsServer()
 		{
-			return D(ReadIntPtr(FirstDnsServerOffset));
+			return getPIP_ADDR_STRING(ReadIntPtr(FirstDnsServerOffset));
 		}
 
-		internal IpAddressEntry InlineDnsServer()
+		internal IP_ADDR_STRING InlineDnsServer()
 		{
-			return g(InlineDnsServerOffset);
+			return readPIP_ADDR_STRING(InlineDnsServerOffset);
 		}
 
 		internal int NodeType()

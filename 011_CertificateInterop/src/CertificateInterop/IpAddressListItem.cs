@@ -3,11 +3,12 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class IpAddressListItem : NativeBlock
+	internal sealed class IpAddressListItem : IPHelperStruct
 	{
 		internal static readonly int FirstOffset = 0;
 		internal static readonly int SecondOffset = FirstOffset + 4;
@@ -37,12 +38,13 @@ namespace CertificateInterop
 		/// </summary>
 		internal IpAddressListItem Next()
 		{
-			return j(ReadIntPtr(NextOffset));
+			IntPtr next = ReadIntPtr(NextOffset);
+			return next == IntPtr.Zero ? null : new IpAddressListItem(false, next);
 		}
 
 		internal IPAddress IpAddress()
 		{
-			return w(IpAddressOffset);
+			return readPSOCKADDR_IN(IpAddressOffset);
 		}
 	}
 }

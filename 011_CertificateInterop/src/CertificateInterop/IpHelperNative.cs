@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Text;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
@@ -141,10 +142,10 @@ namespace CertificateInterop
 				IntPtr destPtr = IntPtr.Zero;
 				if (tempDest != null)
 				{
-					destPtr = NativeBlock.S(tempDest);
+					destPtr = IPHelperStruct.AllocSockAddr(tempDest);
 				}
 
-				ret = ResolveIpNetEntry2(mt.p, destPtr);
+				ret = ResolveIpNetEntry2(mt.head, destPtr);
 				// The source block allocated by S is freed right after the call, whatever the
 				// result.
 				if (destPtr != IntPtr.Zero)
@@ -211,11 +212,11 @@ namespace CertificateInterop
 			// pointer yields nothing.
 			if (p.FirstDnsServer() != null)
 			{
-				return p.FirstDnsServer().g().y();
+				return p.FirstDnsServer().IP_List.String;
 			}
 			else if (p.InlineDnsServer() != null)
 			{
-				return p.InlineDnsServer().g().y();
+				return p.InlineDnsServer().IP_List.String;
 			}
 			else
 			{
@@ -231,10 +232,10 @@ namespace CertificateInterop
 			networkParameters.domainName = p.DomainName();
 			networkParameters.nodeType = p.NodeType();
 
-			IpAddressEntry dns = p.FirstDnsServer();
+			IP_ADDR_STRING dns = p.FirstDnsServer();
 			if (dns != null)
 			{
-				networkParameters.dnsServer = dns.g().y();
+				networkParameters.dnsServer = dns.IP_List.String;
 				// On this branch the whole inline chain, starting from its head, becomes
 				// otherDNSServers.
 				dns = p.InlineDnsServer();
@@ -244,11 +245,11 @@ namespace CertificateInterop
 				dns = p.InlineDnsServer();
 				if (dns != null)
 				{
-					networkParameters.dnsServer = dns.g().y();
+					networkParameters.dnsServer = dns.IP_List.String;
 				}
 				// The chain is advanced by one, so the inline head already stored as dnsServer is
 				// not listed again.
-				dns = dns.y();
+				dns = dns.Next;
 			}
 			networkParameters.otherDNSServers = FormatIpAddressList(dns);
 
@@ -262,60 +263,60 @@ namespace CertificateInterop
 
 		internal static void FillAdapterList(IList adapters, bool is98)
 		{
-			// Despite the names, major versions above 4 without is98 take the LegacyAdapterInfo
-			// path; the other path reads AdapterAddressInfo.
+			// Despite the names, major versions above 4 without is98 take the nsoftware1Systeme
+			// path; the other path reads IP_ADAPTER_INFO.
 			if (Environment.OSVersion.Version.Major > 4 && !is98)
 			{
-				LegacyAdapterInfo first = new LegacyAdapterInfo();
+				nsoftware1Systeme first = new nsoftware1Systeme();
 				// The list is cleared only after the native query succeeds, so a failure leaves
 				// the caller's earlier contents in place.
 				adapters.Clear();
-				for (LegacyAdapterInfo current = first; current != null; current = current.D())
+				for (nsoftware1Systeme current = first; current != null; current = current.getNext())
 				{
 					adapters.Add(AdapterInfoConverter.ConvertAdapter(current));
 				}
 			}
 			else
 			{
-				AdapterAddressInfo p = new AdapterAddressInfo();
+				IP_ADAPTER_INFO p = new IP_ADAPTER_INFO();
 				adapters.Clear();
-				for (AdapterAddressInfo p1 = p; p1 != null; p1 = p1.y())
+				for (IP_ADAPTER_INFO p1 = p; p1 != null; p1 = p1.Next)
 				{
 					adapters.Add(AdapterInfoConverter.ConvertAdapter(p1));
 				}
 			}
 		}
 
-		internal static string FormatIpAddressList(IpAddressEntry dns)
+		internal static string FormatIpAddressList(IP_ADDR_STRING dns)
 		{
 			return FormatIpAddressChain(dns, true);
 		}
 
-		internal static string FormatIpAddressChain(IpAddressEntry dns, bool includeDns)
+		internal static string FormatIpAddressChain(IP_ADDR_STRING dns, bool includeDns)
 		{
 			// Both a null entry and one with no native memory give an empty string.
-			if (dns == null || dns.p == IntPtr.Zero)
+			if (dns == null || dns.head == IntPtr.Zero)
 			{
 				return "";
 			}
 
 			System.Text.StringBuilder list = new StringBuilder();
-			if (includeDns && dns.g() != null)
+			if (includeDns && dns.IP_List != null)
 			{
-				list.Append(dns.g().y());
+				list.Append(dns.IP_List.String);
 			}
 			// Stops when the next entry points back to the current memory, so a chain that links
 			// to itself ends instead of looping forever.
-			while (dns.y() != null && dns.y().p != dns.p)
+			while (dns.Next != null && dns.Next.head != dns.head)
 			{
-				dns = dns.y();
-				if (dns.g() != null)
+				dns = dns.Next;
+				if (dns.IP_List != null)
 				{
 					if (list.Length > 0)
 					{
 						list.Append(" ");
 					}
-					list.Append(dns.g().y());
+					list.Append(dns.IP_List.String);
 				}
 			}
 

@@ -1,11 +1,12 @@
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class NetworkInfoBlock : NativeBlock
+	internal sealed class NetworkInfoBlock : IPHelperStruct
 	{
 		internal static readonly int HandleOffset = 0;
 		internal static readonly int NameOffset = HandleOffset + PTR_SIZE;

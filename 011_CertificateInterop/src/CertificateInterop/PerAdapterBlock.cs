@@ -1,11 +1,12 @@
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class PerAdapterBlock : NativeBlock
+	internal sealed class PerAdapterBlock : IPHelperStruct
 	{
 		internal static readonly int IndexOffset = 0;
 		internal static readonly int LengthOffset = IndexOffset + 4;

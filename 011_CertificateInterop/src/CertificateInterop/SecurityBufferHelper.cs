@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop {
 	internal sealed class SecurityBufferHelper {
@@ -340,7 +341,7 @@ namespace CertificateInterop {
 				policyStatus.lElementIndex = 0;
 				policyStatus.pvExtraPolicyStatus = null;
 				fixed (CERT_CHAIN_POLICY_STATUS* fPolicyStatus = &policyStatus)
-					return CertApi.O((void*)4,    //CERT_CHAIN_POLICY_SSL
+					return SecurityInterop.CertVerifyCertificateChainPolicy((void*)4,    //CERT_CHAIN_POLICY_SSL
 					                 (void*)chain,
 					                 (void*)&policyPara,
 					                 (void*)fPolicyStatus);
@@ -387,6 +388,29 @@ namespace CertificateInterop {
 					return (int)(WinSSL.DecryptMessage(ctx, &secBufferDesc, 0, null));
 				}
 			}
+		}
+	
+
+		/*
+		 * After DecryptPayload, keeps the undecrypted tail of the input. When the package reports
+		 * SECBUFFER_EXTRA bytes (the start of the next record), they are moved to the front of the
+		 * read buffer and become the next encrypted input; otherwise the whole input was consumed
+		 * and both indices return to zero.
+		 */
+		internal static void LocateData(byte[] readBuffer, SecBuffer[] requestBuffers, ref int extraBytesAt, ref int readLength) {
+			for (int i = 1; i < requestBuffers.Length; i++) {
+				// Type 5 is SECBUFFER_EXTRA; its bytes are the last cbBuffer bytes of the input.
+				if (requestBuffers[i].BufferType == 5 && requestBuffers[i].cbBuffer > 0) {
+					int extraLength = requestBuffers[i].cbBuffer;
+					Array.Copy(readBuffer, readLength - extraLength, readBuffer, 0, extraLength);
+					extraBytesAt = 0;
+					readLength = extraLength;
+					return;
+				}
+			}
+
+			extraBytesAt = 0;
+			readLength = 0;
 		}
 	}
 }

@@ -37,7 +37,8 @@ namespace CertificateInterop {
 		private static CredentialCache credentialCache = new CredentialCache();
 
 		/// <summary>
-		/// Lifetime in seconds; one hour by default. This class only stores it.
+		/// Lifetime in seconds; one hour by default. It sets the expiry of entries registered from
+		/// then on.
 		/// </summary>
 		private static int cacheLifetime = 3600;
 
@@ -98,7 +99,7 @@ namespace CertificateInterop {
 				// This is cleared without freeing, because the cache entry owns the handle.
 				credentialHandle = null;
 			} else {
-				NativeNtlm.g(ref credentialHandle, ref contextHandle);
+				NativeNtlm.FreeHandles(ref credentialHandle, ref contextHandle);
 			}
 		}
 
@@ -206,7 +207,32 @@ namespace CertificateInterop {
 				Authenticate(serverName, isFirstCall);
 			}
 
-			return this.y(authProtocol, serverName, asServer, lastSecBuffer, isFirstCall, ref credentialHandle, ref contextHandle, out nextSecBuffer);
+			bool continueNeeded = this.y(authProtocol, serverName, asServer, lastSecBuffer, isFirstCall, ref credentialHandle, ref contextHandle, out nextSecBuffer);
+			if (!continueNeeded) {
+				RegisterCredential(isFirstCall);
+			}
+			return continueNeeded;
+		}
+
+		/*
+		 * With caching on, a server session that has completed its handshake shares its credential
+		 * through the cache under the key its own lookup uses. From then on the entry owns the handle,
+		 * so Dispose only drops the reference. A client session that completes on a borrowed entry
+		 * marks that entry invalid, so it is not handed out again.
+		 */
+		private void RegisterCredential(bool asServer) {
+			if (!cachingEnabled) {
+				return;
+			}
+
+			if (cachedCredential == null && asServer) {
+				cachedCredential = new CredentialEntry(targetServer, userDomain, currentPackage, credentialHandle);
+				cachedCredential.AddReference();
+				cachedCredential.SetValid(true);
+				credentialCache.AddCredential(cachedCredential);
+			} else if (cachedCredential != null && !asServer) {
+				cachedCredential.SetValid(false);
+			}
 		}
 
 
@@ -251,9 +277,9 @@ namespace CertificateInterop {
 					}
 				}
 
-				DomainControllerInfo dcInfo = (DomainControllerInfo)Marshal.PtrToStructure(domainInfo, typeof(DomainControllerInfo));
+				DS_DOMAIN_CONTROLLER_INFO dcInfo = (DS_DOMAIN_CONTROLLER_INFO)Marshal.PtrToStructure(domainInfo, typeof(DS_DOMAIN_CONTROLLER_INFO));
 
-				return dcInfo.D;
+				return dcInfo.DomainControllerName;
 			} finally {
 				// The finally block frees the buffer from whichever call succeeded, including the
 				// case where marshalling throws.

@@ -3,11 +3,12 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class SockAddrIn6 : NativeBlock
+	internal sealed class SockAddrIn6 : IPHelperStruct
 	{
 		internal static readonly int FamilyOffset = 0;
 		internal static readonly int PortOffset = FamilyOffset + 2;

@@ -2,11 +2,12 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using nsoftware.Sys.Internal.Public;
+using nsoftware.Sys.Internal.Private;
 
 namespace CertificateInterop
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class SocketAddressInet : NativeBlock
+	internal sealed class SocketAddressInet : IPHelperStruct
 	{
 		internal static readonly int FamilyOffset = 0;
 		/// <summary>

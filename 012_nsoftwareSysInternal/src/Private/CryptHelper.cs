@@ -9,7 +9,7 @@ using nsoftware.Sys.Internal.Public;
 /// Pins the OID bytes only while the pointer is stored, so certInfo.SignatureAlgorithm.pszObjId is
 /// left pointing into a managed array that the collector may move once the fixed block ends.
 /// </summary>
-internal class CryptHelper {
+internal partial class CryptHelper {
   internal static unsafe void SetSignatureAlgorithm (byte[] objectId, ref CERT_INFO certInfo) { fixed (byte *objectIdPtr = objectId) {certInfo.SignatureAlgorithm.pszObjId = objectIdPtr;}}
   /// <summary>
   /// The char buffer serves only as raw memory for the variable-length CERT_PUBLIC_KEY_INFO; only
@@ -17,7 +17,7 @@ internal class CryptHelper {
   /// </summary>
   internal static unsafe void ExportPublicKeyInfo (int bufferLength, System.IntPtr cryptProv, int keySpec, ref CERT_PUBLIC_KEY_INFO publicKeyInfo) {
     char[] buffer = new char[bufferLength];
-    fixed (char *bufferPtr = buffer) {CERT_PUBLIC_KEY_INFO *info = (CERT_PUBLIC_KEY_INFO*)bufferPtr; if (!nsoftware1Systemaa.CryptExportPublicKeyInfo(cryptProv, keySpec, 65537, info, ref bufferLength)) {int error = nsoftware1Systemaf.c(); throw new NSSystemException("Can't export public key.");}; publicKeyInfo = *info;}
+    fixed (char *bufferPtr = buffer) {CERT_PUBLIC_KEY_INFO *info = (CERT_PUBLIC_KEY_INFO*)bufferPtr; if (!SecurityInterop.CryptExportPublicKeyInfo(cryptProv, keySpec, 65537, info, ref bufferLength)) {int error = CertificateInterop.NativeHelpers.GetLastErrorCode(); throw new NSSystemException("Can't export public key.");}; publicKeyInfo = *info;}
   }
   /// <summary>
   /// Resolves the provider type from the provider name before delegating to the overload that takes
@@ -27,14 +27,14 @@ internal class CryptHelper {
   internal static unsafe void SetKeyProvInfo (string container, string provider, uint flags, int keySpec, uint provType, System.IntPtr certContext) {
     // A provider name containing ':' after its first character overrides the passed provType with
     // the type derived from the name; otherwise the caller's provType is kept.
-    nsoftware1Systema0 provInfo; bool result = string.IsNullOrEmpty(provider) || !(provider.IndexOf(':') > 0);
+    CryptProviderInfo provInfo; bool result = string.IsNullOrEmpty(provider) || !(provider.IndexOf(':') > 0);
     if (!result) {provType = SMIMECryptProv.GetProvType(ref provider);}
-    provInfo = new nsoftware1Systema0();
+    provInfo = new CryptProviderInfo();
     // Both strings get an explicit terminator because the native property reads them as
     // NUL-terminated wide strings; they stay pinned only for the duration of the native call.
-    fixed (char* containerPtr = (container + "\0").ToCharArray()) {provInfo.a = containerPtr;
-      fixed (char *providerPtr = (provider + "\0").ToCharArray()) {provInfo.b = providerPtr; provInfo.c = provType; provInfo.g = (uint)keySpec; provInfo.d = flags; result = nsoftware1Systemaa.CertSetCertificateContextProperty((CERT_CONTEXT*)(void*)certContext, 2, 0, (void*)&provInfo); if (!result) {throw new NSSystemException("Can't set key provider info.");};}} }
-  internal static unsafe void SignAndEncodeCertificate (System.IntPtr cryptProv, int keySpec, CERT_INFO certInfo, CRYPT_ALGORITHM_IDENTIFIER algorithm, byte[] encoded, ref int encodedLength) {fixed (byte *encodedPtr = encoded) {if (!nsoftware1Systemaa.CryptSignAndEncodeCertificate(cryptProv, keySpec, 1, 2, (void*)&certInfo, &algorithm, System.IntPtr.Zero, encodedPtr, ref encodedLength)) {throw new NSSystemException("The certificate could not be encoded.");}}}
+    fixed (char* containerPtr = (container + "\0").ToCharArray()) {provInfo.pwszContainerName = containerPtr;
+      fixed (char *providerPtr = (provider + "\0").ToCharArray()) {provInfo.pwszProvName = providerPtr; provInfo.dwProvType = provType; provInfo.dwKeySpec = (uint)keySpec; provInfo.dwFlags = flags; result = SecurityInterop.CertSetCertificateContextProperty((CERT_CONTEXT*)(void*)certContext, 2, 0, (void*)&provInfo); if (!result) {throw new NSSystemException("Can't set key provider info.");};}} }
+  internal static unsafe void SignAndEncodeCertificate (System.IntPtr cryptProv, int keySpec, CERT_INFO certInfo, CRYPT_ALGORITHM_IDENTIFIER algorithm, byte[] encoded, ref int encodedLength) {fixed (byte *encodedPtr = encoded) {if (!SecurityInterop.CryptSignAndEncodeCertificate(cryptProv, keySpec, 1, 2, (void*)&certInfo, &algorithm, System.IntPtr.Zero, encodedPtr, ref encodedLength)) {throw new NSSystemException("The certificate could not be encoded.");}}}
   /// <summary>
   /// The OID pointer is taken inside a fixed block that closes before signing, so the native call
   /// reads it from an array that is no longer pinned.
@@ -44,14 +44,14 @@ internal class CryptHelper {
     CRYPT_ALGORITHM_IDENTIFIER algorithm; algorithm = new CRYPT_ALGORITHM_IDENTIFIER();
     fixed (byte* objectIdPtr = objectId) {algorithm.pszObjId = objectIdPtr;}
     algorithm.Parameters = parameters;
-    fixed (byte* encodedPtr = encoded) {if (!nsoftware1Systemaa.CryptSignAndEncodeCertificate(cryptProv, keySpec, 65537, 4, (void*)&requestInfo, &algorithm, System.IntPtr.Zero, encodedPtr, ref encodedLength)) {throw new NSSystemException("Cannot create certificate signing request.");}}
+    fixed (byte* encodedPtr = encoded) {if (!SecurityInterop.CryptSignAndEncodeCertificate(cryptProv, keySpec, 65537, 4, (void*)&requestInfo, &algorithm, System.IntPtr.Zero, encodedPtr, ref encodedLength)) {throw new NSSystemException("Cannot create certificate signing request.");}}
   }
   /// <summary>
   /// blob.cbData starts as the buffer capacity and, once the call succeeds, is read back as the
   /// byte count written, so the result is trimmed to exactly that many bytes.
   /// </summary>
   internal static unsafe byte[] ExportPublicKeyInfoEx (int bufferLength, System.IntPtr cryptProv, CRYPT_BLOB blob, string algorithmId, uint flags) {byte[] buffer; buffer = new byte[bufferLength]; blob.cbData = (int)buffer.Length;
-    fixed (byte *bufferPtr = buffer) {blob.pbData = (IntPtr)(void*)bufferPtr; if (!nsoftware1Systemaa.a(cryptProv, (void*)&blob, algorithmId, null, flags)) {throw new NSSystemException("Can't export certificate.");}}
+    fixed (byte *bufferPtr = buffer) {blob.pbData = (IntPtr)(void*)bufferPtr; if (!SecurityInterop.PFXExportCertStoreEx(cryptProv, (void*)&blob, algorithmId, null, flags)) {throw new NSSystemException("Can't export certificate.");}}
     byte[] result; result = new byte[(int)blob.cbData];
     Array.Copy(buffer, 0, result, 0, (int)blob.cbData); return result;
   }

@@ -74,7 +74,7 @@ namespace nsoftware.Sys.Internal.Private {
     }     
 
     protected nsoftware1Systeme readPMIB_ADAPTERINDEXMAP(int offset) {
-      return getPMIB_ADAPTERINDEXMAP(ReadStruct(offset, nsoftware1Systeme.an));
+      return getPMIB_ADAPTERINDEXMAP(ReadStruct(offset, nsoftware1Systeme.StructSize));
     }
     protected nsoftware1Systeme getPMIB_ADAPTERINDEXMAP(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
@@ -84,7 +84,7 @@ namespace nsoftware.Sys.Internal.Private {
     }     
 
     protected nsoftware1Systemae readPMIB_ADAPTEROR_ADDRMAP(int offset) {
-      return getPMIB_ADAPTEROR_ADDRMAP(ReadStruct(offset, nsoftware1Systemae.l));
+      return getPMIB_ADAPTEROR_ADDRMAP(ReadStruct(offset, nsoftware1Systemae.StructSize));
     }
     protected nsoftware1Systemae getPMIB_ADAPTEROR_ADDRMAP(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
@@ -94,7 +94,7 @@ namespace nsoftware.Sys.Internal.Private {
     }     
 
     protected nsoftware1Systema readPMIB_ARP6TABLE(int offset) {
-      return getPMIB_ARP6TABLE(ReadStruct(offset, nsoftware1Systema.e));
+      return getPMIB_ARP6TABLE(ReadStruct(offset, nsoftware1Systema.StructSize));
     }
     protected nsoftware1Systema getPMIB_ARP6TABLE(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
@@ -104,7 +104,7 @@ namespace nsoftware.Sys.Internal.Private {
     }     
 
     protected nsoftware1Systemr readPMIB_ARPTABLE(int offset) {
-      return getPMIB_ARPTABLE(ReadStruct(offset, nsoftware1Systemr.e));
+      return getPMIB_ARPTABLE(ReadStruct(offset, nsoftware1Systemr.StructSize));
     }
     protected nsoftware1Systemr getPMIB_ARPTABLE(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
@@ -114,7 +114,7 @@ namespace nsoftware.Sys.Internal.Private {
     }     
 
     protected nsoftware1Systemai readPMIB_IFROW(int offset) {
-      return getPMIB_IFROW(ReadStruct(offset, nsoftware1Systemai.e));
+      return getPMIB_IFROW(ReadStruct(offset, nsoftware1Systemai.StructSize));
     }
     protected nsoftware1Systemai getPMIB_IFROW(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
@@ -124,7 +124,7 @@ namespace nsoftware.Sys.Internal.Private {
     }     
 
     protected nsoftware1Systemac readPMIB_IPADDRTABLE(int offset) {
-      return getPMIB_IPADDRTABLE(ReadStruct(offset, nsoftware1Systemac.f));
+      return getPMIB_IPADDRTABLE(ReadStruct(offset, nsoftware1Systemac.StructSize));
     }
     protected nsoftware1Systemac getPMIB_IPADDRTABLE(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
@@ -134,7 +134,7 @@ namespace nsoftware.Sys.Internal.Private {
     }     
 
     protected nsoftware1Systembi readPMIB_PERADAPTER_ADDRMAPTABLE(int offset) {
-      return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadStruct(offset, nsoftware1Systembi.d));
+      return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadStruct(offset, nsoftware1Systembi.StructSize));
     }
     protected nsoftware1Systembi getPMIB_PERADAPTER_ADDRMAPTABLE(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {

@@ -38,11 +38,11 @@ namespace nsoftware.Sys.Internal.Private {
     internal IP_ADAPTER_INFO() {
       int size = SIZE;
 
-      int result = nsoftware1Systemay.GetAdaptersInfo(this.head, ref size);
+      int result = CertificateInterop.IpHelperNative.GetAdaptersInfo(this.head, ref size);
 
       if (result == ERROR_BUFFER_OVERFLOW) {
         ReallocMemory(size);
-        result = nsoftware1Systemay.GetAdaptersInfo(this.head, ref size);
+        result = CertificateInterop.IpHelperNative.GetAdaptersInfo(this.head, ref size);
       }
 
       if (result != NO_ERROR) {

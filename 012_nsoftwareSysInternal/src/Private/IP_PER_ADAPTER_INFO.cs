@@ -19,11 +19,11 @@ namespace nsoftware.Sys.Internal.Private {
     internal IP_PER_ADAPTER_INFO(int interfaceIndex) {
       int size = SIZE;
 
-      int result = nsoftware1Systemay.GetPerAdapterInfo(interfaceIndex, this.head, ref size);
+      int result = CertificateInterop.IpHelperNative.GetPerAdapterInfo(interfaceIndex, this.head, ref size);
 
       if (result == ERROR_BUFFER_OVERFLOW) {
         ReallocMemory(size);
-        result = nsoftware1Systemay.GetPerAdapterInfo(interfaceIndex, this.head, ref size);
+        result = CertificateInterop.IpHelperNative.GetPerAdapterInfo(interfaceIndex, this.head, ref size);
       }
 
       if (result != NO_ERROR) {

@@ -7,7 +7,7 @@ using nsoftware.Sys.Internal.Public;
 
 // SSPI security context management
 
-internal partial class SspiContext : SspiBase {
+internal partial class SspiContext : CertificateInterop.NativeNtlm {
     // To manage the initial kerberos tickets and expirations
   static bool kerberosServerTicket = false;
   static TicketCache ticketCache = new TicketCache();
@@ -56,7 +56,7 @@ internal partial class SspiContext : SspiBase {
         ss = null;
         cred = null; // Need to set this null, so we don't call DeleteSecurityContext on the ticket later on when we call cleanupcredhandle
       } else {
-        cleanupCredHandle(ref cred, ref context);
+        FreeHandles(ref cred, ref context);
       }
 
     }
@@ -118,7 +118,7 @@ internal partial class SspiContext : SspiBase {
         // both handles set.
         if (cred == null || context == null)
         {
-          setupSecurityCredentials(service, "Kerberos", user, domain, password, ref cred, ref context); // Need cred and context!
+          y(service, "Kerberos", user, domain, password, false, ref cred, ref context); // Need cred and context!
         }
     }
 
@@ -133,26 +133,26 @@ internal partial class SspiContext : SspiBase {
             return "";
         }
 
-        SecPkgContextNames ClientName = new SecPkgContextNames();
+        SecNameBuffers ClientName = new SecNameBuffers();
         int err;
         err = QueryContextAttributes(context,SecurityBase.SECPKG_ATTR_NATIVE_NAMES, ref ClientName);
         if (err!=0)
         {
-            string message = String.Format("Could not query for authenticated user name ({0:X8}): {1}",err, SspiErrors.GetMessage(err));
+            string message = String.Format("Could not query for authenticated user name ({0:X8}): {1}",err, CertificateInterop.NativeHelpers.FormatErrorMessage(err));
             throw new SystemException(message);
         }
         // The finally block frees both provider-allocated strings, including the domain name that
         // is never read. This runs even on the successful return.
         try
         {
-            if (ClientName.sUserName != System.IntPtr.Zero) {
-                return Marshal.PtrToStringAnsi(ClientName.sUserName);
+            if (ClientName.y != System.IntPtr.Zero) {
+                return Marshal.PtrToStringAnsi(ClientName.y);
             }
         }
         finally
         {
-            if (ClientName.sUserName != IntPtr.Zero) SecurityBase.FreeContextBuffer(ClientName.sUserName.ToPointer());
-            if (ClientName.sDomainName != IntPtr.Zero) SecurityBase.FreeContextBuffer(ClientName.sDomainName.ToPointer());
+            if (ClientName.y != IntPtr.Zero) SecurityBase.FreeContextBuffer(ClientName.y.ToPointer());
+            if (ClientName.g != IntPtr.Zero) SecurityBase.FreeContextBuffer(ClientName.g.ToPointer());
         }
 
         return "";
@@ -172,7 +172,7 @@ internal partial class SspiContext : SspiBase {
           setService(service);
         }
 
-      return authenticate("Kerberos", service, init, data, ref cred, ref context, out outputData);
+      return y("Kerberos", service, init, data, false, ref cred, ref context, out outputData);
             
     }
     
@@ -201,7 +201,7 @@ internal partial class SspiContext : SspiBase {
         }
         if (status != 0)
         {
-          message = String.Format("Could not query for the Domain Controller information ({0:X8}): {1}",status, SspiErrors.GetMessage((int)status));
+          message = String.Format("Could not query for the Domain Controller information ({0:X8}): {1}",status, CertificateInterop.NativeHelpers.FormatErrorMessage((int)status));
           throw new SystemException(message);
         }
         // The structure is copied out before the finally block releases the Netapi32 buffer. pinfo
@@ -255,7 +255,7 @@ internal partial class SspiContext : SspiBase {
             // Only negative statuses are failures. Informational SEC_I_ codes pass through.
             if (errNum < 0)
             {
-              String message2 = String.Format("Error Signing Data ({0:X8}): {1}", errNum, SspiErrors.GetMessage());
+              String message2 = String.Format("Error Signing Data ({0:X8}): {1}", errNum, CertificateInterop.NativeHelpers.GetLastErrorMessage());
               throw new SystemException(message2);
             }
 
@@ -270,9 +270,9 @@ internal partial class SspiContext : SspiBase {
 
     }
 
-    private unsafe int QueryContextAttributes(SecHandle context, uint ulAttribute, ref SecPkgContextNames name)
+    private unsafe int QueryContextAttributes(SecHandle context, uint ulAttribute, ref SecNameBuffers name)
     {
-      fixed (SecPkgContextNames* pname = &name)
+      fixed (SecNameBuffers* pname = &name)
       {
         return SecurityBase.QueryContextAttributes(context, ulAttribute, pname);
       }

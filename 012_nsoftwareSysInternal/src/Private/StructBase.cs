@@ -80,7 +80,7 @@ namespace nsoftware.Sys.Internal.Private {
     }
 
     public virtual void Dispose() {      
-      nsoftware1Systemaf.a(ref head);
+      CertificateInterop.NativeHelpers.FreeHLocal(ref head);
     }
 
     /// <summary>
@@ -104,8 +104,8 @@ namespace nsoftware.Sys.Internal.Private {
     /// Existing contents are dropped, not copied; callers refill the buffer after resizing.
     /// </summary>
     internal void ReallocMemory(int size) {
-      nsoftware1Systemaf.a(ref head);
-      head = nsoftware1Systemaf.c(size);
+      CertificateInterop.NativeHelpers.FreeHLocal(ref head);
+      head = CertificateInterop.NativeHelpers.AllocHLocal(size);
     }
 
     #region helper methods

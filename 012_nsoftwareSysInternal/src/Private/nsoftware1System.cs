@@ -8,7 +8,7 @@ using System.Net.Sockets;
 namespace nsoftware.Sys.Internal.Private
 {
     [EditorBrowsable(EditorBrowsableState.Never)]
-    class nsoftware1Systeme : nsoftware1Systemav
+    class nsoftware1Systeme : IPHelperStruct
     {
         /// <summary>
         /// The DUID is stored inline as a fixed 130-byte array, so this length is added directly to
@@ -93,10 +93,10 @@ internal nsoftware1Systeme() {
 				// API writes the required byte count into size, the buffer is grown to that size,
 				// and the call is tried once more. Any other nonzero result, including a second
 				// overflow, throws with the native error code.
-				int ret = (int)nsoftware1Systemay.GetAdaptersAddresses(0, GaaFlags, IntPtr.Zero, ((StructBase)this).b, ref size);
+				int ret = (int)CertificateInterop.IpHelperNative.GetAdaptersAddresses(0, GaaFlags, IntPtr.Zero, ((StructBase)this).head, ref size);
 				if (ret == ERROR_BUFFER_OVERFLOW) {
-					m((int)size);
-					ret = (int)nsoftware1Systemay.GetAdaptersAddresses(0, GaaFlags, IntPtr.Zero, ((StructBase)this).b, ref size);
+					ReallocMemory((int)size);
+					ret = (int)CertificateInterop.IpHelperNative.GetAdaptersAddresses(0, GaaFlags, IntPtr.Zero, ((StructBase)this).head, ref size);
 				}
 				if (ret != 0) throw new CSystemException(ret);
 			}
@@ -118,7 +118,7 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systeme getNext() {
-				return f(ReadIntPtr(NextOffset));
+				return getPMIB_ADAPTERINDEXMAP(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal String getAdapterId() {
@@ -126,19 +126,19 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systemae getUniqueAddresses() {
-				return a(ReadIntPtr(UniqueAddressesOffset));
+				return getPMIB_ADAPTEROR_ADDRMAP(ReadIntPtr(UniqueAddressesOffset));
 			}
 
 [SpecialName] internal nsoftware1Systema getAnycastAddresses() {
-				return j(ReadIntPtr(AnycastAddressesOffset));
+				return getPMIB_ARP6TABLE(ReadIntPtr(AnycastAddressesOffset));
 			}
 
 [SpecialName] internal nsoftware1Systemr getMulticastAddresses() {
-				return d(ReadIntPtr(MulticastAddressesOffset));
+				return getPMIB_ARPTABLE(ReadIntPtr(MulticastAddressesOffset));
 			}
 
 [SpecialName] internal nsoftware1Systemai getDnsServerAddresses() {
-				return g(ReadIntPtr(DnsServerAddressesOffset));
+				return getPMIB_IFROW(ReadIntPtr(DnsServerAddressesOffset));
 			}
 
 [SpecialName] internal String getDnsSuffix() {
@@ -192,7 +192,7 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systemac getFirstPrefix() {
-				return b(ReadIntPtr(FirstPrefixOffset));
+				return getPMIB_IPADDRTABLE(ReadIntPtr(FirstPrefixOffset));
 			}
 
 [SpecialName] internal long getTransmitLinkSpeed() {
@@ -206,11 +206,11 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systemai getWinsServerAddresses() {
-				if (dotnetver) return g(ReadIntPtr(WinsServerAddressesOffset)); else return null;
+				if (dotnetver) return getPMIB_IFROW(ReadIntPtr(WinsServerAddressesOffset)); else return null;
 			}
 
 [SpecialName] internal nsoftware1Systemai getGatewayAddresses() {
-				if (dotnetver) return g(ReadIntPtr(GatewayAddressesOffset)); else return null;
+				if (dotnetver) return getPMIB_IFROW(ReadIntPtr(GatewayAddressesOffset)); else return null;
 			}
 
 [SpecialName] internal int getIpv4Metric() {
@@ -226,7 +226,7 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal IPAddress getMldsQuerier() {
-				if (dotnetver) return i(MldsQuerierOffset); else return null;
+				if (dotnetver) return readPSOCKADDR_IN(MldsQuerierOffset); else return null;
 			}
 
 [SpecialName] internal int getMldsQuerierUptime() {
@@ -246,7 +246,7 @@ internal nsoftware1Systeme() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemae : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemae : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -280,11 +280,11 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systemae getNext() {
-				return a(ReadIntPtr(NextOffset));
+				return getPMIB_ADAPTEROR_ADDRMAP(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
-				return i(AddressOffset);
+				return readPSOCKADDR_IN(AddressOffset);
 			}
 
 [SpecialName] internal nsoftware1Systemf getPrefixOrigin() {
@@ -319,7 +319,7 @@ internal nsoftware1Systeme() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systema : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systema : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -342,15 +342,15 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systema getNext() {
-				return j(ReadIntPtr(NextOffset));
+				return getPMIB_ARP6TABLE(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
-				return i(AddressOffset);
+				return readPSOCKADDR_IN(AddressOffset);
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemr : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemr : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -373,15 +373,15 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systemr getNext() {
-				return d(ReadIntPtr(NextOffset));
+				return getPMIB_ARPTABLE(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
-				return i(AddressOffset);
+				return readPSOCKADDR_IN(AddressOffset);
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemai : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemai : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -404,15 +404,15 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systemai getNext() {
-				return g(ReadIntPtr(NextOffset));
+				return getPMIB_IFROW(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
-				return i(AddressOffset);
+				return readPSOCKADDR_IN(AddressOffset);
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemac : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemac : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -436,11 +436,11 @@ internal nsoftware1Systeme() {
 			}
 
 [SpecialName] internal nsoftware1Systemac getNext() {
-				return b(ReadIntPtr(NextOffset));
+				return getPMIB_IPADDRTABLE(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
-				return i(AddressOffset);
+				return readPSOCKADDR_IN(AddressOffset);
 			}
 
 [SpecialName] internal int getPrefixLength() {
@@ -448,7 +448,7 @@ internal nsoftware1Systeme() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systembi : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systembi : IPHelperStruct {
 		private const int MaxStringLength = 256;
 		protected override int Size {
 			get { return StructSize; }
@@ -466,16 +466,16 @@ internal nsoftware1Systeme() {
 			}
 			
 		[SpecialName] internal nsoftware1Systembi getNext() {
-				return e(ReadIntPtr(NextOffset));
+				return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal String getString() {
 				// The read is bounded by StructBase.a rather than by MaxStringLength.
-				return ReadCString(StringOffset, StructBase.a);
+				return ReadCString(StringOffset, StructBase.CSTRING_MAX_LENGTH);
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemas : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemas : IPHelperStruct {
 		private const int ERROR_BUFFER_OVERFLOW = 111;
 		protected override int Size {
 			get { return StructSize; }
@@ -484,10 +484,10 @@ internal nsoftware1Systemas() {
 				int size = StructSize;
 				// This follows the same grow-and-retry-once pattern as the adapter query. The
 				// overflow code is 111 here.
-				int ret = nsoftware1Systemay.GetNetworkParams(((StructBase)this).b, ref size);
+				int ret = CertificateInterop.IpHelperNative.GetNetworkParams(((StructBase)this).head, ref size);
 				if (ret == ERROR_BUFFER_OVERFLOW) {
-					m(size);
-					ret = nsoftware1Systemay.GetNetworkParams(((StructBase)this).b, ref size);
+					ReallocMemory(size);
+					ret = CertificateInterop.IpHelperNative.GetNetworkParams(((StructBase)this).head, ref size);
 				}
 				if (ret != 0) throw new CSystemException(ret);
 			}
@@ -501,10 +501,10 @@ internal nsoftware1Systemas() {
 		internal static int CurrentDnsServerOffset = DomainNameOffset + 128 + 4/*align*/;
 		internal static int DnsServerListOffset = CurrentDnsServerOffset + StructBase.PTR_SIZE;
 		/// <summary>
-		/// The DNS server list is embedded inline, so its full record size (nsoftware1Systemj.e) is
+		/// The DNS server list is embedded inline, so its full record size (IP_ADDR_STRING.SIZE) is
 		/// skipped, not a pointer.
 		/// </summary>
-		internal static int NodeTypeOffset = DnsServerListOffset + nsoftware1Systemj.e;
+		internal static int NodeTypeOffset = DnsServerListOffset + IP_ADDR_STRING.SIZE;
 		internal static int ScopeIdOffset = NodeTypeOffset + 4;
 		internal static int EnableRoutingOffset = ScopeIdOffset + 256 + 4/*align*/;
 		internal static int EnableProxyOffset = EnableRoutingOffset + 4;
@@ -522,14 +522,14 @@ internal nsoftware1Systemas() {
 				return ReadCString(DomainNameOffset, CurrentDnsServerOffset - DomainNameOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemj getCurrentDnsServer() {
-				return i(ReadIntPtr(CurrentDnsServerOffset));
+[SpecialName] internal IP_ADDR_STRING getCurrentDnsServer() {
+				return getPIP_ADDR_STRING(ReadIntPtr(CurrentDnsServerOffset));
 			}
 
-[SpecialName] internal nsoftware1Systemj getDnsServerList() {
+[SpecialName] internal IP_ADDR_STRING getDnsServerList() {
 				// This reads the embedded record at this offset directly. The current DNS server,
 				// by contrast, is reached through a pointer.
-				return k(DnsServerListOffset);
+				return readPIP_ADDR_STRING(DnsServerListOffset);
 			}
 
 [SpecialName] internal int getNodeType() {
@@ -553,7 +553,7 @@ internal nsoftware1Systemas() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemv : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemv : IPHelperStruct {
 		protected override int Size {
 			get { return StructSize; }
 		}
@@ -579,7 +579,7 @@ internal nsoftware1Systemas() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemao : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemao : IPHelperStruct {
 		/// <summary>
 		/// This API reports a too-small buffer with code 122, unlike the 111 checked by the other
 		/// queries.
@@ -597,16 +597,16 @@ internal nsoftware1Systemas() {
 
 internal nsoftware1Systemao() {
 				int size = StructSize;
-				int ret = nsoftware1Systemay.GetInterfaceInfo(((StructBase)this).b, ref size);
+				int ret = CertificateInterop.IpHelperNative.GetInterfaceInfo(((StructBase)this).head, ref size);
 				if (ret == ERROR_INSUFFICIENT_BUFFER) {
-					m(size);
-					ret = nsoftware1Systemay.GetInterfaceInfo(((StructBase)this).b, ref size);
+					ReallocMemory(size);
+					ret = CertificateInterop.IpHelperNative.GetInterfaceInfo(((StructBase)this).head, ref size);
 				}
 				if (ret != 0) throw new CSystemException(ret);
 				//read the count
 				rgAdapterInfo = new nsoftware1Systemv[ReadInt32(CountOffset)];
 				//read the AdapterInfo structures
-				long nextAdapterInfoPtr = ((StructBase)this).b.ToInt64() + AdaptersOffset;
+				long nextAdapterInfoPtr = ((StructBase)this).head.ToInt64() + AdaptersOffset;
 				// The entries are views into this object's buffer, not copies. Entry i lies at
 				// base + 4 + 260*i; for example, entry 2 is at base + 524. They must not be used
 				// after the buffer is resized or released. A count of 0 leaves an empty array.
@@ -628,7 +628,7 @@ internal nsoftware1Systemao() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemaw : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemaw : IPHelperStruct {
 		internal nsoftware1Systemaw(IntPtr p) : base(false, p) {}
 		private const int Ipv4AddressLength = 4;
 		protected override int Size {
@@ -672,7 +672,7 @@ internal nsoftware1Systemao() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systeman : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systeman : IPHelperStruct {
 		internal nsoftware1Systeman(IntPtr p) : base(false, p) {}
 		private const int Ipv6AddressLength = 16;
 		protected override int Size {
@@ -725,7 +725,7 @@ internal nsoftware1Systemao() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemaj : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemaj : IPHelperStruct {
 		internal nsoftware1Systemaj(IntPtr p) : base(false, p) {}
 		protected override int Size {
 			get { return StructSize; }
@@ -774,7 +774,7 @@ internal nsoftware1Systemao() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemc : nsoftware1Systemav {
+[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemc : IPHelperStruct {
 		protected override int Size {
 			get { return StructSize; }
 		}

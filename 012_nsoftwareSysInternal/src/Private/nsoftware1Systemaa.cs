@@ -4,13 +4,13 @@ using System.Text;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using nsoftware.Sys.Internal.Public;
-using nsoftware.Sys.Internal.Public.WinSSL;
+using static nsoftware.Sys.Internal.Public.WinSSL;
 namespace nsoftware.Sys.Internal.Private {
 /// <summary>
 /// Windows SSPI, CryptoAPI and certificate-store entry points, several of them bound to more than
 /// one library so a caller can pick whichever library is present on the running system.
 /// </summary>
-internal class SecurityInterop : nsoftware.Sys.Internal.Public.SecurityBase {
+internal partial class SecurityInterop : nsoftware.Sys.Internal.Public.SecurityBase {
 internal const int Flag02 = (int)0x00000002;
 internal const int Flag04 = (int)0x00000004;
 internal const int Flag08 = (int)0x00000008;
@@ -177,7 +177,7 @@ internal static extern IntPtr CertCreateCertificateContext(int encodingType, byt
 [DllImport("crypt32.dll", EntryPoint = "CertGetCertificateContextProperty")]
 internal unsafe static extern bool CertGetCertificateContextProperty(CERT_CONTEXT* certContext, int propId, IntPtr data, ref int dataLength);
 [DllImport("crypt32.dll", EntryPoint = "CertGetCertificateContextProperty")]
-internal unsafe static extern bool CertGetCertificateContextProperty(CERT_CONTEXT* certContext, int propId, nsoftware1Systema0* data, ref int dataLength);
+internal unsafe static extern bool CertGetCertificateContextProperty(CERT_CONTEXT* certContext, int propId, CryptProviderInfo* data, ref int dataLength);
 [DllImport("crypt32.dll", EntryPoint = "CryptAcquireCertificatePrivateKey")]
 internal unsafe static extern bool CryptAcquireCertificatePrivateKey(CERT_CONTEXT* certContext, int flags, void* reserved, ref IntPtr provider, ref int keySpec, ref bool callerFree);
 [DllImport("crypt32.dll", EntryPoint = "CryptExportPublicKeyInfo")]
@@ -206,20 +206,20 @@ internal unsafe static extern bool CryptVerifyDetachedMessageSignature(ref CRYPT
 internal unsafe static extern bool CertSetCertificateContextProperty(CERT_CONTEXT* certContext, int propId, int flags, void* data);
 /// <summary>
 /// Attaches a key container name, provider type and flags to the certificate context. Property id 2
-/// is passed together with a nsoftware1Systema0 record. Returns the native success flag.
+/// is passed together with a CryptProviderInfo record. Returns the native success flag.
 /// </summary>
 internal unsafe static bool SetKeyProvInfo(IntPtr certContext, UInt32 providerType, UInt32 flags, char[] containerName) {
-nsoftware1Systema0 info = new nsoftware1Systema0();
+CryptProviderInfo info = new CryptProviderInfo();
 // The record keeps a raw pointer into containerName. Pinning lasts only for this block, so the
 // native call must be made inside it.
 fixed (char* container = containerName)
 {
-info.a = container;
+info.pwszContainerName = container;
 // A null b leaves that pointer field empty in the record passed to the native call.
-info.b = null;
-info.c = providerType;
-info.g = 0x1;
-info.d = flags;
+info.pwszProvName = null;
+info.dwProvType = providerType;
+info.dwKeySpec = 0x1;
+info.dwFlags = flags;
 return CertSetCertificateContextProperty((CERT_CONTEXT*)(void*)certContext, 2, 0, &info);
 }
 }
@@ -244,16 +244,16 @@ WriteInt16(HighVersionOffset, value);
 [SpecialName()]internal string GetDescription() {
 // Description and status are stored inline as fixed character arrays, not as pointers, so they are
 // read as C strings at an offset.
-return ReadCString(DescriptionOffset, StructBase.a);
+return ReadCString(DescriptionOffset, StructBase.CSTRING_MAX_LENGTH);
 }
 [SpecialName()]internal void SetDescription(string value) {
-WriteCString(DescriptionOffset, value, StructBase.a);
+WriteCString(DescriptionOffset, value, StructBase.CSTRING_MAX_LENGTH);
 }
 [SpecialName()]internal string GetSystemStatus() {
-return ReadCString(SystemStatusOffset, StructBase.a);
+return ReadCString(SystemStatusOffset, StructBase.CSTRING_MAX_LENGTH);
 }
 [SpecialName()]internal void SetSystemStatus(string value) {
-WriteCString(SystemStatusOffset, value, StructBase.a);
+WriteCString(SystemStatusOffset, value, StructBase.CSTRING_MAX_LENGTH);
 }
 [SpecialName()]internal Int16 GetMaxSockets() {
 return ReadInt16(MaxSocketsOffset);

@@ -469,5 +469,57 @@ namespace nsoftware.Sys.Internal.Public {
           return DeleteSecurityContextNT(contextHandle);
       }
     }
+
+    // NT
+    [DllImport(SECURITY_DLL, EntryPoint="QuerySecurityContextToken")]
+    extern private static int QuerySecurityContextTokenNT(SecHandle ContextHandle, out IntPtr token);
+    // CE
+    [DllImport(CE_SECUR32_DLL, EntryPoint="QuerySecurityContextToken")]
+    extern private static int QuerySecurityContextTokenCE(SecHandle ContextHandle, out IntPtr token);
+    // 9x
+    [DllImport(SCHANNEL_DLL, EntryPoint="QuerySecurityContextToken")]
+    extern private static int QuerySecurityContextToken9X(SecHandle ContextHandle, out IntPtr token);
+
+    // NT and 9x
+    [DllImport("kernel32.dll", EntryPoint="CloseHandle")]
+    extern private static bool CloseHandleNT(IntPtr handle);
+    // CE
+    [DllImport(CE_COREDLL, EntryPoint="CloseHandle")]
+    extern private static bool CloseHandleCE(IntPtr handle);
+
+    /// <summary>
+    /// Gets the access token of the client a server context has authenticated. The caller owns the
+    /// token and closes it with CloseHandle.
+    /// </summary>
+    internal static int QuerySecurityContextToken(SecHandle contextHandle, out IntPtr token)
+    {
+      switch (Environment.OSVersion.Platform) {
+        case PlatformID.WinCE:
+          return QuerySecurityContextTokenCE(contextHandle, out token);
+
+        case PlatformID.Win32Windows:
+          return QuerySecurityContextToken9X(contextHandle, out token);
+
+        case PlatformID.Win32NT:
+          return QuerySecurityContextTokenNT(contextHandle, out token);
+
+        default:
+          return QuerySecurityContextTokenNT(contextHandle, out token);
+      }
+    }
+
+    /// <summary>
+    /// Closes a kernel handle, such as the token from QuerySecurityContextToken.
+    /// </summary>
+    internal static bool CloseHandle(IntPtr handle)
+    {
+      switch (Environment.OSVersion.Platform) {
+        case PlatformID.WinCE:
+          return CloseHandleCE(handle);
+
+        default:
+          return CloseHandleNT(handle);
+      }
+    }
   }
 }

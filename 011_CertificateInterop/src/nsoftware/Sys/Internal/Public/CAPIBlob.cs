@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using System.ComponentModel;
 using nsoftware.Sys.Internal.Public;
 using CertificateInterop;
+using nsoftware.Sys.Internal.Private;
 
 namespace nsoftware.Sys.Internal.Public
 {
@@ -20,13 +21,13 @@ namespace nsoftware.Sys.Internal.Public
 		/// This is set in the constructor and never reassigned, so it is never null in the methods
 		/// below.
 		/// </summary>
-		NativeBlobBuilder blob = null;
+		EncodedNameBlob blob = null;
 	    
 		#region  Constructors
 
 		public CAPIBlob()
 		{
-			blob = new NativeBlobBuilder();
+			blob = new EncodedNameBlob();
 		}
 
 
@@ -50,7 +51,7 @@ namespace nsoftware.Sys.Internal.Public
         
 		public void EncodeName(String name)
 		{
-			blob.EncodeName(name);
+			blob.Encode(name);
 		}
         
 		#endregion

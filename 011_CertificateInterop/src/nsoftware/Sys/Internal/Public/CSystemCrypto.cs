@@ -3,7 +3,7 @@ using System;
 
 namespace nsoftware.Sys.Internal.Public {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	internal sealed class CSystemCrypto {
+	public sealed class SystemCrypto {
 		// CryptVerifyDetachedMessageSignature
 		internal unsafe static bool CryptVerifyDetachedMessageSignature(ref CRYPT_VERIFY_MESSAGE_PARA pVerifyPara, uint dwSignerIndex, byte[] sig, byte[] msg, int cbMsg, IntPtr ppSignerCert) {
 			fixed (byte* pSig = sig) {
@@ -15,7 +15,7 @@ namespace nsoftware.Sys.Internal.Public {
 					CERT_CONTEXT* lppSignerCert = (CERT_CONTEXT*)ppSignerCert;
 					// The signer certificate pointer is passed by address, but the value written
 					// back goes to a local copy and is not returned to the caller.
-					return CertificateInterop.CertApi.CryptVerifyDetachedMessageSignature(ref pVerifyPara, dwSignerIndex, pSig, sig.Length, 1, &ppMsg, &cbMsg, &lppSignerCert);
+					return nsoftware.Sys.Internal.Private.SecurityInterop.CryptVerifyDetachedMessageSignature(ref pVerifyPara, dwSignerIndex, pSig, sig.Length, 1, &ppMsg, &cbMsg, &lppSignerCert);
 				}
 			}
 		}
@@ -65,12 +65,12 @@ namespace nsoftware.Sys.Internal.Public {
 
 								// The first call passes a null output buffer to learn the required
 								// size; the second fills the buffer.
-								bool result = CertificateInterop.CertApi.CryptEncryptMessage(&encryptParams, recCerts.Length, lpRecCert, lpBlockToEncrypt, blockToEncrypt.Length, null, &bytesRequired);
+								bool result = nsoftware.Sys.Internal.Private.SecurityInterop.CryptEncryptMessage(&encryptParams, recCerts.Length, lpRecCert, lpBlockToEncrypt, blockToEncrypt.Length, null, &bytesRequired);
 								if (!result) throw new NSSystemException(RtlLib.FormatLastError());
 
 								byte[] b1 = new byte[bytesRequired];
 								fixed (byte* lpOut = b1) {
-									result = CertificateInterop.CertApi.CryptEncryptMessage(&encryptParams, recCerts.Length, lpRecCert, lpBlockToEncrypt, blockToEncrypt.Length, lpOut, &bytesRequired);
+									result = nsoftware.Sys.Internal.Private.SecurityInterop.CryptEncryptMessage(&encryptParams, recCerts.Length, lpRecCert, lpBlockToEncrypt, blockToEncrypt.Length, lpOut, &bytesRequired);
 									if (!result) throw new NSSystemException(RtlLib.FormatLastError());
 								}
 
@@ -87,7 +87,7 @@ namespace nsoftware.Sys.Internal.Public {
 					for (int i = 0; i < certCont.Length; i++) {
 						if ((IntPtr)certCont[i] != IntPtr.Zero) {
 							WinSSL.CertFreeCertificateContext(recCerts[i]);
-							CertificateInterop.CertApi.CertFreeCertificateContext(certCont[i]);
+							nsoftware.Sys.Internal.Private.SecurityInterop.CertFreeCertificateContext(certCont[i]);
 							certCont[i] = null;
 						}
 					}
@@ -108,12 +108,12 @@ namespace nsoftware.Sys.Internal.Public {
 					decryptParams.CertStore = (void**)&certStorePtr;
 					// Size query first, then decryption into a buffer of that size; the output is
 					// trimmed to the final reported length.
-					bool result = CertificateInterop.CertApi.CryptDecryptMessage(&decryptParams, lpDecodedMessage, decodedMessage.Length, null, &bytesRequired, null);
+					bool result = nsoftware.Sys.Internal.Private.SecurityInterop.CryptDecryptMessage(&decryptParams, lpDecodedMessage, decodedMessage.Length, null, &bytesRequired, null);
 					if (!result)throw new NSSystemException(RtlLib.GetLastError() + ": " + RtlLib.FormatLastError());
 
 					byte[] b = new byte[bytesRequired];
 					fixed (byte* lpOut = b) {
-						result = CertificateInterop.CertApi.CryptDecryptMessage(&decryptParams, lpDecodedMessage, decodedMessage.Length, lpOut, &bytesRequired, null);
+						result = nsoftware.Sys.Internal.Private.SecurityInterop.CryptDecryptMessage(&decryptParams, lpDecodedMessage, decodedMessage.Length, lpOut, &bytesRequired, null);
 						if (!result)throw new NSSystemException(RtlLib.GetLastError() + ": " + RtlLib.FormatLastError());
 					}
 
@@ -124,7 +124,7 @@ namespace nsoftware.Sys.Internal.Public {
 		}
 
 		// CryptSignHash
-		internal unsafe static byte[] SignHash(byte[] toSign, IntPtr certHandle, int hashAlgorithm) {
+		public unsafe static byte[] SignHash(byte[] toSign, IntPtr certHandle, int hashAlgorithm) {
 				bool freeProv = true;
 				IntPtr hProv = IntPtr.Zero;
 				IntPtr hHash = IntPtr.Zero;
@@ -138,13 +138,13 @@ namespace nsoftware.Sys.Internal.Public {
 						throw new NSSystemException(RtlLib.GetLastError() + ": " + RtlLib.FormatLastError());
 					}
 
-					result = CertificateInterop.CertApi.CryptCreateHash(hProv, hashAlgorithm, IntPtr.Zero, 0, ref hHash);
+					result = nsoftware.Sys.Internal.Private.SecurityInterop.CryptCreateHash(hProv, hashAlgorithm, IntPtr.Zero, 0, ref hHash);
 					if (!result) {
 						throw new NSSystemException(RtlLib.GetLastError() + ": " + RtlLib.FormatLastError());
 					}
 
 					fixed (byte* lpToSign = toSign) {
-						result = CertificateInterop.CertApi.CryptHashData(hHash, lpToSign, toSign.Length, 0);
+						result = nsoftware.Sys.Internal.Private.SecurityInterop.CryptHashData(hHash, lpToSign, toSign.Length, 0);
 						if (!result) {
 							throw new NSSystemException(RtlLib.GetLastError() + ": " + RtlLib.FormatLastError());
 						}
@@ -153,7 +153,7 @@ namespace nsoftware.Sys.Internal.Public {
 					int sigSize = 0;
 
 					// A size query with a null buffer; a reported size of 0 is treated as failure.
-					result = CertificateInterop.CertApi.CryptSignHash(hHash, keyType, IntPtr.Zero, 0, null, ref sigSize);
+					result = nsoftware.Sys.Internal.Private.SecurityInterop.CryptSignHash(hHash, keyType, IntPtr.Zero, 0, null, ref sigSize);
 					if (!result) {
 						throw new NSSystemException(RtlLib.GetLastError() + ": " + RtlLib.FormatLastError());
 					}
@@ -161,7 +161,7 @@ namespace nsoftware.Sys.Internal.Public {
 
 					byte[] sig = new byte[sigSize];
 					fixed (byte* lpSig = sig) {
-						result = CertificateInterop.CertApi.CryptSignHash(hHash, keyType, IntPtr.Zero, 0, lpSig, ref sigSize);
+						result = nsoftware.Sys.Internal.Private.SecurityInterop.CryptSignHash(hHash, keyType, IntPtr.Zero, 0, lpSig, ref sigSize);
 						if (!result) {
 							throw new NSSystemException(RtlLib.GetLastError() + ": " + RtlLib.FormatLastError());
 						}
@@ -182,7 +182,7 @@ namespace nsoftware.Sys.Internal.Public {
 					return sig;
 				} finally {
 					if (hHash != IntPtr.Zero) {
-						CertificateInterop.CertApi.CryptDestroyHash(hHash);
+						nsoftware.Sys.Internal.Private.SecurityInterop.CryptDestroyHash(hHash);
 					}
 
 					if (hProv != IntPtr.Zero && freeProv) {

@@ -2,24 +2,25 @@ using System;
 using System.ComponentModel;
 using nsoftware.Sys.Internal.Public;
 using CertificateInterop;
+using nsoftware.Sys.Internal.Private;
 
 namespace nsoftware.Sys.Internal.Public
 {
 	/// <summary>
 	/// Static wrappers for certificate creation, signing, PFX export and chain walking, all
-	/// forwarding to NativeCertMgr.
+	/// forwarding to CryptHelper.
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public class CertMgrLib
 	{
 		public static void SetCertInfoSignatureAlg(byte[] szOID, ref CERT_INFO certInfo)
 		{
-			NativeCertMgr.SetCertInfoSignatureAlg(szOID,  ref certInfo);
+			CryptHelper.SetSignatureAlgorithm(szOID,  ref certInfo);
 		}
 		
 		public static void CryptExportPublicKeyInfo(int cbPKInfo, IntPtr hCryptProv, int dwKeyType, ref CERT_PUBLIC_KEY_INFO certPubKeyInfo)
 		{
-			NativeCertMgr.ExportPublicKeyInfo(cbPKInfo, hCryptProv,  dwKeyType, ref certPubKeyInfo);
+			CryptHelper.ExportPublicKeyInfo(cbPKInfo, hCryptProv,  dwKeyType, ref certPubKeyInfo);
 		} 
 		
 		/// <summary>
@@ -27,11 +28,11 @@ namespace nsoftware.Sys.Internal.Public
 		/// </summary>
 		public static void CertSetCertificateContextProperty(String container, String CSP, uint flags, int keyType, IntPtr pcc)
 		{
-			NativeCertMgr.SetKeyProviderInfo(container, CSP, flags, keyType, pcc);
+			CryptHelper.SetKeyProvInfo(container, CSP, flags, keyType, pcc);
 		}
 		public static void CertSetCertificateContextProperty(String container, String CSP, uint flags, int keyType, uint provType, IntPtr pcc)
 		{
-			NativeCertMgr.SetKeyProviderInfo(container, CSP, flags, keyType, provType, pcc);
+			CryptHelper.SetKeyProvInfo(container, CSP, flags, keyType, provType, pcc);
 		}
 		/// <summary>
 		/// certBuf receives the encoded certificate, and dwCertLen is passed by ref so the helper
@@ -39,15 +40,15 @@ namespace nsoftware.Sys.Internal.Public
 		/// </summary>
 		public static void CryptSignAndEncodeCertificate(IntPtr provider, int keyType, CERT_INFO certInfo, CRYPT_ALGORITHM_IDENTIFIER sigAlg, byte[] certBuf, ref int dwCertLen)
 		{
-			NativeCertMgr.SignAndEncodeCertificate(provider, keyType, certInfo, sigAlg, certBuf, ref dwCertLen);
+			CryptHelper.SignAndEncodeCertificate(provider, keyType, certInfo, sigAlg, certBuf, ref dwCertLen);
 		}
 		public static CRYPT_ALGORITHM_IDENTIFIER GetSignatureAlgorithm(IntPtr pcc)
 		{
-			return NativeCertMgr.GetSignatureAlgorithm(pcc);
+			return CryptHelper.GetSignatureAlgorithm(pcc);
 		}
 		public static CRYPT_BLOB GetIssuerBlob(IntPtr pcc)
 		{
-			return NativeCertMgr.GetIssuerBlob(pcc);
+			return CryptHelper.GetIssuerBlob(pcc);
 		}
 
 		/// <summary>
@@ -56,17 +57,17 @@ namespace nsoftware.Sys.Internal.Public
 		/// </summary>
 		public static void CryptSignAndEncodeCertificate(IntPtr provider, int keyType, byte[] szOID, CERT_REQUEST_INFO CertReqInfo, byte[] certBuf, ref int cbCSR)
 		{
-			NativeCertMgr.SignAndEncodeRequest(provider, keyType, szOID, CertReqInfo, certBuf, ref cbCSR);
+			CryptHelper.SignAndEncodeRequest(provider, keyType, szOID, CertReqInfo, certBuf, ref cbCSR);
 		}
 		
 		public static byte[] GetPFXExportCertStore(int pubKeyLen, IntPtr hCertStore, CRYPT_BLOB blob, string password, uint flags)
 		{
-			return NativeCertMgr.ExportPfxStore(pubKeyLen, hCertStore, blob, password, flags);
+			return CryptHelper.ExportPublicKeyInfoEx(pubKeyLen, hCertStore, blob, password, flags);
 		}
 
 		public static CERT_REQUEST_INFO SetCSR(byte[] toBeSigned)
 		{
-			return NativeCertMgr.DecodeRequestInfo(toBeSigned);
+			return CryptHelper.ReadRequestInfo(toBeSigned);
 		}
 
 		/// <summary>
@@ -74,22 +75,22 @@ namespace nsoftware.Sys.Internal.Public
 		/// </summary>
 		public static IntPtr GetChainContext(IntPtr pcc)
 		{
-			return NativeCertMgr.GetChainContext(pcc, 0);
+			return CryptHelper.GetChainContext(pcc, 0);
 		}
 
 		public static IntPtr GetChainContext(IntPtr pcc, int flags)
 		{
-			return NativeCertMgr.GetChainContext(pcc, flags);
+			return CryptHelper.GetChainContext(pcc, flags);
 		}
 		
 		public static IntPtr GetChain(IntPtr pChainContext)
 		{
-			return NativeCertMgr.GetChain(pChainContext);
+			return CryptHelper.GetChain(pChainContext);
 		}
 
 		public static int GetChainCount(IntPtr pChainContext)
 		{
-			return NativeCertMgr.GetChainCount(pChainContext);
+			return CryptHelper.GetChainCount(pChainContext);
 		}
 	
 		/// <summary>
@@ -98,22 +99,22 @@ namespace nsoftware.Sys.Internal.Public
 		/// </summary>
 		public static IntPtr GetNextChain(IntPtr chain)
 		{
-			return NativeCertMgr.GetNextChain(chain);
+			return CryptHelper.PointerPastHeader(chain);
 		}
 
 		public static IntPtr GetChainElem(IntPtr pChain)
 		{
-			return NativeCertMgr.GetChainElement(pChain);
+			return CryptHelper.GetChainElement(pChain);
 		}
     
 		public static int GetChainElemCount(IntPtr pChain)
 		{
-			return NativeCertMgr.GetChainElementCount(pChain);
+			return CryptHelper.GetChainElementCount(pChain);
 		}
 
 		public static IntPtr GetCertContext(IntPtr pElem)
 		{
-			return NativeCertMgr.GetCertContext(pElem);
+			return CryptHelper.GetCertContext(pElem);
 		}
     
 		/// <summary>
@@ -122,17 +123,17 @@ namespace nsoftware.Sys.Internal.Public
 		/// </summary>
 		public static IntPtr GetNextChainElem(IntPtr elem)
 		{
-			return NativeCertMgr.GetNextChainElement(elem);
+			return CryptHelper.PointerPastEntry(elem);
 		}
 
 		public static CERT_TRUST_STATUS GetTrustStatus(IntPtr pChainContext)
 		{
-			return NativeCertMgr.GetTrustStatus(pChainContext);
+			return CryptHelper.GetTrustStatus(pChainContext);
 		}
 
 		public static IntPtr GetCertInfo(IntPtr cert)
 		{
-			return NativeCertMgr.GetCertInfo(cert);
+			return CryptHelper.GetCertInfo(cert);
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using nsoftware.Sys.Internal.Public;
 using CertificateInterop;
+using nsoftware.Sys.Internal.Private;
 
 namespace nsoftware.Sys.Internal.Public
 {
@@ -228,24 +229,24 @@ namespace nsoftware.Sys.Internal.Public
 			switch (Environment.OSVersion.Platform)
 			{
 				case PlatformID.WinCE:
-					DeleteSecurityContext = new DeleteSecurityContextDelegate(CertApi.CeDeleteSecurityContext);
-					DecryptMessage = new DecryptMessageDelegate(CertApi.CeDecryptMessage);
-					EncryptMessage = new EncryptMessageDelegate(CertApi.CeEncryptMessage);
-					ApplyControlToken = new ApplyControlTokenDelegate(CertApi.CeApplyControlToken);
+					DeleteSecurityContext = new DeleteSecurityContextDelegate(SecurityInterop.DeleteSecurityContextSecur32);
+					DecryptMessage = new DecryptMessageDelegate(SecurityInterop.UnsealMessageSecur32);
+					EncryptMessage = new EncryptMessageDelegate(SecurityInterop.SealMessageSecur32);
+					ApplyControlToken = new ApplyControlTokenDelegate(SecurityInterop.ApplyControlTokenSecur32);
 					break;
 				case PlatformID.Win32Windows:
-					DeleteSecurityContext = new DeleteSecurityContextDelegate(CertApi.Win9xDeleteSecurityContext);
-					DecryptMessage = new DecryptMessageDelegate(CertApi.Win9xDecryptMessage);
-					EncryptMessage = new EncryptMessageDelegate(CertApi.Win9xEncryptMessage);
-					ApplyControlToken = new ApplyControlTokenDelegate(CertApi.Win9xApplyControlToken);
+					DeleteSecurityContext = new DeleteSecurityContextDelegate(SecurityInterop.DeleteSecurityContextSchannel);
+					DecryptMessage = new DecryptMessageDelegate(SecurityInterop.UnsealMessageSchannel);
+					EncryptMessage = new EncryptMessageDelegate(SecurityInterop.SealMessageSchannel);
+					ApplyControlToken = new ApplyControlTokenDelegate(SecurityInterop.ApplyControlTokenSchannel);
 					break;
 				case PlatformID.Win32NT:
 				// Unknown platform values fall through to the NT entry points along with Win32NT.
 				default:
-					DeleteSecurityContext = new DeleteSecurityContextDelegate(CertApi.NtDeleteSecurityContext);
-					DecryptMessage = new DecryptMessageDelegate(CertApi.NtDecryptMessage);
-					EncryptMessage = new EncryptMessageDelegate(CertApi.NtEncryptMessage);
-					ApplyControlToken = new ApplyControlTokenDelegate(CertApi.NtApplyControlToken);
+					DeleteSecurityContext = new DeleteSecurityContextDelegate(SecurityInterop.DeleteSecurityContextSecurityDll);
+					DecryptMessage = new DecryptMessageDelegate(SecurityInterop.DecryptMessageSecurityDll);
+					EncryptMessage = new EncryptMessageDelegate(SecurityInterop.EncryptMessageSecurityDll);
+					ApplyControlToken = new ApplyControlTokenDelegate(SecurityInterop.ApplyControlTokenSecurityDll);
 					break;
 			}
 
@@ -253,27 +254,27 @@ namespace nsoftware.Sys.Internal.Public
 			// gets the Nt crypt entry points. This differs from the SSPI switch above.
 			if (Environment.OSVersion.Platform == PlatformID.WinCE)
 			{
-				CryptAcquireContext = new CryptAcquireContextDelegate(CertApi.CeCryptAcquireContext);
-				CryptReleaseContext = new CryptReleaseContextDelegate(CertApi.CeCryptReleaseContext);
-				CryptGenKey = new CryptGenKeyDelegate(CertApi.CeCryptGenKey);
-				CryptDestroyKey = new CryptDestroyKeyDelegate(CertApi.CeCryptDestroyKey);
-				CryptGetProvParam = new CryptGetProvParamDelegate(CertApi.CeCryptGetProvParam);
-				CryptGetKeyParam = new CryptGetKeyParamDelegate(CertApi.CeCryptGetKeyParam);
-				CryptGetUserKey = new CryptGetUserKeyDelegate(CertApi.CeCryptGetUserKey);
-				CryptExportKey = new CryptExportKeyDelegate(CertApi.CeCryptExportKey);
-				CryptImportKey = new CryptImportKeyDelegate(CertApi.CeCryptImportKey);
+				CryptAcquireContext = new CryptAcquireContextDelegate(SecurityInterop.CryptAcquireContextCoredll);
+				CryptReleaseContext = new CryptReleaseContextDelegate(SecurityInterop.CryptReleaseContextCoredll);
+				CryptGenKey = new CryptGenKeyDelegate(SecurityInterop.CryptGenKeyCoredll);
+				CryptDestroyKey = new CryptDestroyKeyDelegate(SecurityInterop.CryptDestroyKeyCoredll);
+				CryptGetProvParam = new CryptGetProvParamDelegate(SecurityInterop.CryptGetProvParamCoredll);
+				CryptGetKeyParam = new CryptGetKeyParamDelegate(SecurityInterop.CryptGetKeyParamCoredll);
+				CryptGetUserKey = new CryptGetUserKeyDelegate(SecurityInterop.CryptGetUserKeyCoredll);
+				CryptExportKey = new CryptExportKeyDelegate(SecurityInterop.CryptExportKeyCoredll);
+				CryptImportKey = new CryptImportKeyDelegate(SecurityInterop.CryptImportKeyCoredll);
 			}
 			else
 			{
-				CryptAcquireContext = new CryptAcquireContextDelegate(CertApi.NtCryptAcquireContext);
-				CryptReleaseContext = new CryptReleaseContextDelegate(CertApi.NtCryptReleaseContext);
-				CryptGenKey = new CryptGenKeyDelegate(CertApi.NtCryptGenKey);
-				CryptDestroyKey = new CryptDestroyKeyDelegate(CertApi.NtCryptDestroyKey);
-				CryptGetProvParam = new CryptGetProvParamDelegate(CertApi.NtCryptGetProvParam);
-				CryptGetKeyParam = new CryptGetKeyParamDelegate(CertApi.NtCryptGetKeyParam);
-				CryptGetUserKey = new CryptGetUserKeyDelegate(CertApi.NtCryptGetUserKey);
-				CryptExportKey = new CryptExportKeyDelegate(CertApi.NtCryptExportKey);
-				CryptImportKey = new CryptImportKeyDelegate(CertApi.NtCryptImportKey);
+				CryptAcquireContext = new CryptAcquireContextDelegate(SecurityInterop.CryptAcquireContextAdvapi);
+				CryptReleaseContext = new CryptReleaseContextDelegate(SecurityInterop.CryptReleaseContextAdvapi);
+				CryptGenKey = new CryptGenKeyDelegate(SecurityInterop.CryptGenKeyAdvapi);
+				CryptDestroyKey = new CryptDestroyKeyDelegate(SecurityInterop.CryptDestroyKeyAdvapi);
+				CryptGetProvParam = new CryptGetProvParamDelegate(SecurityInterop.CryptGetProvParamAdvapi);
+				CryptGetKeyParam = new CryptGetKeyParamDelegate(SecurityInterop.CryptGetKeyParamAdvapi);
+				CryptGetUserKey = new CryptGetUserKeyDelegate(SecurityInterop.CryptGetUserKeyAdvapi);
+				CryptExportKey = new CryptExportKeyDelegate(SecurityInterop.CryptExportKeyAdvapi);
+				CryptImportKey = new CryptImportKeyDelegate(SecurityInterop.CryptImportKeyAdvapi);
 			}
 		}
 
@@ -281,17 +282,17 @@ namespace nsoftware.Sys.Internal.Public
 
 		public static bool CertCloseStore(IntPtr hCertStore, int dwFlags)
 		{
-			return CertApi.CertCloseStore(hCertStore, dwFlags);
+			return SecurityInterop.CertCloseStore(hCertStore, dwFlags);
 		}
 
 		public static IntPtr CertCreateCertificateContext(int dwCertEncodingType,	byte[] pbCertEncoded,	int cbCertEncoded)
 		{
-			return CertApi.CertCreateCertificateContext(dwCertEncodingType, pbCertEncoded, cbCertEncoded);
+			return SecurityInterop.CertCreateCertificateContext(dwCertEncodingType, pbCertEncoded, cbCertEncoded);
 		}
 
 		public static bool CryptDecodeObject(int dwCertEncodingType, int lpszStructType, byte[] pbEncoded, int cbEncoded, int dwFlags, byte[] pvStructInfo, ref int pcbStructInfo)
 		{
-			return CertApi.CryptDecodeObject(dwCertEncodingType, lpszStructType, pbEncoded,  cbEncoded, dwFlags, pvStructInfo, ref pcbStructInfo);
+			return SecurityInterop.CryptDecodeObject(dwCertEncodingType, lpszStructType, pbEncoded,  cbEncoded, dwFlags, pvStructInfo, ref pcbStructInfo);
 		}
 
 		public static bool CertAddCertificateContextToStore(IntPtr hCertStore, IntPtr pCertContext, int dwAddDisposition)
@@ -300,13 +301,13 @@ namespace nsoftware.Sys.Internal.Public
 			{
 				// The null last argument means no copy of the added context is handed back. The
 				// caller keeps ownership of pCertContext only.
-				return CertApi.CertAddCertificateContextToStore(hCertStore, (CERT_CONTEXT*)(void*)pCertContext, dwAddDisposition, null);
+				return SecurityInterop.CertAddCertificateContextToStore(hCertStore, (CERT_CONTEXT*)(void*)pCertContext, dwAddDisposition, null);
 			}
 		}
 
 		public static bool CertDeleteCertificateFromStore(IntPtr CertContext)
 		{
-			return CertApi.CertDeleteCertificateFromStore(CertContext);
+			return SecurityInterop.CertDeleteCertificateFromStore(CertContext);
 		}
 
 		public static IntPtr CertDuplicateCertificateContext(IntPtr certContext)
@@ -315,13 +316,13 @@ namespace nsoftware.Sys.Internal.Public
 			{
 				// The returned context is a new reference and must be released with
 				// CertFreeCertificateContext.
-				return (IntPtr)(void*)CertApi.CertDuplicateCertificateContext((CERT_CONTEXT*)(void*)certContext);
+				return (IntPtr)(void*)SecurityInterop.CertDuplicateCertificateContext((CERT_CONTEXT*)(void*)certContext);
 			}
 		}
 
 		public static bool CertEnumSystemStore(int dwFlags, IntPtr pvSystemStoreLocationPara, IntPtr pvArg, StoreEnumCallbackDelegate pfnEnum)
 		{
-			return CertApi.CertEnumSystemStore( dwFlags, pvSystemStoreLocationPara, pvArg, pfnEnum );
+			return SecurityInterop.CertEnumSystemStore( dwFlags, pvSystemStoreLocationPara, pvArg, pfnEnum );
 		}
 
 		public static IntPtr CertFindCertificateInStore(IntPtr hCertStore, int dwCertEncodingType, int dwFindFlags, int dwFindType, IntPtr pvFindPara, IntPtr pPrevCertContext)
@@ -331,20 +332,20 @@ namespace nsoftware.Sys.Internal.Public
 				// CryptoAPI frees pPrevCertContext on each call. Pass the previous result back to
 				// continue enumerating, and do not free it separately. Pass IntPtr.Zero to start
 				// from the first certificate.
-				return (IntPtr)(void*)CertApi.CertFindCertificateInStore(hCertStore, dwCertEncodingType, dwFindFlags, dwFindType, pvFindPara, (CERT_CONTEXT*)(void*)pPrevCertContext);
+				return (IntPtr)(void*)SecurityInterop.CertFindCertificateInStore(hCertStore, dwCertEncodingType, dwFindFlags, dwFindType, pvFindPara, (CERT_CONTEXT*)(void*)pPrevCertContext);
 			}
 		}
 
 		public static void CertFreeCertificateChain(IntPtr pChainContext)
 		{
-			CertApi.CertFreeCertificateChain(pChainContext);
+			SecurityInterop.CertFreeCertificateChain(pChainContext);
 		}
 
 		public static int CertFreeCertificateContext(IntPtr certContext)
 		{
 			unsafe
 			{
-				return CertApi.CertFreeCertificateContext((CERT_CONTEXT*)(void*)certContext);
+				return SecurityInterop.CertFreeCertificateContext((CERT_CONTEXT*)(void*)certContext);
 			}
 		}
 
@@ -352,18 +353,18 @@ namespace nsoftware.Sys.Internal.Public
 		{
 			unsafe
 			{
-				return CertApi.CertGetCertificateContextProperty((CERT_CONTEXT*)(void*)pCertContext, dwPropId, pvData, ref pcbData);
+				return SecurityInterop.CertGetCertificateContextProperty((CERT_CONTEXT*)(void*)pCertContext, dwPropId, pvData, ref pcbData);
 			}
 		}
 
 		public static IntPtr CertOpenStore(int lpszStoreProvider, int dwEncodingType, IntPtr hCryptProv, int dwFlags, string pvPara)
 		{
-			return CertApi.CertOpenStore(lpszStoreProvider, dwEncodingType, hCryptProv, dwFlags, pvPara);
+			return SecurityInterop.CertOpenStore(lpszStoreProvider, dwEncodingType, hCryptProv, dwFlags, pvPara);
 		}
 
 		public static bool CertSetCertificateContextProperty(IntPtr storeCertificate, uint provType, uint keyFlags, char[] wszContainer)
 		{
-			return CertApi.CertSetCertificateContextProperty(storeCertificate, provType, keyFlags, wszContainer);
+			return SecurityInterop.SetKeyProvInfo(storeCertificate, provType, keyFlags, wszContainer);
 		}
 
 		public static bool CryptAcquireCertificatePrivateKey(IntPtr pCert, int dwFlags, ref IntPtr hCryptProv, ref int pdwKeySpec, ref bool pfCallerFreeProv)
@@ -372,13 +373,13 @@ namespace nsoftware.Sys.Internal.Public
 			{
 				// The null argument fills the reserved parameter. When pfCallerFreeProv comes back
 				// true, the caller must release hCryptProv.
-				return CertApi.CryptAcquireCertificatePrivateKey((CERT_CONTEXT*)(void*)pCert, dwFlags, null, ref hCryptProv, ref pdwKeySpec, ref pfCallerFreeProv);
+				return SecurityInterop.CryptAcquireCertificatePrivateKey((CERT_CONTEXT*)(void*)pCert, dwFlags, null, ref hCryptProv, ref pdwKeySpec, ref pfCallerFreeProv);
 			}
 		}
 
 		public static string CryptFindOIDInfoReturnString(uint dwKeyType, byte[] pvKey, int dwGroupId)
 		{
-			return CertApi.CryptFindOIDInfoReturnString(dwKeyType, pvKey, dwGroupId);
+			return SecurityInterop.CryptFindOIDInfoReturnString(dwKeyType, pvKey, dwGroupId);
 		}
 
 		public static bool PFXExportCertStore(IntPtr hCertStore, CRYPT_BLOB blob, string password, uint flags)
@@ -387,7 +388,7 @@ namespace nsoftware.Sys.Internal.Public
 			{
 				// blob is a by-value copy, so &blob points at this method's local. Any size or
 				// data the call writes into the struct is not seen by the caller's CRYPT_BLOB.
-				return CertApi.PFXExportCertStore(hCertStore, (void*)&blob, password, null, flags);
+				return SecurityInterop.PFXExportCertStoreEx(hCertStore, (void*)&blob, password, null, flags);
 			}
 		}
 
