@@ -134,7 +134,7 @@ namespace Tests
         }
 
         [Fact]
-        public void RefusesAnEmptyDocument()
+        public void RefusesANullDocumentOrType()
         {
             DocumentBundler documents = new DocumentBundler();
             Assert.Throws<java.io.IOException>(() => documents.Add((string)null, "pdf"));

@@ -31,7 +31,7 @@ namespace ZenleMex.com.brisavel {
         public string user_name;
         
         /// <summary>
-        /// The MD5 hash of the password in lower-case hex, as the server compares it.
+        /// The password, plain or as its MD5 hash in lower-case hex.
         /// </summary>
         public string password;
         
