@@ -3,7 +3,7 @@
 #pragma warning disable
 using System; using System.Collections; using System.Windows.Forms; using System.Drawing; using System.Reflection; using System.Runtime.InteropServices; using System.Security.Cryptography; using System.IO; namespace App.Certificates
 { internal sealed class CryptoUtil
-  { private static PatternMatcher cipherPattern = new PatternMatcher("((?:3|triple)?des|aes|rc2)((?<=aes)128|192|256)?(?:(?<=(?:3|triple)des)-ede)?(?:-(cbc|ecb))?", 4);
+  { private static RegexMatcher cipherPattern = new RegexMatcher("((?:3|triple)?des|aes|rc2)((?<=aes)128|192|256)?(?:(?<=(?:3|triple)des)-ede)?(?:-(cbc|ecb))?", 4);
     /// <summary>
     /// The shift is done on the unsigned value so zeros fill the high bits. For example, -1 shifted
     /// right by 28 gives 15, not -1.
@@ -27,7 +27,7 @@ using System; using System.Collections; using System.Windows.Forms; using System
     /// 1, not the full name. Any mode or size suffix is therefore not passed on, and callers must
     /// set Mode and KeySize themselves.
     /// </summary>
-    public static SymmetricAlgorithm CreateSymmetricAlgorithm(string name) { CipherMatch match = cipherPattern.kO(name); if (match.kl()) return CryptoProvider.GetDefaultProvider().CreateSymmetricAlgorithm(match.kI(1)); throw new CryptographicException("Symmetric algorithm \"" + name + "\" is not supported."); }
+    public static SymmetricAlgorithm CreateSymmetricAlgorithm(string name) { MatchResults match = cipherPattern.Match(name); if (match.kl()) return CryptoProvider.GetDefaultProvider().CreateSymmetricAlgorithm(match.kI(1)); throw new CryptographicException("Symmetric algorithm \"" + name + "\" is not supported."); }
     /// <summary>
     /// A provider that rejects the name returns null here instead of throwing, so callers must
     /// handle null. Only CryptographicException is swallowed; other exceptions still propagate.
@@ -116,7 +116,7 @@ using System; using System.Collections; using System.Windows.Forms; using System
     /// treated as a type name to load by reflection. Other object types, including null, leave the
     /// current provider unchanged. The change is process-wide and not synchronized.
     /// </summary>
-    public static void SetDefaultProvider(object provider) { if (provider is CryptoProvider) CryptoProvider.defaultProvider = (CryptoProvider)provider; else if (provider is string) { string name = (string)provider; if (name == null || name.Length == 0 || ByteSegments.Jf(name, DefaultCryptoProvider.DefaultProviderName)) CryptoProvider.defaultProvider = new DefaultCryptoProvider(); else if (ByteSegments.Jf(name, "/n software Default FIPS-Compliant Crypto Provider")) CryptoProvider.defaultProvider = new FipsCryptoProvider(); else try { CryptoProvider.defaultProvider = new ReflectedCryptoProvider(name); } catch (Exception ex) { throw new EngineException(ex, 202, "Could not set default crypto provider: " + EngineException.FormatMessage(ex)); } } }
+    public static void SetDefaultProvider(object provider) { if (provider is CryptoProvider) CryptoProvider.defaultProvider = (CryptoProvider)provider; else if (provider is string) { string name = (string)provider; if (name == null || name.Length == 0 || ByteSegments.EqualsIgnoreCase(name, DefaultCryptoProvider.DefaultProviderName)) CryptoProvider.defaultProvider = new DefaultCryptoProvider(); else if (ByteSegments.EqualsIgnoreCase(name, "/n software Default FIPS-Compliant Crypto Provider")) CryptoProvider.defaultProvider = new FipsCryptoProvider(); else try { CryptoProvider.defaultProvider = new ReflectedCryptoProvider(name); } catch (Exception ex) { throw new EngineException(ex, 202, "Could not set default crypto provider: " + EngineException.FormatMessage(ex)); } } }
     public static CryptoProvider GetDefaultProvider() { return CryptoProvider.defaultProvider; }
     public static CryptoProvider CreateProvider(bool fipsCompliant) { if (fipsCompliant) return new FipsCryptoProvider(); else return new DefaultCryptoProvider(); }
     /// <summary>
@@ -185,8 +185,8 @@ using System; using System.Collections; using System.Windows.Forms; using System
       if (lower.Equals("sha1") || lower.Equals("sha-1")) return new Sha1Hash();
       if (lower.Equals("md2")) return new Md2Hash();
       if (lower.Equals("md4")) return new Md4Hash();
-      if (lower.Equals("md5")) return new Md5Hash();
-      if (lower.Equals("md5sha1")) return new Md5Sha1Hash();
+      if (lower.Equals("md5")) return new Md5Hasher();
+      if (lower.Equals("md5sha1")) return new CombinedHasher();
       if (lower.Equals("sha224") || lower.Equals("sha-224")) return new Sha224Hash();
       if (lower.Equals("sha256") || lower.Equals("sha-256")) return new Sha256Hash();
       if (lower.Equals("sha384") || lower.Equals("sha-384")) return new Sha384Hash();
@@ -212,8 +212,8 @@ using System; using System.Collections; using System.Windows.Forms; using System
     { string lower = name.ToLower();
       if (lower.Equals("aes")) return new AesCore();
       if (lower.Equals("3des") || lower.Equals("tripledes")) return new TripleDesAlgorithm();
-      if (lower.Equals("des")) return new DesCore();
-      if (lower.Equals("rc2")) return new Rc2Algorithm();
+      if (lower.Equals("des")) return new CheckedDes();
+      if (lower.Equals("rc2")) return new BlockCipher();
       throw new CryptographicException("Could not create symmetric algorithm: \"" + name + "\" not supported.");
     }
   }
@@ -278,8 +278,8 @@ using System; using System.Collections; using System.Windows.Forms; using System
     /// </summary>
     public override HashAlgorithm CreateTlsHashAlgorithm(string name)
     { string lower = name.ToLower();
-      if (lower.Equals("md5")) return new Md5Hash();
-      if (lower.Equals("md5sha1")) return new Md5Sha1Hash();
+      if (lower.Equals("md5")) return new Md5Hasher();
+      if (lower.Equals("md5sha1")) return new CombinedHasher();
       return this.CreateHashAlgorithm(name);
     }
     public override KeyedHashAlgorithm CreateKeyedHashAlgorithm(string name)

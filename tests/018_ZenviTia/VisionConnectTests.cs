@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Microsoft.Win32;
 using Xunit;
 
@@ -29,9 +31,11 @@ namespace Tests
     public class VisionConnectTests : IClassFixture<VisionConnectFixture>
     {
         private readonly ZenviTia.VisionConnect vc = new ZenviTia.VisionConnect();
+        private readonly VisionConnectFixture fx;
 
         public VisionConnectTests(VisionConnectFixture fixture)
         {
+            fx = fixture;
         }
 
         [Fact]
@@ -57,6 +61,9 @@ namespace Tests
             int first = int.Parse(vc.submit_request("C100", "Acme Dental", "bob", "support", "Printing", "Invoices do not print"));
             int second = int.Parse(vc.submit_request("C100", "bob", "support", "Backup", "Backup fails"));
             Assert.Equal(first + 1, second);
+            XElement filed = XDocument.Load(fx.Site.StoreFile).Root.Elements("request").Single(r => (string)r.Element("id") == second.ToString());
+            Assert.Equal("Acme Dental", (string)filed.Element("company"));
+            Assert.Equal("Backup fails", (string)filed.Element("detail"));
         }
 
         [Fact]

@@ -54,6 +54,8 @@ namespace Tests
             Put("visionupdate/source/taxtable/newtables.on", new byte[] { 49 });
             Site.PointSetting(typeof(VisionUpdate.update), "VisionUpdate.Properties.Settings", "VisionUpdate_vconnect_VConnect");
 
+            try { using (new TcpClient("127.0.0.1", 80)) throw new InvalidOperationException("127.0.0.1:80 is taken by another server"); }
+            catch (SocketException) { }
             ProcessStartInfo psi = new ProcessStartInfo("python3", "-m http.server 80 --bind 127.0.0.1 --directory \"" + Site.Files + "\"");
             psi.UseShellExecute = false;
             psi.RedirectStandardError = true;
@@ -91,8 +93,8 @@ namespace Tests
 
         public void Dispose()
         {
-            web.Kill();
-            web.WaitForExit();
+            if (!web.HasExited)
+                web.Kill();
             Site.Dispose();
         }
     }
@@ -100,7 +102,8 @@ namespace Tests
     /// <summary>
     /// Runs the updater window from its folder as Main does, answering its dialogs like a user: message boxes are
     /// noted and closed, the account dialog is confirmed as filled, the release and the licence are accepted and
-    /// the offered modules are chosen when ChooseModules is set. Whenever no dialog is open, OnIdle gets the window.
+    /// the offered modules are chosen when ChooseModules is set. The window is closed once it offers only "Quit";
+    /// until then, whenever no dialog is open, OnIdle gets it.
     /// </summary>
     public sealed class UpdaterRun
     {
@@ -152,7 +155,11 @@ namespace Tests
                     Press(f, "OK");
                 return;
             }
-            OnIdle(main);
+            LinkLabel link = Field<LinkLabel>(main, "linkLabel1");
+            if (link.Enabled && link.Text == "Quit")
+                main.Close();
+            else
+                OnIdle(main);
         }
 
         public void Run(string updatesDir)
@@ -238,14 +245,11 @@ namespace Tests
             UpdaterRun run = new UpdaterRun();
             run.OnIdle = main =>
             {
-                LinkLabel link = UpdaterRun.Field<LinkLabel>(main, "linkLabel1");
                 if (!clicked && CanCheckUpdates(main))
                 {
                     clicked = true;
                     UpdaterRun.Click(main, "linkLabel1_LinkClicked");
                 }
-                else if (link.Enabled && link.Text == "Quit")
-                    main.Close();
             };
             run.Run(updates);
             Assert.Empty(run.Messages);

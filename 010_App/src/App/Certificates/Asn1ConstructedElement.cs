@@ -20,19 +20,19 @@ namespace App.Certificates {
 
 		public int GetKeepEncoding()
 		{
-			return Children.pk();
+			return Children.GetCount();
 		}
 
 		public Asn1Element GetChild(int index)
 		{
-			return (Asn1Element)Children.kz(index);
+			return (Asn1Element)Children.GetItem(index);
 		}
 
 		protected internal override int DecodeContent(byte[] data, int offset)
 		{
 			while (!isComplete) {
 				Asn1Element child;
-				int count = Children.pk();
+				int count = Children.GetCount();
 				// A child that is still incomplete from an earlier call is resumed rather than
 				// replaced, so partial data can span calls.
 				if ((count > 0) && !(GetChild(count - 1).isComplete)) {

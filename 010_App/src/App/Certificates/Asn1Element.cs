@@ -97,7 +97,7 @@ namespace App.Certificates
 				throw new EngineException(702, "Not implemented.");
 			}
 			if (hasLength && contentLength <= data.Length - offset) {
-				Content = ByteSegments.I(data, offset, contentLength);
+				Content = ByteSegments.CopyRange(data, offset, contentLength);
 				offset += contentLength;
 				isComplete = true;
 			} else {

@@ -57,7 +57,7 @@ namespace App.Certificates {
 				k[i++] = n;
 			}
 			int[] arrayOfInt2 = new int[i];
-			ArrayHelper.f(k, 0, arrayOfInt2, 0, i);
+			ArrayHelper.Copy(k, 0, arrayOfInt2, 0, i);
 			// The first encoded value equals 40*X+Y; for example 42 becomes 1.2. Values of 80 or
 			// more become X≥2, which does not match the standard rule for those.
 			int i1 = arrayOfInt2[1];

@@ -14,12 +14,12 @@ namespace App.Certificates {
 
 		public override void EncodeTo(BerStream stream)
 		{
-			stream.WriteBytes(ByteSegments.kl(this.Text), base.Tag);
+			stream.WriteBytes(ByteSegments.GetBytes(this.Text), base.Tag);
 		}
 
 		protected internal override void OnDecoded()
 		{
-			Text = ByteSegments.kQ(Content);
+			Text = ByteSegments.GetString(Content);
 			base.Tag = tagByte;
 		}
 	}

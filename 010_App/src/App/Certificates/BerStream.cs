@@ -88,7 +88,7 @@ namespace App.Certificates
 			{
 				// Only code 447 (running out of data) means there is no next element. Any other
 				// decoding error is rethrown.
-				if (exc.kl() != 447)
+				if (exc.GetCode() != 447)
 					throw;
 
 				result = false;
@@ -108,7 +108,7 @@ namespace App.Certificates
 				throw new EngineException(447, "No more data.");
 
 			byte[] a = new byte[ContentLength];
-			ArrayHelper.f(Data, Position, a, 0, ContentLength);
+			ArrayHelper.Copy(Data, Position, a, 0, ContentLength);
 
 			Data = a;
 			Length = ContentLength;
@@ -205,7 +205,7 @@ namespace App.Certificates
 					throw new EngineException(447, "No more data.");
 
 				a = new byte[ContentLength];
-				ArrayHelper.f(Data, Position, a, 0, ContentLength);
+				ArrayHelper.Copy(Data, Position, a, 0, ContentLength);
 				Position = Position + ContentLength;
 				return a;
 			}
@@ -275,7 +275,7 @@ namespace App.Certificates
 
 			int[] r = new int[count];
 
-			ArrayHelper.f(components, 0, r, 0, count);
+			ArrayHelper.Copy(components, 0, r, 0, count);
 
 			value = r[1];
 			r[0] = value / 40;
@@ -386,13 +386,13 @@ namespace App.Certificates
 
 				if (start != end)
 				{
-					a[count++] = (int)long.Parse(ByteSegments.V(text, start, end));
+					a[count++] = (int)long.Parse(ByteSegments.Substring(text, start, end));
 				}
 			}
 
 			int[] r = new int[count];
 
-			ArrayHelper.f(a, 0, r, 0, count);
+			ArrayHelper.Copy(a, 0, r, 0, count);
 			return r;
 		}
 

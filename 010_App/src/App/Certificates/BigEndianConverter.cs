@@ -2,11 +2,11 @@ namespace App.Certificates {
 	internal sealed class BigEndianConverter : ByteConverter {
 
 		public sealed override void Write(long value, byte[] buffer, int offset, int length) {
-			ByteSegments.t(value, buffer, offset, length);
+			ByteSegments.WriteUInt(value, buffer, offset, length);
 		}
 
 		public sealed override long Read(byte[] buffer, int offset, int length)  {
-			return ByteSegments.c(buffer, offset, length);
+			return ByteSegments.ReadUInt(buffer, offset, length);
 		}
 	}
 }

@@ -37,9 +37,9 @@ internal sealed class ByteBuilder {
 		// Overwrites from position 0 and discards earlier content. The buffer is replaced only
 		// when the data does not fit.
 		if (buffer.Length > length) {
-			ArrayHelper.f(data, offset, buffer, 0, length);
+			ArrayHelper.Copy(data, offset, buffer, 0, length);
 		} else {
-			buffer = ByteSegments.I(data, offset, length);
+			buffer = ByteSegments.CopyRange(data, offset, length);
 		}
 		count = length;
 		return this;
@@ -51,13 +51,13 @@ internal sealed class ByteBuilder {
 		return SetBytes(data, data.Length);
 	}
 	internal ByteBuilder SetText(String text) {
-		return SetAllBytes(ByteSegments.JR(text, encoding));
+		return SetAllBytes(ByteSegments.GetBytes(text, encoding));
 	}
 	internal ByteBuilder AppendOrSetBytes(byte[] data) {
 		return (count == 0) ? SetAllBytes(data) : AppendBytes(data);
 	}
 	internal ByteBuilder AppendText(String text) {
-		return AppendBytes(ByteSegments.JR(text, encoding));
+		return AppendBytes(ByteSegments.GetBytes(text, encoding));
 	}
 	internal ByteBuilder AppendBytes(byte[] data) {
 		return AppendSegment(data, 0, data.Length);
@@ -71,13 +71,13 @@ internal sealed class ByteBuilder {
 		if (data != null) {
 			int len = end - start;
 			EnsureCapacity(len);
-			ArrayHelper.f(data, start, buffer, count, len);
+			ArrayHelper.Copy(data, start, buffer, count, len);
 			count += len;
 		}
 		return this;
 	}
 	internal ByteBuilder AppendInt(int value) {
-		return AppendBytes(ByteSegments.kX(value));
+		return AppendBytes(ByteSegments.Int32ToBytes(value));
 	}
 
 	/// <summary>append a single byte at the current position</summary>
@@ -93,7 +93,7 @@ internal sealed class ByteBuilder {
 		int pe = count + extra;
 		if (buffer.Length < pe) {
 			byte[] b = new byte[pe + (pe / 4)];
-			ArrayHelper.f(buffer, 0, b, 0, count);
+			ArrayHelper.Copy(buffer, 0, b, 0, count);
 			buffer = b;
 			if (releaseMemory) System.GC.Collect();
 		}
@@ -161,14 +161,14 @@ internal sealed class ByteBuilder {
 	/// <summary>return a copy of the buffer</summary>
 	internal byte[] ToArray() {
 		byte[] result = new byte[count];
-		ArrayHelper.f(buffer, 0, result, 0, count);
+		ArrayHelper.Copy(buffer, 0, result, 0, count);
 		return result;
 	}
 
 	/// <summary>return a slice of the buffer</summary>
 	internal byte[] Slice(int start, int end) {
 		byte[] k = new byte[end - start];
-		ArrayHelper.f(buffer, start, k, 0, end - start);
+		ArrayHelper.Copy(buffer, start, k, 0, end - start);
 		return k;
 	}
 	internal int GetLength() {

@@ -4,8 +4,9 @@ namespace App.Certificates {
   /// <summary>
   /// Lifecycle: the store settings can be changed only until a certificate is loaded, and
   /// extensions, policies, key usage and key algorithm can be changed only while isNew is true.
+  /// Not sealed: its public wrapper tests it for IDisposable and IDescriptiveProps.
   /// </summary>
-  internal sealed class CertificateData : CloneableConstants  , IDescriptiveProps {
+  internal class CertificateData : CloneableConstants  , IDescriptiveProps {
     // (IDescriptiveProps)
     string[] IDescriptiveProps.GetDescriptiveProps() {
       // These four properties identify the certificate and are the ones listed as descriptive.
@@ -23,7 +24,7 @@ namespace App.Certificates {
     }
     private byte[] encoded = SystemConstants.EmptyBytes;
     
-    private byte[] storeData = ByteSegments.kl("MY");
+    private byte[] storeData = ByteSegments.GetBytes("MY");
     private string storePassword = SystemConstants.EmptyString;
     private string loadedSubject = SystemConstants.EmptyString;
     private string storePasswordText = "";
@@ -67,12 +68,12 @@ namespace App.Certificates {
     /**
     * Constructs a Certificate from literal data.
     **/
-    public CertificateData(int type, System.String storeText, string password, string subjectText) : this(type, ByteSegments.kl(storeText), password, subjectText, SystemConstants.EmptyBytes) {}
+    public CertificateData(int type, System.String storeText, string password, string subjectText) : this(type, ByteSegments.GetBytes(storeText), password, subjectText, SystemConstants.EmptyBytes) {}
 
     /**
     * Constructs a Certificate from hashed/encoded key data and literal store/alias.
     **/
-    public CertificateData(int type, System.String storeText, string password, byte[] encodedBytes) : this(type, ByteSegments.kl(storeText), password, SystemConstants.EmptyString, encodedBytes) {}
+    public CertificateData(int type, System.String storeText, string password, byte[] encodedBytes) : this(type, ByteSegments.GetBytes(storeText), password, SystemConstants.EmptyString, encodedBytes) {}
 
     /**
     * Constructs a Certificate from hashed/encoded key data and literal store/alias.
@@ -87,7 +88,7 @@ namespace App.Certificates {
     /**
     * Constructs a Certificate from literal PEM/PKCS12 data
     ***/
-    public CertificateData(System.String data) : this(8, ByteSegments.kl(data), SystemConstants.EmptyString, "*", SystemConstants.EmptyBytes) {}
+    public CertificateData(System.String data) : this(8, ByteSegments.GetBytes(data), SystemConstants.EmptyString, "*", SystemConstants.EmptyBytes) {}
 
     private void Load(int type, byte[] storeBytes, string password, string subjectText, byte[] encodedBytes) {
       storeType = type;
@@ -196,7 +197,7 @@ namespace App.Certificates {
       if (isLoaded) {
         throw new EngineException(290, "This field cannot be set if a certificate is already loaded.");
       }
-      storeData = ByteSegments.I(data, offset, length);
+      storeData = ByteSegments.CopyRange(data, offset, length);
     }
 
     /// <summary>
@@ -263,7 +264,7 @@ namespace App.Certificates {
       if (isLoaded) {
         throw new EngineException(290, "This field cannot be set if a certificate is already loaded.");
       }
-      encoded = ByteSegments.I(data, offset, length);
+      encoded = ByteSegments.CopyRange(data, offset, length);
       certData = store.FindCertificate(this.subject, encoded); // Sets Subject.
       isLoaded = true;  // setLoaded
     }
@@ -321,11 +322,62 @@ namespace App.Certificates {
       if (temp1 != null && temp1.Length > 0) {
         ExtensionsSetList temp2 = new ExtensionsSetList();
         temp2.DecodeComplete(temp1);
-        for ( int temp3 = 0; temp3 < temp2.JJ(); temp3++) {
+        for ( int temp3 = 0; temp3 < temp2.GetKeepEncoding(); temp3++) {
           IJ temp4 =(IJ)temp2.GetChild(temp3);
-          if (temp4.s != null) {
+          if (temp4.Identifier != null) {
             if (retval.Length > 0) retval += ", ";
-            retval += temp4.s;
+            retval += temp4.Identifier;
+          }
+        }
+      }
+      return retval;
+    }
+
+    /// <summary>
+    /// Comma-delimited string of extended key usage OIDs. It replaces the whole extension and, like
+    /// the other setters, can only be used while the certificate is being built.
+    /// </summary>
+    public void SetExtendedKeyUsage(string usages) {
+      if (isNew == false) {
+        throw new EngineException(202, "This property may not be set when a certificate is loaded.");
+      }
+      ExtensionsSetList temp1 = new ExtensionsSetList();
+      string[] temp2 = ByteSegments.Split(usages, ",");
+      for ( int temp3 = 0; temp3 < temp2.Length; temp3++) {
+        IJ temp4 = new IJ();
+        temp4.Identifier = temp2[temp3].Trim();
+        temp1.AddChild(temp4);
+      }
+      SetExtension(OidCatalog.kA, temp1.GetEncodedBytes());
+    }
+
+    /// <summary>
+    /// Comma-delimited subject alternative names (extension 2.5.29.17): e-mail, DNS and URI names
+    /// as text and IPv4 addresses in dotted form. Other kinds of name are left out.
+    /// </summary>
+    public string GetSubjectAltNames() {
+      string retval = SystemConstants.EmptyString;
+      byte[] temp1 = GetExtension("2.5.29.17");
+      if (temp1 != null && temp1.Length > 0) {
+        Asn1Element temp2 = new Asn1Element();
+        temp2.SetValidateTag(false);
+        temp2.DecodeComplete(temp1);
+        int temp3 = 0;
+        while (temp3 < temp2.Content.Length) {
+          Asn1Element temp4 = new Asn1Element();
+          temp4.SetValidateTag(false);
+          temp3 = temp4.DecodeElement(temp2.Content, temp3);
+          if (!temp4.isComplete) break;
+          string temp5 = null;
+          int temp6 = temp4.tagByte & 31;
+          if (temp6 == 1 || temp6 == 2 || temp6 == 6) {
+            temp5 = ByteSegments.GetString(temp4.Content, ByteSegments.AsciiCharset);
+          } else if (temp6 == 7 && temp4.Content.Length == 4) {
+            temp5 = temp4.Content[0] + "." + temp4.Content[1] + "." + temp4.Content[2] + "." + temp4.Content[3];
+          }
+          if (temp5 != null) {
+            if (retval.Length > 0) retval += ", ";
+            retval += temp5;
           }
         }
       }
@@ -341,9 +393,9 @@ namespace App.Certificates {
       // instead of an error.
       if (extensions == null) GetExtensions();
       if (extensions != null) {
-        for ( int temp1 = 0; temp1 < extensions.pk(); temp1++) {
+        for ( int temp1 = 0; temp1 < extensions.GetCount(); temp1++) {
           // Only the first extension with the matching OID is returned.
-          TaggedBytes temp2 = (TaggedBytes) extensions.kM(temp1);
+          TaggedBytes temp2 = (TaggedBytes) extensions.GetItem(temp1);
           if (oid.Equals(temp2.GetName())) {
             retval = temp2.GetData();
             break;
@@ -363,8 +415,8 @@ namespace App.Certificates {
       }
       if (extensions == null) GetExtensions();
       if (extensions != null) {
-        for ( int temp1 = 0; temp1 < extensions.pk(); temp1++) {
-          TaggedBytes temp2 = (TaggedBytes) extensions.kM(temp1);
+        for ( int temp1 = 0; temp1 < extensions.GetCount(); temp1++) {
+          TaggedBytes temp2 = (TaggedBytes) extensions.GetItem(temp1);
           if (oid.Equals(temp2.GetName())) {
             // An existing entry with the same OID has its data replaced in place, so an OID never
             // appears twice through this method. The value is passed as given here but copied with
@@ -398,7 +450,7 @@ namespace App.Certificates {
         string retval = SystemConstants.EmptyString;
         Ip temp2 = new Ip();
         temp2.DecodeComplete(temp1);
-        for ( int temp3 = 0; temp3 < temp2.JJ(); temp3++) {
+        for ( int temp3 = 0; temp3 < temp2.GetKeepEncoding(); temp3++) {
           retval += (retval.Length > 0 ? ", " : SystemConstants.EmptyString) + ((Asn1ObjectIdentifier)temp2.GetChild(temp3)).Identifier;
         }
         return retval;  
@@ -415,7 +467,7 @@ namespace App.Certificates {
       Ip temp1 = new Ip();
       // Each comma-separated entry is trimmed and turned into an identifier, and the whole policy
       // list replaces any earlier policy extension.
-      string[] temp2 = ByteSegments.l(policies, ",");
+      string[] temp2 = ByteSegments.Split(policies, ",");
       for ( int temp3 = 0; temp3 < temp2.Length; temp3++) {
         string temp4 = temp2[temp3].Trim();
         Asn1ObjectIdentifier temp5 = new Asn1ObjectIdentifier();
@@ -577,6 +629,22 @@ namespace App.Certificates {
       return certData.pA();
     }
 
+    /// <summary>
+    /// Signature algorithm of the certificate, as its store read it.
+    /// </summary>
+    public string GetSignatureAlgorithm() {
+      if (certData == null) return SystemConstants.EmptyString;
+      return certData.GetSignatureAlgorithm();
+    }
+
+    /// <summary>
+    /// Charset of the text forms of the encoded certificate and of the store. A certificate has no
+    /// session of its own, so this is the platform default.
+    /// </summary>
+    public string GetCharset() {
+      return System.Text.Encoding.Default.WebName;
+    }
+
     public string GetValidity() {
       return certData.pd();
     }
@@ -618,13 +686,13 @@ namespace App.Certificates {
       if (isNew == false) {
         throw new EngineException(202, "This property may not be set when a certificate is loaded.");
       }
-      string[] temp1 = ByteSegments.l(usages, ",");
+      string[] temp1 = ByteSegments.Split(usages, ",");
       for ( int temp2 = 0; temp2 < temp1.Length; temp2++) {
         string temp3 = temp1[temp2].Trim();
         for ( int temp4 = 0; temp4 < KeyUsageNames.Length; temp4++) {
-          // A token adds the flag of every name Jf matches, and tokens that match no name are
+          // A token adds the flag of every name EqualsIgnoreCase matches, and tokens that match no name are
           // ignored without an error.
-          if (ByteSegments.Jf(temp3, KeyUsageNames[temp4])) {
+          if (ByteSegments.EqualsIgnoreCase(temp3, KeyUsageNames[temp4])) {
             retval |= KeyUsageFlags[temp4];
           }
         }
@@ -657,10 +725,10 @@ namespace App.Certificates {
       } else {
         if (extensions == null) GetExtensions();
         if (extensions != null) {
-          for ( int temp2 = 0; temp2 < extensions.pk(); temp2++) {
-            TaggedBytes temp3 = (TaggedBytes) extensions.kM(temp2);
+          for ( int temp2 = 0; temp2 < extensions.GetCount(); temp2++) {
+            TaggedBytes temp3 = (TaggedBytes) extensions.GetItem(temp2);
             if (OidCatalog.kn.Equals(temp3.GetName())) {
-              extensions.pJ(temp2);
+              extensions.RemoveItem(temp2);
               break;
             }
           }

@@ -153,10 +153,10 @@ internal sealed class ContentInfoList:Asn1ConstructedElement{
       int i = 0;
       // Every child must be a ContentInfoSequence; the first child of another type stops encoding
       // with an exception.
-      while(i < Children.pk()){
-         bool valid = Children.kz(i) is ContentInfoSequence;
+      while(i < Children.GetCount()){
+         bool valid = Children.GetItem(i) is ContentInfoSequence;
          if(!valid)throw new EngineException(222, "Type validation error in RDNSequence.");
-         ((ContentInfoSequence)Children.kz(i)).EncodeTo(buffer);
+         ((ContentInfoSequence)Children.GetItem(i)).EncodeTo(buffer);
          i++;
       }
       buffer.SetTag(base.Tag);
@@ -409,8 +409,8 @@ internal sealed class ImplicitTaggedOctets:Asn1OctetString{
                // 3-byte one gives an 8-byte Content.
                previous = ByteSegments.kt(Content);
                Content = new byte[previous.Length + contentLength];
-               ArrayHelper.f(previous,0,Content,0,previous.Length);
-               ArrayHelper.f(data,start,Content,previous.Length,contentLength);
+               ArrayHelper.Copy(previous,0,Content,0,previous.Length);
+               ArrayHelper.Copy(data,start,Content,previous.Length,contentLength);
             }
             offset = start + contentLength;
          }
@@ -427,7 +427,7 @@ internal sealed class ImplicitTaggedOctets:Asn1OctetString{
             Source.s(data,offset,contentLength);
          }
          else {
-            Content = ByteSegments.I(data,offset,contentLength);
+            Content = ByteSegments.CopyRange(data,offset,contentLength);
          }
          offset+=contentLength;
       }
@@ -643,7 +643,7 @@ internal sealed class SubjectPublicKeyInfoHolder:Asn1Element{
          throw new EngineException(225, "Unrecognized public key format.");
       }
       byte[] keyBytes = new byte[PublicKeyBits.Content.Length - 1];
-      ArrayHelper.f(PublicKeyBits.Content,1,keyBytes,0,keyBytes.Length);
+      ArrayHelper.Copy(PublicKeyBits.Content,1,keyBytes,0,keyBytes.Length);
       // The algorithm identifier chooses how the key bytes are parsed. Any identifier other than
       // the two handled here causes an exception.
       flag = !Algorithm.Header.Identifier.Equals(OidCatalog.k);
@@ -1068,12 +1068,12 @@ internal sealed class ExtendedCertificateList:Asn1ConstructedElement{
    public override void EncodeTo(BerStream stream){
       BerStream buffer= new BerStream();
       int i = 0;
-      while(i < Children.pk()){
+      while(i < Children.GetCount()){
          // The check only requires an Asn1Element, but the cast that follows needs an
          // ExtendedCertificateChoice.
-         bool valid = Children.kz(i) is Asn1Element;
+         bool valid = Children.GetItem(i) is Asn1Element;
          if(!valid)throw new EngineException(222, "Type validation error in ExtendedCertificatesAndCertificates.");
-         ((ExtendedCertificateChoice)Children.kz(i)).EncodeTo(buffer);
+         ((ExtendedCertificateChoice)Children.GetItem(i)).EncodeTo(buffer);
          i++;
       }
       buffer.SetTag(base.Tag);
@@ -1095,10 +1095,10 @@ internal sealed class DigestAlgorithmList:Asn1ConstructedElement{
    public override void EncodeTo(BerStream stream){
       BerStream buffer= new BerStream();
       int i = 0;
-      while(i < Children.pk()){
-         bool valid = Children.kz(i) is DigestAlgorithmIdentifier;
+      while(i < Children.GetCount()){
+         bool valid = Children.GetItem(i) is DigestAlgorithmIdentifier;
          if(!valid)throw new EngineException(222, "Type validation error in DigestAlgorithmIdentifiers.");
-         ((DigestAlgorithmIdentifier)Children.kz(i)).EncodeTo(buffer);
+         ((DigestAlgorithmIdentifier)Children.GetItem(i)).EncodeTo(buffer);
          i++;
       }
       buffer.SetTag(base.Tag);
@@ -1251,10 +1251,10 @@ internal sealed class SignerInfoList:Asn1ConstructedElement{
    public override void EncodeTo(BerStream stream){
       BerStream buffer= new BerStream();
       int i = 0;
-      while(i < Children.pk()){
-         bool valid = Children.kz(i) is SignerInfoEntry;
+      while(i < Children.GetCount()){
+         bool valid = Children.GetItem(i) is SignerInfoEntry;
          if(!valid)throw new EngineException(222, "Type validation error in SignerInfos.");
-         ((SignerInfoEntry)Children.kz(i)).EncodeTo(buffer);
+         ((SignerInfoEntry)Children.GetItem(i)).EncodeTo(buffer);
          i++;
       }
       buffer.SetTag(base.Tag);
@@ -1577,10 +1577,10 @@ internal sealed class ExtensionsList:Asn1ConstructedElement{
    public override void EncodeTo(BerStream stream){
       BerStream buffer= new BerStream();
       int i = 0;
-      while(i < Children.pk()){
-         bool valid = Children.kz(i) is ExtensionEntry;
+      while(i < Children.GetCount()){
+         bool valid = Children.GetItem(i) is ExtensionEntry;
          if(!valid)throw new EngineException(222, "Type validation error in Extensions.");
-         ((ExtensionEntry)Children.kz(i)).EncodeTo(buffer);
+         ((ExtensionEntry)Children.GetItem(i)).EncodeTo(buffer);
          i++;
       }
       buffer.SetTag(base.Tag);
@@ -1599,10 +1599,10 @@ internal sealed class ExtensionsSetList:Asn1ConstructedElement{
    public override void EncodeTo(BerStream stream){
       BerStream buffer= new BerStream();
       int i = 0;
-      while(i < Children.pk()){
-         bool valid = Children.kz(i) is IJ;
+      while(i < Children.GetCount()){
+         bool valid = Children.GetItem(i) is IJ;
          if(!valid)throw new EngineException(222, "Type validation error in Extensions.");
-         ((IJ)Children.kz(i)).EncodeTo(buffer);
+         ((IJ)Children.GetItem(i)).EncodeTo(buffer);
          i++;
       }
       buffer.SetTag(base.Tag);

@@ -5,7 +5,9 @@ using App.Certificates;
 namespace App.Certificates
 {
 	// This is the object that is returned when a new connection is accepted by a server component.
-	internal sealed class ClientConnection : ChannelBase, System.ICloneable
+	// Not sealed: the Connection wrapper tests it for IDescriptiveProps, which a sealed class that
+	// lacks it could not even be cast to.
+	internal class ClientConnection : ChannelBase, System.ICloneable
 	{
 		private SocketServer server = null;
 		

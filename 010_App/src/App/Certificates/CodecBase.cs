@@ -34,7 +34,7 @@ namespace App.Certificates
 		}
 
 		public static string NewLineText = NewLine;
-		public static byte[] NewLineBytes = ByteSegments.kl(NewLineText);
+		public static byte[] NewLineBytes = ByteSegments.GetBytes(NewLineText);
 		public static string Backslash = "\\";
 
 		public static bool UsePlatformSecurity = true;
@@ -240,31 +240,31 @@ namespace App.Certificates
 		/// </summary>
 		protected internal virtual string ApplyConfig(ChannelOptions option)
 		{
-			if (option.kI("UsePlatformSecurityAPI"))
+			if (option.NameEquals("UsePlatformSecurityAPI"))
 			{
-                if (!option.kl()) return CodecBase.EmptyString + UsePlatformSecurity;
-                UsePlatformSecurity = option.pJ();
+                if (!option.HasValue()) return CodecBase.EmptyString + UsePlatformSecurity;
+                UsePlatformSecurity = option.GetBoolValue();
             }
-            else if (option.kI("UseFIPSCompliantAPI"))
+            else if (option.NameEquals("UseFIPSCompliantAPI"))
 			{
-                if (!option.kl()) return CodecBase.EmptyString + UseFipsCompliance;
-                UseFipsCompliance = option.pJ();
+                if (!option.HasValue()) return CodecBase.EmptyString + UseFipsCompliance;
+                UseFipsCompliance = option.GetBoolValue();
 				CryptoProvider.SetDefaultProviderByFlag(UseFipsCompliance);
 			}
-			else if (option.kI("CryptoProvider"))
+			else if (option.NameEquals("CryptoProvider"))
 			{
-                if (!option.kl()) return CryptoProvider.GetDefaultProvider().GetProviderName();
-				CryptoProvider.SetDefaultProvider((object)option.kz());
+                if (!option.HasValue()) return CryptoProvider.GetDefaultProvider().GetProviderName();
+				CryptoProvider.SetDefaultProvider((object)option.GetValue());
 			}
-			else if (option.kI("charset") || option.kI("encoding"))
+			else if (option.NameEquals("charset") || option.NameEquals("encoding"))
 			{
-                if (!option.kl()) return this.GetEncoding();
-				this.SetEncoding(option.ps());
+                if (!option.HasValue()) return this.GetEncoding();
+				this.SetEncoding(option.GetValue());
 			}
-			else if (option.kI("charsetmode"))
+			else if (option.NameEquals("charsetmode"))
 			{
-                if (!option.kl()) return CodecBase.EmptyString + this.GetCharsetMode();
-				this.SetCharsetMode(option.pk());
+                if (!option.HasValue()) return CodecBase.EmptyString + this.GetCharsetMode();
+				this.SetCharsetMode(option.GetIntValue());
 			}
 			else
 			{
@@ -283,7 +283,7 @@ namespace App.Certificates
 		{
 			if (error != null)
 			{
-				this.ReportError(error.kl(), error.kM());
+				this.ReportError(error.GetCode(), error.GetDescription());
 			}
 			else
 			{
@@ -310,7 +310,7 @@ namespace App.Certificates
 			int a = System.Math.Min(first.Length, count);
 			int i = System.Math.Min(second.Length, count);
 
-			return ByteSegments.V(first, 0, a).CompareTo(ByteSegments.V(second, 0, i));
+			return ByteSegments.Substring(first, 0, a).CompareTo(ByteSegments.Substring(second, 0, i));
 		}
 	}
 }

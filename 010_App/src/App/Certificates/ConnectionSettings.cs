@@ -5,7 +5,8 @@ namespace App.Certificates {
 	/// Clone is a shallow memberwise copy. Since all fields are strings or values, a copy shares no
 	/// mutable state.
 	/// </summary>
-	internal sealed class ConnectionSettings : CloneableConstants {
+	// Not sealed: its public wrapper tests it for IDisposable and IDescriptiveProps.
+	internal class ConnectionSettings : CloneableConstants {
 
 		protected internal string Host;
 

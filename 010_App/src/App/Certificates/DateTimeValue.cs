@@ -92,7 +92,7 @@ namespace App.Certificates
 			{
 				a = dateTime.ToString(format, enUsFormat);
 				// Removes the colon from numeric offsets, so "+05:30" becomes "+0530".
-				a = PatternMatcher.I(a, "([+-]\\d\\d):(\\d\\d)", "$1$2");
+				a = RegexMatcher.Replace(a, "([+-]\\d\\d):(\\d\\d)", "$1$2");
 			}
 			catch (System.Exception)
 			{

@@ -315,7 +315,7 @@ namespace App.Certificates
             if (base.J + base.p - base.k >= 65535)
             {
                 int num = aft - 32768;
-                ArrayHelper.f(afs, num, afs, 0, base.J - num);
+                ArrayHelper.Copy(afs, num, afs, 0, base.J - num);
                 SlideHashes(num);
                 aft -= num;
                 base.J -= num;
@@ -323,7 +323,7 @@ namespace App.Certificates
             // Input is copied in up to the 65535-byte capacity, and k advances past the bytes that
             // were consumed.
             int num2 = Math.Min(65535 - aft, base.p - base.k);
-            ArrayHelper.f(afu, base.k, afs, base.J, num2);
+            ArrayHelper.Copy(afu, base.k, afs, base.J, num2);
             base.J += num2;
             base.k += num2;
         }

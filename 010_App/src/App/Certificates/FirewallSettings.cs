@@ -4,7 +4,8 @@ namespace App.Certificates {
 	/// <summary>
 	/// Proxy settings, which cannot be changed while SetConnected(true) is in effect.
 	/// </summary>
-	internal sealed class FirewallSettings : CloneableConstants {
+	// Not sealed: its public wrapper tests it for IDisposable and IDescriptiveProps.
+	internal class FirewallSettings : CloneableConstants {
 
 		public FirewallSettings() {
 
@@ -116,7 +117,7 @@ namespace App.Certificates {
       // Encodes "user:password", the form of a basic authorization value.
       ProxyConnection encoder = new ProxyConnection(null, new object());
 			encoder.Format = 1;
-			byte[] bytes = ByteSegments.FromString(strFirewallUser + ":" + strFirewallPassword);
+			byte[] bytes = ByteSegments.GetBytes(strFirewallUser + ":" + strFirewallPassword);
 			encoder.SetInput(bytes);
 			
 			try {
@@ -126,7 +127,7 @@ namespace App.Certificates {
       } catch (EngineException ex) {
       }
       
-			strFirewallAuthorization = ByteSegments.ToText(encoder.GetOutput());
+			strFirewallAuthorization = ByteSegments.GetString(encoder.GetOutput());
 		}
 
 		public void SetConnected(bool value) {

@@ -67,7 +67,7 @@ namespace App.Certificates
             {
                 // Error 132 (fewer than two used symbols) is handled by giving the single symbol
                 // length 1; any other error is rethrown.
-                if (ex.kl() != 132)
+                if (ex.GetCode() != 132)
                 {
                     throw ex;
                 }
@@ -152,7 +152,7 @@ namespace App.Certificates
             }
             catch (EngineException ex)
             {
-                if (ex.kl() == 132)
+                if (ex.GetCode() == 132)
                 {
                     throw new EngineException(199, "Unexpected trivial heap.");
                 }

@@ -160,22 +160,22 @@ namespace App.Certificates {
 
 		/// <summary>
 		/// SSH and Kerberos configuration keys go to the SSH session. ShutdownChannelOutputOnEOF is
-		/// handled here; when kl() is true it is read back as text, and otherwise it is set.
+		/// handled here; when IsQuery() is true it is read back as text, and otherwise it is set.
 		/// </summary>
-		protected internal override string GetBindAddress(ChannelOptions pp) {
-			if (pp.kI("AuthModeList") || pp.kI("AcceptAnyServerCert") || pp.kI("SSHAcceptAnyServerHostKey") || pp.kI("SSHAcceptServerHostKeyFingerPrint") || pp.kI("KerberosRealm") || pp.kI("KerberosDelegation") || pp.kI("KerberosSPN") || pp.kI("KeyRenegotiationThreshold")) {
-				return events.X(pp);
+		protected internal override string ApplyConfig(ChannelOptions pp) {
+			if (pp.NameEquals("AuthModeList") || pp.NameEquals("AcceptAnyServerCert") || pp.NameEquals("SSHAcceptAnyServerHostKey") || pp.NameEquals("SSHAcceptServerHostKeyFingerPrint") || pp.NameEquals("KerberosRealm") || pp.NameEquals("KerberosDelegation") || pp.NameEquals("KerberosSPN") || pp.NameEquals("KeyRenegotiationThreshold")) {
+				return events.ApplyConfig(pp);
 			}
-			if (pp.kI("ShutdownChannelOutputOnEOF")) {
-				if (pp.kl()) {
+			if (pp.NameEquals("ShutdownChannelOutputOnEOF")) {
+				if (pp.IsQuery()) {
 					return "" + shutdownOutputOnEof;
 				}
 
-				shutdownOutputOnEof = pp.pJ();
+				shutdownOutputOnEof = pp.GetBoolValue();
 				return "";
 			}
 			
-			return base.GetBindAddress(pp);
+			return base.ApplyConfig(pp);
 		}
 
 		public byte[] EncryptData(byte[] pData, string pPassphrase) {
@@ -204,11 +204,11 @@ namespace App.Certificates {
 		/// </summary>
 		protected internal override void OnDisconnected(string pHost, int pPort, string pDesc) {
 			if (sink != null) {
-				sink.s(pHost, pPort, pDesc);
+				sink.OnConnected(pHost, pPort, pDesc);
 			}
 
 			if (pPort == 0) {
-				ChannelBase connection = Jf(pHost);
+				ChannelBase connection = GetConnection(pHost);
 				// Failing to reach the SSH server is reported through OnError, and the local
 				// connection is closed, because there is nothing to forward it to.
 				try {
@@ -217,7 +217,7 @@ namespace App.Certificates {
 					}
 				} catch (EngineException bCE) {
                     string strDescription = "Error connecting to SSH server: " + EngineException.FormatMessage(bCE);
-					OnError("", bCE.kl(), strDescription);
+					OnError("", bCE.GetCode(), strDescription);
 					events.ToggleConnection(false);
 					connection.I(false, false);
 					return;
@@ -234,9 +234,9 @@ namespace App.Certificates {
 
 					// Both mappings are recorded before the forward starts. Data or a close coming
 					// back on the channel can then be routed to this host.
-					ThreadWaiter.I(channelsByHost, pHost, channelName);
+					ThreadWaiter.SetValue(channelsByHost, pHost, channelName);
 
-					ThreadWaiter.I(hostsByChannel, channelName, pHost);
+					ThreadWaiter.SetValue(hostsByChannel, channelName, pHost);
 					
 					events.StartForwardChannel(channel, remoteHost, forwardPort, connection.Je(), connection.JQ());
 				} catch (System.Exception e) {
@@ -248,7 +248,7 @@ namespace App.Certificates {
 		
 		protected internal override void OnAccepting(string pHost, int pPort, bool[] pAccept) {			
 			if (sink != null) {
-				sink.J(pHost, pPort, pAccept);
+				sink.OnConnectionRequest(pHost, pPort, pAccept);
 			}
 		}
 		
@@ -258,11 +258,11 @@ namespace App.Certificates {
 		/// </summary>
 		protected internal override void OnDataSent(string pHost, byte[] pData, bool pEof) {
 			if (sink != null){
-				sink.k(pHost, pData, pEof);
+				sink.OnDataIn(pHost, pData, pEof);
 			}
 
 			if (channelsByHost.ContainsKey(pHost)) {
-				string channelName = (string) ThreadWaiter.X(channelsByHost, pHost);
+				string channelName = (string) ThreadWaiter.GetValue(channelsByHost, pHost);
 
 				try {
 
@@ -276,7 +276,7 @@ namespace App.Certificates {
 				}
 				catch (System.Exception e) {
 					EngineException aEx = new EngineException(e);
-					OnError(channelName, aEx.kl(), "Error forwarding plaintext connection data: " + aEx.kM());
+					OnError(channelName, aEx.GetCode(), "Error forwarding plaintext connection data: " + aEx.GetDescription());
 				}
 			}
 		}
@@ -287,7 +287,7 @@ namespace App.Certificates {
 		/// </summary>
 		protected internal override void OnConnectionDropped(string pHost, int pCode, string pDesc) {
 			if (channelsByHost.ContainsKey(pHost)) {
-				string channelName = (string) ThreadWaiter.X(channelsByHost, pHost);
+				string channelName = (string) ThreadWaiter.GetValue(channelsByHost, pHost);
 				channelsByHost.Remove(pHost);
 				
 				try {
@@ -302,37 +302,37 @@ namespace App.Certificates {
 				}
 			}
 			if (sink != null) {
-				sink.p(pHost, pCode, pDesc);
+				sink.OnDisconnected(pHost, pCode, pDesc);
 			}
 		}
 
 		protected internal override void OnError(string pHost, int pCode, string pDesc) {
 			if (sink != null) {
-				sink.w(pHost, pCode, pDesc);
+				sink.OnError(pHost, pCode, pDesc);
 			}
 		}
 
         public void OnDisplayMessage(string strBanner) {
             if (sink != null) {
-                sink.s(strBanner);
+                sink.OnSshStatus(strBanner);
             }
         }
 
 		public void OnReceiveData(byte[] strPromptSet, string strname, string strinstructions, bool[] echoOn) {
 			if (sink != null) {
-				sink.s(strPromptSet, strname, strinstructions, echoOn);
+				sink.OnServerAuthentication(strPromptSet, strname, strinstructions, echoOn);
 			}
 		}
 
 		public void OnCustomRequest(string ServerHost, string pName, string pInstructions, string[] pPrompts, bool echo) {
 			if (sink != null) {
-				sink.s(ServerHost, pName, pInstructions, pPrompts, echo);
+				sink.OnKeyboardInteractive(ServerHost, pName, pInstructions, pPrompts, echo);
 			}
 		}
 
 		public void OnAuthMethods(string[] pMethods) {
 			if (sink != null) {
-				sink.J(pMethods);
+				sink.OnCustomAuth(pMethods);
 			}			
 		}
 
@@ -342,12 +342,12 @@ namespace App.Certificates {
 		/// </summary>
 		public void RouteChannelData(string channelName, byte[] pData) {
 			if (hostsByChannel.ContainsKey(channelName)) {
-				string pHost = (string) ThreadWaiter.X(hostsByChannel, channelName);
+				string pHost = (string) ThreadWaiter.GetValue(hostsByChannel, channelName);
 				if (sink != null) {
-					sink.k(pHost, pData, false);
+					sink.OnDataIn(pHost, pData, false);
 				}
 
-				ChannelBase connection = Jf(pHost);
+				ChannelBase connection = GetConnection(pHost);
 
 				try {
 					connection.t(pData, 1);
@@ -364,10 +364,10 @@ namespace App.Certificates {
 		/// </summary>
 		public void CloseChannel(string channelName) {
 			if (hostsByChannel.ContainsKey(channelName)) {
-				string pHost = (string) ThreadWaiter.X(hostsByChannel, channelName);
+				string pHost = (string) ThreadWaiter.GetValue(hostsByChannel, channelName);
 				hostsByChannel.Remove(channelName);
 
-				Jf(pHost).I(false, true);
+				GetConnection(pHost).I(false, true);
                 
 				while (channelsByHost.ContainsKey(pHost))  {
 					((TimedCodec)this).WaitRemaining();

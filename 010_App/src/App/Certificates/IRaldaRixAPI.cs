@@ -44,7 +44,7 @@ namespace App.Certificates {
 	void OnComment(string text);
 	void OnEndElement(string namespaceUri, string element, string qualifiedName, bool isEmpty);
 	void OnEndPrefixMapping(string prefix);
-	void OnError(int errorCode, string description);
+	void OnErrorOccurred(int errorCode, string description);
 	void OnEvalEntity(string entity, string[] value);
 	void OnIgnorableWhitespace(string text);
 	void OnMeta(string text);
@@ -147,8 +147,8 @@ namespace App.Certificates {
 	void OnChannelOpenRequest(string connectionId, string channelId, string service, byte[] parameters, bool[] accept);
 	void OnChannelRequested(string connectionId, string channelId, string requestType, byte[] payload);
 	void OnChannelEof(string connectionId, string channelId);
-	void OnChannelFlowControl(string connectionId, string channelId, bool[] allow);
-	void OnReadyToSend(string connectionId, string channelId);
+	void OnServiceRequest(string connectionId, string service, bool[] accept);
+	void OnChannelOpened(string connectionId, string channelId);
 	/// <summary>
 	/// accept[0] grants the login. partialSuccess[0] is also written back by the handler.
 	/// </summary>
@@ -172,21 +172,21 @@ namespace App.Certificates {
 	/// homeDirectory[0] lets the handler set the user's root as well as accept the login.
 	/// </summary>
 	void OnUserAuthRequest(string connectionId, string user, string service, string authMethod, string authParam, bool[] accept, string[] partialSuccess, string[] homeDirectory);
-	void OnOpenDirectory(string connectionId, string user, string path, int flags, string[] handle, int[] statusCode);
-	/// <summary>
-	/// Parallel arrays: index i of each array describes entry i, and count gives how many are
-	/// filled. statusCode[0] returns the result.
-	/// </summary>
-	void OnDirectoryEntries(string connectionId, string user, string handle, int count, int[] fileTypes, long[] sizes, string[] owners, string[] groups, int[] permissions, long[] accessTimes, long[] creationTimes, long[] modifiedTimes, int[] attributeBits, int[] flags, string[] names, int[] statusCode);
+	void OnResolvePath(string connectionId, string user, string path, int control, string[] realPath, int[] statusCode);
+	void OnOpenDirectory(string connectionId, string user, string path, int[] statusCode);
 	void OnSetAttributes(string connectionId, string user, string path, int fileType, long size, string owner, string group, int permissions, long accessTime, long creationTime, long modifiedTime, int attributeBits, int flags, string linkTarget, int[] statusCode);
 	void OnRemoveFile(string connectionId, string user, string path, int[] statusCode);
-	void OnGetAttributes(string connectionId, string user, string path, int fileType, long size, string owner, string group, int permissions, long accessTime, long creationTime, long modifiedTime, int attributeBits, int flags, string linkTarget, int[] statusCode);
+	/// <summary>
+	/// Every array after flags holds one value that the handler may overwrite; the attributes are
+	/// taken back only when statusCode[0] is 0.
+	/// </summary>
+	void OnGetAttributes(string connectionId, string user, string path, int flags, int[] fileType, long[] size, string[] owner, string[] group, int[] permissions, long[] accessTime, long[] creationTime, long[] modifiedTime, int[] attributeBits, int[] attributeFlags, string[] linkTarget, int[] statusCode);
 	void OnRemoveDirectory(string connectionId, string user, string path, int[] statusCode);
 	void OnFileOpen(string connectionId, string user, string path, int desiredAccess, int flags, int fileType, long size, string owner, string group, int permissions, long accessTime, long creationTime, long modifiedTime, int attributeBits, int attributeFlags, string linkTarget, string[] handle, int[] statusCode);
 	void OnFileRead(string connectionId, string user, string handle, long offset, int length, int[] statusCode);
 	void OnFileWrite(string connectionId, string user, string handle, long offset, int[] statusCode);
 	void OnRename(string connectionId, string user, string path, string newPath, int flags, int[] statusCode);
-	void OnMakeDirectory(string connectionId, string user, string path, int[] statusCode);
+	void OnMakeDirectory(string connectionId, string user, string path, int fileType, long size, string owner, string group, int permissions, long accessTime, long creationTime, long modifiedTime, int attributeBits, int flags, string linkTarget, int[] statusCode);
 	void OnCloseFile(string connectionId, string user, string handle, int[] statusCode);
   }
   internal interface IScpEvents : ISshAuthEvents {

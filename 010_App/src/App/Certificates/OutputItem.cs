@@ -35,14 +35,14 @@ namespace App.Certificates {
         }
         public void AddParameter(NativePSProperty pProperty)
         {
-            // Passes the table, the property's own name and the property to ThreadWaiter.I;
-            // GetParameter passes the same table and a key to ThreadWaiter.X.
-            ThreadWaiter.I(_pProp, pProperty.GetName(), pProperty);
+            // Passes the table, the property's own name and the property to ThreadWaiter.SetValue;
+            // GetParameter passes the same table and a key to ThreadWaiter.GetValue.
+            ThreadWaiter.SetValue(_pProp, pProperty.GetName(), pProperty);
         }
         public NativePSProperty GetParameter(string key)
         {
             
-            return (NativePSProperty)ThreadWaiter.X(_pProp, key);
+            return (NativePSProperty)ThreadWaiter.GetValue(_pProp, key);
         }
         public System.Collections.Hashtable GetParameters()
         {
@@ -62,8 +62,9 @@ namespace App.Certificates {
     /// <summary>
     /// One property of an output item. _IsNull records a null flag apart from _Value, so a value
     /// can be present while the property is flagged null.
+    /// Not sealed: its public wrapper tests it for IDisposable and IDescriptiveProps.
     /// </summary>
-    internal sealed class NativePSProperty
+    internal class NativePSProperty
     {
         private string _Name;
         private string _DataType;
@@ -121,8 +122,8 @@ namespace App.Certificates {
     }
     /// <summary>
     /// Base for engines that run one command on its own channel. Subclasses provide ExecuteCommand
-    /// and the two byte callbacks, which OnChannelData and OnStdErr call with each chunk from that
-    /// channel.
+    /// and the two byte callbacks, which OnChannelData and OnChannelExtendedData call with each chunk
+    /// from that channel.
     /// </summary>
     internal abstract class ICommandSettings : SshClient
     {
@@ -199,14 +200,14 @@ namespace App.Certificates {
         }
         public void SetUserName(string value)
         {
-            // Each piece from ByteSegments.A must give a byte opcode and an Int32 value, or Parse
+            // Each piece from ByteSegments.Split must give a byte opcode and an Int32 value, or Parse
             // throws; an opcode above 255 overflows. A zero opcode stops the loop and drops later
             // pieces, and the closing zero byte is always written.
-            string [] mode = ByteSegments.A(value, ",", true);
+            string [] mode = ByteSegments.Split(value, ",", true);
             ByteBuffer db = new ByteBuffer();
             byte op;
             for(int i = 0; i < mode.Length; i++) {
-                string [] opcode = ByteSegments.A(mode[i], "=", true);
+                string [] opcode = ByteSegments.Split(mode[i], "=", true);
                 op = byte.Parse(opcode[0]);
                 if(op == 0) {
                     break;
@@ -277,31 +278,31 @@ namespace App.Certificates {
         /// <summary>
         /// CommandEOL reads or sets the line ending. TerminalModes uses the text form through
         /// GetCompressionAlgorithms and SetUserName, and EncodedTerminalModes passes the raw bytes
-        /// through ByteSegments.kQ and ByteSegments.kl. If e.kl() is false the value is stored and
-        /// an empty string is returned; other options go to base.X.
+        /// through ByteSegments.GetString and ByteSegments.GetBytes. If e.IsQuery() is false the value is stored and
+        /// an empty string is returned; other options go to base.ApplyConfig.
         /// </summary>
-        protected internal override string X(ChannelOptions e)
+        protected internal override string ApplyConfig(ChannelOptions e)
         {
-            if(e.kI("CommandEOL")) {
-                if(e.kl()) {
+            if(e.NameEquals("CommandEOL")) {
+                if(e.IsQuery()) {
                     return this.GetReadTimeout();
                 }
-                this.SetCommandEol(e.kz());
+                this.SetCommandEol(e.GetValue());
             }
-            else if(e.kI("TerminalModes")) {
-                if(e.kl()) {
+            else if(e.NameEquals("TerminalModes")) {
+                if(e.IsQuery()) {
                     return this.GetCompressionAlgorithms();
                 }
-                this.SetUserName(e.kz());
+                this.SetUserName(e.GetValue());
             }
-            else if(e.kI("EncodedTerminalModes")) {
-                if(e.kl()) {
-                    return ByteSegments.kQ(TerminalModes);
+            else if(e.NameEquals("EncodedTerminalModes")) {
+                if(e.IsQuery()) {
+                    return ByteSegments.GetString(TerminalModes);
                 }
-                TerminalModes = ByteSegments.kl(e.kz());
+                TerminalModes = ByteSegments.GetBytes(e.GetValue());
             }
             else {
-                return base.X(e);
+                return base.ApplyConfig(e);
             }
             return CodecBase.EmptyString;
         }
@@ -315,10 +316,10 @@ namespace App.Certificates {
         protected internal override void OnChannelClosed(SshChannel channel)
         {
             // Only the command's own channel counts. Setting CommandFinished is what lets
-            // CloseStdIn stop waiting, and ThreadWaiter.kI is then called on SyncRoot.
+            // CloseStdIn stop waiting, and ThreadWaiter.PulseAll is then called on SyncRoot.
             if(channel == Channel) {
                 CommandFinished = true;
-                ThreadWaiter.kI(SyncRoot);
+                ThreadWaiter.PulseAll(SyncRoot);
             }
         }
         protected internal override void OnChannelData(SshChannel channel, ByteBuffer args)
@@ -341,7 +342,7 @@ namespace App.Certificates {
                 this.OnStdErrBytes(incoming);
             }
         }
-        protected internal override void OnStdErr(SshChannel channel, ByteBuffer args)
+        protected internal override void OnChannelExtendedData(SshChannel channel, ByteBuffer args)
         {
             int extendedDataType;
             byte[] incoming;
@@ -379,14 +380,14 @@ namespace App.Certificates {
                 else if(requestType.Equals("exit-signal")) {
                     args.ReadPrefixedString();
                     args.ReadBool();
-                    ExitSignal = args.ReadEncodedString(ByteSegments.s);
+                    ExitSignal = args.ReadEncodedString(ByteSegments.Utf8Charset);
                     args.ReadPrefixedString();
                 }
             }
             wantreply[0] = true;
         }
         protected internal static string NullChar = "\0";
-        protected internal static byte[] NullCharBytes = ByteSegments.kl(NullChar);
+        protected internal static byte[] NullCharBytes = ByteSegments.GetBytes(NullChar);
     }
     /// <summary>
     /// Runs one command per call and relays its output, errors and status to an ISexecEvents sink
@@ -410,14 +411,14 @@ namespace App.Certificates {
             }
             base.AttachListeners(core);
         }
-        protected internal override string X(ChannelOptions e)
+        protected internal override string ApplyConfig(ChannelOptions e)
         {
             // CommandHasExited returns CommandFinished as text. CloseStdIn waits for the command
             // and closes its channel, and GetAbsoluteTimeout runs even if that throws.
-            if(e.kI("CommandHasExited")) {
+            if(e.NameEquals("CommandHasExited")) {
                 return "" + this.CommandFinished;
             }
-            else if(e.kI("CloseStdIn")) {
+            else if(e.NameEquals("CloseStdIn")) {
                 try {
                     this.CloseStdIn();
                 }
@@ -426,7 +427,7 @@ namespace App.Certificates {
                 }
             }
             else {
-                return base.X(e);
+                return base.ApplyConfig(e);
             }
             return "";
         }
@@ -440,7 +441,7 @@ namespace App.Certificates {
                 // opened for this call is then toggled off in finally. With Timeout 0 a connection
                 // opened here stays up, because the command may still be running when this method
                 // returns.
-                callerManagedCtl = !this.StartRecording() && Timeout > 0;
+                callerManagedCtl = !this.IsConnected() && Timeout > 0;
                 // A null or empty command does nothing, not even a reset.
                 if(command != null && command.Length > 0) {
                     try {
@@ -452,12 +453,12 @@ namespace App.Certificates {
                                 command += GetReadTimeout();
                             }
                             this.CommandText = command;
-                            // Connects if needed, then waits until StartRecording() reports the
+                            // Connects if needed, then waits until IsConnected() reports the
                             // connection is ready.
-                            if (!this.StartRecording()) {
+                            if (!this.IsConnected()) {
                                 this.ToggleConnection(true);
                             }
-                            while(!this.StartRecording()) {
+                            while(!this.IsConnected()) {
                                 WaitRemaining();
                             }
                             if(Timeout == 0) {
@@ -476,11 +477,11 @@ namespace App.Certificates {
                         }
                         catch(System.Exception e) {
                             // Any failure becomes error 1033 with the prefix "Error executing
-                            // command: ", except an EngineException whose kl() is 301, which keeps
+                            // command: ", except an EngineException whose GetCode() is 301, which keeps
                             // its own message. The result is passed to SetError, and
                             // ThrowPendingErrors runs last in finally.
                             ex = "Error executing command: " + EngineException.FormatMessage(e);
-                            if(e is EngineException && ((EngineException)e).kl() == 301) {
+                            if(e is EngineException && ((EngineException)e).GetCode() == 301) {
                                 ex = EngineException.FormatMessage(e);
                             }
                             this.SetError(new EngineException(e, 1033, ex));
@@ -506,7 +507,7 @@ namespace App.Certificates {
                 // connection is lost first, Channel is cleared and error 1001 is thrown.
                 while(!CommandFinished) {
                     WaitRemaining();
-                    if(!this.StartRecording()) {
+                    if(!this.IsConnected()) {
                         Channel = null;
                         description = "Command execution failed: server disconnected before the process exited.";
                         throw new EngineException(1001, description);
@@ -521,7 +522,7 @@ namespace App.Certificates {
                     }
                 }
                 catch(EngineException e) {
-                    OnErrorOccurred(e.kl(), e.kM());
+                    OnErrorOccurred(e.GetCode(), e.GetDescription());
                 }
                 finally {
                     Channel = null;
@@ -534,31 +535,31 @@ namespace App.Certificates {
         public override void OnStatusMessage(int statusCode, string description)
         {
             if(events != null) {
-                events.s(statusCode, description);
+                events.OnConnected(statusCode, description);
             }
         }
         public override void OnDisconnect(int statusCode, string description)
         {
             if(events != null) {
-                events.J(statusCode, description);
+                events.OnDisconnected(statusCode, description);
             }
         }
         public override void OnErrorOccurred(int errorCode, string description)
         {
             if(events != null) {
-                events.k(errorCode, description);
+                events.OnError(errorCode, description);
             }
         }
         public override void OnStdOutBytes(byte[] data)
         {
             if(events != null) {
-                events.s(data);
+                events.OnStderr(data);
             }
         }
         public override void OnStdErrBytes(byte[] data)
         {
             if(events != null) {
-                events.J(data);
+                events.OnStdout(data);
             }
         }
 

@@ -29,27 +29,27 @@ internal sealed class PemCodec {
 
   public static string HeaderPattern = "([^: \\t\\r\\n]+)" + WhitespacePattern + "*:((?:[^\\\\\\r\\n]*(?:" + WhitespacePattern + "*\\\\" + LineBreakPattern + ")*)+)" + LineBreakPattern;
   public static string OpenSshKeyPattern = "ssh-(rsa|dsa|dss) (" + Base64Pattern + ")(?: (.*))?";
-  public static PatternMatcher PemBlockRegex = new PatternMatcher(PemBlockPattern, 6);
-  public static PatternMatcher HeaderRegex = new PatternMatcher(HeaderPattern, 6);
-  public static PatternMatcher OpenSshKeyRegex = new PatternMatcher(OpenSshKeyPattern, 6);
+  public static RegexMatcher PemBlockRegex = new RegexMatcher(PemBlockPattern, 6);
+  public static RegexMatcher HeaderRegex = new RegexMatcher(HeaderPattern, 6);
+  public static RegexMatcher OpenSshKeyRegex = new RegexMatcher(OpenSshKeyPattern, 6);
 
   protected internal static Hashtable DistinguishedNameLabels;
   static PemCodec() {
     DistinguishedNameLabels = new Hashtable();
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.kO, "E");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.JM, "CN");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.ks, "C");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.kJ, "L");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.kk, "S");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.kp, "STREET");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.kw, "O");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.kf, "OU");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.kg, "T");
-    CollectionHelper.I(DistinguishedNameLabels, AlgorithmNames.ku, "PostalCode");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.kO, "E");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.JM, "CN");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.ks, "C");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.kJ, "L");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.kk, "S");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.kp, "STREET");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.kw, "O");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.kf, "OU");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.kg, "T");
+    ThreadWaiter.SetValue(DistinguishedNameLabels, OidCatalog.ku, "PostalCode");
   }
 
   public static string LookupAttributeLabel(string oid) {
-    return (string)CollectionHelper.X(DistinguishedNameLabels, oid);
+    return (string)ThreadWaiter.GetValue(DistinguishedNameLabels, oid);
   }
 
 
@@ -93,9 +93,9 @@ internal sealed class PemCodec {
         if (attributeComplete) {
           AttributeValuePair pair = new AttributeValuePair();
           string oid = FindAttributeKey(key.ToText());
-          pair.s.s = oid;
-          pair.abu.s = GetStringTag(oid);
-          pair.abu.Content = ByteHelper.kz(value.ToText());
+          pair.s.Identifier = oid;
+          pair.abu.Tag = GetStringTag(oid);
+          pair.abu.Content = ByteSegments.kz(value.ToText());
           RelativeDistinguishedName rdn = new RelativeDistinguishedName();
           rdn.AddChild(pair);
           name.AddChild(rdn);
@@ -109,10 +109,10 @@ internal sealed class PemCodec {
   }
 
   private static string FindAttributeKey(string label) {
-    IEnumerator keys = CollectionHelper.kt(DistinguishedNameLabels);
+    IEnumerator keys = ThreadWaiter.GetKeyEnumerator(DistinguishedNameLabels);
     while (keys.MoveNext()) {
       string key = (string)keys.Current;
-      string mapped = (string)CollectionHelper.X(DistinguishedNameLabels, key);
+      string mapped = (string)ThreadWaiter.GetValue(DistinguishedNameLabels, key);
       if (label.Equals(mapped)) {
         return key;
       }
@@ -121,7 +121,7 @@ internal sealed class PemCodec {
   }
 
   private static int GetStringTag(string oid) {
-    if (oid.Equals(AlgorithmNames.kO) || oid.Equals(AlgorithmNames.kt) || oid.Equals(AlgorithmNames.kI) || oid.Equals(AlgorithmNames.d) == true) {
+    if (oid.Equals(OidCatalog.kO) || oid.Equals(OidCatalog.kt) || oid.Equals(OidCatalog.kI) || oid.Equals(OidCatalog.d) == true) {
       return 22;
     }
     return 19;
@@ -139,16 +139,16 @@ internal sealed class PemCodec {
   }
 
   public static object ToRsaParameters(CertificateData certificate) {
-    IRsaKey privateKey = (IRsaKey)certificate.kn();
-    IRsaPublicKey publicKey = (IRsaPublicKey)certificate.kA();
+    IRsaKey privateKey = (IRsaKey)certificate.GetPrivateKeyInfo();
+    IRsaPublicKey publicKey = (IRsaPublicKey)certificate.GetPublicKeyInfo();
     if (privateKey == null && publicKey == null)
       return null;
     RSAParameters parameters = new RSAParameters();
-    if (certificate.kJ().Length > 0) {
+    if (certificate.GetPublicKeyPem().Length > 0) {
       parameters.Modulus = GetBytes(publicKey.GetModulus());
       parameters.Exponent = GetBytes(publicKey.GetExponent());
     }
-    if (certificate.Jz()) {
+    if (certificate.HasPrivateKey()) {
       parameters.Modulus = GetBytes(privateKey.GetModulus());
       parameters.D = GetBytes(privateKey.GetPublicExponent());
       if (privateKey is ICertKeyInfo) {
@@ -165,17 +165,17 @@ internal sealed class PemCodec {
   }
 
   public static object ToDsaParameters(CertificateData certificate) {
-    DsaPublicKeyInfo privateKey = (DsaPublicKeyInfo)certificate.kn();
-    IDsaPublicKey publicKey = (IDsaPublicKey)certificate.kA();
+    DsaPublicKeyInfo privateKey = (DsaPublicKeyInfo)certificate.GetPrivateKeyInfo();
+    IDsaPublicKey publicKey = (IDsaPublicKey)certificate.GetPublicKeyInfo();
     if ((privateKey == null) && (publicKey == null))
       return null;
     DSAParameters parameters = new DSAParameters();
     DsaParameterSet domain = null;
-    if (certificate.kJ().Length > 0) {
+    if (certificate.GetPublicKeyPem().Length > 0) {
       parameters.Y = GetBytes(publicKey.GetPublicValue());
       domain = publicKey.GetDomainParams();
     }
-    if (certificate.Jz()) {
+    if (certificate.HasPrivateKey()) {
       parameters.X = GetBytes(privateKey.GetPublicValue());
       domain = privateKey.GetDomainParams();
     }
@@ -203,7 +203,7 @@ internal sealed class PemCodec {
       throw new EngineException(303, message);
     }
     //Now read the contents of the private key into a byte array
-    FileSizeInfo info = new FileSizeInfo(path);
+    LocalFileInfo info = new LocalFileInfo(path);
     byte[] data = new byte[(int)info.pf()];
     int read = 0;
     int total = 0;
@@ -239,29 +239,29 @@ internal sealed class PemCodec {
       } catch (Exception) {
 
       }
-      return ByteHelper.kQ(ByteHelper.f(8, hash, 0, hash.Length));
+      return ByteSegments.GetString(ByteSegments.Encode(8, hash, 0, hash.Length));
     }
   }
 
   //internal methods
   protected internal static byte[] DecodeBase64Block(byte[] data) {
-    CipherMatch match = PemBlockRegex.kO(ByteHelper.kh(data));
+    MatchResults match = PemBlockRegex.Match(ByteSegments.ToAsciiText(data));
     if (!match.kl()) {
       return data;
     }
-    return NormalizeBytes(ByteHelper.kM(match.kI(9)));
+    return NormalizeBytes(ByteSegments.FromAsciiText(match.kI(9)));
   }
 
 
   public static byte[] NormalizeBytes(byte[] data) {
-    if (!ByteHelper.kB(data)) {
-      data = ByteHelper.A(1, data);
+    if (!ByteSegments.kB(data)) {
+      data = ByteSegments.Decode(1, data);
     }
     return data;
   }
 
   public static byte[] DecryptPrivateKey(byte[] data, string password, string algorithm, byte[] iv, bool deriveIv) {
-    if (algorithm != null && !ByteHelper.Jf(algorithm, "none")) {
+    if (algorithm != null && !ByteSegments.EqualsIgnoreCase(algorithm, "none")) {
       //surround with a try catch so that we rethrow the exceptions in a way that we don't cause an application to crash
       //if we get an exception while trying to decrypt.
       SymmetricAlgorithm cipher = null;
@@ -284,10 +284,10 @@ internal sealed class PemCodec {
       }
       CryptoUtil.SetPadding(cipher, PaddingMode.None);
       try {
-        PbeParameters pbe = new PbeParameters();
-        pbe.O(password);
-        pbe.t(iv);
-        pbe.s(0, key, null, deriveIv);
+        Pkcs12ByteDeriver pbe = new Pkcs12ByteDeriver();
+        pbe.SetPassword(password);
+        pbe.SetSalt(iv);
+        pbe.GetBytes(0, key, null, deriveIv);
         ICryptoTransform decryptor = cipher.CreateDecryptor(key, (deriveIv ? derivedIv : iv));
         data = decryptor.TransformFinalBlock(data, 0, data.Length);
       } catch (Exception ex) {
@@ -301,7 +301,7 @@ internal sealed class PemCodec {
 
   private static global::PrivateKeyInfo CreateRsaPrivateKeyInfo(System.Security.Cryptography.RSAParameters parameters) {
     RsaPrivateKeyEncoder encoder = new RsaPrivateKeyEncoder();
-    encoder.s.s = 0;
+    encoder.s.Value = 0;
     encoder.adx.Content = AddLeadingZero(parameters.Modulus);
     encoder.J.Content = AddLeadingZero(parameters.Exponent);
     encoder.ady.Content = AddLeadingZero(parameters.D);
@@ -313,8 +313,8 @@ internal sealed class PemCodec {
     encoder.adz.keepEncoding = false;
 
     global::PrivateKeyInfo keyInfo = new global::PrivateKeyInfo();
-    keyInfo.s.s = 0;
-    keyInfo.abn.s.s = AlgorithmNames.k;
+    keyInfo.s.Value = 0;
+    keyInfo.abn.Header.Identifier = OidCatalog.k;
     keyInfo.abo.Content = encoder.GetEncodedBytes();
     keyInfo.abp.keepEncoding = true;
     return keyInfo;
@@ -328,38 +328,38 @@ internal sealed class PemCodec {
     DsaPrivateKeyEncoder privateValue = new DsaPrivateKeyEncoder();
     privateValue.Content = AddLeadingZero(parameters.X);
     global::PrivateKeyInfo keyInfo = new global::PrivateKeyInfo();
-    keyInfo.s.s = 0;
-    keyInfo.abn.s.s = AlgorithmNames.s;
-    keyInfo.abn.abw = domain;
+    keyInfo.s.Value = 0;
+    keyInfo.abn.Header.Identifier = OidCatalog.s;
+    keyInfo.abn.Body = domain;
     keyInfo.abo.Content = privateValue.GetEncodedBytes();
     keyInfo.abp.keepEncoding = true;
     return keyInfo;
   }
 
-  public static byte[] CreatePkcs12Bytes(string subject, int serialNumber, string password, int validDays, CertificateData issuer, KeyOwnerSource keySource, ElementList usages, int keySize, string hashAlgorithm) {
+  public static byte[] CreatePkcs12Bytes(string subject, int serialNumber, string password, int validDays, CertificateData issuer, CertData keySource, NativeObjectList usages, int keySize, string hashAlgorithm) {
     //create a certificate
-    string keyAlgorithm = AlgorithmNames.k;
+    string keyAlgorithm = OidCatalog.k;
     string signatureAlgorithm = PemCodec.NormalizeHashName(hashAlgorithm);
     //default is RSA for signing
-    if (issuer != null && issuer.kp().Equals(CertificateData.na)) {
-      keyAlgorithm = AlgorithmNames.s;
-      signatureAlgorithm = AlgorithmNames.J;
+    if (issuer != null && issuer.GetKeyAlgorithm().Equals(CertificateData.DsaAlgorithmName)) {
+      keyAlgorithm = OidCatalog.s;
+      signatureAlgorithm = OidCatalog.J;
     } else {
-      if (keySource != null && keySource.pR().Equals(CertificateData.na)) {
-        keyAlgorithm = AlgorithmNames.s;
-        signatureAlgorithm = AlgorithmNames.J;
+      if (keySource != null && keySource.pR().Equals(CertificateData.DsaAlgorithmName)) {
+        keyAlgorithm = OidCatalog.s;
+        signatureAlgorithm = OidCatalog.J;
       }
     }
     //Generate a new RSA key
     AsymmetricAlgorithm keyProvider = null;
     global::PrivateKeyInfo keyInfo = null;
-    if (keyAlgorithm.Equals(AlgorithmNames.k)) {
+    if (keyAlgorithm.Equals(OidCatalog.k)) {
       keyProvider = new RsaProvider();
       keyProvider.KeySize = keySize;
       RSAParameters rsaParameters = ((RsaProvider)keyProvider).ExportParameters(true);
       keyInfo = CreateRsaPrivateKeyInfo(rsaParameters);
     } else {
-      if (keyAlgorithm.Equals(AlgorithmNames.s)) {
+      if (keyAlgorithm.Equals(OidCatalog.s)) {
         keyProvider = new DsaProvider();
         keyProvider.KeySize = keySize;
         DSAParameters dsaParameters = ((DsaProvider)keyProvider).R(true);
@@ -370,20 +370,20 @@ internal sealed class PemCodec {
     byte[] salt = CryptoUtil.GenerateRandomBytes(8);
     CryptoUtil.FillRandomBytes(salt);
     pbeOptions.s.Content = salt;
-    pbeOptions.abs.s = 2 * 1000;
-    EncryptedContentInfo keyBag = new EncryptedContentInfo();
-    keyBag.s.s.s = AlgorithmNames.Js;
-    keyBag.s.abw = pbeOptions;
-    keyBag.abr.Content = PemCodec.EncryptWithPassword(keyInfo.GetEncodedBytes(), AlgorithmNames.Js, pbeOptions.s.Content, pbeOptions.abs.s, password);
+    pbeOptions.abs.Value = 2 * 1000;
+    KeyBag keyBag = new KeyBag();
+    keyBag.s.Header.Identifier = OidCatalog.Js;
+    keyBag.s.Body = pbeOptions;
+    keyBag.abr.Content = PemCodec.EncryptWithPassword(keyInfo.GetEncodedBytes(), OidCatalog.Js, pbeOptions.s.Content, pbeOptions.abs.Value, password);
 
     AttributeSet localKeyId = new AttributeSet();
-    localKeyId.s.s = AlgorithmNames.h;
+    localKeyId.s.Identifier = OidCatalog.h;
     Asn1OctetString keyIdValue = new Asn1OctetString();
-    keyIdValue.Content = ByteHelper.pw(0x1000000);
+    keyIdValue.Content = ByteSegments.Int32ToBytes(0x1000000);
     localKeyId.abm.AddChild(keyIdValue);
 
     AttributeSet friendlyName = new AttributeSet();
-    friendlyName.s.s = AlgorithmNames.Q;
+    friendlyName.s.Identifier = OidCatalog.Q;
 
     string friendlyNameText = CodecBase.EmptyString;
     Random randObject = new Random();
@@ -392,12 +392,12 @@ internal sealed class PemCodec {
     }
     Asn1Element friendlyNameValue = new Asn1Element();
     friendlyNameValue.SetTag(0x1E);
-    friendlyNameValue.Content = ByteHelper.JR(friendlyNameText, "UTF-16BE");
+    friendlyNameValue.Content = ByteSegments.GetBytes(friendlyNameText, "UTF-16BE");
     friendlyName.abm.AddChild(friendlyNameValue);
 
     SafeBagEntry keyBagEntry = new SafeBagEntry();
-    keyBagEntry.s.s = AlgorithmNames.Jf;
-    keyBagEntry.abj.s = keyBag;//need to use the fully qualified form of the algorithm
+    keyBagEntry.s.Identifier = OidCatalog.Jf;
+    keyBagEntry.abj.Inner = keyBag;//need to use the fully qualified form of the algorithm
     keyBagEntry.abk.AddChild(localKeyId);
     keyBagEntry.abk.AddChild(friendlyName);
 
@@ -408,28 +408,28 @@ internal sealed class PemCodec {
     keyContentsValue.Content = keyContents.GetEncodedBytes();
 
     ContentInfoSelector keyContentInfo = new ContentInfoSelector();
-    keyContentInfo.Header.s = AlgorithmNames.O;
-    keyContentInfo.Alternative.s = keyContentsValue;
+    keyContentInfo.Header.Identifier = OidCatalog.O;
+    keyContentInfo.Alternative.Inner = keyContentsValue;
 
     Asn1IntegerElement version = new Asn1IntegerElement();
     version.Value = 2;
 
     CertificateOrCrlBlock certificate = new CertificateOrCrlBlock();
 
-    certificate.Envelope.s.s = version;
-    certificate.Envelope.aci.Content = new BigNumber(1, ByteHelper.pw(serialNumber)).V();
+    certificate.Envelope.Tag0.Inner = version;
+    certificate.Envelope.Digests.Content = new BigNumber(1, ByteSegments.Int32ToBytes(serialNumber)).V();
     if (issuer == null) {
-      certificate.Envelope.ack.s = ParseDistinguishedName(subject);
+      certificate.Envelope.Certs.s = ParseDistinguishedName(subject);
     } else {
-      certificate.Envelope.ack.s = ParseDistinguishedName(issuer.Jh());
+      certificate.Envelope.Certs.s = ParseDistinguishedName(issuer.GetSubject());
     }
 
-    certificate.Envelope.acl.s.s = FormatUtcTime(DateTime.UtcNow);
-    certificate.Envelope.acl.J.s = FormatUtcTime(DateTime.UtcNow.AddDays(validDays));
-    certificate.Envelope.J.s = PemCodec.ParseDistinguishedName(subject);
+    certificate.Envelope.Crls.Prime.Text = FormatUtcTime(DateTime.UtcNow);
+    certificate.Envelope.Crls.Generator.Text = FormatUtcTime(DateTime.UtcNow.AddDays(validDays));
+    certificate.Envelope.Signers.s = PemCodec.ParseDistinguishedName(subject);
 
     byte[] encoded = null;
-    if (keyAlgorithm.Equals(AlgorithmNames.k)) {
+    if (keyAlgorithm.Equals(OidCatalog.k)) {
       RSAParameters publicParameters = ((RsaProvider)keyProvider).ExportParameters(false);
       RsaPublicKeySequence rsaPublicKey = new RsaPublicKeySequence();
       rsaPublicKey.Exponent.Content = publicParameters.Exponent;
@@ -438,13 +438,13 @@ internal sealed class PemCodec {
       encoded = rsaPublicKey.GetEncodedBytes();
 
       byte[] publicKeyBits = new byte[encoded.Length + 1];
-      ArrayCopier.f(encoded, 0, publicKeyBits, 1, encoded.Length);
+      ArrayHelper.Copy(encoded, 0, publicKeyBits, 1, encoded.Length);
 
-      certificate.Envelope.acm.s.s.s = AlgorithmNames.k;
-      certificate.Envelope.acm.acg.Content = publicKeyBits;
-      certificate.Envelope.acj.s.s = signatureAlgorithm;
+      certificate.Envelope.Unsigned.Algorithm.Header.Identifier = OidCatalog.k;
+      certificate.Envelope.Unsigned.PublicKeyBits.Content = publicKeyBits;
+      certificate.Envelope.Info.Header.Identifier = signatureAlgorithm;
     } else {
-      if (keyAlgorithm.Equals(AlgorithmNames.s)) {
+      if (keyAlgorithm.Equals(OidCatalog.s)) {
         DSAParameters publicDsaParameters = ((DsaProvider)keyProvider).R(false);
         DsaParametersEncoder dsaDomain = new DsaParametersEncoder();
         dsaDomain.aec.Content = AddLeadingZero(publicDsaParameters.G);
@@ -456,23 +456,23 @@ internal sealed class PemCodec {
         encoded = dsaPublicValue.GetEncodedBytes();
 
         byte[] dsaPublicKeyBits = new byte[encoded.Length + 1];
-        ArrayCopier.f(encoded, 0, dsaPublicKeyBits, 1, encoded.Length);
+        ArrayHelper.Copy(encoded, 0, dsaPublicKeyBits, 1, encoded.Length);
 
-        certificate.Envelope.acm.s.s.s = AlgorithmNames.s;
-        certificate.Envelope.acm.acg.Content = dsaPublicKeyBits;
-        certificate.Envelope.acm.s.abw = dsaDomain;
-        certificate.Envelope.acj.s.s = signatureAlgorithm;
+        certificate.Envelope.Unsigned.Algorithm.Header.Identifier = OidCatalog.s;
+        certificate.Envelope.Unsigned.PublicKeyBits.Content = dsaPublicKeyBits;
+        certificate.Envelope.Unsigned.Algorithm.Body = dsaDomain;
+        certificate.Envelope.Info.Header.Identifier = signatureAlgorithm;
       }
     }
-    if (usages.pk() > 0) {
+    if (usages.GetCount() > 0) {
       //add the extended key usage information
-      certificate.Envelope.acp.keepEncoding = true;
+      certificate.Envelope.Tagged3.keepEncoding = true;
       ExtensionsList extensions = new ExtensionsList();
-      for (int i = 0; i < usages.pk(); i++) {
-        TaggedBytes usage = (TaggedBytes)usages.kz(i);
+      for (int i = 0; i < usages.GetCount(); i++) {
+        TaggedBytes usage = (TaggedBytes)usages.GetItem(i);
         string usageOid = usage.GetName();
         ExtensionEntry extension = new ExtensionEntry();
-        extension.Identifier.s = usageOid;
+        extension.Identifier.Identifier = usageOid;
         extension.Value.Content = usage.GetData();
         if (usage.GetIsMarked()) {
           extension.Critical.keepEncoding = true;
@@ -483,40 +483,40 @@ internal sealed class PemCodec {
         }
         extensions.AddChild(extension);
       }
-      certificate.Envelope.acp.Content = extensions.GetEncodedBytes();
+      certificate.Envelope.Tagged3.Content = extensions.GetEncodedBytes();
     }
     if (issuer != null) {
-      if (issuer.kk() == 1) { //RSA
-        certificate.act.s.s = signatureAlgorithm;
+      if (issuer.GetKeyType() == 1) { //RSA
+        certificate.SignatureAlgorithm.Header.Identifier = signatureAlgorithm;
         RSAParameters issuerParameters = (RSAParameters)PemCodec.ToRsaParameters(issuer);
         RsaProvider issuerRsa = new RsaProvider();
         issuerRsa.ImportParameters(issuerParameters);
         encoded = issuerRsa.p(certificate.Envelope.GetEncodedBytes(), PemCodec.CreateHashAlgorithm(signatureAlgorithm));
 
       } else {
-        if (issuer.kk() == 2) { //DSA
-          certificate.act.s.s = signatureAlgorithm;
+        if (issuer.GetKeyType() == 2) { //DSA
+          certificate.SignatureAlgorithm.Header.Identifier = signatureAlgorithm;
           DSAParameters issuerDsaParameters = (DSAParameters)PemCodec.ToDsaParameters(issuer);
           DsaProvider issuerDsa = new DsaProvider();
           issuerDsa.I(issuerDsaParameters);
           DsaSignatureEncoder issuerSignature = new DsaSignatureEncoder();
           byte[] rawSignature = issuerDsa.O(certificate.Envelope.GetEncodedBytes());
-          issuerSignature.s.Content = ByteHelper.I(rawSignature, 0, 20);
-          issuerSignature.J.Content = ByteHelper.I(rawSignature, 20, 20);
+          issuerSignature.s.Content = ByteSegments.CopyRange(rawSignature, 0, 20);
+          issuerSignature.J.Content = ByteSegments.CopyRange(rawSignature, 20, 20);
           encoded = issuerSignature.GetEncodedBytes();
         }
       }
     } else {
-      if (keyAlgorithm.Equals(AlgorithmNames.k)) {
-        certificate.act.s.s = signatureAlgorithm;
+      if (keyAlgorithm.Equals(OidCatalog.k)) {
+        certificate.SignatureAlgorithm.Header.Identifier = signatureAlgorithm;
         encoded = ((RsaProvider)keyProvider).p(certificate.Envelope.GetEncodedBytes(), PemCodec.CreateHashAlgorithm(signatureAlgorithm));
       } else {
-        if (keyAlgorithm.Equals(AlgorithmNames.s)) {
-          certificate.act.s.s = signatureAlgorithm;
+        if (keyAlgorithm.Equals(OidCatalog.s)) {
+          certificate.SignatureAlgorithm.Header.Identifier = signatureAlgorithm;
           encoded = ((DsaProvider)keyProvider).O(certificate.Envelope.GetEncodedBytes());
           DsaSignatureEncoder selfSignature = new DsaSignatureEncoder();
-          selfSignature.s.Content = ByteHelper.I(encoded, 0, 20);
-          selfSignature.J.Content = ByteHelper.I(encoded, 20, 20);
+          selfSignature.s.Content = ByteSegments.CopyRange(encoded, 0, 20);
+          selfSignature.J.Content = ByteSegments.CopyRange(encoded, 20, 20);
           encoded = selfSignature.GetEncodedBytes();
 
         }
@@ -533,7 +533,7 @@ internal sealed class PemCodec {
     //h) Signature.
 
     byte[] signatureBits = new byte[encoded.Length + 1];
-    ArrayCopier.f(encoded, 0, signatureBits, 1, encoded.Length);
+    ArrayHelper.Copy(encoded, 0, signatureBits, 1, encoded.Length);
     certificate.Trailer.Content = signatureBits;
 
     ContextValue certValue = new ContextValue();
@@ -542,70 +542,70 @@ internal sealed class PemCodec {
     PemCodec.AddCertBag(certContents, localKeyId, certValue);
     if (issuer != null) {
       //add extra certificates
-      CertificateData[] chain = issuer.JA();
+      CertificateData[] chain = issuer.GetCertificateChain();
       for (int i = 0; i < chain.Length; i++) {
         ContextValue chainValue = new ContextValue();
-        chainValue.Content = chain[i].JX();
+        chainValue.Content = chain[i].GetRawBytes();
         PemCodec.AddCertBag(certContents, null, chainValue);
       }
     }
     CryptoUtil.FillRandomBytes(salt);
     pbeOptions.s.Content = salt;
     TaggedCertificateWrapper encryptedCerts = new TaggedCertificateWrapper();
-    encryptedCerts.Version.s = 0;
-    encryptedCerts.Certificate.s.s = AlgorithmNames.O;
-    encryptedCerts.Certificate.aca.s.s = AlgorithmNames.Jp;
-    encryptedCerts.Certificate.aca.abw = pbeOptions;
-    encryptedCerts.Certificate.acb.Content = PemCodec.EncryptWithPassword(certContents.GetEncodedBytes(), AlgorithmNames.Jp, pbeOptions.s.Content, pbeOptions.abs.s, password);
+    encryptedCerts.Version.Value = 0;
+    encryptedCerts.Certificate.Version.Identifier = OidCatalog.O;
+    encryptedCerts.Certificate.Holder.Header.Identifier = OidCatalog.Jp;
+    encryptedCerts.Certificate.Holder.Body = pbeOptions;
+    encryptedCerts.Certificate.Payload.Content = PemCodec.EncryptWithPassword(certContents.GetEncodedBytes(), OidCatalog.Jp, pbeOptions.s.Content, pbeOptions.abs.Value, password);
 
     ContentInfoSelector certContentInfo = new ContentInfoSelector();
-    certContentInfo.Header.s = AlgorithmNames.A;
-    certContentInfo.Alternative.s = encryptedCerts;
+    certContentInfo.Header.Identifier = OidCatalog.A;
+    certContentInfo.Alternative.Inner = encryptedCerts;
 
     AuthSafeList authSafe = new AuthSafeList();
     authSafe.AddChild(keyContentInfo);
     authSafe.AddChild(certContentInfo);
 
     EncryptedDataInfo macData = new EncryptedDataInfo();
-    macData.s.s.s.s = AlgorithmNames.Jd;
-    macData.s.s.abw.SetKeepEncoding(false);
+    macData.s.DigestAlgorithm.Header.Identifier = OidCatalog.Jd;
+    macData.s.DigestAlgorithm.Body.SetKeepEncoding(false);
 
     //one time just use a 20 byte salt.
     salt = new byte[20];
     CryptoUtil.FillRandomBytes(salt);
     macData.abg.Content = salt;
 
-    macData.s.adp.Content = PemCodec.ComputeMac(authSafe.GetEncodedBytes(), salt, password);
+    macData.s.Parameters.Content = PemCodec.ComputeMac(authSafe.GetEncodedBytes(), salt, password);
     macData.abh.SetKeepEncoding(false);
 
     PfxEnvelope pfx = new PfxEnvelope();
-    pfx.s.s = 3;
-    pfx.abd.s.s = AlgorithmNames.O;
-    pfx.abd.ace.s = new Asn1OctetString(authSafe.GetEncodedBytes());
+    pfx.s.Value = 3;
+    pfx.abd.Header.Identifier = OidCatalog.O;
+    pfx.abd.Alternative.Inner = new Asn1OctetString(authSafe.GetEncodedBytes());
     pfx.abe = macData;
     return pfx.GetEncodedBytes();
   }
 
   private static System.Security.Cryptography.HashAlgorithm CreateHashAlgorithm(string algorithm) {
-    if (algorithm.Equals(AlgorithmNames.p)) {
+    if (algorithm.Equals(OidCatalog.p)) {
       return new Md2Hash();
     }
-    if (algorithm.Equals(AlgorithmNames.w)) {
-      return new Md5Hash();
+    if (algorithm.Equals(OidCatalog.w)) {
+      return new Md5Hasher();
     }
-    if (algorithm.Equals(AlgorithmNames.f)) {
+    if (algorithm.Equals(OidCatalog.f)) {
       return new Sha1Hash();
     }
-    if (algorithm.Equals(AlgorithmNames.g)) {
+    if (algorithm.Equals(OidCatalog.g)) {
       return new Sha256Hash();
     }
-    if (algorithm.Equals(AlgorithmNames.u)) {
+    if (algorithm.Equals(OidCatalog.u)) {
       return new Sha384Hash();
     }
-    if (algorithm.Equals(AlgorithmNames.R)) {
+    if (algorithm.Equals(OidCatalog.R)) {
       return new Sha512Hash();
     }
-    if (algorithm.Equals(AlgorithmNames.I)) {
+    if (algorithm.Equals(OidCatalog.I)) {
       return new Sha224Hash();
     }
     throw new CryptographicException("Unsupported hash.");
@@ -614,28 +614,28 @@ internal sealed class PemCodec {
 
   public static string NormalizeHashName(string name) {
     if (name == null || name.Length <= 0)
-      return AlgorithmNames.f;
+      return OidCatalog.f;
     String upperName = name.ToUpper();
     if (upperName.IndexOf("MD2") >= 0) {
-      return AlgorithmNames.p;
+      return OidCatalog.p;
     }
     if (upperName.IndexOf("MD5") >= 0) {
-      return AlgorithmNames.w;
+      return OidCatalog.w;
     }
     if (upperName.IndexOf("SHA1") >= 0 || upperName.IndexOf("SHA-1") >= 0) {
-      return AlgorithmNames.f;
+      return OidCatalog.f;
     }
     if (upperName.IndexOf("SHA256") >= 0 || upperName.IndexOf("SHA-256") >= 0) {
-      return AlgorithmNames.g;
+      return OidCatalog.g;
     }
     if (upperName.IndexOf("SHA384") >= 0 || upperName.IndexOf("SHA-384") >= 0) {
-      return AlgorithmNames.u;
+      return OidCatalog.u;
     }
     if (upperName.IndexOf("SHA512") >= 0 || upperName.IndexOf("SHA-512") >= 0) {
-      return AlgorithmNames.R;
+      return OidCatalog.R;
     }
     if (upperName.IndexOf("SHA224") >= 0 || upperName.IndexOf("SHA-224") >= 0) {
-      return AlgorithmNames.I;
+      return OidCatalog.I;
     }
 
     return name;
@@ -644,22 +644,22 @@ internal sealed class PemCodec {
   //This is the way that mozilla, microsoft and openssl sign, and gives us a common format for us.
   private static byte[] EncryptWithPassword(byte[] data, string algorithm, byte[] salt, int iterations, string password) {
     int keyBits = 40;
-    if (algorithm.Equals(AlgorithmNames.M)) {
+    if (algorithm.Equals(OidCatalog.M)) {
       keyBits = 128;
     } else {
-      if (algorithm.Equals(AlgorithmNames.z)) {
+      if (algorithm.Equals(OidCatalog.z)) {
         keyBits = 40;
       } else {
-        if (algorithm.Equals(AlgorithmNames.Js)) {
+        if (algorithm.Equals(OidCatalog.Js)) {
           keyBits = 192;
         } else {
-          if (algorithm.Equals(AlgorithmNames.JJ)) {
+          if (algorithm.Equals(OidCatalog.JJ)) {
             keyBits = 128;
           } else {
-            if (algorithm.Equals(AlgorithmNames.Jk)) {
+            if (algorithm.Equals(OidCatalog.Jk)) {
               keyBits = 128;
             } else {
-              if (algorithm.Equals(AlgorithmNames.Jp)) {
+              if (algorithm.Equals(OidCatalog.Jp)) {
                 keyBits = 40;
               }
             }
@@ -667,20 +667,20 @@ internal sealed class PemCodec {
         }
       }
     }
-    Pbkdf1Deriver deriver = new Pbkdf1Deriver();
-    deriver.n(salt);
-    deriver.O("SHA1");
-    deriver.t(password);
+    Pkcs12Deriver deriver = new Pkcs12Deriver();
+    deriver.SetSalt(salt);
+    deriver.SetHashName("SHA1");
+    deriver.SetPassword(password);
     try {
-      byte[] key = deriver.J(iterations, keyBits / 8);
-      byte[] iv = deriver.k(iterations, 8);
-      if (algorithm.Equals(AlgorithmNames.M) || algorithm.Equals(AlgorithmNames.z)) {
+      byte[] key = deriver.DeriveKey(iterations, keyBits / 8);
+      byte[] iv = deriver.DeriveIv(iterations, 8);
+      if (algorithm.Equals(OidCatalog.M) || algorithm.Equals(OidCatalog.z)) {
         return Rc4Stub.Encrypt(data, key);
       }
-      if (algorithm.Equals(AlgorithmNames.Js) || algorithm.Equals(AlgorithmNames.JJ)) {
+      if (algorithm.Equals(OidCatalog.Js) || algorithm.Equals(OidCatalog.JJ)) {
         return TripleDesEncryptor.EncryptTripleDes(data, key, iv);
       }
-      if (algorithm.Equals(AlgorithmNames.Jk) || algorithm.Equals(AlgorithmNames.Jp)) {
+      if (algorithm.Equals(OidCatalog.Jk) || algorithm.Equals(OidCatalog.Jp)) {
         return fV.p(data, key, iv, keyBits);
       }
 
@@ -693,7 +693,7 @@ internal sealed class PemCodec {
   private static byte[] AddLeadingZero(byte[] value) {
     if (value[0] >= 128) {
       byte[] padded = new byte[value.Length + 1];
-      ArrayCopier.f(value, 0, padded, 1, value.Length);
+      ArrayHelper.Copy(value, 0, padded, 1, value.Length);
       return padded;
     }
     return value;
@@ -702,11 +702,11 @@ internal sealed class PemCodec {
   private static void AddCertBag(SafeContentsBuilder contents, AttributeSet attribute, ContextValue value) {
     CertBagValue certBag = new CertBagValue();
 
-    certBag.s.s = AlgorithmNames.l;
-    certBag.abt.s = value;
+    certBag.s.Identifier = OidCatalog.l;
+    certBag.abt.Inner = value;
     SafeBagEntry entry = new SafeBagEntry();
-    entry.s.s = AlgorithmNames.Jg;
-    entry.abj.s = certBag;
+    entry.s.Identifier = OidCatalog.Jg;
+    entry.abj.Inner = certBag;
     if (attribute != null) {
       entry.abk.AddChild(attribute);
     }
@@ -714,12 +714,12 @@ internal sealed class PemCodec {
   }
 
   private static byte[] ComputeMac(byte[] data, byte[] salt, string password) {
-    Pbkdf1Deriver deriver = new Pbkdf1Deriver();
-    deriver.n(salt);
-    deriver.O("SHA1");
-    deriver.t(password);
+    Pkcs12Deriver deriver = new Pkcs12Deriver();
+    deriver.SetSalt(salt);
+    deriver.SetHashName("SHA1");
+    deriver.SetPassword(password);
     try {
-      byte[] macKey = deriver.p(1, 20);
+      byte[] macKey = deriver.DeriveMac(1, 20);
       HmacSha1 hmac = new HmacSha1(macKey);
       return hmac.ComputeHash(data);
 
@@ -732,7 +732,7 @@ internal sealed class PemCodec {
     if (text.IndexOf(value) >= 0) {
       return true;
     } else {
-      string[] parts = ByteHelper.A(value, ",", true);
+      string[] parts = ByteSegments.Split(value, ",", true);
       value = "";
       for (int i = 0; i < parts.Length; i++) {
         string part = parts[i];

@@ -27,12 +27,12 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 	/// raw store and type are kept first so a later save can reuse them even when loading returns
 	/// early.
 	/// </summary>
-	public override void Load(int storeType, byte[] store, string password) {
+	public override void OpenStore(int storeType, byte[] store, string password) {
 		yx = password;
 		zb = ByteSegments.kt(store);
 		yz = storeType;
 		if (storeType == 2) {
-			LocalFileInfo f = new LocalFileInfo(ByteSegments.kQ(store));
+			LocalFileInfo f = new LocalFileInfo(ByteSegments.GetString(store));
 			// A missing file is not an error; the store simply stays empty.
 			if (!f.pp())
 				return;
@@ -65,49 +65,49 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 	/// </summary>
 	private void ParsePfx(byte[] data) {
 		PfxEnvelope er = new PfxEnvelope();
-		er.V(data);
+		er.DecodeComplete(data);
 
 		AuthSafeList attribs = new AuthSafeList();
-		if (er.abd.Alternative.s is ImplicitTaggedOctets )
+		if (er.abd.Alternative.Inner is ImplicitTaggedOctets )
 		{
-			attribs.V(((ImplicitTaggedOctets) er.abd.Alternative.s).Content);
+			attribs.DecodeComplete(((ImplicitTaggedOctets) er.abd.Alternative.Inner).Content);
 		}
-		for (int i = 0; i < attribs.JJ(); i++) {
-			ContentInfoSelector attribute = (ContentInfoSelector) attribs.d(i);
-			if (attribute.Alternative.s is ImplicitTaggedOctets ) {
-				ParseSafeContents(((ImplicitTaggedOctets) attribute.Alternative.s).Content);
-			} else if (attribute.Alternative.s is TaggedCertificateWrapper ) {
-				TaggedCertificateWrapper encData = (TaggedCertificateWrapper) attribute.Alternative.s;
-				String encryptionAlgorithm = encData.Certificate.aca.s.s;
-				Asn1Element encryptionParameters = encData.Certificate.aca.abw;
-				byte[] payload = DecryptData(encData.Certificate.acb.ka, encryptionAlgorithm, encryptionParameters);
+		for (int i = 0; i < attribs.GetKeepEncoding(); i++) {
+			ContentInfoSelector attribute = (ContentInfoSelector) attribs.GetChild(i);
+			if (attribute.Alternative.Inner is ImplicitTaggedOctets ) {
+				ParseSafeContents(((ImplicitTaggedOctets) attribute.Alternative.Inner).Content);
+			} else if (attribute.Alternative.Inner is TaggedCertificateWrapper ) {
+				TaggedCertificateWrapper encData = (TaggedCertificateWrapper) attribute.Alternative.Inner;
+				String encryptionAlgorithm = encData.Certificate.Holder.Header.Identifier;
+				Asn1Element encryptionParameters = encData.Certificate.Holder.Body;
+				byte[] payload = DecryptData(encData.Certificate.Payload.Content, encryptionAlgorithm, encryptionParameters);
 				ParseSafeContents(payload);
 			}
 		}
 	}
 	private void ParseSafeContents(byte[] data) {
 		SafeContentsBuilder oss = new SafeContentsBuilder();
-		oss.V(data);
-		for (int i = 0; i < oss.JJ(); i++) {
-			SafeBagEntry saf = (SafeBagEntry) oss.d(i);
+		oss.DecodeComplete(data);
+		for (int i = 0; i < oss.GetKeepEncoding(); i++) {
+			SafeBagEntry saf = (SafeBagEntry) oss.GetChild(i);
 			// Only certificate bags whose type matches OidCatalog.l are kept. Other certificate
 			// bag types are dropped.
-			if (saf.abj.s is CertBagValue) {
-				CertBagValue sbag = (CertBagValue) saf.abj.s;
-				if (sbag.s.s.Equals(OidCatalog.l)) {
+			if (saf.abj.Inner is CertBagValue) {
+				CertBagValue sbag = (CertBagValue) saf.abj.Inner;
+				if (sbag.s.Identifier.Equals(OidCatalog.l)) {
 					ExtendedCertificateChoice certBytes = new ExtendedCertificateChoice();
-					certBytes.DecodeComplete(((ContextValue) sbag.abt.s).ka);
+					certBytes.DecodeComplete(((ContextValue) sbag.abt.Inner).Content);
 					CertStoreItem c = new CertStoreItem();
-					c.s = GetAttributeValue(saf.abk.la, OidCatalog.h);
-					c.J = GetAttributeValue(saf.abk.la, OidCatalog.Q);
+					c.s = GetAttributeValue(saf.abk.Children, OidCatalog.h);
+					c.J = GetAttributeValue(saf.abk.Children, OidCatalog.Q);
 					c.zd = certBytes;
 					yy.Add(c);
 				}
-			} else if (saf.abj.s is KeyBag ) {
+			} else if (saf.abj.Inner is KeyBag ) {
 				KeyEntry kb = new KeyEntry();
-				kb.Alias = GetAttributeValue(saf.abk.la, OidCatalog.h);
-				kb.FriendlyName = GetAttributeValue(saf.abk.la, OidCatalog.Q);
-				kb.keyBag = (KeyBag) saf.abj.s;
+				kb.Alias = GetAttributeValue(saf.abk.Children, OidCatalog.h);
+				kb.FriendlyName = GetAttributeValue(saf.abk.Children, OidCatalog.Q);
+				kb.keyBag = (KeyBag) saf.abj.Inner;
 				keyEntries.Add(kb);
 			}
 		}
@@ -117,10 +117,10 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 	/// or one with an unexpected tag, gives the empty string.
 	/// </summary>
 	private String GetAttributeValue(NativeObjectList attributes, String oid) {
-		for (int i = 0; i < attributes.pk(); i++) {
-			AttributeSet attr = (AttributeSet) attributes.kz(i);
-			if (attr.s.s.Equals(oid)) {
-				Asn1Element asset = attr.abm.d(0);
+		for (int i = 0; i < attributes.GetCount(); i++) {
+			AttributeSet attr = (AttributeSet) attributes.GetItem(i);
+			if (attr.s.Identifier.Equals(oid)) {
+				Asn1Element asset = attr.abm.GetChild(0);
 				byte[] jw = asset.Content;
 				// An attribute of type OidCatalog.h is read as an octet string (tag 4).
 				if (oid.Equals(OidCatalog.h) && (asset.Tag == 4)) {
@@ -129,9 +129,9 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 				// An attribute of type OidCatalog.Q is read as a BMPString (tag 30), UTF-16
 				// big-endian. Trailing NUL characters are trimmed.
 				if (oid.Equals(OidCatalog.Q) && (asset.Tag == 30)) {
-					String ps = ByteSegments.Ju(jw, "UTF-16BE");
+					String ps = ByteSegments.GetString(jw, "UTF-16BE");
 					while ( ps.Length > 0 && ps [ps.Length - 1] == 0)
-						ps = ByteSegments.V(ps, 0, ps.Length - 1);
+						ps = ByteSegments.Substring(ps, 0, ps.Length - 1);
 					return ps;
 				}
 			}
@@ -143,10 +143,10 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 	/// The last matching certificate wins. A fingerprint match overrides a subject match on the
 	/// same pass, and "*" matches every certificate, so the last one is returned.
 	/// </summary>
-	public override string FindCertificate(string subject, byte[] hash) {
+	public override string ExportPublicKeyPem(string subject, byte[] hash) {
 		CertStoreItem match = null;
-		for (int index = 0; index < yy.pk();index++) {
-			CertStoreItem cert = (CertStoreItem) yy.kz(index);
+		for (int index = 0; index < yy.GetCount();index++) {
+			CertStoreItem cert = (CertStoreItem) yy.GetItem(index);
 			if (subject.Equals("*")) {
 				match = cert;
 			} else if (x(cert.zd).IndexOf(subject) > -1) {
@@ -183,18 +183,18 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 		}
 		byte[] aj = parameters.GetEncodedBytes();
 		EncryptionOptions sbPkcs12Param = new EncryptionOptions();
-		sbPkcs12Param.V(aj);
+		sbPkcs12Param.DecodeComplete(aj);
 
-		Pbkdf1Deriver altDeriver = new Pbkdf1Deriver();
-		altDeriver.n(sbPkcs12Param.s.ka);
+		Pkcs12Deriver altDeriver = new Pkcs12Deriver();
+		altDeriver.SetSalt(sbPkcs12Param.s.Content);
 
 		// The key and IV are derived from the store password, salt and iteration count with SHA-1.
 		// The IV is always 8 bytes, the block size of 3DES and RC2.
-		altDeriver.O("SHA1");
-		altDeriver.t(yx);
+		altDeriver.SetHashName("SHA1");
+		altDeriver.SetPassword(yx);
 		try {
-			byte[] key = altDeriver.J(sbPkcs12Param.abs.s, keylen / 8);
-			byte[] IV = altDeriver.k(sbPkcs12Param.abs.s, 8);
+			byte[] key = altDeriver.DeriveKey(sbPkcs12Param.abs.Value, keylen / 8);
+			byte[] IV = altDeriver.DeriveIv(sbPkcs12Param.abs.Value, 8);
 
 			/* Decrypt the data */
 			ICryptoTransform decryptor = null;
@@ -231,13 +231,13 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 	}
 
   
-	public override void SetKeyPassword(string password) {
+	public override void RemoveCertificates(string password) {
       throw new EngineException(702, "Not implemented.");
 	}
  
 	private KeyEntry FindKeyEntry(String alias) {
-		for (int i = 0; i < keyEntries.pk(); i++) {
-			KeyEntry r = (KeyEntry) keyEntries.kz(i);
+		for (int i = 0; i < keyEntries.GetCount(); i++) {
+			KeyEntry r = (KeyEntry) keyEntries.GetItem(i);
 			if (r.Alias.Equals(alias)) {
 				return r;
 			}
@@ -249,7 +249,7 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 	/// The keyPassword argument is not used; keys are decrypted with the store password. Only RSA
 	/// and DSA keys give PEM; any other type gives the empty string.
 	/// </summary>
-	public override string GetPrivateKeyPem(String alias, String keyPassword) {
+	public override string ExportPrivateKeyPem(String alias, String keyPassword) {
 		KeyEntry ks = FindKeyEntry(alias);
 		if (ks == null) {
 			throw new EngineException(289, "Unable to parse private key");
@@ -258,9 +258,9 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 		try {
 			byte[] sbKeyInfo = DecodePrivateKey(ks.keyBag);
 			if (keyAlgorithm.Equals(OidCatalog.k)) {
-				return ByteSegments.kQ(ByteSegments.B(sbKeyInfo, "RSA PRIVATE KEY"));
+				return ByteSegments.GetString(ByteSegments.B(sbKeyInfo, "RSA PRIVATE KEY"));
 			} else if (keyAlgorithm.Equals(OidCatalog.s)) {
-				return ByteSegments.kQ(ByteSegments.B(sbKeyInfo, "DSA PRIVATE KEY"));
+				return ByteSegments.GetString(ByteSegments.B(sbKeyInfo, "DSA PRIVATE KEY"));
 			}
 		} catch (System.Exception e) {
 			throw new EngineException(289, "Unable to parse private key");
@@ -275,27 +275,27 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 		byte[] sbKeyInfo = null;
 		if (bag != null) {
 			// it's encrypted, decrypt it and parse it.
-			String si = bag.s.s.s;
-			Asn1Element sk = bag.s.abw;
-			sbKeyInfo = DecryptData(bag.abr.ka, si, sk);
+			String si = bag.s.Header.Identifier;
+			Asn1Element sk = bag.s.Body;
+			sbKeyInfo = DecryptData(bag.abr.Content, si, sk);
 		}
 
 		global::PrivateKeyInfo pki = new global::PrivateKeyInfo();
-		pki.V(sbKeyInfo);
-		keyAlgorithm = pki.abn.s.s;
+		pki.DecodeComplete(sbKeyInfo);
+		keyAlgorithm = pki.abn.Header.Identifier;
 
 		// An RSA key is re-wrapped with version 0 and only the algorithm identifier and key
 		// octets. DSA key info is returned unchanged, and other types give null.
 		if (keyAlgorithm.Equals(OidCatalog.k)) {
-			byte[] privateOctets = ByteSegments.kt(pki.abo.ka);
+			byte[] privateOctets = ByteSegments.kt(pki.abo.Content);
 
 			pki = new global::PrivateKeyInfo();
-			pki.s.s = 0;
-			pki.abn.s.s = keyAlgorithm;
+			pki.s.Value = 0;
+			pki.abn.Header.Identifier = keyAlgorithm;
 
-			pki.abo.ka = privateOctets; // Store the raw octets
+			pki.abo.Content = privateOctets; // Store the raw octets
 
-			return ByteSegments.kt(pki.Jk());
+			return ByteSegments.kt(pki.GetEncodedBytes());
 		} else if (keyAlgorithm.Equals(OidCatalog.s)) {
 			return ByteSegments.kt(sbKeyInfo);
 		} else {
@@ -303,11 +303,11 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 		}
 	}
 
-	public override bool ContainsKey(string alias) {
+	public override bool HasPrivateKey(string alias) {
 		return FindKeyEntry(alias) != null;
 	}
 
-	public override string GetFriendlyName(string alias) {
+	public override string GetKeyContainerName(string alias) {
 		KeyEntry found = FindKeyEntry(alias);
 		return found == null ? CodecBase.EmptyString : found.FriendlyName;
 	}
@@ -316,19 +316,19 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
   	/// Decrypts only the first key entry to report its type: 1 is RSA, 2 is DSA, and -1 is no key
   	/// or another type. A wrong password throws rather than returning -1.
   	/// </summary>
-  	public override int GetKeyType() {
-		if (keyEntries.pk() > 0) {
+  	public override int GetSelectedIndex() {
+		if (keyEntries.GetCount() > 0) {
 			// Just assume the first key is the one... (it normally is).
-			KeyBag s = ((KeyEntry) keyEntries.kz(0)).keyBag;
+			KeyBag s = ((KeyEntry) keyEntries.GetItem(0)).keyBag;
 			byte[] sbKeyInfo = null;
 			
-			String si = s.s.s.s;
-			Asn1Element sk = s.s.abw;
-			sbKeyInfo = DecryptData(s.abr.ka, si, sk);
+			String si = s.s.Header.Identifier;
+			Asn1Element sk = s.s.Body;
+			sbKeyInfo = DecryptData(s.abr.Content, si, sk);
 			
 			global::PrivateKeyInfo pki = new global::PrivateKeyInfo();
-			pki.V(sbKeyInfo);
-			keyAlgorithm = pki.abn.s.s;
+			pki.DecodeComplete(sbKeyInfo);
+			keyAlgorithm = pki.abn.Header.Identifier;
 
 			if (keyAlgorithm.Equals(OidCatalog.k)) {
 				return 1;
@@ -339,7 +339,7 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 		return -1;
 	}
 
-  	public override PrivateKeyInfo GetAsymmetricKey(string alias, string keyPassword) {
+  	public override PrivateKeyInfo ExportPrivateKey(string alias, string keyPassword) {
 		KeyEntry ks = FindKeyEntry(alias);
 		if (ks == null) {
 			throw new EngineException(289, "Unable to parse private key");
@@ -348,27 +348,27 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 		try {
 			byte[] sbKeyInfo = null;
 			if (ks.keyBag != null) {
-				String si = ks.keyBag.s.s.s;
-				Asn1Element sk = ks.keyBag.s.abw;
-				sbKeyInfo = DecryptData(ks.keyBag.abr.ka, si, sk);
+				String si = ks.keyBag.s.Header.Identifier;
+				Asn1Element sk = ks.keyBag.s.Body;
+				sbKeyInfo = DecryptData(ks.keyBag.abr.Content, si, sk);
 			}
 			global::PrivateKeyInfo pki = new global::PrivateKeyInfo();
-			pki.V(sbKeyInfo);
-			keyAlgorithm = pki.abn.s.s;
+			pki.DecodeComplete(sbKeyInfo);
+			keyAlgorithm = pki.abn.Header.Identifier;
 
 			if (keyAlgorithm.Equals(OidCatalog.k)) {
 				RsaPrivateKeyEncoder sbRSA = new RsaPrivateKeyEncoder();
-				sbRSA.V(pki.abo.ka);
+				sbRSA.DecodeComplete(pki.abo.Content);
 				
 				// The eight RSA private key fields are passed on in the order they are decoded.
-				BigNumber n = new BigNumber (1, sbRSA.adx.ka);
-				BigNumber o = new BigNumber (1, sbRSA.J.ka);
-				BigNumber p = new BigNumber (1, sbRSA.ady.ka);
-				BigNumber q = new BigNumber (1, sbRSA.p.ka);
-				BigNumber s = new BigNumber (1, sbRSA.w.ka);
-				BigNumber u = new BigNumber (1, sbRSA.f.ka);
-				BigNumber w = new BigNumber (1, sbRSA.g.ka);
-				BigNumber y = new BigNumber (1, sbRSA.u.ka);
+				BigNumber n = new BigNumber (1, sbRSA.adx.Content);
+				BigNumber o = new BigNumber (1, sbRSA.J.Content);
+				BigNumber p = new BigNumber (1, sbRSA.ady.Content);
+				BigNumber q = new BigNumber (1, sbRSA.p.Content);
+				BigNumber s = new BigNumber (1, sbRSA.w.Content);
+				BigNumber u = new BigNumber (1, sbRSA.f.Content);
+				BigNumber w = new BigNumber (1, sbRSA.g.Content);
+				BigNumber y = new BigNumber (1, sbRSA.u.Content);
 
 				IKeyParams privKeyParms = new RsaKeyParams(n, o, p, q, s, u, w, y);
 				
@@ -380,15 +380,15 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 				DsaParametersEncoder sbParams = new DsaParametersEncoder();
 				// The DSA domain parameters come from the algorithm identifier, and the private
 				// value comes from the key octets.
-				sbParams.V(pki.abn.abw.GetEncodedBytes());
+				sbParams.DecodeComplete(pki.abn.Body.GetEncodedBytes());
 
 				DsaPrivateKeyEncoder x = new DsaPrivateKeyEncoder();
-				x.V(pki.abo.ka);
+				x.DecodeComplete(pki.abo.Content);
 				
-				BigNumber n = new BigNumber (1, x.ka);
-				BigNumber o = new BigNumber (1, sbParams.s.ka);
-				BigNumber p = new BigNumber (1, sbParams.J.ka);
-				BigNumber q = new BigNumber (1, sbParams.aec.ka);
+				BigNumber n = new BigNumber (1, x.Content);
+				BigNumber o = new BigNumber (1, sbParams.s.Content);
+				BigNumber p = new BigNumber (1, sbParams.J.Content);
+				BigNumber q = new BigNumber (1, sbParams.aec.Content);
 
 				IKeyParams privKeyParms = new DsaKeyParamsSpec(n, o, p, q);
 				
@@ -406,10 +406,10 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 	/// Uses the same matching rule as FindCertificate, so the last match wins and a fingerprint
 	/// match takes priority.
 	/// </summary>
-	public override PublicKeyInfo GetCertificate(string subject, byte[] hash) {
+	public override PublicKeyInfo ExportPublicKey(string subject, byte[] hash) {
 		CertStoreItem match = null;
-		for (int index = 0; index < yy.pk();index++) {
-			CertStoreItem cert = (CertStoreItem) yy.kz(index);
+		for (int index = 0; index < yy.GetCount();index++) {
+			CertStoreItem cert = (CertStoreItem) yy.GetItem(index);
 			if (subject.Equals("*")) {
 				match = cert;
 			} else if (x(cert.zd).IndexOf(subject) > -1) {
@@ -429,11 +429,11 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
   	/// The store is re-encoded with the password it was loaded with. File stores are written back
   	/// to their path, and blob stores replace the held bytes.
   	/// </summary>
-  	public override void SaveWithEncryption(string subject, int keyFormat, int options, CertificateData certificate, CertData certData, NativeObjectList certificates, string label, int mode, string algorithm) {
+  	public override void AddCertificateFromData(string subject, int keyFormat, int options, CertificateData certificate, CertData certData, NativeObjectList certificates, string label, int mode, string algorithm) {
 		try {
 			byte[] sign = PemCodec.CreatePkcs12Bytes(subject, keyFormat, yx, options, certificate, certData, certificates, mode, algorithm);
 			if (yz == 2) {
-				CertFileWriter writer = new CertFileWriter(ByteSegments.kQ(zb));
+				CertFileWriter writer = new CertFileWriter(ByteSegments.GetString(zb));
 				writer.kR(sign);
 				writer.kQ(); // close
 			} else {

@@ -36,7 +36,7 @@ namespace App.Certificates {
 			// skipped, and the rest is parsed as the inner sequence.
 			if ((reader.GetTag() & 0x3) == 0x3) {
 				unusedBits = value[0];
-				reader = new BerStream(ByteSegments.I(value, 1, value.Length - 1));
+				reader = new BerStream(ByteSegments.CopyRange(value, 1, value.Length - 1));
 				reader.TrimToElement();
 				value = reader.ReadOctetString();
 			}

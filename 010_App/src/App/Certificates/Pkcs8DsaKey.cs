@@ -51,7 +51,7 @@ namespace App.Certificates {
 				// skipped before parsing the inner integer.
 				if ((reader.GetTag() & 0x3) == 0x3) {
 					unusedBits = value[0];
-					reader = new BerStream(ByteSegments.I(value, 1, value.Length - 1));
+					reader = new BerStream(ByteSegments.CopyRange(value, 1, value.Length - 1));
 					reader.TrimToElement();
 					value = reader.ReadOctetString();
 				}

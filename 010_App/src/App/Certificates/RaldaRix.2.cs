@@ -1,6 +1,7 @@
 namespace App.Certificates
 {
-internal sealed class SftpSession : SshConnection
+// Not sealed: its public wrapper tests it for IDisposable and IDescriptiveProps.
+internal class SftpSession : SshConnection
 {
     private int maxVersion = 0;
     private int version = 0;
@@ -71,7 +72,7 @@ internal sealed class SftpSession : SshConnection
         }
         else
         {
-            fileContent = ByteSegments.I(data, offset, length);
+            fileContent = ByteSegments.CopyRange(data, offset, length);
         }
     }
     public string[] GetKeyExchangeAlgorithms()
@@ -96,7 +97,7 @@ internal sealed class SftpSession : SshConnection
                 path = file.pu();
                 if ((path.EndsWith("\\")) || (path.EndsWith("/")))
                 {
-                    path = ByteSegments.V(path, 0, path.Length - 1);
+                    path = ByteSegments.Substring(path, 0, path.Length - 1);
                 }
             }
             catch (System.IO.IOException ex)
@@ -160,7 +161,7 @@ internal sealed class SftpSession : SshConnection
             lock (SyncRoot)
             {
                 sending = false;
-                ThreadWaiter.kI(SyncRoot);
+                ThreadWaiter.PulseAll(SyncRoot);
             }
         }
     }
@@ -195,7 +196,7 @@ internal sealed class SftpSession : SshConnection
         string[] items = new string[count];
         for (int index = 0; index < count; index++)
         {
-            items[index] = packet.ReadEncodedString(ByteSegments.s);
+            items[index] = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         }
         return items;
     }
@@ -276,51 +277,51 @@ internal sealed class SftpSession : SshConnection
         ByteBuffer packet = CreateResponse(101);
         packet.WriteInt32(requestId);
         packet.WriteInt32(code);
-        packet.WriteEncodedString(GetStatusMessage(code), ByteSegments.s);
+        packet.WriteEncodedString(GetStatusMessage(code), ByteSegments.Utf8Charset);
         packet.WriteString(languageTag);
         SendResponse(packet);
     }
     private void WriteName(ByteBuffer packet, string name)
     {
-        packet.WriteEncodedString(name, ByteSegments.s);
+        packet.WriteEncodedString(name, ByteSegments.Utf8Charset);
         if (version <= 3)
         {
             string longName = name;
             if (attributes != null)
             {
                 longName = attributes.ToText() + " 1";
-                longName = longName + " " + ((attributes.wp().Length > 0) ? attributes.wp() : "0");
-                longName = longName + " " + ((attributes.ph().Length > 0) ? attributes.ph() : "0");
-                longName = longName + " " + attributes.pe();
+                longName = longName + " " + ((attributes.Owner().Length > 0) ? attributes.Owner() : "0");
+                longName = longName + " " + ((attributes.Group().Length > 0) ? attributes.Group() : "0");
+                longName = longName + " " + attributes.Size();
                 string prefix = longName;
                 string[] parts = new string[5];
                 parts[0] = prefix;
                 parts[1] = " ";
-                parts[2] = DateTimeValue.FormatDateTime(new System.DateTime(UnixTime.kh(attributes.wJ())), "MMM d HH:mm");
+                parts[2] = DateTimeValue.FormatDateTime(new System.DateTime(UnixTime.kh(attributes.ChangeTime())), "MMM d HH:mm");
                 parts[3] = " ";
                 parts[4] = name;
                 longName = string.Concat(parts);
             }
-            packet.WriteEncodedString(longName, ByteSegments.s);
+            packet.WriteEncodedString(longName, ByteSegments.Utf8Charset);
         }
         if (attributes == null)
         {
             attributes = new SftpAttributes();
         }
-        attributes.z(packet, version);
+        attributes.WriteTo(packet, version);
     }
     private void AdjustAttributes(SftpAttributes fileAttributes)
     {
         fileAttributes.SetFlags(0x12bf);
         if (version <= 3)
         {
-            if (fileAttributes.pQ() == 2)
+            if (fileAttributes.Version() == 2)
             {
-                fileAttributes.wf(fileAttributes.ww() | 0x4000);
+                fileAttributes.SetPermissions(fileAttributes.Permissions() | 0x4000);
             }
-            if (fileAttributes.pQ() == 1)
+            if (fileAttributes.Version() == 1)
             {
-                fileAttributes.wf(fileAttributes.ww() | 0x8000);
+                fileAttributes.SetPermissions(fileAttributes.Permissions() | 0x8000);
             }
         }
     }
@@ -418,7 +419,7 @@ internal sealed class SftpSession : SshConnection
     protected internal void HandleRealPath(ByteBuffer packet)
     {
         int requestId = packet.ReadInt32();
-        string path = packet.ReadEncodedString(ByteSegments.s);
+        string path = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         int control = 0;
         string[] composePath = EmptyStrings;
         if (packet.GetRemaining() > 0)
@@ -450,7 +451,7 @@ internal sealed class SftpSession : SshConnection
     protected internal void HandleOpenDir(ByteBuffer packet)
     {
         int requestId = packet.ReadInt32();
-        string path = packet.ReadEncodedString(ByteSegments.s);
+        string path = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         string[] handle = new string[]{""};
         int[] status = new int[]{0};
         OpenDirectory(path, handle, status);
@@ -498,7 +499,7 @@ internal sealed class SftpSession : SshConnection
     protected internal void HandleStat(ByteBuffer packet)
     {
         int requestId = packet.ReadInt32();
-        string path = packet.ReadEncodedString(ByteSegments.s);
+        string path = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         int flags = 0xffff;
         if (version > 3)
         {
@@ -512,7 +513,7 @@ internal sealed class SftpSession : SshConnection
         {
             ByteBuffer response = CreateResponse(105);
             response.WriteInt32(requestId);
-            attributes.z(response, version);
+            attributes.WriteTo(response, version);
             SendResponse(response);
         }
         else
@@ -523,7 +524,7 @@ internal sealed class SftpSession : SshConnection
     protected internal void HandleSetStat(ByteBuffer packet)
     {
         int requestId = packet.ReadInt32();
-        string path = packet.ReadEncodedString(ByteSegments.s);
+        string path = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         bool isHandle = ReadPacketType(packet) == 10;
         attributes = new SftpAttributes(packet, version);
         int[] status = new int[]{0};
@@ -533,7 +534,7 @@ internal sealed class SftpSession : SshConnection
     protected internal void HandleMkDir(ByteBuffer packet)
     {
         int requestId = packet.ReadInt32();
-        string path = packet.ReadEncodedString(ByteSegments.s);
+        string path = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         attributes = new SftpAttributes(packet, version);
         int[] status = new int[]{0};
         MakeDirectory(path, attributes, status);
@@ -542,8 +543,8 @@ internal sealed class SftpSession : SshConnection
     protected internal void HandleRename(ByteBuffer packet)
     {
         int requestId = packet.ReadInt32();
-        string oldPath = packet.ReadEncodedString(ByteSegments.s);
-        string newPath = packet.ReadEncodedString(ByteSegments.s);
+        string oldPath = packet.ReadEncodedString(ByteSegments.Utf8Charset);
+        string newPath = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         int flags = 0;
         if (version > 3)
         {
@@ -556,7 +557,7 @@ internal sealed class SftpSession : SshConnection
     protected internal void HandleRemove(ByteBuffer packet)
     {
         int requestId = packet.ReadInt32();
-        string path = packet.ReadEncodedString(ByteSegments.s);
+        string path = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         int[] status = new int[]{0};
         RemoveFile(path, status);
         SendStatus(requestId, status[0]);
@@ -564,7 +565,7 @@ internal sealed class SftpSession : SshConnection
     protected internal void HandleRmDir(ByteBuffer packet)
     {
         int requestId = packet.ReadInt32();
-        string path = packet.ReadEncodedString(ByteSegments.s);
+        string path = packet.ReadEncodedString(ByteSegments.Utf8Charset);
         int[] status = new int[]{0};
         RemoveDirectory(path, status);
         SendStatus(requestId, status[0]);
@@ -628,7 +629,7 @@ internal sealed class SftpSession : SshConnection
     }
     protected internal override void OnChannelClosed(SshChannel channel)
     {
-        if (ByteSegments.Jf(channelId, channel.GetChannelName()))
+        if (ByteSegments.EqualsIgnoreCase(channelId, channel.GetChannelName()))
         {
             channelId = CodecBase.EmptyString;
         }
@@ -651,7 +652,7 @@ internal sealed class SftpSession : SshConnection
                         remaining -= count;
                         if (lengthRead >= 4)
                         {
-                            packetLength = ByteSegments.JI(lengthBuffer, 0);
+                            packetLength = ByteSegments.ReadInt32(lengthBuffer, 0);
                             packetRead = 0;
                             readState = 1;
                         }
@@ -688,12 +689,12 @@ internal sealed class SftpSession : SshConnection
         lock (SyncRoot)
         {
             handle.SetHandleId(NextHandleId());
-            ThreadWaiter.I(handles, handle.GetHandleId(), handle);
+            ThreadWaiter.SetValue(handles, handle.GetHandleId(), handle);
         }
     }
     private FileHandle FindHandle(string handleId)
     {
-        return (FileHandle) ThreadWaiter.X(handles, handleId);
+        return (FileHandle) ThreadWaiter.GetValue(handles, handleId);
     }
     private void RemoveHandle(FileHandle handle)
     {
@@ -703,13 +704,13 @@ internal sealed class SftpSession : SshConnection
     {
         lock (SyncRoot)
         {
-            System.Collections.IEnumerator keys = ThreadWaiter.kt(handles);
+            System.Collections.IEnumerator keys = ThreadWaiter.GetKeyEnumerator(handles);
             try
             {
                 while (keys.MoveNext())
                 {
                     string key = (string) keys.Current;
-                    FileHandle handle = (FileHandle) ThreadWaiter.X(handles, key);
+                    FileHandle handle = (FileHandle) ThreadWaiter.GetValue(handles, key);
                     handle.CloseStream();
                 }
             }
@@ -738,7 +739,7 @@ internal sealed class SftpSession : SshConnection
     private static string[] EmptyStrings = new string[0];
     public void ReportError(EngineException error)
     {
-        server.OnError(base.GetHostName(), error.kl(), error.kM());
+        server.OnError(base.GetHostName(), error.GetCode(), error.GetDescription());
     }
     public override void NotifyError(int code, string description)
     {
@@ -748,7 +749,7 @@ internal sealed class SftpSession : SshConnection
     protected internal override void NotifyAuthenticate(string user, string service, string method, string password, bool[] accept, string[] info)
     {
         string[] homeDirectory = new string[]{CodecBase.EmptyString};
-        server.s(base.GetHostName(), user, service, method, password, accept, info, homeDirectory);
+        server.OnUserAuthRequest(base.GetHostName(), user, service, method, password, accept, info, homeDirectory);
         if (accept[0])
         {
             SetMacAlgorithms(homeDirectory[0]);
@@ -759,7 +760,7 @@ internal sealed class SftpSession : SshConnection
     {
         path = ResolvePath(AttributeCodec.Jw(path, composePath));
         resolved[0] = path;
-        server.s(base.GetHostName(), GetChannels(), path, control, resolved, status);
+        server.OnResolvePath(base.GetHostName(), GetChannels(), path, control, resolved, status);
     }
     protected internal void GetFileStatus(string path, bool isHandle, int flags, SftpAttributes fileAttributes, int[] status)
     {
@@ -794,7 +795,7 @@ internal sealed class SftpSession : SshConnection
                 ReportError(ex);
             }
         }
-        server.J(base.GetHostName(), GetChannels(), resolved, flags, fileAttributes, status);
+        server.OnGetAttributes(base.GetHostName(), GetChannels(), resolved, flags, fileAttributes, status);
         AdjustAttributes(fileAttributes);
     }
     protected internal void SetFileStatus(string path, bool isHandle, SftpAttributes fileAttributes, int[] status)
@@ -827,7 +828,7 @@ internal sealed class SftpSession : SshConnection
                 ReportError(ex);
             }
         }
-        server.I(base.GetHostName(), GetChannels(), resolved, fileAttributes, status);
+        server.OnSetAttributes(base.GetHostName(), GetChannels(), resolved, fileAttributes, status);
     }
     protected internal void MakeDirectory(string path, SftpAttributes fileAttributes, int[] status)
     {
@@ -848,7 +849,7 @@ internal sealed class SftpSession : SshConnection
                 ReportError(2002, message);
             }
         }
-        server.R(base.GetHostName(), GetChannels(), path, fileAttributes, status);
+        server.OnMakeDirectory(base.GetHostName(), GetChannels(), path, fileAttributes, status);
     }
     protected internal void RemoveDirectory(string path, int[] status)
     {
@@ -870,7 +871,7 @@ internal sealed class SftpSession : SshConnection
                 ReportError(ex);
             }
         }
-        server.d(base.GetHostName(), GetChannels(), path, status);
+        server.OnRemoveDirectory(base.GetHostName(), GetChannels(), path, status);
     }
     protected internal void OpenDirectory(string path, string[] handleId, int[] status)
     {
@@ -889,7 +890,7 @@ internal sealed class SftpSession : SshConnection
             {
                 handle.MarkListed();
             }
-            server.n(base.GetHostName(), GetChannels(), path, status);
+            server.OnOpenDirectory(base.GetHostName(), GetChannels(), path, status);
             if (status[0] == 0)
             {
                 if (handle.IsListed())
@@ -904,8 +905,8 @@ internal sealed class SftpSession : SshConnection
         catch (EngineException ex)
         {
             status[0] = 4;
-            SetLastPath(ex.kM());
-            ReportError(ex.kl(), ex.kM());
+            SetLastPath(ex.GetDescription());
+            ReportError(ex.GetCode(), ex.GetDescription());
         }
         catch (System.Exception ex)
         {
@@ -954,7 +955,7 @@ internal sealed class SftpSession : SshConnection
             {
                 handle.MarkListed();
             }
-            server.J(base.GetHostName(), GetChannels(), path, access, flags, fileAttributes, handleId, status);
+            server.OnOpenFile(base.GetHostName(), GetChannels(), path, access, flags, fileAttributes, handleId, status);
             if (status[0] == 0)
             {
                 AddHandle(handle);
@@ -964,8 +965,8 @@ internal sealed class SftpSession : SshConnection
         catch (EngineException ex)
         {
             status[0] = 4;
-            SetLastPath(ex.kM());
-            ReportError(ex.kl(), ex.kM());
+            SetLastPath(ex.GetDescription());
+            ReportError(ex.GetCode(), ex.GetDescription());
         }
         catch (System.Exception ex)
         {
@@ -994,7 +995,7 @@ internal sealed class SftpSession : SshConnection
             }
             handle.CloseStream();
             RemoveHandle(handle);
-            server.A(base.GetHostName(), GetChannels(), handle.GetPath(), status);
+            server.OnCloseHandle(base.GetHostName(), GetChannels(), handle.GetPath(), status);
         }
     }
     protected internal void ReadFile(string handleId, long offset, int length, int[] status)
@@ -1019,7 +1020,7 @@ internal sealed class SftpSession : SshConnection
                     }
                     else
                     {
-                        fileContent = ByteSegments.I(fileContent, 0, count);
+                        fileContent = ByteSegments.CopyRange(fileContent, 0, count);
                     }
                 }
                 catch (System.IO.IOException ex)
@@ -1028,7 +1029,7 @@ internal sealed class SftpSession : SshConnection
                     ReportError(305, message);
                 }
             }
-            server.k(base.GetHostName(), GetChannels(), handleId, offset, length, status);
+            server.OnReadFile(base.GetHostName(), GetChannels(), handleId, offset, length, status);
         }
     }
     private static int GetReadSize(FileHandle handle, long offset, int length)
@@ -1068,7 +1069,7 @@ internal sealed class SftpSession : SshConnection
                     SetLastPath(message);
                 }
             }
-            server.O(base.GetHostName(), GetChannels(), handleId, offset, status);
+            server.OnWriteFile(base.GetHostName(), GetChannels(), handleId, offset, status);
         }
     }
     protected internal void RenameFile(string oldPath, string newPath, int flags, int[] status)
@@ -1094,7 +1095,7 @@ internal sealed class SftpSession : SshConnection
                 ReportError(ex);
             }
         }
-        server.p(base.GetHostName(), GetChannels(), oldPath, newPath, flags, status);
+        server.OnRenameFile(base.GetHostName(), GetChannels(), oldPath, newPath, flags, status);
     }
     protected internal void RemoveFile(string path, int[] status)
     {
@@ -1113,11 +1114,11 @@ internal sealed class SftpSession : SshConnection
             catch (EngineException ex)
             {
                 status[0] = 4;
-                SetLastPath(ex.kM());
+                SetLastPath(ex.GetDescription());
                 ReportError(ex);
             }
         }
-        server.X(base.GetHostName(), GetChannels(), path, status);
+        server.OnRemoveFile(base.GetHostName(), GetChannels(), path, status);
     }
 }
 internal sealed class FileHandle

@@ -55,12 +55,12 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
     }
     /// <summary>
     /// A location of 0 selects CurrentUser and any other value selects LocalMachine. The name bytes
-    /// go through ByteSegments.kQ before the store is built. The store is opened ReadWrite, so the
+    /// go through ByteSegments.GetString before the store is built. The store is opened ReadWrite, so the
     /// lookups, Remove and the later Add calls all work on it.
     /// </summary>
     public void OpenStore(int location, byte[] storeName, string storePassword) {
         password = storePassword;
-        store = new System.Security.Cryptography.X509Certificates.X509Store(ByteSegments.kQ(storeName),
+        store = new System.Security.Cryptography.X509Certificates.X509Store(ByteSegments.GetString(storeName),
             location == 0 ?
             System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser :
             System.Security.Cryptography.X509Certificates.StoreLocation.LocalMachine
@@ -219,7 +219,7 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
                 // The assignments follow the PKCS#1 RSAPrivateKey field order: version 0, modulus,
                 // public exponent, private exponent, both primes, both CRT exponents and the
                 // coefficient.
-                rsaEncoder.s.s = 0;
+                rsaEncoder.s.Value = 0;
                 rsaEncoder.adx.Content = new BigNumber(1, rsaParameters.Modulus).V();
                 rsaEncoder.J.Content = new BigNumber(1, rsaParameters.Exponent).V();
                 rsaEncoder.ady.Content = new BigNumber(1, rsaParameters.D).V();
@@ -233,11 +233,11 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
                 // version 0. The algorithm field uses the same OidCatalog.k value that the RSA
                 // checks elsewhere compare against.
                 global::PrivateKeyInfo keyInfo = new global::PrivateKeyInfo();
-                keyInfo.s.s = 0;
-                keyInfo.abn.s.s = OidCatalog.k;
+                keyInfo.s.Value = 0;
+                keyInfo.abn.Header.Identifier = OidCatalog.k;
                 keyInfo.abo.Content = rsaEncoder.GetEncodedBytes();
                 keyInfo.abp.keepEncoding = false;
-                return ByteSegments.kQ(ByteSegments.B(keyInfo.GetEncodedBytes(), "RSA PRIVATE KEY"));
+                return ByteSegments.GetString(ByteSegments.B(keyInfo.GetEncodedBytes(), "RSA PRIVATE KEY"));
             } else if (match.PrivateKey is System.Security.Cryptography.DSA) {
                 System.Security.Cryptography.DSAParameters dsaParameters =
                     ((System.Security.Cryptography.DSACryptoServiceProvider)match.PrivateKey).ExportParameters(true);
@@ -251,13 +251,13 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
                 DsaPrivateKeyEncoder keyEncoder = new DsaPrivateKeyEncoder();
                 keyEncoder.Content = new BigNumber(1, dsaParameters.X).V();
                 global::PrivateKeyInfo keyInfo = new global::PrivateKeyInfo();
-                keyInfo.s.s = 0;
-                keyInfo.abn.s.s = OidCatalog.s;
-                keyInfo.abn.abw.SetKeepEncoding(true);
-                keyInfo.abn.abw = parametersEncoder;
+                keyInfo.s.Value = 0;
+                keyInfo.abn.Header.Identifier = OidCatalog.s;
+                keyInfo.abn.Body.SetKeepEncoding(true);
+                keyInfo.abn.Body = parametersEncoder;
                 keyInfo.abo.Content = keyEncoder.GetEncodedBytes();
                 keyInfo.abp.keepEncoding = false;
-                return ByteSegments.kQ(ByteSegments.B(keyInfo.GetEncodedBytes(), "DSA PRIVATE KEY"));}}
+                return ByteSegments.GetString(ByteSegments.B(keyInfo.GetEncodedBytes(), "DSA PRIVATE KEY"));}}
         return EmptyString;}
     /// <summary>
     /// Uses the same last-match rule on friendly name or subject. Returns false both when nothing
@@ -313,9 +313,9 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
                 Array.Copy(keyBytes, 0, bitString, 1, keyBytes.Length);
 
                 SubjectPublicKeyInfoHolder keyInfo = new SubjectPublicKeyInfoHolder();
-                keyInfo.Algorithm.s.s = OidCatalog.k;
+                keyInfo.Algorithm.Header.Identifier = OidCatalog.k;
                 keyInfo.PublicKeyBits.Content = bitString;
-                return ByteSegments.kQ(ByteSegments.B(keyInfo.GetEncodedBytes(), "RSA PUBLIC KEY"));
+                return ByteSegments.GetString(ByteSegments.B(keyInfo.GetEncodedBytes(), "RSA PUBLIC KEY"));
             } else if (match.PublicKey.Oid.Value.Equals(OidCatalog.s)) {
                 // The DSA domain parameters are decoded from the certificate's encoded parameters
                 // as a SEQUENCE (tag 0x30) and reused as the algorithm parameters of the output.
@@ -327,12 +327,12 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
                 Array.Copy(keyBytes, 0, bitString, 1, keyBytes.Length);
 
                 SubjectPublicKeyInfoHolder keyInfo = new SubjectPublicKeyInfoHolder();
-                keyInfo.Algorithm.s.s = OidCatalog.s;
-                keyInfo.Algorithm.abw.keepEncoding = true;
-                keyInfo.Algorithm.abw.Tag = 48;
-                keyInfo.Algorithm.abw = parameters;
+                keyInfo.Algorithm.Header.Identifier = OidCatalog.s;
+                keyInfo.Algorithm.Body.keepEncoding = true;
+                keyInfo.Algorithm.Body.Tag = 48;
+                keyInfo.Algorithm.Body = parameters;
                 keyInfo.PublicKeyBits.Content = bitString;
-                return ByteSegments.kQ(ByteSegments.B(keyInfo.GetEncodedBytes(), "DSA PUBLIC KEY"));}}
+                return ByteSegments.GetString(ByteSegments.B(keyInfo.GetEncodedBytes(), "DSA PUBLIC KEY"));}}
         return EmptyString;}
     /// <summary>
     /// GetKeyAlgorithm returns the algorithm OID as a string. Only the two known OIDs map to names,
@@ -341,9 +341,9 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
     protected internal string GetKeyAlgorithmName(System.Security.Cryptography.X509Certificates.X509Certificate2 certificate) {
         string algorithm = certificate.GetKeyAlgorithm();
         if (algorithm.Equals(OidCatalog.k))
-            return CertificateData.mz;
+            return CertificateData.RsaAlgorithmName;
         if (algorithm.Equals(OidCatalog.s))
-            return CertificateData.na;
+            return CertificateData.DsaAlgorithmName;
         return "";}
     /// <summary>
     /// Three OIDs have fixed names here. Every other OID is resolved by PemCodec.MapOidToName.
@@ -374,7 +374,7 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
         for (int index = 0; index < store.Certificates.Count; index++) {
             byte[] pem = ByteSegments.B(store.Certificates[index].RawData, "CERTIFICATE");
             CertificateData data = new CertificateData(pem);
-            manager.WriteCertificateFlagLine(pem, data.Jh(), data.Jl(), data.kf(), data.Jz());}}
+            manager.WriteCertificateFlagLine(pem, data.GetSubject(), data.GetDistinguishedName(), data.GetSerialNumber(), data.HasPrivateKey());}}
     /// <summary>
     /// Does the same lookup as ExportPrivateKeyPem but returns key objects from KeyAlgorithmFactory
     /// instead of text. Returns null when nothing matches or the key is neither RSA nor DSA.
@@ -623,24 +623,24 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
         version.Value = 2;
 
         CertificateOrCrlBlock certificate = new CertificateOrCrlBlock();
-        certificate.Envelope.s.s = version;
-        certificate.Envelope.aci.Content = new BigNumber(1, ByteSegments.pf(serialNumber)).V();
+        certificate.Envelope.Tag0.Inner = version;
+        certificate.Envelope.Digests.Content = new BigNumber(1, ByteSegments.pf(serialNumber)).V();
         // The same OID is set in the signed part and in the outer signature algorithm, because
         // X.509 requires these two fields to agree.
-        certificate.Envelope.acj.s.s = OidCatalog.f;
+        certificate.Envelope.Info.Header.Identifier = OidCatalog.f;
         // The issuer is the subject of the certificate found earlier, not a name taken from the
         // request.
-        certificate.Envelope.ack.s = PemCodec.ParseDistinguishedName(subject);
+        certificate.Envelope.Certs.s = PemCodec.ParseDistinguishedName(subject);
         // Validity starts at the current UTC time and ends validityDays later. For example, a
         // value of 365 gives a span of one year of days from now.
-        certificate.Envelope.acl.s.s = PemCodec.FormatUtcTime(DateTime.UtcNow);
-        certificate.Envelope.acl.J.s = PemCodec.FormatUtcTime(DateTime.UtcNow.AddDays(validityDays));
+        certificate.Envelope.Crls.Prime.Text = PemCodec.FormatUtcTime(DateTime.UtcNow);
+        certificate.Envelope.Crls.Generator.Text = PemCodec.FormatUtcTime(DateTime.UtcNow.AddDays(validityDays));
         // The subject and the public key bits are copied from the decoded request. Only the key
         // algorithm OID is set here.
-        certificate.Envelope.J = requestBlob.s.aef;
-        certificate.Envelope.acm.s.s.s = OidCatalog.k;
-        certificate.Envelope.acm.acg = requestBlob.s.aeg.acg;
-        certificate.act.s.s = OidCatalog.f;
+        certificate.Envelope.Signers = requestBlob.s.aef;
+        certificate.Envelope.Unsigned.Algorithm.Header.Identifier = OidCatalog.k;
+        certificate.Envelope.Unsigned.PublicKeyBits = requestBlob.s.aeg.PublicKeyBits;
+        certificate.SignatureAlgorithm.Header.Identifier = OidCatalog.f;
 
         IRsaKey privateKey = (IRsaKey)this.ExportPrivateKey(certificateInfo.pu(), password);
         IRsaPublicKey publicKey = (IRsaPublicKey)this.ExportPublicKey(subject, encodedCertificate);
@@ -653,11 +653,11 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
         System.Security.Cryptography.RSAParameters rsaParameters = new System.Security.Cryptography.RSAParameters();
 
         if (this.ExportPublicKeyPem(subject, encodedCertificate).Length > 0) {
-            rsaParameters.Modulus = ToBytesOrNull(publicKey.O());
+            rsaParameters.Modulus = ToBytesOrNull(publicKey.GetModulus());
             rsaParameters.Exponent = ToBytesOrNull(publicKey.GetExponent());}
 
         if (this.HasPrivateKey(certificateInfo.pu())) {
-            rsaParameters.Modulus = ToBytesOrNull(privateKey.O());
+            rsaParameters.Modulus = ToBytesOrNull(privateKey.GetModulus());
             rsaParameters.D = ToBytesOrNull(privateKey.GetPublicExponent());
 
             if (privateKey is ICertKeyInfo) {
@@ -672,16 +672,16 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
         RsaProvider provider = new RsaProvider();
         provider.ImportParameters(rsaParameters);
 
-        byte[] signature = provider.p(certificate.Envelope.GetEncodedBytes(), new SigningOptions());
+        byte[] signature = provider.p(certificate.Envelope.GetEncodedBytes(), new Sha1Hash());
         // When the first signature byte is nonzero, a leading zero byte is added to fill the BIT
         // STRING unused-bits count before the signature is stored.
         if (signature != null && signature.Length > 0 && signature[0] != 0) {
             byte[] paddedSignature = new byte[signature.Length + 1];
-            ArrayHelper.f(signature, 0, paddedSignature, 1, signature.Length);
+            ArrayHelper.Copy(signature, 0, paddedSignature, 1, signature.Length);
             certificate.Trailer.Content = paddedSignature;
         } else {
             certificate.Trailer.Content = signature;}
-        return ByteSegments.kQ(ByteSegments.B(certificate.GetEncodedBytes(), "CERTIFICATE"));}
+        return ByteSegments.GetString(ByteSegments.B(certificate.GetEncodedBytes(), "CERTIFICATE"));}
     /// <summary>
     /// Adds a certificate bound to an existing CSP key container instead of a key taken from a
     /// file.
@@ -717,12 +717,12 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
     private static byte[] ToBytesOrNull(BigNumber value) { if (value == null) { return null; } return value.V(); }
 }
 /// <summary>
-/// Converts between strings and bytes under a named encoding by forwarding to ByteSegments.JR and
-/// ByteSegments.Ju.
+/// Converts between strings and bytes under a named encoding by forwarding to ByteSegments.GetBytes and
+/// ByteSegments.GetString.
 /// </summary>
 internal sealed class CertificateEncoder {
-public static byte[] ToBytes(string text, string encoding) { return ByteSegments.JR(text, encoding); }
-public static string ToText(byte[] data, string encoding) { return ByteSegments.Ju(data, encoding); }
+public static byte[] ToBytes(string text, string encoding) { return ByteSegments.GetBytes(text, encoding); }
+public static string ToText(byte[] data, string encoding) { return ByteSegments.GetString(data, encoding); }
 }
 /// <summary>
 /// A StringBuilder wrapper whose Append methods return the same instance, so calls can be chained.
@@ -760,7 +760,7 @@ internal sealed class TextBuilder
     public TextBuilder Append(byte[] data) { return this.Append(data, 0, data.Length); }
     public TextBuilder Append(byte[] data, int offset, int count) {
         // The bytes are turned into characters by the object that ByteSegments.kl returns. ToBytes
-        // goes back through ByteSegments.kl with the whole text.
+        // goes back through ByteSegments.GetBytes with the whole text.
         this.builder.Append(ByteSegments.kl().GetChars(data, offset, count));
         return this;
     }
@@ -768,7 +768,7 @@ internal sealed class TextBuilder
     public TextBuilder Append(char value) { this.builder.Append(value); return this; }
     public TextBuilder Append(char[] chars, int offset, int count) { this.builder.Append(chars, offset, count); return this; }
     public char GetCharAt(int index) { return this.builder[index]; }
-    public byte[] ToBytes() { return ByteSegments.kl(this.ToText()); }
+    public byte[] ToBytes() { return ByteSegments.GetBytes(this.ToText()); }
     public string ToText() { return this.builder.ToString(); }
     /// <summary>
     /// Throws ArgumentOutOfRangeException when start and length run past the current text.

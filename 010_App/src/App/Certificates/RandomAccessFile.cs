@@ -74,7 +74,7 @@ namespace App.Certificates
                     break;
                 line.AppendByte((byte)current);
             }
-            return ByteSegments.kQ(line.ToArray());
+            return ByteSegments.GetString(line.ToArray());
         }
         public void Seek(long position)
         {
@@ -122,7 +122,7 @@ namespace App.Certificates
         private String certIssuer = "";
         private String certSerialNumber = "";
         private String providerName = "Microsoft Base Cryptographic Provider v1.0";
-        private byte[] storeBytes = ByteSegments.kl("MY");
+        private byte[] storeBytes = ByteSegments.GetBytes("MY");
         private String[] outputFormat = {""};
         private StringWriter output = null;
         private ICertmgrEventSink eventSink = null;
@@ -151,7 +151,7 @@ namespace App.Certificates
 			certificate = value;
 			if (value != null)
 			{
-				keyInfo = value.Jy();
+				keyInfo = value.GetExtensions();
 			}
 		}
 		internal void SetStoreType(int value)
@@ -168,7 +168,7 @@ namespace App.Certificates
 		}
 		internal void SetStoreBytesRange(byte[] value, int offset, int count)
 		{
-			storeBytes = ByteSegments.I(value, offset, count);
+			storeBytes = ByteSegments.CopyRange(value, offset, count);
 		}
 		internal byte[] GetStoreBytes()
 		{
@@ -232,58 +232,58 @@ namespace App.Certificates
 		}
 		protected internal override String ApplyConfig(ChannelOptions option)
 		{
-			if (option.kI("CertValidityTime"))
+			if (option.NameEquals("CertValidityTime"))
 			{
-				if (option.kl())
+				if (option.IsQuery())
 					return CodecBase.EmptyString + GetCertValidityTime();
-				SetCertValidityTime(option.pk());
+				SetCertValidityTime(option.GetIntValue());
 			}
-			else if (option.kI("CertKeyLength"))
+			else if (option.NameEquals("CertKeyLength"))
 			{
-				if (option.kl())
+				if (option.IsQuery())
 					return CodecBase.EmptyString + GetKeySize();
-				SetKeySize(option.pk());
+				SetKeySize(option.GetIntValue());
 			}
-			else if (option.kI("CSP"))
+			else if (option.NameEquals("CSP"))
 			{
-				if (option.kl())
+				if (option.IsQuery())
 					return GetProviderName();
-				SetProviderName(option.kz());
+				SetProviderName(option.GetValue());
 			}
-			else if (option.kI("CertKeyType"))
+			else if (option.NameEquals("CertKeyType"))
 			{
-				if (option.kl())
+				if (option.IsQuery())
 					return "" + GetKeyType();
-				SetKeyType(option.pk());
+				SetKeyType(option.GetIntValue());
 			}
-			else if (option.kI("CertFriendlyName"))
+			else if (option.NameEquals("CertFriendlyName"))
 			{
-				if (option.kl() && certificate != null)
-					return certificate.Jc();
+				if (option.IsQuery() && certificate != null)
+					return certificate.GetName();
 			}
-			else if (option.kI("CertificateOutputFormat"))
+			else if (option.NameEquals("CertificateOutputFormat"))
 			{
-				if (option.kl())
-					return ByteSegments.Jt(outputFormat, "|");
-				outputFormat = ByteSegments.A(option.kz(), "|", true);
+				if (option.IsQuery())
+					return ByteSegments.Join(outputFormat, "|");
+				outputFormat = ByteSegments.Split(option.GetValue(), "|", true);
 			}
-			else if (option.kI("CertComment"))
+			else if (option.NameEquals("CertComment"))
 			{
-				if (option.kl())
+				if (option.IsQuery())
 					return certComment;
-				certComment = option.kz();
+				certComment = option.GetValue();
 			}
-			else if (option.kI("ImportCertAction"))
+			else if (option.NameEquals("ImportCertAction"))
 			{
-				if (option.kl())
+				if (option.IsQuery())
 					return "" + importCertAction;
-				importCertAction = option.pk();
+				importCertAction = option.GetIntValue();
 			}
-			else if (option.kI("CertSignatureAlgorithm"))
+			else if (option.NameEquals("CertSignatureAlgorithm"))
 			{
-				if (option.kl())
+				if (option.IsQuery())
 					return GetFriendlyName();
-				SetFriendlyName(option.kz());
+				SetFriendlyName(option.GetValue());
 			}
 			else
 			{
@@ -312,20 +312,20 @@ namespace App.Certificates
                 case "SSH2PublicKey":
                     {
                         ByteBuffer blob = new ByteBuffer();
-                        if (certificate.kk() == 1)
+                        if (certificate.GetKeyType() == 1)
                         {
                             blob.WriteString("ssh-rsa");
-                            IRsaPublicKey rsaKey = (IRsaPublicKey)certificate.kA();
+                            IRsaPublicKey rsaKey = (IRsaPublicKey)certificate.GetPublicKeyInfo();
                             blob.WriteLengthPrefixed(rsaKey.GetExponent().V());
                             blob.WriteLengthPrefixed(rsaKey.GetModulus().V());
                         }
-                        else if (certificate.kk() == 2)
+                        else if (certificate.GetKeyType() == 2)
                         {
                             blob.WriteString("");
-                            IDsaPublicKey dsaKey = (IDsaPublicKey)certificate.kA();
-                            blob.WriteLengthPrefixed(dsaKey.GetDomainParams().c().V());
-                            blob.WriteLengthPrefixed(dsaKey.GetDomainParams().e().V());
-                            blob.WriteLengthPrefixed(dsaKey.GetDomainParams().Q().V());
+                            IDsaPublicKey dsaKey = (IDsaPublicKey)certificate.GetPublicKeyInfo();
+                            blob.WriteLengthPrefixed(dsaKey.GetDomainParams().GetPrime().V());
+                            blob.WriteLengthPrefixed(dsaKey.GetDomainParams().GetSubprime().V());
+                            blob.WriteLengthPrefixed(dsaKey.GetDomainParams().GetGenerator().V());
                             blob.WriteLengthPrefixed(dsaKey.GetPublicValue().V());
                         }
                         if (format == "SSH2PublicKey")
@@ -333,31 +333,31 @@ namespace App.Certificates
                             int lineLength = 72;
                             if (outputFormat.Length > 1)
                                 lineLength = int.Parse(outputFormat[1]);
-                            data = ByteSegments.g(blob.ToArray(), "SSH2 PUBLIC KEY", 4, lineLength, certComment);
+                            data = ByteSegments.EncodePem(blob.ToArray(), "SSH2 PUBLIC KEY", 4, lineLength, certComment);
                         }
                         else
                         {
                             String line = "";
-                            if (certificate.kk() == 1)
+                            if (certificate.GetKeyType() == 1)
                             {
                                 line = "ssh-rsa ";
                             }
-                            else if (certificate.kk() == 2)
+                            else if (certificate.GetKeyType() == 2)
                             {
                                 line = "ssh-dsa ";
                             }
-                            line += ByteSegments.kQ(ByteSegments.kd(blob.ToArray())).Replace("\r\n", "");
+                            line += ByteSegments.GetString(ByteSegments.kd(blob.ToArray())).Replace("\r\n", "");
                             if (certComment.Length > 0)
                             {
                                 line = line + " " + certComment;
                             }
-                            data = ByteSegments.kl(line);
+                            data = ByteSegments.GetBytes(line);
                         }
                         break;
                     }
                 case "PEM":
                 case "":
-                    data = certificate.Jd();
+                    data = certificate.GetEncoded();
                     break;
                 default:
                     {
@@ -395,7 +395,7 @@ namespace App.Certificates
 			ICertStore store = CreateStore();
 			try
 			{
-				store.AddCertificateFromData(subject, flags, certValidityTime, null, (certificate == null ? null : certificate.Ju()), GetKeyInfo(), providerName, keySize, signatureAlgorithm);
+				store.AddCertificateFromData(subject, flags, certValidityTime, null, (certificate == null ? null : certificate.GetCertData()), GetKeyInfo(), providerName, keySize, signatureAlgorithm);
 			}
 			finally
 			{
@@ -423,7 +423,7 @@ namespace App.Certificates
 				String message = "A certificate must be specified prior to this operation.";
 				throw (new EngineException(272, message));
 			}
-			certificate.JR();
+			certificate.RemoveFromStore();
 			SetCertificate(null);
 		}
 		internal void DeleteCertificateFromStore(String path, String filePassword, String subject)
@@ -440,7 +440,7 @@ namespace App.Certificates
 		}
 		internal void ProtectPrivateKey(String path, String filePassword)
 		{
-			ICertStore store = certificate.JI();
+			ICertStore store = certificate.GetStore();
 			store.ExportPfxFile(path, filePassword);
 		}
 		internal void CreateKeyContainer(String containerName)
@@ -565,7 +565,7 @@ namespace App.Certificates
 				{
 					throw (new EngineException(ex, 283, ex.Message));
 				}
-				byte[] signatureOid = ByteSegments.kl("1.2.840.113549.1.1.5" + '\0');
+				byte[] signatureOid = ByteSegments.GetBytes("1.2.840.113549.1.1.5" + '\0');
 				int encodedLength = 2000;
 				byte[] encoded = new byte[encodedLength];
 				try
@@ -576,9 +576,9 @@ namespace App.Certificates
 				{
 					throw (new EngineException(ex, 285, ex.Message));
 				}
-				encoded = ByteSegments.I(encoded, 0, encodedLength);
+				encoded = ByteSegments.CopyRange(encoded, 0, encodedLength);
 				result.AppendBytes(ByteSegments.B(encoded, "NEW CERTIFICATE REQUEST"));
-				return ByteSegments.kQ(result.ToArray());
+				return ByteSegments.GetString(result.ToArray());
 			}
 			else
 			{
@@ -604,20 +604,20 @@ namespace App.Certificates
 				Buffer.BlockCopy(encodedKey, 0, bitString, 1, encodedKey.Length);
 				CertRequestBlob request = new CertRequestBlob();
 				request.s.aef.s = PemCodec.ParseDistinguishedName(subject);
-				request.s.aeg.s.s.s = OidCatalog.k;
-				request.s.aeg.acg.Content = bitString;
-				request.aed.s.s = OidCatalog.f;
-				encodedKey = rsa.SignData(request.s.GetEncodedBytes(), new SigningOptions());
+				request.s.aeg.Algorithm.Header.Identifier = OidCatalog.k;
+				request.s.aeg.PublicKeyBits.Content = bitString;
+				request.aed.Header.Identifier = OidCatalog.f;
+				encodedKey = rsa.SignData(request.s.GetEncodedBytes(), new Sha1Hash());
 				byte[] signature = new byte[encodedKey.Length + 1];
 				Buffer.BlockCopy(encodedKey, 0, signature, 1, encodedKey.Length);
 				request.aee.Content = signature;
 				byte[] encoded = request.GetEncodedBytes();
-				return ByteSegments.kQ(ByteSegments.B(encoded, "NEW CERTIFICATE REQUEST"));
+				return ByteSegments.GetString(ByteSegments.B(encoded, "NEW CERTIFICATE REQUEST"));
 			}
 		}
 		internal String SignData(byte[] data, long length)
 		{
-			ICertStore store = certificate.JI();
+			ICertStore store = certificate.GetStore();
 			return store.CreateCertificateRequest(data, length, certValidityTime);
 		}
 		internal void ImportToStore(byte[] data, String containerName)
@@ -703,7 +703,7 @@ namespace App.Certificates
 			keyType = 1;
 			SetCertificate(null);
 			storeType = 0;
-			storeBytes = ByteSegments.kl("MY");
+			storeBytes = ByteSegments.GetBytes("MY");
 			storeLocation = CodecBase.EmptyString;
 			certIssuer = CodecBase.EmptyString;
 			certSubject = CodecBase.EmptyString;
@@ -807,11 +807,11 @@ namespace App.Certificates
             output = (new StringWriter());
             int errorStatus = 0;
             int infoStatus = 0;
-            CertificateData[] chain = certificate.JA();
+            CertificateData[] chain = certificate.GetCertificateChain();
             if (CodecBase.UsePlatformSecurity)
             {
                 IntPtr chainContext = IntPtr.Zero;
-                IntPtr certContext = certificate.kd();
+                IntPtr certContext = certificate.GetHandle();
                 if ((certContext != IntPtr.Zero))
                 {
                     try
@@ -838,10 +838,10 @@ namespace App.Certificates
             {
                 CertificateData last = chain[chain.Length - 1];
                 CertificateStore rootStore = new CertificateStore();
-                rootStore.OpenStore(0, ByteSegments.kl("Root"), string.Empty);
+                rootStore.OpenStore(0, ByteSegments.GetBytes("Root"), string.Empty);
                 try
                 {
-                    if ((string.IsNullOrEmpty(rootStore.FindCertificate(last.Jh(), CodecBase.EmptyBytes).pn()) && string.IsNullOrEmpty(rootStore.FindCertificate(last.Jl(), CodecBase.EmptyBytes).pn())))
+                    if ((string.IsNullOrEmpty(rootStore.FindCertificate(last.GetSubject(), CodecBase.EmptyBytes).pn()) && string.IsNullOrEmpty(rootStore.FindCertificate(last.GetDistinguishedName(), CodecBase.EmptyBytes).pn())))
                     {
                         errorStatus = 32;
                     }
@@ -853,7 +853,7 @@ namespace App.Certificates
             }
             foreach (CertificateData item in chain)
             {
-                WriteCertificateLine(item.Jd(), item.Jh(), item.Jl(), item.kf(), errorStatus, infoStatus);
+                WriteCertificateLine(item.GetEncoded(), item.GetSubject(), item.GetDistinguishedName(), item.GetSerialNumber(), errorStatus, infoStatus);
             }
             return output.ToString();
         }
@@ -866,7 +866,7 @@ namespace App.Certificates
         {
             if (eventSink != null)
             {
-                eventSink.s(encoded, subject, issuer, serialNumber, errorStatus, infoStatus);
+                eventSink.OnCertificate(encoded, subject, issuer, serialNumber, errorStatus, infoStatus);
             }
             output.WriteLine("{0}\t{1}\t{2}\t{3:x}\t{4:x}", (object[])(new object[] {subject, issuer, serialNumber, errorStatus, infoStatus}));
         }
@@ -874,7 +874,7 @@ namespace App.Certificates
         {
             if (eventSink != null)
             {
-                eventSink.s(encoded, subject, issuer, serialNumber, flag);
+                eventSink.OnCertificateChain(encoded, subject, issuer, serialNumber, flag);
             }
             output.WriteLine("{0}\t{1}\t{2}\t{3}", (object[])(new object[] {subject, issuer, serialNumber, flag}));
         }
@@ -882,7 +882,7 @@ namespace App.Certificates
         {
             if (eventSink != null)
             {
-                eventSink.s(containerName, keySpec, algorithm, keyLength);
+                eventSink.OnKeyInfo(containerName, keySpec, algorithm, keyLength);
             }
             output.WriteLine("{0}\t{1}\t{2}\t{3}", containerName, keySpec, algorithm, keyLength);
         }
@@ -890,14 +890,14 @@ namespace App.Certificates
         {
             if (eventSink != null)
             {
-                eventSink.s(code, message);
+                eventSink.OnError(code, message);
             }
         }
         internal void WriteLine(String text)
         {
             if (eventSink != null)
             {
-                eventSink.s(text);
+                eventSink.OnStoreFound(text);
             }
             output.WriteLine(text);
         }

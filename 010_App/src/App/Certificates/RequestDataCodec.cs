@@ -15,27 +15,27 @@ internal sealed class RequestDataCodec : SystemConstants {
 		FieldFormats = new System.Collections.Hashtable();
 		// Each value lists the field types up to and including the named field after a %, e.g.
 		// terminalheightrows reads a string, an int, then the int wanted.
-		ThreadWaiter.Put (FieldFormats, "pty-req:terminaltype", "%s");
-		ThreadWaiter.Put(FieldFormats, "pty-req:terminalwidthcharacters", "%s,i");
-		ThreadWaiter.Put(FieldFormats, "pty-req:terminalheightrows", "%s,i,i");
-		ThreadWaiter.Put(FieldFormats, "pty-req:terminalwidthpixels", "%s,i,i,i");
-		ThreadWaiter.Put(FieldFormats, "pty-req:terminalheightpixels", "%s,i,i,i,i");
-		ThreadWaiter.Put(FieldFormats, "pty-req:terminalmodes", "%s,i,i,i,i,s");
-		ThreadWaiter.Put(FieldFormats, "x11-req:singleconnection", "%f");
-		ThreadWaiter.Put(FieldFormats, "x11-req:x11authprotocol", "%f,s");
-		ThreadWaiter.Put(FieldFormats, "x11-req:x11authcookie", "%f,s,s");
-		ThreadWaiter.Put(FieldFormats, "x11-req:x11screennumber", "%f,s,s,i");
-		ThreadWaiter.Put(FieldFormats, "env:variablename", "%s");
-		ThreadWaiter.Put(FieldFormats, "env:variablevalue", "%s,s");
-		ThreadWaiter.Put(FieldFormats, "exec:command", "%s");
-		ThreadWaiter.Put(FieldFormats, "exit-status:status", "%i");
-		ThreadWaiter.Put(FieldFormats, "exit-signal:signalname", "%s");
-		ThreadWaiter.Put(FieldFormats, "exit-signal:coredumped", "%s,f");
-		ThreadWaiter.Put(FieldFormats, "exit-signal:errormessage", "%s,f,s");
-		ThreadWaiter.Put(FieldFormats, "exit-signal:language", "%s,f,s,s");
-		ThreadWaiter.Put(FieldFormats, "subsystem:subsystem", "%s");
-		ThreadWaiter.Put(FieldFormats, "xon-xoff:clientcando", "%f");
-		ThreadWaiter.Put(FieldFormats, "signal:signalname", "%s");
+		ThreadWaiter.SetValue (FieldFormats, "pty-req:terminaltype", "%s");
+		ThreadWaiter.SetValue(FieldFormats, "pty-req:terminalwidthcharacters", "%s,i");
+		ThreadWaiter.SetValue(FieldFormats, "pty-req:terminalheightrows", "%s,i,i");
+		ThreadWaiter.SetValue(FieldFormats, "pty-req:terminalwidthpixels", "%s,i,i,i");
+		ThreadWaiter.SetValue(FieldFormats, "pty-req:terminalheightpixels", "%s,i,i,i,i");
+		ThreadWaiter.SetValue(FieldFormats, "pty-req:terminalmodes", "%s,i,i,i,i,s");
+		ThreadWaiter.SetValue(FieldFormats, "x11-req:singleconnection", "%f");
+		ThreadWaiter.SetValue(FieldFormats, "x11-req:x11authprotocol", "%f,s");
+		ThreadWaiter.SetValue(FieldFormats, "x11-req:x11authcookie", "%f,s,s");
+		ThreadWaiter.SetValue(FieldFormats, "x11-req:x11screennumber", "%f,s,s,i");
+		ThreadWaiter.SetValue(FieldFormats, "env:variablename", "%s");
+		ThreadWaiter.SetValue(FieldFormats, "env:variablevalue", "%s,s");
+		ThreadWaiter.SetValue(FieldFormats, "exec:command", "%s");
+		ThreadWaiter.SetValue(FieldFormats, "exit-status:status", "%i");
+		ThreadWaiter.SetValue(FieldFormats, "exit-signal:signalname", "%s");
+		ThreadWaiter.SetValue(FieldFormats, "exit-signal:coredumped", "%s,f");
+		ThreadWaiter.SetValue(FieldFormats, "exit-signal:errormessage", "%s,f,s");
+		ThreadWaiter.SetValue(FieldFormats, "exit-signal:language", "%s,f,s,s");
+		ThreadWaiter.SetValue(FieldFormats, "subsystem:subsystem", "%s");
+		ThreadWaiter.SetValue(FieldFormats, "xon-xoff:clientcando", "%f");
+		ThreadWaiter.SetValue(FieldFormats, "signal:signalname", "%s");
 	}
 	
 	/**
@@ -64,15 +64,15 @@ internal sealed class RequestDataCodec : SystemConstants {
 	        int channelId = buffer.ReadInt32();
 	        			
 			if (ByteSegments.EqualsIgnoreCase(fieldName, "channelId"))
-				return ByteSegments.ToBytes(""+channelId);
+				return ByteSegments.GetBytes(""+channelId);
 	
 	        String requestType = buffer.ReadPrefixedString();
     	    if (ByteSegments.EqualsIgnoreCase(fieldName, "requestType"))
-        	    return ByteSegments.ToBytes(requestType);
+        	    return ByteSegments.GetBytes(requestType);
 	
 	        bool wantsReply = buffer.ReadBool();
 	        if (ByteSegments.EqualsIgnoreCase(fieldName, "wantsReply"))
-		        return ByteSegments.ToBytes(""+wantsReply);
+		        return ByteSegments.GetBytes(""+wantsReply);
 
 			// A name starting with % is used as a format itself; the lookup key is lowercased, so
 			// field names match in any case.
@@ -83,7 +83,7 @@ internal sealed class RequestDataCodec : SystemConstants {
 					throw new EngineException(1500, "Cannot read parameter: field name unknown.");
 				}
 			
-				format = ((String) ThreadWaiter.Get (FieldFormats, key));
+				format = ((String) ThreadWaiter.GetValue (FieldFormats, key));
 			}
 		}
 		
@@ -98,10 +98,10 @@ internal sealed class RequestDataCodec : SystemConstants {
 		for (int index = 0; index < parts.Length; index++) {
 			String part = parts[index];
 			if (ByteSegments.EqualsIgnoreCase(part, "s") || ByteSegments.EqualsIgnoreCase(part, "m")) 	value = buffer.ReadPrefixedBytes();     	else
-			if (ByteSegments.EqualsIgnoreCase(part, "i")) 					  	value = ByteSegments.ToBytes(""+buffer.ReadInt32()); else 
-			if (ByteSegments.EqualsIgnoreCase(part, "l"))						value = ByteSegments.ToBytes(""+buffer.ReadInt64()); else
-			if (ByteSegments.EqualsIgnoreCase(part, "b"))						value = ByteSegments.ToBytes(""+buffer.ReadByte());	 	else
-			if (ByteSegments.EqualsIgnoreCase(part, "f"))						value = ByteSegments.ToBytes(""+buffer.ReadBool());	
+			if (ByteSegments.EqualsIgnoreCase(part, "i")) 					  	value = ByteSegments.GetBytes(""+buffer.ReadInt32()); else 
+			if (ByteSegments.EqualsIgnoreCase(part, "l"))						value = ByteSegments.GetBytes(""+buffer.ReadInt64()); else
+			if (ByteSegments.EqualsIgnoreCase(part, "b"))						value = ByteSegments.GetBytes(""+buffer.ReadByte());	 	else
+			if (ByteSegments.EqualsIgnoreCase(part, "f"))						value = ByteSegments.GetBytes(""+buffer.ReadBool());	
 			else throw new EngineException(1500, "Cannot read parameter: field type unknown.");
 		}
 		  
@@ -112,7 +112,7 @@ internal sealed class RequestDataCodec : SystemConstants {
 	* reads the field and returns it as text
 	*/
 	public static String ReadRequestValueText (byte[] data, String fieldName) {
-		return ByteSegments.ToText (App.Certificates.RequestDataCodec.ReadRequestValue (data, fieldName));
+		return ByteSegments.GetString (App.Certificates.RequestDataCodec.ReadRequestValue (data, fieldName));
 	}
 	
 	/**
@@ -137,7 +137,7 @@ internal sealed class RequestDataCodec : SystemConstants {
 		} else
 		if (ByteSegments.EqualsIgnoreCase(fieldType, "sb"))  {
 			// sb takes hex text and writes the decoded bytes with a length prefix.
-			buffer.WriteLengthPrefixed(ByteSegments.Decode (8,ByteSegments.ToBytes (value)));
+			buffer.WriteLengthPrefixed(ByteSegments.Decode (8,ByteSegments.GetBytes (value)));
 		} else
 		if (ByteSegments.EqualsIgnoreCase(fieldType, "m")) {
 			buffer.WriteLengthPrefixed(new BigNumber(ByteSegments.SubstringFrom(value,start), radix).ToByteArray());

@@ -3,7 +3,8 @@ using System;
 
 namespace App.Certificates
 {
-	internal sealed class SftpAttributes{
+	// Not sealed: its public wrapper tests it for IDisposable and IDescriptiveProps.
+	internal class SftpAttributes{
 	internal long accessTime = 0;
 	internal int flags = 0;
 	internal int version = 1;
@@ -233,7 +234,7 @@ namespace App.Certificates
 
 	public string ToText()
 	{
-		byte [] text = ByteSegments.kM("");
+		byte [] text = ByteSegments.FromAsciiText("");
 
 		if(this.isDirectory || this.Version() == 2)
 			text[0]=(byte)'d';
@@ -242,7 +243,7 @@ namespace App.Certificates
 			if((bit&this.permissions) != bit)
 				text[index]=(byte)'-';
 		}
-		return ByteSegments.kh(text);
+		return ByteSegments.ToAsciiText(text);
 	}	
 	internal int createExtension = 0;
 

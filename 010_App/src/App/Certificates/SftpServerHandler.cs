@@ -42,17 +42,17 @@ namespace App.Certificates
 			session.SetPathFilters(filters);
 		}
 	}
-	protected internal override string GetBindAddress(ChannelOptions option){
-		if (option.kI("ProtocolVersion"))
+	protected internal override string ApplyConfig(ChannelOptions option){
+		if (option.NameEquals("ProtocolVersion"))
 		{
-			if (option.kl())
+			if (option.IsQuery())
 				return CodecBase.EmptyString + Certificate();
 			else
-				SetPort(option.pk());
+				SetPort(option.GetIntValue());
 		}
 		else
 		{
-			return base.GetBindAddress(option);
+			return base.ApplyConfig(option);
 		}
 		return CodecBase.EmptyString;
 	}
@@ -72,13 +72,13 @@ namespace App.Certificates
 	protected internal override void OnAccepting(string address, int port, bool[] accept){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.s(address,port,accept);
+			this.sftpEvents.OnConnectionRequest(address,port,accept);
 		}
 	}
 	protected internal override void OnError(string connectionId, int errorCode, string description){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.p(connectionId, errorCode, description);
+			this.sftpEvents.OnError(connectionId, errorCode, description);
 		}
 	}
 	public override void OnChannelEof(string connectionId, string channelId){
@@ -88,12 +88,12 @@ namespace App.Certificates
 	public void OnUserAuthRequest(string connectionId, string user, string service, string authMethod, string authParam, bool[] accept, string[] partialSuccess, string[] availableMethods){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.s(connectionId,user,service,authMethod,authParam,accept, partialSuccess, availableMethods);
+			this.sftpEvents.OnUserAuthRequest(connectionId,user,service,authMethod,authParam,accept, partialSuccess, availableMethods);
 		}
 	}
 	public override void OnChannelOpenRequest(string connectionId, string channelId, string service, byte[] parameters, bool[] accept){
 		this.OnLog(connectionId, "Received open channel request for "+service+" service.");
-		if(ByteSegments.Jf(service, "session")){
+		if(ByteSegments.EqualsIgnoreCase(service, "session")){
 			accept[0] = true;
 		}else{
 			accept[0] = false;
@@ -104,7 +104,7 @@ namespace App.Certificates
 	}
 
 	public override void OnChannelRequest(string connectionId, string channelId, string requestType, byte [] requestData, bool[] success){
-		if(ByteSegments.Jf(requestType, "subsystem")){
+		if(ByteSegments.EqualsIgnoreCase(requestType, "subsystem")){
 			ByteBuffer buffer = new ByteBuffer(requestData);
 			int messageType = buffer.ReadByte();
 			int recipientChannel = buffer.ReadInt32();
@@ -114,7 +114,7 @@ namespace App.Certificates
 			SftpSession session = this.SetHostName(connectionId);
 			this.OnLog(connectionId, "Received channel request for subsystem "+subsystem+".");
 
-			if(ByteSegments.Jf(subsystem, "sftp") && session.GetReadTimeout().Length == 0){
+			if(ByteSegments.EqualsIgnoreCase(subsystem, "sftp") && session.GetReadTimeout().Length == 0){
 				session.SetBanner(channelId);
 				success[0] = true;
 
@@ -134,7 +134,7 @@ namespace App.Certificates
 	public override void OnServiceRequest(string connectionId, string service, bool[] accept){
 			
 		this.OnLog(connectionId, "Received request for service "+service+".");
-		if(ByteSegments.Jf(service, "ssh-userauth")){
+		if(ByteSegments.EqualsIgnoreCase(service, "ssh-userauth")){
 			accept[0] = true;
 		}else{
 			accept[0] = false;
@@ -143,7 +143,7 @@ namespace App.Certificates
 	public override void OnLog(string connectionId, string message){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.s(connectionId,message);
+			this.sftpEvents.OnLog(connectionId,message);
 		}
 	}
 	public override void OnChannelClosed(string connectionId, SshChannel channel){
@@ -155,33 +155,33 @@ namespace App.Certificates
 		base.OnDisconnected(connectionId,statusCode,description);
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.J(connectionId,statusCode,description);
+			this.sftpEvents.OnConnected(connectionId,statusCode,description);
 		}
 	}
 	protected internal override void OnConnectionDropped(string connectionId, int statusCode, string description){
 		base.OnConnectionDropped(connectionId,statusCode,description);
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.k(connectionId,statusCode,description);
+			this.sftpEvents.OnDisconnected(connectionId,statusCode,description);
 		}
 	}
 	public void OnResolvePath(string connectionId, string user, string path, int control, string[] realPath, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.s(connectionId,user,path,control,realPath,result);
+			this.sftpEvents.OnResolvePath(connectionId,user,path,control,realPath,result);
 		}
 	}
 		
 	public void OnRemoveFile(string connectionId, string user, string path, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.s(connectionId,user,path,result);
+			this.sftpEvents.OnRemoveFile(connectionId,user,path,result);
 		}
 	}
 	public void OnRemoveDirectory(string connectionId, string user, string path, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.p(connectionId,user,path,result);
+			this.sftpEvents.OnRemoveDirectory(connectionId,user,path,result);
 		}
 	}
 	public void OnGetAttributes(string connectionId, string user, string path, int control, SftpAttributes attributes, int[] result){
@@ -198,7 +198,7 @@ namespace App.Certificates
 			int[] uid=new int[]{attributes.Uid()};
 			int[] gid=new int[]{attributes.Gid()};
 			string[] extra=new string[]{AttributeCodec.pV(attributes)};
-			this.sftpEvents.s(connectionId,user,path,control,fileType,size,owner,group,permissions,accessTime,modifyTime,changeTime,uid,gid,extra,result);
+			this.sftpEvents.OnGetAttributes(connectionId,user,path,control,fileType,size,owner,group,permissions,accessTime,modifyTime,changeTime,uid,gid,extra,result);
 			if(result[0] == 0)
 			{
 				attributes.SetVersion(fileType[0]);
@@ -218,52 +218,52 @@ namespace App.Certificates
 	public void OnSetAttributes(string connectionId, string user, string path, SftpAttributes attributes, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.J(connectionId,user,path,attributes.Version(),attributes.Size(),attributes.Owner(),attributes.Group(),attributes.Permissions(),attributes.AccessTimeValue(),attributes.ModifyTime(),attributes.ChangeTime(),attributes.Uid(),attributes.Gid(),AttributeCodec.pV(attributes),result);
+			this.sftpEvents.OnSetAttributes(connectionId,user,path,attributes.Version(),attributes.Size(),attributes.Owner(),attributes.Group(),attributes.Permissions(),attributes.AccessTimeValue(),attributes.ModifyTime(),attributes.ChangeTime(),attributes.Uid(),attributes.Gid(),AttributeCodec.pV(attributes),result);
 		}
 	}
 	public void OnCloseHandle(string connectionId, string user, string path, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.J(connectionId,user,path,result);
+			this.sftpEvents.OnCloseFile(connectionId,user,path,result);
 		}
 	}
 
 	public void OnMakeDirectory(string connectionId, string user, string path, SftpAttributes attributes, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.s(connectionId,user,path,attributes.Version(),attributes.Size(),attributes.Owner(),attributes.Group(),attributes.Permissions(),attributes.AccessTimeValue(),attributes.ModifyTime(),attributes.ChangeTime(),attributes.Uid(),attributes.Gid(), AttributeCodec.pV(attributes),result);
+			this.sftpEvents.OnMakeDirectory(connectionId,user,path,attributes.Version(),attributes.Size(),attributes.Owner(),attributes.Group(),attributes.Permissions(),attributes.AccessTimeValue(),attributes.ModifyTime(),attributes.ChangeTime(),attributes.Uid(),attributes.Gid(), AttributeCodec.pV(attributes),result);
 		}
 	}
 	public void OnOpenFile(string connectionId, string user, string path, int desiredAccess, int openFlags, SftpAttributes attributes, string[] handle, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.s(connectionId,user,path,desiredAccess,openFlags,attributes.Version(),attributes.Size(),attributes.Owner(),attributes.Group(),attributes.Permissions(),attributes.AccessTimeValue(),attributes.ModifyTime(),attributes.ChangeTime(),attributes.Uid(),attributes.Gid(), AttributeCodec.pV(attributes),handle, result);
+			this.sftpEvents.OnFileOpen(connectionId,user,path,desiredAccess,openFlags,attributes.Version(),attributes.Size(),attributes.Owner(),attributes.Group(),attributes.Permissions(),attributes.AccessTimeValue(),attributes.ModifyTime(),attributes.ChangeTime(),attributes.Uid(),attributes.Gid(), AttributeCodec.pV(attributes),handle, result);
 		}
 	}
 	public void OnReadFile(string connectionId, string user, string handle, long offset, int length, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.J(connectionId,user,handle,offset,length,result);
+			this.sftpEvents.OnFileRead(connectionId,user,handle,offset,length,result);
 		}
 	}
 
 	public void OnWriteFile(string connectionId, string user, string handle, long offset, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.s(connectionId,user,handle,offset,result);
+			this.sftpEvents.OnFileWrite(connectionId,user,handle,offset,result);
 		}
 	}
 	public void OnRenameFile(string connectionId, string user, string path, string newPath, int renameFlags, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.k(connectionId,user,path,newPath,renameFlags,result);
+			this.sftpEvents.OnRename(connectionId,user,path,newPath,renameFlags,result);
 		}
 	}
 
 	public void OnOpenDirectory(string connectionId, string user, string path, int[] result){
 		if(this.sftpEvents != null)
 		{
-			this.sftpEvents.k(connectionId,user,path,result);
+			this.sftpEvents.OnOpenDirectory(connectionId,user,path,result);
 		}
 	}
 }

@@ -72,7 +72,7 @@ namespace App.Certificates {
 			((TimedCodec)this).SetUseMasterThread(true);
 			this.SetChunkSize(32768);
 
-			this.SetEncoding(ByteSegments.s);
+			this.SetEncoding(ByteSegments.Utf8Charset);
 
 			this.JM(262144);
 			this.Jz(262144);
@@ -133,22 +133,22 @@ namespace App.Certificates {
 
 		private string GetLocalEol()
 		{
-			return ByteSegments.kQ(localEol);
+			return ByteSegments.GetString(localEol);
 		}
 
 		private void SetLocalEol(string value)
 		{
-			localEol = ByteSegments.kl(value);
+			localEol = ByteSegments.GetBytes(value);
 		}
 
 		private string GetServerEol()
 		{
-			return ByteSegments.kQ(serverEol);
+			return ByteSegments.GetString(serverEol);
 		}
 
 		private void SetServerEol(string value)
 		{
-			serverEol = ByteSegments.kl(value);
+			serverEol = ByteSegments.GetBytes(value);
 		}
 
 		public void SetTransferMode(int mode)
@@ -326,99 +326,99 @@ namespace App.Certificates {
 			finally { System.Threading.Monitor.Exit(lockObject); }
 		}
 
-		protected internal override string X(ChannelOptions option)
+		protected internal override string ApplyConfig(ChannelOptions option)
 		{ 
-			if (option.kI("FileTimeFormat")) {
-				if (!option.kl())
+			if (option.NameEquals("FileTimeFormat")) {
+				if (!option.HasValue())
 					{ return fileTimeFormat; }
-				fileTimeFormat = option.kz();
+				fileTimeFormat = option.GetValue();
 			}
 			else
-			if (option.kI("TransferMode")) {
-				if (!option.kl()) {
+			if (option.NameEquals("TransferMode")) {
+				if (!option.HasValue()) {
 					return "" + this.GetHostKeyAlgorithms();
 				}
-				this.SetTransferMode( option.pk() );
+				this.SetTransferMode( option.GetIntValue() );
 			}
 			else
-			if (option.kI("DisableRealPath")) {
-				if (!option.kl()) {
+			if (option.NameEquals("DisableRealPath")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + !this.WaitForPacket();
 				}
-				this.SetResolvePaths( !option.pJ() );
+				this.SetResolvePaths( !option.GetBoolValue() );
 			}
 			else
-			if (option.kI("MaxFileData")) {
-				if (!option.kl()) {
+			if (option.NameEquals("MaxFileData")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + this.GetEncryptionAlgorithms();
 				}
-				this.SetChunkSize( option.pk() );
+				this.SetChunkSize( option.GetIntValue() );
 			}
 			else
-			if (option.kI("ProtocolVersion")) {
-				if (!option.kl()) {
+			if (option.NameEquals("ProtocolVersion")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + this.requestedVersion;
 				}
-				this.requestedVersion = option.pk();
+				this.requestedVersion = option.GetIntValue();
 			}
 			else
-			if (option.kI("IgnoreFileMaskCasing")) {
-				if (!option.kl()) {
+			if (option.NameEquals("IgnoreFileMaskCasing")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + this.GetCompressionAlgorithms();
 				}
-				this.SetIgnoreCase(option.pJ());
+				this.SetIgnoreCase(option.GetBoolValue());
 			}
 			else
-			if (option.kI("StartByte")) {
-				if (!option.kl()) {
+			if (option.NameEquals("StartByte")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + this.GetMaxPacketSize();
 				}
-				this.SetStartOffset( option.pp() );
+				this.SetStartOffset( option.GetLongValue() );
 			}
 			else
-			if (option.kI("ResetRemotePath")) {
-				if (!option.kl()) {
+			if (option.NameEquals("ResetRemotePath")) {
+				if (!option.HasValue()) {
 					return remotePath;
 				}
-				this.SetRemotePath( option.kz() );
+				this.SetRemotePath( option.GetValue() );
 			}
 			else
-			if (option.kI("LocalEOL")) {
-				if (!option.kl()) {
+			if (option.NameEquals("LocalEOL")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + this.GetLocalEol();
 				}
-				this.SetLocalEol(option.kz());
+				this.SetLocalEol(option.GetValue());
 			}
 			else
-			if (option.kI("ServerEOL")) {
-				if (!option.kl()) {
+			if (option.NameEquals("ServerEOL")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + this.GetServerEol();
 				}
-				this.SetServerEol(option.kz());
+				this.SetServerEol(option.GetValue());
 			}
 			else
-			if (option.kI("RealTimeUpload")) {
-				if (!option.kl()) {
+			if (option.NameEquals("RealTimeUpload")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + realTimeUpload;
 				}
-				realTimeUpload = option.pJ();
+				realTimeUpload = option.GetBoolValue();
 			}
 			else
-			if (option.kI("RealTimeUploadAgeLimit")) {
-				if (!option.kl()) {
+			if (option.NameEquals("RealTimeUploadAgeLimit")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + realTimeUploadAgeLimit;
 				}
-				realTimeUploadAgeLimit = option.pk();
+				realTimeUploadAgeLimit = option.GetIntValue();
 			}
 			else
-			if (option.kI("SimultaneousTransferLimit")) {
-				if (!option.kl()) {
+			if (option.NameEquals("SimultaneousTransferLimit")) {
+				if (!option.HasValue()) {
 					return CodecBase.EmptyString + simultaneousTransferLimit;
 				}
-				simultaneousTransferLimit = option.pk();
+				simultaneousTransferLimit = option.GetIntValue();
 			}
 			else
-				{ return base.X(option); }
+				{ return base.ApplyConfig(option); }
 
 			return CodecBase.EmptyString; 
 		}
@@ -449,7 +449,7 @@ namespace App.Certificates {
 			System.Threading.Monitor.Enter(lockObject = SyncRoot);
 			try {
 			if (interrupted) return; else interrupted = true;
-			ThreadWaiter.kI(SyncRoot);
+			ThreadWaiter.PulseAll(SyncRoot);
 			} // end of lock
 			finally { System.Threading.Monitor.Exit(lockObject); }
 
@@ -537,7 +537,7 @@ namespace App.Certificates {
 						string extensionName = response.ReadPrefixedString();
 						string extensionValue = response.ReadPrefixedString();
 						if ( extensionName.Equals(NewlineExtension) ) {
-							serverEol = ByteSegments.kl(extensionValue);
+							serverEol = ByteSegments.GetBytes(extensionValue);
 							break;
 						}
 					}
@@ -551,8 +551,8 @@ namespace App.Certificates {
 						resolved = true;
 					}
 					catch ( EngineException e ) {
-						message = "Could not resolve initial remote path \"" + remotePath + "\": " + e.kM();
-						this.OnErrorOccurred(e.kl(), message);
+						message = "Could not resolve initial remote path \"" + remotePath + "\": " + e.GetDescription();
+						this.OnErrorOccurred(e.GetCode(), message);
 					}
 					// Falls back to resolving "." when the configured path fails; if that also
 					// fails, or the path already was ".", remotePath is left empty so later
@@ -565,8 +565,8 @@ namespace App.Certificates {
 							}
 						}
 						catch ( EngineException e ) {
-							message = "Could not resolve initial remote path \".\": " + e.kM();
-							this.OnErrorOccurred(e.kl(), message);
+							message = "Could not resolve initial remote path \".\": " + e.GetDescription();
+							this.OnErrorOccurred(e.GetCode(), message);
 						}
 						if (!resolved) {
 							remotePath = "";
@@ -636,7 +636,7 @@ namespace App.Certificates {
 					else {
 						path = remotePath;
 					}
-					string[] parts = ByteSegments.l(actionArgument, SshAlgorithms.PathSeparatorText);
+					string[] parts = ByteSegments.Split(actionArgument, SshAlgorithms.PathSeparatorText);
 					for (int index = 0; index < parts.Length; index++) {
 						path = CombinePath(path, parts[index]) ;
 						if (!this.RemoteExists(path)) {
@@ -709,7 +709,7 @@ namespace App.Certificates {
 						request = this.CreateRequest((byte)9);
 						request.WriteEncodedString( path , ((CodecBase)this).GetEncoding() );
 					}
-					fileAttributes.z( request , this.NegotiatedVersion );
+					fileAttributes.WriteTo( request , this.NegotiatedVersion );
 					this.SendRequest(request, 101, 0, "Set file properties");
 				}
 				finally {
@@ -791,7 +791,7 @@ namespace App.Certificates {
 			System.Threading.Monitor.Enter(lockObject = SyncRoot);
 			try {
 			waitingForResponse = false;
-			ThreadWaiter.kI(SyncRoot);
+			ThreadWaiter.PulseAll(SyncRoot);
 			} // end of lock
 			finally { System.Threading.Monitor.Exit(lockObject); }
 			}
@@ -830,7 +830,7 @@ namespace App.Certificates {
 				System.Threading.Monitor.Enter(lockObject = SyncRoot);
 				try {
 				sending = false;
-				ThreadWaiter.kI(SyncRoot);
+				ThreadWaiter.PulseAll(SyncRoot);
 				} // end of lock
 				finally { System.Threading.Monitor.Exit(lockObject); }
 			}
@@ -847,7 +847,7 @@ namespace App.Certificates {
 			try {
 			waitingForResponse = true;
 			try {
-			while (receivedPackets.pk() == 0) {
+			while (receivedPackets.GetCount() == 0) {
 				((TimedCodec)this).WaitRemaining();
 				if ( ! this.JM() ) {
 					message = "Encountered error while waiting for packet: server disconnected.";
@@ -857,13 +857,13 @@ namespace App.Certificates {
 			}
 			finally {
 				waitingForResponse = false;
-				ThreadWaiter.kI(SyncRoot);
+				ThreadWaiter.PulseAll(SyncRoot);
 			}
 			} // end of lock
 			finally { System.Threading.Monitor.Exit(lockObject); }
 
-			packet = (ByteBuffer)receivedPackets.kM(0);
-			receivedPackets.pJ(0);
+			packet = (ByteBuffer)receivedPackets.GetItem(0);
+			receivedPackets.RemoveItem(0);
 
 			type = SshSessionBase.GetPacketType( packet );
 
@@ -1096,9 +1096,9 @@ namespace App.Certificates {
 			request.WriteInt32(flags); // flags
 
 			SftpAttributes attributes = new SftpAttributes();
-			attributes.pl(1);
+			attributes.SetVersion(1);
 			attributes.SetFlags(0);
-			attributes.z(request, NegotiatedVersion);
+			attributes.WriteTo(request, NegotiatedVersion);
 
 			ByteBuffer response = this.SendRequest(request, 102, 0,"Open remote file");
 
@@ -1129,16 +1129,16 @@ namespace App.Certificates {
 			// Takes queued pairs two entries at a time (remote, then local) while the number of
 			// active transfers is below the limit. A failure on one file is reported and the loop
 			// goes on to the next pair.
-			while (transferQueue.pk() >= 2 && transfers.pk() < simultaneousTransferLimit) {
+			while (transferQueue.GetCount() >= 2 && transfers.GetCount() < simultaneousTransferLimit) {
 				if (!this.JM()) {
 					message = "Connection closed unexpectedly.";
 					throw new EngineException(32000, message);
 				}
 
-				remoteName = (string)transferQueue.kz(0);
-				localName = (string)transferQueue.kz(1);
-				transferQueue.pJ(0);
-				transferQueue.pJ(0);
+				remoteName = (string)transferQueue.GetItem(0);
+				localName = (string)transferQueue.GetItem(1);
+				transferQueue.RemoveItem(0);
+				transferQueue.RemoveItem(0);
 
 				try {
 				FileTransfer transfer = null;
@@ -1172,7 +1172,7 @@ namespace App.Certificates {
 				}
 				} // end of try
 				catch (EngineException e) {
-					this.ReportDetailedStatus(e.kl(), e.kM(), localName, remoteName);
+					this.ReportDetailedStatus(e.GetCode(), e.GetDescription(), localName, remoteName);
 				}
 			}
 			} // end of lock
@@ -1189,7 +1189,7 @@ namespace App.Certificates {
 
 			System.Threading.Monitor.Enter(lockObject);
 			try {
-			if (transferQueue.pk() > 0) {
+			if (transferQueue.GetCount() > 0) {
 				this.QueueTransfers(transfers);
 			}
 			else {
@@ -1238,14 +1238,14 @@ namespace App.Certificates {
 			// up; the loop ends when none remain.
 			while (true) {
 				bool finished = false;
-				for (int index = 0; index < transfers.pk(); index++) {
+				for (int index = 0; index < transfers.GetCount(); index++) {
 					if (!this.JM()) {
 						message = "Connection closed unexpectedly.";
 						throw new EngineException(32000, message);
 					}
 					this.CheckInterrupted(); // check for cancel
 					((CodecBase)this).ThrowPendingErrors();
-					transfer = (FileTransfer)transfers.kz(index);
+					transfer = (FileTransfer)transfers.GetItem(index);
 					if (transfer.IsIdle()) {
 						finished = true;
 						continue;
@@ -1296,7 +1296,7 @@ namespace App.Certificates {
 						transfer.Close();
 
 						// After a cancel (201) the handle is not closed on the server.
-						if ( !(error != null && error.kl() == 201) ) // 201 is cancel
+						if ( !(error != null && error.GetCode() == 201) ) // 201 is cancel
 						{
 							try {
 								this.ReleaseHandle(transfer.Data());
@@ -1310,7 +1310,7 @@ namespace App.Certificates {
 						if (mainTransfer) {
 							throw error;
 						}
-						this.ReportDetailedStatus( error.kl() , error.kM() , transfer.LocalFile() , transfer.RemoteName() );
+						this.ReportDetailedStatus( error.GetCode() , error.GetDescription() , transfer.LocalFile() , transfer.RemoteName() );
 					}
 					else if (done) {
 						this.ReportPathStatus( 1 , transfer.LocalFile() , transfer.RemoteName() );
@@ -1319,10 +1319,10 @@ namespace App.Certificates {
 
 				if (finished) {
 					int position = 0;
-					while (position < transfers.pk()) {
-						transfer = (FileTransfer)transfers.kz(position);
+					while (position < transfers.GetCount()) {
+						transfer = (FileTransfer)transfers.GetItem(position);
 						if (transfer.IsIdle()) {
-							transfers.pJ(position);
+							transfers.RemoveItem(position);
 						} else {
 							position++;
 						}
@@ -1332,15 +1332,15 @@ namespace App.Certificates {
 				// tick-over to next queue
 				((TimedCodec)this).WaitRemaining();
 				this.QueueTransfers( transfers );
-				if (transfers.pk() <= 0) break;
+				if (transfers.GetCount() <= 0) break;
 				// Once a pass has ended, errors from later transfers are reported instead of
 				// thrown, even for what began as the main transfer.
 				mainTransfer = false;
 			}
 			} // end of try
 			finally {
-				for (int index = 0; index < transfers.pk(); index++) {
-					transfer = (FileTransfer)transfers.kz(index);
+				for (int index = 0; index < transfers.GetCount(); index++) {
+					transfer = (FileTransfer)transfers.GetItem(index);
 					if (!transfer.IsIdle()) {
 						transfer.Close();
 					}
@@ -1361,7 +1361,7 @@ namespace App.Certificates {
 			System.Threading.Monitor.Enter(lockObject);
 			try {
 			this.Jh();
-			if (transferQueue.pk() > 0) {
+			if (transferQueue.GetCount() > 0) {
 				this.QueueTransfers(transfers);
 			} else {
 				mainTransfer = true;
@@ -1420,14 +1420,14 @@ namespace App.Certificates {
 			byte[] buffer = new byte[this.maxFileData];
 			while (true) {
 				bool finished = false;
-				for (int index = 0; index < transfers.pk(); index++) {
+				for (int index = 0; index < transfers.GetCount(); index++) {
 					if (!this.JM()) {
 						message = "Connection closed unexpectedly.";
 						throw new EngineException(32000, message);
 					}
 					this.CheckInterrupted(); // check for cancel
 					((CodecBase)this).ThrowPendingErrors();
-					transfer = (FileTransfer)transfers.kz(index);
+					transfer = (FileTransfer)transfers.GetItem(index);
 					if (transfer.IsIdle()) {
 						finished = true;
 						continue;
@@ -1468,7 +1468,7 @@ namespace App.Certificates {
 							} else {
 								request.WriteLengthPrefixedRange(buffer, 0, count);
 								chunk = new byte[count];
-								ArrayHelper.f(buffer, 0, chunk, 0, count);
+								ArrayHelper.Copy(buffer, 0, chunk, 0, count);
 							}
 							this.statusCode = 0;
 							this.SendRequest(request, 101, 0, "Write remote file");
@@ -1512,7 +1512,7 @@ namespace App.Certificates {
 						if (mainTransfer) {
 							throw error;
 						}
-						this.ReportDetailedStatus( error.kl() , error.kM() , transfer.LocalFile() , transfer.RemoteName() );
+						this.ReportDetailedStatus( error.GetCode() , error.GetDescription() , transfer.LocalFile() , transfer.RemoteName() );
 					}
 					else if (stop) {
 						this.ReportPathStatus( 1 , transfer.LocalFile() , transfer.RemoteName() );
@@ -1521,10 +1521,10 @@ namespace App.Certificates {
 
 				if (finished) {
 					int position = 0;
-					while (position < transfers.pk()) {
-						transfer = (FileTransfer)transfers.kz(position);
+					while (position < transfers.GetCount()) {
+						transfer = (FileTransfer)transfers.GetItem(position);
 						if (transfer.IsIdle()) {
-							transfers.pJ(position);
+							transfers.RemoveItem(position);
 						} else {
 							position++;
 						}
@@ -1534,13 +1534,13 @@ namespace App.Certificates {
 				// tick-over to next queue
 				((TimedCodec)this).WaitRemaining();
 				this.QueueTransfers(transfers);
-				if (transfers.pk() <= 0) break;
+				if (transfers.GetCount() <= 0) break;
 				mainTransfer = false;
 			}
 			} // end of try
 			finally {
-				for (int index = 0; index < transfers.pk(); index++) {
-					transfer = (FileTransfer)transfers.kz(index);
+				for (int index = 0; index < transfers.GetCount(); index++) {
+					transfer = (FileTransfer)transfers.GetItem(index);
 					if (!transfer.IsIdle()) {
 						transfer.Close();
 					}
@@ -1555,7 +1555,7 @@ namespace App.Certificates {
 			object lockObject;
 			System.Threading.Monitor.Enter(lockObject = SyncRoot);
 			try {
-			ThreadWaiter.n( SyncRoot , 0 );
+			ThreadWaiter.Wait( SyncRoot , 0 );
 			if ( this.interrupted ) { throw new EngineException( 301 , "Interrupted."); }
 			} // end of lock
 			finally { System.Threading.Monitor.Exit(lockObject); }
@@ -1708,7 +1708,7 @@ namespace App.Certificates {
 			// Output length is input plus net growth, e.g. 10 bytes with 2 LF turned into CRLF
 			// gives 12.
 			byte[] result = new byte[count + growth];
-			ArrayHelper.f(builder.ToArray(), 0, result, 0, result.Length);
+			ArrayHelper.Copy(builder.ToArray(), 0, result, 0, result.Length);
 			return result;
 		}
 
@@ -1727,7 +1727,7 @@ namespace App.Certificates {
 
 		public override void OnStatusMessage(int code, string text)
 		{
-			if (events != null) { events.s(code, text); }
+			if (events != null) { events.OnConnected(code, text); }
 		}
 		protected internal override void OnChannelData(SshChannel channel, ByteBuffer data)
 		{
@@ -1747,7 +1747,7 @@ namespace App.Certificates {
 					if (lengthHeaderCount < 4) {
 						continue;
 					}
-					this.packetLength = ByteSegments.JI( this.lengthHeader , 0 );
+					this.packetLength = ByteSegments.ReadInt32( this.lengthHeader , 0 );
 					// A zero or negative length would leave the body state unable to finish, so it
 					// is rejected as a protocol error.
 					if (this.packetLength < 1) {
@@ -1779,12 +1779,12 @@ namespace App.Certificates {
 						// Skips the type byte so readers start at the request id; GetPacketType is
 						// used to read the type separately.
 						packet.ReadByte();
-						this.receivedPackets.kh(packet);
+						this.receivedPackets.Add(packet);
 						// Resetting the header count and state here is what lets the next packet
 						// start cleanly; the pulse wakes ReceiveResponse waiting on SyncRoot.
 						lengthHeaderCount = 0;
 						this.receiveState = 0;
-						ThreadWaiter.kI( SyncRoot );
+						ThreadWaiter.PulseAll( SyncRoot );
 					}
 				}
 			}
@@ -1792,23 +1792,23 @@ namespace App.Certificates {
 
 		public override void OnServiceEvent(string name, int code, string text, string detail)
 		{
-			if (events != null) {	events.s( name , code , text ); }
+			if (events != null) {	events.OnConnectionStatus( name , code , text ); }
 		}
 
 	// Fires once for each entry found in a directory listing
 		public void AddDirectoryEntry(ConnectionSettings entry)
 		{
-			directoryEntries.kh(entry);
+			directoryEntries.Add(entry);
 			// Each accepted listing entry is stored and raised as an event.
-			if (events != null) {	events.s( entry.Host , entry.Domain , entry.Secure , entry.Timeout , entry.Label ); }
+			if (events != null) {	events.OnDirList( entry.Host , entry.Domain , entry.Secure , entry.Timeout , entry.Label ); }
 		}
 		public override void OnDisconnect(int code, string text)
 		{
-			if (events != null) {	events.J( code , text ); }
+			if (events != null) {	events.OnDisconnected( code , text ); }
 		}
 		public void ReportPathStatus(int code, string localName, string remoteName)
 		{
-			if (events != null) {	events.J( code , localName , remoteName ); }
+			if (events != null) {	events.OnEndTransfer( code , localName , remoteName ); }
 		}
 		public override void OnErrorOccurred(int code, string text)
 		{
@@ -1816,15 +1816,15 @@ namespace App.Certificates {
 		}
 		public void ReportDetailedStatus(int code, string text, string localName, string remoteName)
 		{
-			if (events != null) {	events.s( code , text , localName , remoteName ); }
+			if (events != null) {	events.OnError( code , text , localName , remoteName ); }
 		}
 		public void ReportOperation(int direction, string localName, string remoteName)
 		{
-			if (events != null) {	events.k( direction , localName , remoteName ); }
+			if (events != null) {	events.OnStartTransfer( direction , localName , remoteName ); }
 		}
 		public void ReportTransferProgress(int direction, string localName, string remoteName, long bytesTransferred, int percentDone, byte[] data, bool[] cancel)
 		{
-			if (events != null) {	events.s( direction , localName , remoteName , bytesTransferred , percentDone , data , cancel ); }
+			if (events != null) {	events.OnTransfer( direction , localName , remoteName , bytesTransferred , percentDone , data , cancel ); }
 		}
     }
 }

@@ -115,10 +115,10 @@ internal class SocketServer: TcpServer{
     }
   }
 
-  protected internal override string GetBindAddress(ChannelOptions option) {
+  protected internal override string ApplyConfig(ChannelOptions option) {
     // A query returns the current value as a string; any other use sets the value and returns the
     // empty string. Unknown names go to the base class.
-    bool skip = !(option.HasName("MaxConnections"));
+    bool skip = !(option.NameEquals("MaxConnections"));
     if (!skip) {
       skip = !(option.IsQuery());
       if (!skip) {
@@ -129,7 +129,7 @@ internal class SocketServer: TcpServer{
       }
     }
     else {
-      skip = !(option.HasName("DefaultMaxLineLength") || option.HasName("MaxLineLength"));
+      skip = !(option.NameEquals("DefaultMaxLineLength") || option.NameEquals("MaxLineLength"));
       if (!skip) {
         skip = !(option.IsQuery());
         if (!skip) {
@@ -140,7 +140,7 @@ internal class SocketServer: TcpServer{
         }
       }
       else {
-        return base.GetBindAddress(option);
+        return base.ApplyConfig(option);
       }
     }
     return CodecBase.EmptyString;
@@ -223,7 +223,7 @@ internal class SocketServer: TcpServer{
 
       // Registered before the worker is queued so that events raised from ProcessConnection find
       // the id in Connections.
-      ThreadWaiter.Put(Connections, connectionId, connection);
+      ThreadWaiter.SetValue(Connections, connectionId, connection);
 
       ThreadPool.QueueUserWorkItem(new WaitCallback(this.ProcessConnection), connection);
     }
@@ -294,7 +294,7 @@ internal class SocketServer: TcpServer{
   
   protected internal virtual void OnAccepting(string address, int port, bool[] accept) {
     if (listener != null) {
-      listener.FireConnectionRequest(address, port, accept);
+      listener.OnConnectionRequest(address, port, accept);
     }
   }
   
@@ -319,7 +319,7 @@ internal class SocketServer: TcpServer{
   
   protected internal virtual void OnDisconnected(string connectionId, int code, string description) {
     if (listener != null) {
-      listener.FireConnected(connectionId, code, description);
+      listener.OnConnected(connectionId, code, description);
     }
   }
   
@@ -329,7 +329,7 @@ internal class SocketServer: TcpServer{
     
   protected internal virtual void OnDataSent(string connectionId, byte[] data, bool eol) {
     if (listener != null) {
-      listener.FireDataIn(connectionId, data, eol);
+      listener.OnDataIn(connectionId, data, eol);
     }
   }
   
@@ -347,7 +347,7 @@ internal class SocketServer: TcpServer{
     
   protected internal virtual void OnConnectionDropped(string connectionId, int code, string description) {
     if (listener != null) {
-      listener.FireDisconnected(connectionId, code, description);
+      listener.OnDisconnected(connectionId, code, description);
     }
   }
   
@@ -357,7 +357,7 @@ internal class SocketServer: TcpServer{
   
   public virtual void OnClosed(string connectionId) {
     if (listener != null) {
-      listener.FireReadyToSend(connectionId);
+      listener.OnReadyToSend(connectionId);
     }
   }
   
@@ -367,7 +367,7 @@ internal class SocketServer: TcpServer{
   
   protected internal virtual void OnError(string connectionId, int code, string description) {
     if (listener != null) {
-      listener.FireError(connectionId, code, connectionId + ": " + description);
+      listener.OnError(connectionId, code, connectionId + ": " + description);
     }
   }
 

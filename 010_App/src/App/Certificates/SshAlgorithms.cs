@@ -329,7 +329,7 @@ internal sealed class SshAlgorithms {
 		// The BER-encoded OID is re-encoded by ByteSegments.Encode(1, ...) before being appended
 		// as text.
 		byte[] encoded = ByteSegments.Encode(1, writer.GetEncodedBytes());
-		return "gss-" + group + "-" + hash + "-" + ByteSegments.ToText(encoded);
+		return "gss-" + group + "-" + hash + "-" + ByteSegments.GetString(encoded);
 	}
 	
 	public static string[] NegotiateCompression (string[] remote) {
@@ -366,7 +366,7 @@ internal sealed class SshAlgorithms {
 					if (ByteSegments.EqualsIgnoreCase(name, supported[candidate])) {
 						// break stops at the first local match, so one remote name adds one entry;
 						// duplicate remote names add duplicates.
-						agreed.AddElement(supported[candidate]);
+						agreed.Add(supported[candidate]);
 						break;
 					}
 				}
@@ -375,7 +375,7 @@ internal sealed class SshAlgorithms {
 			// A null or empty remote list yields none only when supported starts with none, as in
 			// the cipher, MAC and compression lists; key exchange and public key fail.
 			if (ByteSegments.EqualsIgnoreCase(NoneAlgorithm, supported[0])) {
-				agreed.AddElement(NoneAlgorithm);
+				agreed.Add(NoneAlgorithm);
 			}
 		}
 		// Nothing in common throws 1005, with both lists joined into the message.

@@ -4,7 +4,9 @@ namespace App.Certificates {
 /**
  * SSH part, represents an ssh channel - a data flow that can be multiplexed over one connection
  */
-internal sealed class SshChannel : CloneableConstants  {
+// Not sealed: the SSHChannel wrapper tests it for IDisposable and IDescriptiveProps, which a sealed
+// class that lacks them could not even be cast to.
+internal class SshChannel : CloneableConstants  {
 
 	/// <summary>Reference to the transport layer</summary>
 	private SshSessionBase session; 
@@ -124,6 +126,11 @@ internal sealed class SshChannel : CloneableConstants  {
 	/// <summary>channel name</summary>
     public String GetChannelName(){
 		return channelName;
+	} 
+
+	/// <summary>charset of the session, which the SSHChannel wrapper encodes DataToSend with; null without a session</summary>
+    public String GetCharset(){
+		return session != null ? session.GetEncoding() : null;
 	} 
 	
 	/// <summary>window size</summary>

@@ -109,82 +109,82 @@ internal class SshClient : SshSessionBase {
   /// or writes it. Writes and unknown-but-handled names return an empty string, and any name not
   /// matched here goes to the base class.
   /// </summary>
-  protected internal override string X(ChannelOptions option)
+  protected internal override string ApplyConfig(ChannelOptions option)
   {
-    if (option.kI("UseNone")) {
-      if(option.kl()) {
+    if (option.NameEquals("UseNone")) {
+      if(option.IsQuery()) {
         return "" + (useNone);
       } else {
-        useNone = option.pJ();
+        useNone = option.GetBoolValue();
       }
-    } else if(option.kI("AcceptAnyServerCert") || option.kI("SSHAcceptAnyServerHostKey")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("AcceptAnyServerCert") || option.NameEquals("SSHAcceptAnyServerHostKey")) {
+      if(option.IsQuery()) {
         return CodecBase.EmptyString + (GetReadTimeout());
       } else {
-        SetHostKeyTrusted(option.pJ());
+        SetHostKeyTrusted(option.GetBoolValue());
       }
-    } else if(option.kI("SSHAcceptServerHostKeyFingerPrint")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("SSHAcceptServerHostKeyFingerPrint")) {
+      if(option.IsQuery()) {
         return (acceptedFingerprint);
       } else {
-        acceptedFingerprint = option.kz();
+        acceptedFingerprint = option.GetValue();
       }
-    } else if(option.kI("DoNotRepeatAuthMethods")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("DoNotRepeatAuthMethods")) {
+      if(option.IsQuery()) {
         return "" + (doNotRepeatAuthMethods);
       } else {
-        doNotRepeatAuthMethods = option.pJ();
+        doNotRepeatAuthMethods = option.GetBoolValue();
       }
-    } else if(option.kI("ClientSSHVersion")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("ClientSSHVersion")) {
+      if(option.IsQuery()) {
         return base.GetLocalVersion();
       } else {
-        SetLocalVersion2(option.kz());
+        SetLocalVersion2(option.GetValue());
       }
-    } else if(option.kI("KerberosRealm")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("KerberosRealm")) {
+      if(option.IsQuery()) {
         return (kerberosRealm);
       } else {
-        kerberosRealm = option.ps();
+        kerberosRealm = option.GetValue();
       }
-    } else if(option.kI("KerberosDelegation")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("KerberosDelegation")) {
+      if(option.IsQuery()) {
         return "" + (kerberosDelegation);
       } else {
-        kerberosDelegation = option.pJ();
+        kerberosDelegation = option.GetBoolValue();
       }
-    } else if(option.kI("GSSAPIMechanisms")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("GSSAPIMechanisms")) {
+      if(option.IsQuery()) {
         return "" + (GetMacAlgorithms());
       } else {
-        SetGssapiMechanism(option.pk());
+        SetGssapiMechanism(option.GetIntValue());
       }
-    } else if(option.kI("KerberosCacheCredentials")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("KerberosCacheCredentials")) {
+      if(option.IsQuery()) {
         return "" + (KerberosCredentials.GetCacheCredentials());
       } else {
-        KerberosCredentials.SetCacheCredentials(option.pJ());
+        KerberosCredentials.SetCacheCredentials(option.GetBoolValue());
       }
-    } else if(option.kI("KerberosCacheExpiration")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("KerberosCacheExpiration")) {
+      if(option.IsQuery()) {
         return "" + (KerberosCredentials.GetCredentialExpiration());
       } else {
-        KerberosCredentials.SetCredentialExpiration(option.pk());
+        KerberosCredentials.SetCredentialExpiration(option.GetIntValue());
       }
-    } else if(option.kI("KerberosReleaseCachedCredentials")) {
+    } else if(option.NameEquals("KerberosReleaseCachedCredentials")) {
       // This is an action rather than a setting, so it runs on both read and write and returns an
       // empty string.
       KerberosCredentials.ReleaseCachedCredentials();
-    } else if(option.kI("PreferredDHGroupBits")) {
-      if(option.kl()) {
+    } else if(option.NameEquals("PreferredDHGroupBits")) {
+      if(option.IsQuery()) {
         return "" + (KexGroupSize);
       } else {
         // The requested size is clamped before storing, so a read may return a different number
         // than the one that was written.
-        KexGroupSize = SshAlgorithms.ClampGroupSize(option.pk());
+        KexGroupSize = SshAlgorithms.ClampGroupSize(option.GetIntValue());
       }
     } else {
-      return base.X(option);
+      return base.ApplyConfig(option);
     }
     return CodecBase.EmptyString;
   }
@@ -419,8 +419,8 @@ internal class SshClient : SshSessionBase {
       accept = new bool[]{acceptAnyHostKey};
       if(expectedHostKey != null)
       {
-        PublicKeyInfo expected = expectedHostKey.kA();
-        PublicKeyInfo received = serverHostKey.kA();
+        PublicKeyInfo expected = expectedHostKey.GetPublicKeyInfo();
+        PublicKeyInfo received = serverHostKey.GetPublicKeyInfo();
         if(expected != null && received != null)
         {
           // An expected key overrides the accept-any flag with the result of the key comparison,
@@ -430,7 +430,7 @@ internal class SshClient : SshSessionBase {
       }
       // The fingerprint is built as hex digit pairs joined by colons. For example, 16 bytes give
       // 32 hex characters and read as 16 pairs with 15 colons.
-      byte[] hex = ByteSegments.X(8, ByteSegments.X(6, hostKeyBlob));
+      byte[] hex = ByteSegments.Encode(8, ByteSegments.Encode(6, hostKeyBlob));
       string fingerprint = "";
       int index = 0;
       while(index < hex.Length)
@@ -446,7 +446,7 @@ internal class SshClient : SshSessionBase {
       {
         // A matching configured fingerprint can only turn acceptance on. It never rejects a key
         // that was already accepted.
-        accept[0] |= ByteSegments.Jf(fingerprint, acceptedFingerprint);
+        accept[0] |= ByteSegments.EqualsIgnoreCase(fingerprint, acceptedFingerprint);
       }
       // The user handler sees the decision made so far and has the final word on it.
       OnHostKeyPrompt(hostKeyBlob, fingerprint, NegotiatedHostKey, accept);
@@ -459,8 +459,8 @@ internal class SshClient : SshSessionBase {
     {
       LogMessage("Verifying that server's host key matches original.");
       CertificateData current = new CertificateData(10, hostKeyBlob, "", "");
-      PublicKeyInfo currentKey = current.kA();
-      PublicKeyInfo originalKey = serverHostKey.kA();
+      PublicKeyInfo currentKey = current.GetPublicKeyInfo();
+      PublicKeyInfo originalKey = serverHostKey.GetPublicKeyInfo();
       bool matches = false;
       if(currentKey != null && originalKey != null)
       {
@@ -514,11 +514,11 @@ internal class SshClient : SshSessionBase {
     RequestService("ssh-userauth");
     LogMessage("Authenticating user for service \"" + service + "\".");
     ByteBuffer request = SshSessionBase.CreatePacket(0x32);
-    request.WriteEncodedString(userName, ByteSegments.s);
-    request.WriteEncodedString(service, ByteSegments.k);
+    request.WriteEncodedString(userName, ByteSegments.Utf8Charset);
+    request.WriteEncodedString(service, ByteSegments.AsciiCharset);
     if(useNone)
     {
-      request.WriteEncodedString("none", ByteSegments.k);
+      request.WriteEncodedString("none", ByteSegments.AsciiCharset);
     }
     else
     {
@@ -540,11 +540,11 @@ internal class SshClient : SshSessionBase {
     tried[0] = true;
     while(SshSessionBase.GetPacketType(reply) != 52)
     {
-      string[] availableMethods = ByteSegments.l(methods, ",");
+      string[] availableMethods = ByteSegments.Split(methods, ",");
       string methodName = "Anonymous";
       request = SshSessionBase.CreatePacket(0x32);
-      request.WriteEncodedString(userName, ByteSegments.s);
-      request.WriteEncodedString(service, ByteSegments.k);
+      request.WriteEncodedString(userName, ByteSegments.Utf8Charset);
+      request.WriteEncodedString(service, ByteSegments.AsciiCharset);
       if(GetKeyExchangeAlgorithms() == 6)
       {
         LogMessage("Attempting custom authentication.");
@@ -565,7 +565,7 @@ internal class SshClient : SshSessionBase {
           }
         }
       }
-      else if(ByteSegments.z(availableMethods, "publickey") && GetCertificateKeySize() != 0 && new bool[]{tried[3]}[0] == false)
+      else if(ByteSegments.ContainsString(availableMethods, "publickey") && GetCertificateKeySize() != 0 && new bool[]{tried[3]}[0] == false)
       {
         methodName = "Public key";
         LogMessage("Attempting public key authentication.");
@@ -579,7 +579,7 @@ internal class SshClient : SshSessionBase {
         {
           keyType = SshAlgorithms.SshDss;
         }
-        request.WriteEncodedString("publickey", ByteSegments.k);
+        request.WriteEncodedString("publickey", ByteSegments.AsciiCharset);
         // First request is a query without a signature. Message 60 means the server accepts this
         // key, and only then is a signed request sent.
         request.WriteBool(false);
@@ -589,9 +589,9 @@ internal class SshClient : SshSessionBase {
         if(SshSessionBase.GetPacketType(reply) == 60)
         {
           request = SshSessionBase.CreatePacket(0x32);
-          request.WriteEncodedString(userName, ByteSegments.s);
-          request.WriteEncodedString(service, ByteSegments.k);
-          request.WriteEncodedString("publickey", ByteSegments.k);
+          request.WriteEncodedString(userName, ByteSegments.Utf8Charset);
+          request.WriteEncodedString(service, ByteSegments.AsciiCharset);
+          request.WriteEncodedString("publickey", ByteSegments.AsciiCharset);
           request.WriteBool(true);
           request.WriteString(keyType);
           request.WriteLengthPrefixed(publicKey);
@@ -608,11 +608,11 @@ internal class SshClient : SshSessionBase {
           tried[3] = true;
         }
       }
-      else if(CodecBase.UsePlatformSecurity && ByteSegments.z(availableMethods, "gssapi-with-mic") && GetKeyExchangeAlgorithms() == 5 && new bool[]{tried[5]}[0] == false)
+      else if(CodecBase.UsePlatformSecurity && ByteSegments.ContainsString(availableMethods, "gssapi-with-mic") && GetKeyExchangeAlgorithms() == 5 && new bool[]{tried[5]}[0] == false)
       {
         methodName = "GSS-API with MIC";
         LogMessage("Attempting GSS-API with MIC authentication.");
-        request.WriteEncodedString("gssapi-with-mic", ByteSegments.k);
+        request.WriteEncodedString("gssapi-with-mic", ByteSegments.AsciiCharset);
         KerberosCredentials credentials = new KerberosCredentials();
         try
         {
@@ -692,8 +692,8 @@ internal class SshClient : SshSessionBase {
             ByteBuffer micData = new ByteBuffer();
             micData.WriteLengthPrefixed(GetSessionId());
             micData.AppendByte(50);
-            micData.WriteEncodedString(userName, ByteSegments.s);
-            micData.WriteEncodedString(service, ByteSegments.k);
+            micData.WriteEncodedString(userName, ByteSegments.Utf8Charset);
+            micData.WriteEncodedString(service, ByteSegments.AsciiCharset);
             micData.WriteString("gssapi-with-mic");
             LogMessage("Signing GSSAPI MIC packet.");
             byte[] mic = credentials.SignData(micData.ToArray());
@@ -712,13 +712,13 @@ internal class SshClient : SshSessionBase {
           tried[5] = true;
         }
       }
-      else if(ByteSegments.z(availableMethods, "password") && password != null && password.Length > 0 && new bool[]{tried[2]}[0] == false)
+      else if(ByteSegments.ContainsString(availableMethods, "password") && password != null && password.Length > 0 && new bool[]{tried[2]}[0] == false)
       {
         methodName = "Password";
         LogMessage("Attempting password authentication.");
-        request.WriteEncodedString("password", ByteSegments.k);
+        request.WriteEncodedString("password", ByteSegments.AsciiCharset);
         request.WriteBool(false);
-        request.WriteEncodedString(this.password, ByteSegments.s);
+        request.WriteEncodedString(this.password, ByteSegments.Utf8Charset);
         reply = SendAndWaitForAny(request, new byte[]{0x34, 0x33, 0x3c});
         // Message 60 is a password change request. The handler supplies the new password, and a
         // null response becomes an empty string.
@@ -733,12 +733,12 @@ internal class SshClient : SshSessionBase {
           }
           LogMessage("Requesting new user password.");
           request = SshSessionBase.CreatePacket(0x32);
-          request.WriteEncodedString(userName, ByteSegments.s);
-          request.WriteEncodedString(service, ByteSegments.k);
-          request.WriteEncodedString("password", ByteSegments.k);
+          request.WriteEncodedString(userName, ByteSegments.Utf8Charset);
+          request.WriteEncodedString(service, ByteSegments.AsciiCharset);
+          request.WriteEncodedString("password", ByteSegments.AsciiCharset);
           request.WriteBool(true);
-          request.WriteEncodedString(this.password, ByteSegments.s);
-          request.WriteEncodedString(newPassword[0], ByteSegments.s);
+          request.WriteEncodedString(this.password, ByteSegments.Utf8Charset);
+          request.WriteEncodedString(newPassword[0], ByteSegments.Utf8Charset);
           reply = SendAndWaitForAny(request, new byte[]{0x34, 0x33});
           // The stored password is replaced only when the change was not rejected.
           if(SshSessionBase.GetPacketType(reply) != 51)
@@ -751,11 +751,11 @@ internal class SshClient : SshSessionBase {
           tried[2] = true;
         }
       }
-      else if(ByteSegments.z(availableMethods, "keyboard-interactive") && new bool[]{tried[4]}[0] == false)
+      else if(ByteSegments.ContainsString(availableMethods, "keyboard-interactive") && new bool[]{tried[4]}[0] == false)
       {
         methodName = "Keyboard-Interactive";
         LogMessage("Attempting keyboard-interactive authentication.");
-        request.WriteEncodedString("keyboard-interactive", ByteSegments.k);
+        request.WriteEncodedString("keyboard-interactive", ByteSegments.AsciiCharset);
         request.WriteString("");
         request.WriteString("");
         // The server may send any number of info requests (message 60). Each one is answered until
@@ -825,6 +825,14 @@ internal class SshClient : SshSessionBase {
   /// </summary>
   protected internal void RequestPseudoTerminal(SshChannel channel, string terminalType, int width, int height, bool usePixels, string modes)
   {
+    RequestPseudoTerminal(channel, terminalType, width, height, usePixels, ByteSegments.GetBytes(modes));
+  }
+  /// <summary>
+  /// The encoded terminal modes go out as they are (opcode bytes with Int32 values, see
+  /// ICommandSettings.TerminalModes).
+  /// </summary>
+  protected internal void RequestPseudoTerminal(SshChannel channel, string terminalType, int width, int height, bool usePixels, byte[] modes)
+  {
     int channelId = channel.GetWindowSize();
     LogMessage("Attempting to open " + terminalType + " terminal for channel [" + channelId + "].");
     ByteBuffer request = SshSessionBase.CreatePacket(0x62);
@@ -836,7 +844,7 @@ internal class SshClient : SshSessionBase {
     request.WriteInt32(((usePixels) ? (0) : (height)));
     request.WriteInt32(((usePixels) ? (width) : (0)));
     request.WriteInt32(((usePixels) ? (height) : (0)));
-    request.WriteString(modes);
+    request.WriteLengthPrefixed(modes);
     ByteBuffer reply = SendAndWaitForAny(request, new byte[]{0x63, 0x64});
     if(SshSessionBase.GetPacketType(reply) == 100)
     {
@@ -850,7 +858,7 @@ internal class SshClient : SshSessionBase {
     string serviceName = "";
     // For subsystem requests the log name is the argument followed by the request type. An empty
     // argument is left out of the packet entirely.
-    if(ByteSegments.Jf(requestType, "subsystem") && argument != null && argument.Length > 0)
+    if(ByteSegments.EqualsIgnoreCase(requestType, "subsystem") && argument != null && argument.Length > 0)
     {
       serviceName = (serviceName) + (argument) + " ";
     }
@@ -885,10 +893,10 @@ internal class SshClient : SshSessionBase {
       switch(SshSessionBase.GetPacketType(packet))
       {
         case 0x35:
-          LogMessage("Userauth banner: " + packet.ReadEncodedString(ByteSegments.s));
+          LogMessage("Userauth banner: " + packet.ReadEncodedString(ByteSegments.Utf8Charset));
           break;
         case 0x40:
-          string message = "(" + packet.ReadInt32() + "." + packet.ReadInt32() + ") " + packet.ReadEncodedString(ByteSegments.s);
+          string message = "(" + packet.ReadInt32() + "." + packet.ReadInt32() + ") " + packet.ReadEncodedString(ByteSegments.Utf8Charset);
           OnErrorOccurred(1032, message);
           break;
         default:
@@ -953,14 +961,14 @@ internal class SshClient : SshSessionBase {
   {
     if(sessionEvents != null)
     {
-      sessionEvents.s(code, message);
+      sessionEvents.OnConnected(code, message);
     }
   }
   public override void OnServiceEvent(string name, int code, string description, string details)
   {
     if(sessionEvents != null)
     {
-      sessionEvents.s(name, code, description);
+      sessionEvents.OnConnectionStatus(name, code, description);
     }
   }
   /// <summary>
@@ -970,10 +978,10 @@ internal class SshClient : SshSessionBase {
   {
     if(sessionEvents != null)
     {
-      sessionEvents.J(code, description);
+      sessionEvents.OnDisconnected(code, description);
     }
     Hashtable channels = GetChannels();
-    IEnumerator keys = ThreadWaiter.kt(channels);
+    IEnumerator keys = ThreadWaiter.GetKeyEnumerator(channels);
     while(keys.MoveNext())
     {
       string key = (string)keys.Current;
@@ -984,77 +992,77 @@ internal class SshClient : SshSessionBase {
   {
     if(sessionEvents != null)
     {
-      sessionEvents.k(code, description);
+      sessionEvents.OnError(code, description);
     }
   }
   protected internal override void OnChannelOpened(SshChannel channel)
   {
     if(sessionEvents != null)
     {
-      sessionEvents.J("" + (channel.GetWindowSize()));
+      sessionEvents.OnChannelOpened("" + (channel.GetWindowSize()));
     }
   }
   protected internal override void OnChannelClosed(SshChannel channel)
   {
     if(sessionEvents != null)
     {
-      sessionEvents.s("" + (channel.GetWindowSize()));
+      sessionEvents.OnChannelClosed("" + (channel.GetWindowSize()));
     }
   }
   protected internal override void OnChannelEof(SshChannel channel)
   {
     if(sessionEvents != null)
     {
-      sessionEvents.k("" + (channel.GetWindowSize()));
+      sessionEvents.OnChannelEof("" + (channel.GetWindowSize()));
     }
   }
   protected internal override void OnChannelData(SshChannel channel, ByteBuffer data)
   {
     if(sessionEvents != null)
     {
-      sessionEvents.p(channel.GetChannelName(), data.ReadPrefixedBytes());
+      sessionEvents.OnChannelData(channel.GetChannelName(), data.ReadPrefixedBytes());
     }
   }
   protected internal override void OnChannelRequest(SshChannel channel, string requestType, ByteBuffer data, bool[] success)
   {
     if(sessionEvents != null)
     {
-      sessionEvents.s(channel.GetChannelName(), requestType, data.ToArray(), success);
+      sessionEvents.OnChannelRequest(channel.GetChannelName(), requestType, data.ToArray(), success);
     }
   }
   protected internal override void OnUnhandledChannelRequest(SshChannel channel, string requestType, ByteBuffer data)
   {
     if(sessionEvents != null)
     {
-      sessionEvents.J(channel.GetChannelName(), requestType, data.ToArray());
+      sessionEvents.OnChannelRequested(channel.GetChannelName(), requestType, data.ToArray());
     }
   }
   protected internal virtual void OnCustomAuthPrompts(string[] prompts)
   {
     if(authEvents != null)
     {
-      authEvents.J(prompts);
+      authEvents.OnCustomAuth(prompts);
     }
   }
   protected internal virtual void OnHostKeyPrompt(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept)
   {
     if(authEvents != null)
     {
-      authEvents.s(hostKey, fingerprint, keyAlgorithm, accept);
+      authEvents.OnServerAuthentication(hostKey, fingerprint, keyAlgorithm, accept);
     }
   }
   protected internal override void LogMessage(string message)
   {
     if(authEvents != null)
     {
-      authEvents.s(message);
+      authEvents.OnSshStatus(message);
     }
   }
   protected internal virtual void OnInteractivePrompt(string name, string instruction, string prompt, string[] response, bool echo)
   {
     if(authEvents != null)
     {
-      authEvents.s(name, instruction, prompt, response, echo);
+      authEvents.OnKeyboardInteractive(name, instruction, prompt, response, echo);
     }
   }
 }

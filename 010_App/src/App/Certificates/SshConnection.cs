@@ -100,10 +100,10 @@ namespace App.Certificates {
       LocalKexInit = value;
     }
     public string GetKeyExchangeAlgorithms() {
-      return server.GetKeyboardInstructions();
+      return server.HostName();
     }
     public NativeObjectList GetMacAlgorithms() {
-      return server.GetKeyboardPrompts();
+      return server.ObjectList();
     }
     protected internal override string NegotiateAlgorithm(string[] first, string[] second) {
       // The two lists are handed to FindCommonAlgorithm in the opposite order to this method's
@@ -221,7 +221,7 @@ namespace App.Certificates {
       int id = LastChannelId;
       // Channel ids wrap within 0 to 99. After a full cycle back to LastChannelId, all 100 are in
       // use and the request fails.
-      while (ThreadWaiter.GetItem(Channels, "" + id) != null) {
+      while (ThreadWaiter.GetValue(Channels, "" + id) != null) {
         id = (id + 1) % 100;
         if (id == LastChannelId) {
           throw new EngineException(1020, "No channels available.");
@@ -233,12 +233,12 @@ namespace App.Certificates {
       // Locally opened channels take the configured window sizes. Channels opened by the client
       // use the fixed 1 MiB and 16 KiB below.
       channel.SetLocalWindow(id, GetMaxWindowSize(), GetMaxPacketSize());
-      ThreadWaiter.SetItem(Channels, "" + id, channel);
+      ThreadWaiter.SetValue(Channels, "" + id, channel);
       return channel;
     }
     private void HandleChannelOpen(ByteBuffer packet) {
       int id = LastChannelId;
-      while (ThreadWaiter.GetItem(Channels, "" + id) != null) {
+      while (ThreadWaiter.GetValue(Channels, "" + id) != null) {
         id = (id + 1) % 100;
         if (id == LastChannelId) {
           throw new EngineException(1020, "No channels available.");
@@ -255,7 +255,7 @@ namespace App.Certificates {
       byte[] extraData = packet.Extract(packet.GetPosition(), packet.GetLength() - packet.GetPosition());
       // This is a one-element array so the event handler can return its decision.
       bool[] accept = new bool[1];
-      server.RaiseChannelOpenRequest(connectionId, channelName, channelType, extraData, accept);
+      server.OnChannelOpenRequest(connectionId, channelName, channelType, extraData, accept);
       // Only the sender's channel id is echoed on refusal, because no local channel has been
       // stored.
       if (!accept[0]) {
@@ -268,7 +268,7 @@ namespace App.Certificates {
         SshChannel channel = new SshChannel(this, channelType, channelName);
         channel.SetLocalWindow(LastChannelId, 1048576, 16384);
         channel.SetRemoteWindow(senderChannel, windowSize, maxPacketSize);
-        ThreadWaiter.SetItem(Channels, key, channel);
+        ThreadWaiter.SetValue(Channels, key, channel);
         packet = SshSessionBase.CreatePacket(91);
         packet.WriteInt32(channel.GetRemoteChannelId());
         packet.WriteInt32(channel.GetWindowSize());
@@ -282,7 +282,7 @@ namespace App.Certificates {
     private void HandleServiceRequest(ByteBuffer packet) {
       string service = packet.ReadPrefixedString();
       bool[] accept = new bool[1];
-      server.RaiseServiceRequest(connectionId, service, accept);
+      server.OnServiceRequest(connectionId, service, accept);
       if (accept[0]) {
         ByteBuffer reply = SshSessionBase.CreatePacket(6);
         reply.WriteString(service);
@@ -323,13 +323,13 @@ namespace App.Certificates {
           } else {
             if (ByteSegments.StringEquals(method, "password")) {
               hasSignature = request.ReadBool();
-              server.RaiseUserAuthRequest(connectionId, user, service, method, request.ReadPrefixedString(), accept, allowedMethods);
+              NotifyAuthenticate(user, service, method, request.ReadPrefixedString(), accept, allowedMethods);
             } else {
               if (ByteSegments.StringEquals(method, "publickey")) {
                 hasSignature = request.ReadBool();
                 string algorithm = request.ReadPrefixedString();
                 byte[] keyBlob = request.ReadPrefixedBytes();
-                string encodedKey = ByteSegments.BytesToString(ByteSegments.EncodePem(keyBlob, "SSH2 PUBLIC KEY", 4));
+                string encodedKey = ByteSegments.GetString(ByteSegments.EncodePem(keyBlob, "SSH2 PUBLIC KEY", 4));
                 NotifyAuthenticate(user, service, method, encodedKey, accept, allowedMethods);
                 if (accept[0]) {
                   // A request without a signature only asks whether the key is acceptable. Message
@@ -349,7 +349,7 @@ namespace App.Certificates {
                     // The decision is reset so the signed retry must be accepted again on its own.
                     accept[0] = false;
                     if (ByteSegments.StringEquals(method, "publickey")) {
-                      encodedKey = ByteSegments.BytesToString(ByteSegments.EncodePem(keyBlob, "SSH2 PUBLIC KEY", 4));
+                      encodedKey = ByteSegments.GetString(ByteSegments.EncodePem(keyBlob, "SSH2 PUBLIC KEY", 4));
                       NotifyAuthenticate(user, service, method, encodedKey, accept, allowedMethods);
                     }
                   }
@@ -638,34 +638,34 @@ namespace App.Certificates {
       server.DropConnection(connectionId, code, description);
     }
     protected internal virtual void NotifyAuthenticate(string user, string service, string method, string value, bool[] accept, string[] allowedMethods) {
-      server.RaiseUserAuthRequest(connectionId, user, service, method, value, accept, allowedMethods);
+      server.OnUserAuthRequest(connectionId, user, service, method, value, accept, allowedMethods);
     }
     protected internal override void OnChannelOpened(SshChannel channel) {
       server.GetSession(connectionId, channel);
     }
     protected internal override void OnChannelClosed(SshChannel channel) {
-      server.RaiseChannelClosed(connectionId, channel);
+      server.OnChannelClosed(connectionId, channel);
     }
     protected internal override void OnChannelData(SshChannel channel, ByteBuffer packet) {
-      server.RaiseChannelData(connectionId, channel.GetChannelName(), packet.ReadPrefixedBytes());
+      server.OnChannelDataIn(connectionId, channel.GetChannelName(), packet.ReadPrefixedBytes());
     }
     protected internal override void OnChannelRequest(SshChannel channel, string requestType, ByteBuffer packet, bool[] success) {
-      server.RaiseChannelRequest(connectionId, channel.GetChannelName(), requestType, packet.ToArray(), success);
+      server.OnChannelRequest(connectionId, channel.GetChannelName(), requestType, packet.ToArray(), success);
     }
     protected internal override void OnUnhandledChannelRequest(SshChannel channel, string requestType, ByteBuffer packet) {
-      server.RaiseUnhandledChannelRequest(connectionId, channel.GetChannelName(), requestType, packet.ToArray());
+      server.OnChannelRequested(connectionId, channel.GetChannelName(), requestType, packet.ToArray());
     }
     protected internal override void LogMessage(string message) {
-      server.RaiseLog(connectionId, message);
+      server.OnLog(connectionId, message);
     }
     protected internal override void OnChannelEof(SshChannel channel) {
-      server.RaiseChannelEof(connectionId, channel.GetChannelName());
+      server.OnChannelEof(connectionId, channel.GetChannelName());
     }
     public virtual void NotifyTcpipForward(string address, int[] port, bool[] accept) {
-      server.RaiseTcpipForwardRequest(connectionId, address, port, accept);
+      server.OnTcpipForwardRequest(connectionId, address, port, accept);
     }
     public virtual void NotifyCancelForward(string address, int port) {
-      server.RaiseCancelTcpipForward(connectionId, address, port);
+      server.OnCancelForward(connectionId, address, port);
     }
     // Clone is meaningless for SSHConnection.
     public object Clone() {

@@ -3,7 +3,7 @@
  * list of output items. RunCommand connects if no session is open, which opens a "session" channel
  * with an 80x24 terminal and the "shell" subsystem, then sends the command with a NUL at the end.
  * OnChannelData decodes each reply with the configured encoding and feeds it to an XML parser. The
- * parser calls ParseOutputElement and OnElementEnd, which build OutputItem objects and raise an
+ * parser calls OnStartElement and OnEndElement, which build OutputItem objects and raise an
  * event for each finished one. The shared exited flag ends the wait loop, and errors met in
  * callbacks are kept in PendingException and thrown after cleanup.
  */
@@ -102,16 +102,16 @@ namespace App.Certificates {
         }
         public int GetReadTimeout()
         {
-            // Returns _outputItems.pk(), the bound that GetOutputItem and SetOutputIndex test the
+            // Returns _outputItems.GetCount(), the bound that GetOutputItem and SetOutputIndex test the
             // cursor against.
-            return _outputItems.pk();
+            return _outputItems.GetCount();
         }
         public OutputItem GetOutputItem()
         {
             // Returns null when the cursor is not below that bound, for example right after
             // GetLocalVersion empties the list and sets the cursor to 0.
-            if(_autoPollOutputIndex < _outputItems.pk())
-                return (OutputItem)_outputItems.kz(_autoPollOutputIndex);
+            if(_autoPollOutputIndex < _outputItems.GetCount())
+                return (OutputItem)_outputItems.GetItem(_autoPollOutputIndex);
             return null;
         }
         /// <summary>
@@ -247,13 +247,13 @@ namespace App.Certificates {
         private void InternalExecute(string command)
         {
             bool connected = false;
-            // StartRecording() returning false counts as no connection, the same test
+            // IsConnected() returning false counts as no connection, the same test
             // NormalExecute uses to detect a disconnect. A connection made here uses
-            // base.GetHostName() and base.GetReadTimeout() and is undone in the finally block.
-            bool connect = !this.StartRecording();
+            // the host and port SshSessionBase holds and is undone in the finally block.
+            bool connect = !this.IsConnected();
             if (connect)
             {                
-                this.ConnectWithCredentials(base.GetHostName(), base.GetReadTimeout());
+                this.ConnectWithCredentials(((SshSessionBase)this).GetHostName(), ((SshSessionBase)this).GetReadTimeout());
                 connected = true;
             }
             try
@@ -293,26 +293,26 @@ namespace App.Certificates {
         }
 
         /// <summary>
-        /// Handles three options. If e.kl() is true it returns the current value; otherwise it
+        /// Handles three options. If e.IsQuery() is true it returns the current value; otherwise it
         /// stores the value taken from e and returns an empty string. Encoding goes through
-        /// GetHostName and SetEncoding, and every other option is passed to base.X.
+        /// GetHostName and SetEncoding, and every other option is passed to base.ApplyConfig.
         /// </summary>
-        protected internal override string X(ChannelOptions e)
+        protected internal override string ApplyConfig(ChannelOptions e)
         {
-            if(e.kI("StreamingMode")) {
-                if(e.kl()) return "" + this.streamingMode;
-                this.streamingMode = e.pJ();
+            if(e.NameEquals("StreamingMode")) {
+                if(e.IsQuery()) return "" + this.streamingMode;
+                this.streamingMode = e.GetBoolValue();
             }
-            else if(e.kI("Encoding")) {
-                if(e.kl()) return this.GetHostName();
-                this.SetEncoding(e.ps());
+            else if(e.NameEquals("Encoding")) {
+                if(e.IsQuery()) return this.GetHostName();
+                this.SetEncoding(e.GetValue());
             }
-            else if(e.kI("OEMSerialNumber")) {
-                if(e.kl()) return this._OEMSerialNumber;
-                this._OEMSerialNumber = e.ps();
+            else if(e.NameEquals("OEMSerialNumber")) {
+                if(e.IsQuery()) return this._OEMSerialNumber;
+                this._OEMSerialNumber = e.GetValue();
             }
             else {
-                return base.X(e);
+                return base.ApplyConfig(e);
             }
             return "";
         }
@@ -342,14 +342,14 @@ namespace App.Certificates {
             // A null or empty command sends nothing and returns at once, with no items.
             if (command == null || command.Length == 0) return;
             // A NUL is added as the end marker, so "dir" is sent as "dir\0" in _Encoding.
-            byte[] x = ByteSegments.JR(command + "\0", _Encoding);
+            byte[] x = ByteSegments.GetBytes(command + "\0", _Encoding);
             SendDataToChannel(chan, x);
             // If the connection drops during the wait, error 1502 is thrown, and InternalExecute's
             // finally block still cleans up.
             while (!exited)
             {
                 WaitRemaining();
-                if (!this.StartRecording())
+                if (!this.IsConnected())
                 {
                     throw new EngineException(1502, "Server disconnected while waiting for command to finish");
                 }
@@ -363,9 +363,9 @@ namespace App.Certificates {
         private void ElementObject(NativeObjectList obEl)
         {
             item = new OutputItem();
-            for (int i = 0; i < obEl.pk(); i++)
+            for (int i = 0; i < obEl.GetCount(); i++)
             {
-                XmlElement att = (XmlElement)obEl.kz(i);
+                XmlDeclaration att = (XmlDeclaration)obEl.GetItem(i);
                 if (att.pk().Equals("baseType"))
                 {
                     item.SetName(att.pw());
@@ -381,9 +381,9 @@ namespace App.Certificates {
         private void ElementNetObject(NativeObjectList obEl)
         {
             item = new OutputItem();
-            for (int i = 0; i < obEl.pk(); i++)
+            for (int i = 0; i < obEl.GetCount(); i++)
             {
-                XmlElement att = (XmlElement)obEl.kz(i);
+                XmlDeclaration att = (XmlDeclaration)obEl.GetItem(i);
                 if (att.pk().Equals("type"))
                 {
                     item.SetName(att.pw());
@@ -402,9 +402,9 @@ namespace App.Certificates {
         private void ElementProperty(NativeObjectList obEl)
         {
             NativePSProperty prop = new NativePSProperty();
-            for (int i = 0; i < obEl.pk(); i++)
+            for (int i = 0; i < obEl.GetCount(); i++)
             {
-                XmlElement att = (XmlElement)obEl.kz(i);
+                XmlDeclaration att = (XmlDeclaration)obEl.GetItem(i);
                 if (att.pk().Equals("name"))
                 {
                     prop.SetName(att.pw());
@@ -415,7 +415,7 @@ namespace App.Certificates {
                 }
                 else if (att.pk().Equals("isnull"))
                 {
-                    bool bNull = ByteSegments.Jf("true", att.pw());
+                    bool bNull = ByteSegments.EqualsIgnoreCase("true", att.pw());
                     prop.SetIsNull(bNull);
                 }
                 else if (att.pk().Equals("value"))
@@ -434,9 +434,9 @@ namespace App.Certificates {
         {
             string sType = "";
             string sMessage = "";
-            for (int i = 0; i < el.pk(); i++)
+            for (int i = 0; i < el.GetCount(); i++)
             {
-                XmlElement att = (XmlElement)el.kz(i);
+                XmlDeclaration att = (XmlDeclaration)el.GetItem(i);
                 if (att.pk().Equals("type"))
                 {
                     sType = att.pw();
@@ -474,31 +474,31 @@ namespace App.Certificates {
         protected internal override void LogMessage(string message)
         {
             if(events != null) {
-                events.s(message);
+                events.OnSshStatus(message);
             }
         }
         protected internal override void OnHostKeyPrompt(byte[] hostKey, string fingerprint, string algorithm, bool[] accept)
         {
             if(events != null) {
-                events.s(hostKey, fingerprint, algorithm, accept);
+                events.OnServerAuthentication(hostKey, fingerprint, algorithm, accept);
             }
         }
         public override void OnStatusMessage(int statusCode, string description)
         {
             if(events != null) {
-                events.J(statusCode, description);
+                events.OnConnected(statusCode, description);
             }
         }
         public override void OnServiceEvent(string description, int codeType, string data, string detailedData)
         {
             if(events != null) {
-                events.s(description, codeType, data);
+                events.OnConnectionStatus(description, codeType, data);
             }
         }
         public override void OnDisconnect(int statusCode, string description)
         {
             if(events != null) {
-                events.k(statusCode, description);
+                events.OnDisconnected(statusCode, description);
             }
 
             base.OnDisconnect(statusCode, description);
@@ -506,7 +506,7 @@ namespace App.Certificates {
         public override void OnErrorOccurred(int errorCode, string description)
         {
             if(events != null) {
-                events.s(errorCode, description);
+                events.OnError(errorCode, description);
             }
         }
 
@@ -558,7 +558,7 @@ namespace App.Certificates {
                     // dropped, and a chunk ending in NUL ends the wait.
                     outBytes = packet.ReadPrefixedBytes();
                     if(outBytes == null || outBytes.Length == 0) return;
-                    request = ByteSegments.Ju(outBytes, _Encoding);
+                    request = ByteSegments.GetString(outBytes, _Encoding);
                     if(request == null || ps == null) return;
                     ps.AppendText(request);
                     if(request.EndsWith("\0")) {
@@ -579,14 +579,14 @@ namespace App.Certificates {
         public void FireOutputItem(string propname, string propvalue)
         {
             if(events != null) {
-                events.p(propname, propvalue);
+                events.OnLog(propname, propvalue);
             }
         }
         /// <summary>
         /// Runs at each element start, takes the element's active declarations from the parser and
         /// dispatches on the local name.
         /// </summary>
-        public void ParseOutputElement(string namespaceUri, string name, string qualifiedName, bool isEmpty)
+        public void OnStartElement(string namespaceUri, string name, string qualifiedName, bool isEmpty)
         {
             NativeObjectList obe = ps.GetActiveDeclarations();
 
@@ -608,7 +608,7 @@ namespace App.Certificates {
         /// wait; an exception element has nothing to do here because ElementException already
         /// acted.
         /// </summary>
-        public void OnElementEnd(string namespaceUri, string name, string qualifiedName, bool isEmpty)
+        public void OnEndElement(string namespaceUri, string name, string qualifiedName, bool isEmpty)
         {
             if(name.Equals(PSOBJECT_NODE) || name.Equals(NETOBJECT_NODE)) {
                 IterateStream(item);
@@ -621,31 +621,31 @@ namespace App.Certificates {
         /// The remaining IParserHandler callbacks have empty bodies, so those parser events have no
         /// effect.
         /// </summary>
-        public void OnIgnoredBinary(byte[] data)
+        public void OnCharacters(byte[] data)
         {
         }
-        public void OnIgnoredText(string s)
+        public void OnComment(string s)
         {
         }
-        public void OnIgnoredName(string s)
+        public void OnEndPrefixMapping(string s)
         {
         }
-        public void OnIgnoredList(string name, string[] values)
+        public void OnEvalEntity(string name, string[] values)
         {
         }
-        public void OnIgnoredFlag(string s)
+        public void OnIgnorableWhitespace(string s)
         {
         }
-        public void OnIgnoredCode(string s)
+        public void OnMeta(string s)
         {
         }
-        public void OnIgnoredAttribute(string s)
+        public void OnProcessingInstruction(string s)
         {
         }
-        public void OnIgnoredPair(string s, string t)
+        public void OnSpecialSection(string s, string t)
         {
         }
-        public void OnIgnoredEntry(string s, string t)
+        public void OnStartPrefixMapping(string s, string t)
         {
         }
     }

@@ -227,7 +227,7 @@ namespace App.Certificates {
             LocalVersion = version;
         }
 
-        protected internal override string X(ChannelOptions options) {
+        protected internal override string ApplyConfig(ChannelOptions options) {
             if (options.NameEquals("X")) {
                 if (options.IsQuery()) {
                     return GetSharedSecretHex();
@@ -306,7 +306,7 @@ namespace App.Certificates {
                 }
                 useBugCompatibleHmac = options.GetBoolValue();
             } else {
-                return base.X(options);
+                return base.ApplyConfig(options);
             }
             return CodecBase.EmptyString;
         }
@@ -520,7 +520,7 @@ namespace App.Certificates {
             }
             byte[] bytes = value.ToByteArray();
             if (bytes[0] == 0) {
-                bytes = ByteSegments.Slice(bytes, 1, bytes.Length - 1);
+                bytes = ByteSegments.CopyRange(bytes, 1, bytes.Length - 1);
             }
             return bytes;
         }
@@ -528,8 +528,8 @@ namespace App.Certificates {
         protected internal static object GetKeyParameters(CertificateData key, bool publicOnly) {
             if (key.GetKeyType() == 1) {
                 IRsaKey privateKey = null;
-                if (!publicOnly) privateKey = (IRsaKey)key.GetPrivateKey();
-                IRsaPublicKey publicKey = (IRsaPublicKey)key.GetPublicKey();
+                if (!publicOnly) privateKey = (IRsaKey)key.GetPrivateKeyInfo();
+                IRsaPublicKey publicKey = (IRsaPublicKey)key.GetPublicKeyInfo();
                 if (privateKey == null && publicKey == null) {
                     return null;
                 }
@@ -554,8 +554,8 @@ namespace App.Certificates {
                 return rsa;
             } else {
                 DsaPublicKeyInfo privateKey = null;
-                if (!publicOnly) privateKey = (DsaPublicKeyInfo)key.GetPrivateKey();
-                IDsaPublicKey publicKey = (IDsaPublicKey)key.GetPublicKey();
+                if (!publicOnly) privateKey = (DsaPublicKeyInfo)key.GetPrivateKeyInfo();
+                IDsaPublicKey publicKey = (IDsaPublicKey)key.GetPublicKeyInfo();
                 if (privateKey == null && publicKey == null) {
                     return null;
                 }
@@ -593,8 +593,8 @@ namespace App.Certificates {
                     }
                     try {
                         parameters = GetKeyParameters(certificate, true);
-                        if (certificate.GetKeyHandle() != IntPtr.Zero) {
-                            signature = nsoftware.Sys.Internal.Public.SystemCrypto.SignHash(data, certificate.GetKeyHandle(), 32772);
+                        if (certificate.GetHandle() != IntPtr.Zero) {
+                            signature = nsoftware.Sys.Internal.Public.SystemCrypto.SignHash(data, certificate.GetHandle(), 32772);
                         }
                     } catch {
                         throw ex;
@@ -769,14 +769,14 @@ namespace App.Certificates {
             LogMessage("Preparing algorithm negotiation.");
             ByteBuffer packet = CreatePacket(20);
             packet.WriteZeros(16);
-            packet.WriteString(ByteSegments.JoinList(keyExchangeAlgorithms, ","));
-            packet.WriteString(ByteSegments.JoinList(hostKeyAlgorithms, ","));
-            packet.WriteString(ByteSegments.JoinList(encryptionAlgorithms, ","));
-            packet.WriteString(ByteSegments.JoinList(encryptionAlgorithms, ","));
-            packet.WriteString(ByteSegments.JoinList(macAlgorithms, ","));
-            packet.WriteString(ByteSegments.JoinList(macAlgorithms, ","));
-            packet.WriteString(ByteSegments.JoinList(compressionAlgorithms, ","));
-            packet.WriteString(ByteSegments.JoinList(compressionAlgorithms, ","));
+            packet.WriteString(ByteSegments.Join(keyExchangeAlgorithms, ","));
+            packet.WriteString(ByteSegments.Join(hostKeyAlgorithms, ","));
+            packet.WriteString(ByteSegments.Join(encryptionAlgorithms, ","));
+            packet.WriteString(ByteSegments.Join(encryptionAlgorithms, ","));
+            packet.WriteString(ByteSegments.Join(macAlgorithms, ","));
+            packet.WriteString(ByteSegments.Join(macAlgorithms, ","));
+            packet.WriteString(ByteSegments.Join(compressionAlgorithms, ","));
+            packet.WriteString(ByteSegments.Join(compressionAlgorithms, ","));
             packet.WriteString("");
             packet.WriteString("");
             packet.WriteBool(false);
@@ -836,14 +836,14 @@ namespace App.Certificates {
             LogMessage("Reading remote enabled algorithm list.");
             SetRemoteKexPayload(packet.ToArray());
             packet.ReadBytes(16);
-            NegotiatedKex = SelectAlgorithm(keyExchangeAlgorithms, ByteSegments.SplitList(packet.ReadPrefixedString(), ","), "key exchange");
-            NegotiatedHostKey = SelectAlgorithm(hostKeyAlgorithms, ByteSegments.SplitList(packet.ReadPrefixedString(), ","), "server host key");
-            ClientEncryption = SelectAlgorithm(encryptionAlgorithms, ByteSegments.SplitList(packet.ReadPrefixedString(), ","), "client encryption");
-            ServerEncryption = SelectAlgorithm(encryptionAlgorithms, ByteSegments.SplitList(packet.ReadPrefixedString(), ","), "server encryption");
-            ClientMacAlgorithm = SelectAlgorithm(macAlgorithms, ByteSegments.SplitList(packet.ReadPrefixedString(), ","), "client MAC");
-            ServerMacAlgorithm = SelectAlgorithm(macAlgorithms, ByteSegments.SplitList(packet.ReadPrefixedString(), ","), "server MAC");
-            ClientCompression = SelectAlgorithm(compressionAlgorithms, ByteSegments.SplitList(packet.ReadPrefixedString(), ","), "client compression");
-            ServerCompression = SelectAlgorithm(compressionAlgorithms, ByteSegments.SplitList(packet.ReadPrefixedString(), ","), "server compression");
+            NegotiatedKex = SelectAlgorithm(keyExchangeAlgorithms, ByteSegments.Split(packet.ReadPrefixedString(), ","), "key exchange");
+            NegotiatedHostKey = SelectAlgorithm(hostKeyAlgorithms, ByteSegments.Split(packet.ReadPrefixedString(), ","), "server host key");
+            ClientEncryption = SelectAlgorithm(encryptionAlgorithms, ByteSegments.Split(packet.ReadPrefixedString(), ","), "client encryption");
+            ServerEncryption = SelectAlgorithm(encryptionAlgorithms, ByteSegments.Split(packet.ReadPrefixedString(), ","), "server encryption");
+            ClientMacAlgorithm = SelectAlgorithm(macAlgorithms, ByteSegments.Split(packet.ReadPrefixedString(), ","), "client MAC");
+            ServerMacAlgorithm = SelectAlgorithm(macAlgorithms, ByteSegments.Split(packet.ReadPrefixedString(), ","), "server MAC");
+            ClientCompression = SelectAlgorithm(compressionAlgorithms, ByteSegments.Split(packet.ReadPrefixedString(), ","), "client compression");
+            ServerCompression = SelectAlgorithm(compressionAlgorithms, ByteSegments.Split(packet.ReadPrefixedString(), ","), "server compression");
             packet.ReadPrefixedString();
             packet.ReadPrefixedString();
             if (packet.ReadBool()) {
@@ -979,7 +979,7 @@ namespace App.Certificates {
                     outgoingMac = null;
                     outgoingMacLength = 0;
                 } else {
-                    outgoingMac = CryptoUtil.CreateKeyedHashAlgorithm(ByteSegments.JoinRange("", ByteSegments.SplitList(mac, "-"), 0, 2));
+                    outgoingMac = CryptoUtil.CreateKeyedHashAlgorithm(ByteSegments.JoinRange("", ByteSegments.Split(mac, "-"), 0, 2));
                     CryptoUtil.SetHmacKey(outgoingMac, macKey);
                     outgoingMacLength = CryptoUtil.GetHashSize(outgoingMac);
                     if (mac.IndexOf("-96") > -1) {
@@ -1043,7 +1043,7 @@ namespace App.Certificates {
                     incomingMac = null;
                     incomingMacLength = 0;
                 } else {
-                    incomingMac = CryptoUtil.CreateKeyedHashAlgorithm(ByteSegments.JoinRange("", ByteSegments.SplitList(mac, "-"), 0, 2));
+                    incomingMac = CryptoUtil.CreateKeyedHashAlgorithm(ByteSegments.JoinRange("", ByteSegments.Split(mac, "-"), 0, 2));
                     CryptoUtil.SetHmacKey(incomingMac, macKey);
                     incomingMacLength = CryptoUtil.GetHashSize(incomingMac);
                     if (mac.IndexOf("-96") > -1) {
@@ -1153,7 +1153,7 @@ namespace App.Certificates {
             packet.WriteInt32(channel.GetWindowSize());
             packet.WriteInt32(channel.GetRemainingWindow());
             packet.WriteInt32(channel.GetMaxPacketSize());
-            if (ByteSegments.EqualsString(channelType, "direct-tcpip") || ByteSegments.EqualsString(channelType, "forwarded-tcpip")) {
+            if (ByteSegments.StringEquals(channelType, "direct-tcpip") || ByteSegments.StringEquals(channelType, "forwarded-tcpip")) {
                 packet.WriteString((string)arguments[0]);
                 packet.WriteInt32((int)arguments[1]);
                 packet.WriteString((string)arguments[2]);
@@ -1242,7 +1242,7 @@ namespace App.Certificates {
         private string SelectAlgorithm(string[] local, string[] remote, string kind) {
             string selected = NegotiateAlgorithm(local, remote);
             if (selected == null) {
-                throw new EngineException(1003, "Could not negotiate " + kind + " algorithm. Remote host supports the following algorithms: \"" + ByteSegments.JoinList(remote, ",") + "\".");
+                throw new EngineException(1003, "Could not negotiate " + kind + " algorithm. Remote host supports the following algorithms: \"" + ByteSegments.Join(remote, ",") + "\".");
             }
             LogMessage("Selected " + kind + " algorithm \"" + selected + "\".");
             return selected;
@@ -1251,7 +1251,7 @@ namespace App.Certificates {
         protected internal static string FindCommonAlgorithm(string[] preferred, string[] available) {
             for (int i = 0; i < preferred.Length; i++) {
                 for (int j = 0; j < available.Length; j++) {
-                    if (ByteSegments.EqualsString(preferred[i], available[j])) {
+                    if (ByteSegments.StringEquals(preferred[i], available[j])) {
                         return preferred[i];
                     }
                 }
@@ -1353,10 +1353,42 @@ namespace App.Certificates {
             }
             case 2:
                 break;
+            case 80: {
+                // A global request from the server (keepalive, host key notice). A client grants
+                // none, so it answers with failure when the server wants a reply.
+                packet.ReadPrefixedString();
+                if (packet.ReadBool()) {
+                    SendPacket(CreatePacket(82));
+                }
+                break;
+            }
+            case 90: {
+                string channelType = packet.ReadPrefixedString();
+                int senderChannel = packet.ReadInt32();
+                long windowSize = packet.ReadInteger(4);
+                int maxPacketSize = packet.ReadInt32();
+                OnChannelOpenRequest(channelType, senderChannel, windowSize, maxPacketSize, packet);
+                break;
+            }
             default:
                 return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// A channel the server opens (message 90); packet is positioned at the type-specific
+        /// fields. A client takes none unless a subclass accepts it, so the default answers with
+        /// an open failure (reason 1, administratively prohibited).
+        /// </summary>
+        protected internal virtual void OnChannelOpenRequest(string channelType, int senderChannel, long windowSize, int maxPacketSize, ByteBuffer packet) {
+            LogMessage("Refused \"" + channelType + "\" channel opened by the remote host.");
+            ByteBuffer reply = CreatePacket(92);
+            reply.WriteInt32(senderChannel);
+            reply.WriteInt32(1);
+            reply.WriteString("Channel type not accepted.");
+            reply.WriteString("");
+            SendPacket(reply);
         }
 
         private void AppendReceived(byte[] data, int offset, int count) {
@@ -1450,7 +1482,7 @@ namespace App.Certificates {
                         throw new EngineException(1015, "SSH packet verification failed: invalid padding length (sequence number " + incomingSequence + ").");
                     }
                     incomingSequence++;
-                    byte[] payload = ByteSegments.Slice(receiveBuffer, 5, packetLength - 5 - receiveBuffer[4]);
+                    byte[] payload = ByteSegments.CopyRange(receiveBuffer, 5, packetLength - 5 - receiveBuffer[4]);
                     int position = 0;
                     if (inflater != null) {
                         if (!inflaterHeaderRead) {
@@ -1476,14 +1508,14 @@ namespace App.Certificates {
                         do {
                             inflated += inflater.Inflate(inflateBuffer, inflated, inflateBuffer.Length - inflated);
                         } while (inflater.GetRemainingInput() > 0);
-                        payload = ByteSegments.Slice(inflateBuffer, 0, inflated);
+                        payload = ByteSegments.CopyRange(inflateBuffer, 0, inflated);
                     }
                     receiveState = 0;
                     ByteBuffer packet = new ByteBuffer(payload);
                     packet.ReadByte();
                     LogPacket(packet, false);
                     if (!DispatchPacket(packet)) {
-                        incomingPackets.AddItem(packet);
+                        incomingPackets.Add(packet);
                     }
                     ThreadWaiter.PulseAll(SyncRoot);
                     if (KexState == 4) {
@@ -1544,6 +1576,6 @@ namespace App.Certificates {
 
         private static byte[] ZlibHeader = new byte[] { 120, 156 };
         protected internal static string VersionPatternText = "SSH-(1.99|2.0)-(.*)";
-        private static PatternMatcher versionMatcher = new PatternMatcher(VersionPatternText, 4);
+        private static RegexMatcher versionMatcher = new RegexMatcher(VersionPatternText, 4);
     }
 }

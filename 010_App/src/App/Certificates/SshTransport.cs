@@ -8,7 +8,7 @@ namespace App.Certificates
 		{
 			private string[] keyExchangeAlgorithms = SshAlgorithms.KeyExchangeAlgorithms;
 			private string[] publicKeyAlgorithms = SshAlgorithms.PublicKeyAlgorithms;
-			private string[] encryptionAlgorithms = SshAlgorithms.all;
+			private string[] encryptionAlgorithms = SshAlgorithms.CipherAlgorithms;
 			private string[] macAlgorithms = SshAlgorithms.MacAlgorithms;
 			private string[] compressionAlgorithms = SshAlgorithms.CompressionAlgorithms;
 			private CertificateData certificate = null;
@@ -37,7 +37,7 @@ namespace App.Certificates
 			public string[] GetMacAlgorithms(){return this.macAlgorithms;}
 			public string[] SupportedAuthMethods(){
 				if(this.certificate != null){
-					if(this.certificate.kk() == 1)
+					if(this.certificate.GetKeyType() == 1)
 						return new string[]{SshAlgorithms.SshRsa};
 					else
 						return new string[]{SshAlgorithms.SshDss};
@@ -45,11 +45,11 @@ namespace App.Certificates
 				return this.publicKeyAlgorithms;
 			}
 
-			public string CipherList(){return ByteSegments.h(",", this.ServerName());}
-			public string EncryptionAlgorithmList(){return ByteSegments.h(",", this.GetEncryptionAlgorithms());}
-			public string KeyExchangeAlgorithmList(){return ByteSegments.h(",", this.GetKeyExchangeAlgorithms());}
-			public string MacAlgorithmList(){return ByteSegments.h(",", this.GetMacAlgorithms());}
-			public string PublicKeyAlgorithmList(){return ByteSegments.h(",", this.SupportedAuthMethods());}
+			public string CipherList(){return ByteSegments.Join(",", this.ServerName());}
+			public string EncryptionAlgorithmList(){return ByteSegments.Join(",", this.GetEncryptionAlgorithms());}
+			public string KeyExchangeAlgorithmList(){return ByteSegments.Join(",", this.GetKeyExchangeAlgorithms());}
+			public string MacAlgorithmList(){return ByteSegments.Join(",", this.GetMacAlgorithms());}
+			public string PublicKeyAlgorithmList(){return ByteSegments.Join(",", this.SupportedAuthMethods());}
 
 			public string HostName(){return this.hostName;}
 			public void SetHostName(string value){this.hostName=(value != null ? value : CodecBase.EmptyString);}
@@ -61,73 +61,73 @@ namespace App.Certificates
 			public string KerberosSpn(){return this.kerberosSpn;}
 			public void SetIdentity(string value){this.kerberosSpn=value;}
 
-			protected internal override string GetBindAddress(ChannelOptions option){
-				if (option.kI("ServerSSHVersion"))
+			protected internal override string ApplyConfig(ChannelOptions option){
+				if (option.NameEquals("ServerSSHVersion"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return RemoteVersion();
 					else
-						SetRemoteVersion(option.kz());
+						SetRemoteVersion(option.GetValue());
 				}
-				else if (option.kI("ShutdownChannelOutputOnEOF"))
+				else if (option.NameEquals("ShutdownChannelOutputOnEOF"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return ""+this.shutdownChannelOutputOnEof;
 					else
-						this.shutdownChannelOutputOnEof = option.pJ();
+						this.shutdownChannelOutputOnEof = option.GetBoolValue();
 				}
-				else if (option.kI("SSHEncryptionAlgorithms"))
+				else if (option.NameEquals("SSHEncryptionAlgorithms"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return EncryptionAlgorithmList();
 					else
-						SetEncryptionAlgorithmList(option.kz());
+						SetEncryptionAlgorithmList(option.GetValue());
 				}
-				else if (option.kI("SSHMacAlgorithms"))
+				else if (option.NameEquals("SSHMacAlgorithms"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return MacAlgorithmList();
 					else
-						SetMacAlgorithmList(option.kz());
+						SetMacAlgorithmList(option.GetValue());
 				}
-				else if (option.kI("SSHCompressionAlgorithms"))
+				else if (option.NameEquals("SSHCompressionAlgorithms"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return CipherList();
 					else
-						SetCompressionAlgorithmList(option.kz());
+						SetCompressionAlgorithmList(option.GetValue());
 				}
-				else if (option.kI("SSHKeyExchangeAlgorithms"))
+				else if (option.NameEquals("SSHKeyExchangeAlgorithms"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return KeyExchangeAlgorithmList();
 					else
-						SetKeyExchangeAlgorithmList(option.kz());
+						SetKeyExchangeAlgorithmList(option.GetValue());
 				}
-				else if (option.kI("SSHPublicKeyAlgorithms"))
+				else if (option.NameEquals("SSHPublicKeyAlgorithms"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return PublicKeyAlgorithmList();
 					else
-						SetPublicKeyAlgorithmList(option.kz());
+						SetPublicKeyAlgorithmList(option.GetValue());
 				}
-				else if (option.kI("GSSAPIMechanisms"))
+				else if (option.NameEquals("GSSAPIMechanisms"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return ""+GssApiMechanisms();
 					else
-						SetPort(option.pk());
+						SetPort(option.GetIntValue());
 				}
-				else if (option.kI("KerberosSPN"))
+				else if (option.NameEquals("KerberosSPN"))
 				{
-					if (option.kl())
+					if (option.IsQuery())
 						return KerberosSpn();
 					else
-						SetIdentity(option.kz());
+						SetIdentity(option.GetValue());
 				}
 				else
 				{
-					return base.GetBindAddress(option);
+					return base.ApplyConfig(option);
 				}
 				return "";
 			}
@@ -151,11 +151,11 @@ namespace App.Certificates
 		}
 
 		public void SetCertificate(CertificateData value){this.certificate = value;}
-		public void SetCompressionAlgorithmList(string value){this.SetCompressionAlgorithms(ByteSegments.A(value, ",", true));}
-		public void SetEncryptionAlgorithmList(string value){this.SetEncryptionAlgorithms(ByteSegments.A(value, ",", true));}
-		public void SetKeyExchangeAlgorithmList(string value){this.SetKeyExchangeAlgorithms(ByteSegments.A(value, ",", true));}
-		public void SetMacAlgorithmList(string value){this.SetMacAlgorithms(ByteSegments.A(value, ",", true));}
-		public void SetPublicKeyAlgorithmList(string value){this.SetPublicKeyAlgorithms(ByteSegments.A(value, ",", true));}
+		public void SetCompressionAlgorithmList(string value){this.SetCompressionAlgorithms(ByteSegments.Split(value, ",", true));}
+		public void SetEncryptionAlgorithmList(string value){this.SetEncryptionAlgorithms(ByteSegments.Split(value, ",", true));}
+		public void SetKeyExchangeAlgorithmList(string value){this.SetKeyExchangeAlgorithms(ByteSegments.Split(value, ",", true));}
+		public void SetMacAlgorithmList(string value){this.SetMacAlgorithms(ByteSegments.Split(value, ",", true));}
+		public void SetPublicKeyAlgorithmList(string value){this.SetPublicKeyAlgorithms(ByteSegments.Split(value, ",", true));}
 		public void SetCompressionAlgorithms(string [] values){this.compressionAlgorithms = SshAlgorithms.NegotiateCompression(values);}
 		public void SetEncryptionAlgorithms(string [] values){this.encryptionAlgorithms = SshAlgorithms.NegotiateCipher(values);}
 		public void SetKeyExchangeAlgorithms(string [] values){this.keyExchangeAlgorithms  = SshAlgorithms.NegotiateKeyExchange(values);}
@@ -168,7 +168,7 @@ namespace App.Certificates
 			{
 				if(listen)
 				{
-					if(this.certificate == null || !this.certificate.Jz())
+					if(this.certificate == null || !this.certificate.HasPrivateKey())
 					{
 						string sError = "No server certificate specified or no private key found.";
 						throw new EngineException(1301, sError);
@@ -183,7 +183,7 @@ namespace App.Certificates
 			{
 				throw new EngineException(1021, "Invalid channel id.");
 			}
-			return (SshChannel)(ThreadWaiter.X(this.channels, channelId));
+			return (SshChannel)(ThreadWaiter.GetValue(this.channels, channelId));
 		}
 		public void CloseChannel(string channelId){
 			SshChannel channel = this.GetChannel(channelId);
@@ -247,7 +247,7 @@ namespace App.Certificates
 		protected internal override void OnAccepting(string address, int port, bool[] accept){
 			if(this.events != null)
 			{
-				this.events.s(address,port,accept);
+				this.events.OnConnectionRequest(address,port,accept);
 			}
 		}
 
@@ -256,84 +256,84 @@ namespace App.Certificates
 				this.CloseChannel(channelId);
 			if(	this.events != null)
 			{
-				this.events.k(connectionId,channelId);
+				this.events.OnChannelEof(connectionId,channelId);
 			}
 		}
 		public virtual void OnUserAuthRequest(string connectionId, string user, string service, string authMethod, string authParam, bool[] accept, string[] partialSuccess){
 			if(this.events != null)
 			{
-				this.events.s(connectionId,user,service,authMethod,authParam,accept, partialSuccess);
+				this.events.OnUserAuthRequest(connectionId,user,service,authMethod,authParam,accept, partialSuccess);
 			}
 		}
 
 		public virtual void OnChannelOpenRequest(string connectionId, string channelId, string service, byte[] parameters, bool[] accept){
 			if(this.events != null)
 			{
-				this.events.s(connectionId,channelId,service,parameters,accept);
+				this.events.OnChannelOpenRequest(connectionId,channelId,service,parameters,accept);
 			}
 		}
 
 		public virtual void OnChannelDataIn(string connectionId, string channelId, byte [] data){
 			if(this.events != null)
 			{
-				this.events.w(connectionId,channelId,data);
+				this.events.OnChannelData(connectionId,channelId,data);
 			}
 		}
 		public virtual void OnChannelRequest(string connectionId, string channelId, string requestType, byte [] requestData, bool[] success){
 			if(this.events != null)
 			{
-				this.events.J(connectionId,channelId,requestType,requestData,success);
+				this.events.OnChannelRequest(connectionId,channelId,requestType,requestData,success);
 			}
 		}
 		public virtual void OnChannelRequested(string connectionId, string channelId, string requestType, byte [] requestData){
 			if(this.events != null)
 			{
-				this.events.s(connectionId,channelId,requestType,requestData);
+				this.events.OnChannelRequested(connectionId,channelId,requestType,requestData);
 			}
 		}
 		public virtual void OnServiceRequest(string connectionId, string service, bool[] accept){
 			if(this.events != null)
 			{
-				this.events.f(connectionId,service,accept);
+				this.events.OnServiceRequest(connectionId,service,accept);
 			}
 		}
 		public virtual void OnLog(string connectionId, string message){
 			if(this.events != null)
 			{
-				this.events.p(connectionId,message);
+				this.events.OnLog(connectionId,message);
 			}
 		}
 		public virtual void OnChannelClosed(string connectionId, SshChannel channel){
 			this.channels.Remove(channel.GetChannelName());
 			if(this.events != null)
 			{
-				this.events.s(connectionId,channel.GetChannelName());
+				this.events.OnChannelClosed(connectionId,channel.GetChannelName());
 			}
 		}
 		public virtual void GetSession(string connectionId, SshChannel channel){
-			ThreadWaiter.I(this.channels, channel.GetChannelName(), channel);
+			ThreadWaiter.SetValue(this.channels, channel.GetChannelName(), channel);
 			if(this.events != null)
 			{
-				this.events.J(connectionId,channel.GetChannelName());
+				this.events.OnChannelOpened(connectionId,channel.GetChannelName());
 			}
 		}
 		protected internal override void OnDisconnected(string connectionId, int statusCode, string description){
 				if(this.events != null)
 				{
-					this.events.J(connectionId,statusCode,description);
+					this.events.OnConnected(connectionId,statusCode,description);
 				}
 
 			}
 		protected internal override void OnConnectionDropped(string connectionId, int statusCode, string description){
 			SshConnection connection = (SshConnection)(this.GetConnection(connectionId));
-			IEnumerator channelIds = ThreadWaiter.kt(connection.GetChannels());
+			IEnumerator channelIds = ThreadWaiter.GetKeyEnumerator(connection.GetChannels());
 			while(channelIds.MoveNext()){
 				string channelId = (string)(channelIds.Current);
 				this.channels.Remove(channelId);
 			}
 			if(this.events != null)
 			{
-				this.events.k(connectionId,statusCode,description);
+				this.events.OnDisconnected(connectionId,statusCode,description);
 			}
 		}
 		public virtual void OnTcpipForwardRequest(string connectionId, string address, int[] port, bool[] accept){

@@ -37,7 +37,7 @@ namespace App.Certificates
 		/// This depends on EnvironmentNewLine, which is declared above it; static fields are set in
 		/// textual order, so moving this line up would convert a null string.
 		/// </summary>
-		public static byte[] NewLineBytes = ByteSegments.kl(EnvironmentNewLine);
+		public static byte[] NewLineBytes = ByteSegments.GetBytes(EnvironmentNewLine);
 		
 	public static string PlatformName = GetPlatformName();
 

@@ -2,8 +2,9 @@ namespace App.Certificates
 {
 	/// <summary>
 	/// Clone is shallow, so the clone shares the data array with the original.
+	/// Not sealed: its public wrapper tests it for IDisposable and IDescriptiveProps.
 	/// </summary>
-	internal sealed class TaggedBytes : CloneableConstants
+	internal class TaggedBytes : CloneableConstants
 	{
 		private string name = "";
 		private byte[] data = new byte[0];
@@ -24,6 +25,15 @@ namespace App.Certificates
         public byte[] GetData()
         {
             return data;
+        }
+
+        /// <summary>
+        /// Charset of the extension's text form; an extension has no session, so this is the
+        /// platform default.
+        /// </summary>
+        public string GetCharset()
+        {
+            return System.Text.Encoding.Default.WebName;
         }
 
         public bool GetIsMarked()

@@ -525,7 +525,7 @@ namespace App.Certificates {
               // Only the bytes just sent are reported. For example, with a 100-byte buffer, offset
               // 0 and 40 sent, the slice holds bytes 0..39.
               if (sent < buffer.Length) {
-                n = ByteSegments.Slice(buffer, offset, sent);
+                n = ByteSegments.CopyRange(buffer, offset, sent);
               } else {
                 n = buffer;
               }
@@ -538,7 +538,7 @@ namespace App.Certificates {
 
             lock (SyncRoot) {
               // The time and byte count of the throttling window are updated for ThrottleWait.
-              windowStartTime = ArrayHelper.GetTicks();
+              windowStartTime = ArrayHelper.GetTimeMillis();
               bytesInWindow += sent;
             }
 
@@ -811,7 +811,7 @@ namespace App.Certificates {
           // upward up to 999.
           if (localPort == 0 && GetReadFlag()) {
             bool success = false;
-            for (int pi = (512 + (int)(ArrayHelper.GetTicks() % 300)); !success && pi < 1000; pi++) {
+            for (int pi = (512 + (int)(ArrayHelper.GetTimeMillis() % 300)); !success && pi < 1000; pi++) {
               try {
                 ActiveSocket.Bind(new IPEndPoint(localAddress, pi));
                 success = true;

@@ -49,11 +49,11 @@ namespace App.Certificates {
 		protected internal override string ApplyConfig(ChannelOptions options) {
 			// In query mode the current value is returned as a string. Otherwise the value is set
 			// and an empty string is returned. Other keys are passed to the base class.
-			if (options.kI("BindExclusively")) {
-				if (options.kl())
+			if (options.NameEquals("BindExclusively")) {
+				if (options.IsQuery())
 					return (CodecBase.EmptyString + this.GetExclusiveAddress());
 				else
-					SetExclusiveAddress(options.pJ());
+					SetExclusiveAddress(options.GetBoolValue());
 			} else
 				return base.ApplyConfig(options);
 
@@ -242,13 +242,13 @@ namespace App.Certificates {
 		/// from 3000 it is -1. Malformed entries are skipped.
 		/// </summary>
 		private static int NextPortInRange(string ranges, int current) {
-			string[] parts = ByteSegments.A(ranges, ",", true);
+			string[] parts = ByteSegments.Split(ranges, ",", true);
 
 			for (int index = 0; index < parts.Length; index++) {
 				if (parts[index].Length == 0)
 					continue;
 
-				string[] bounds = ByteSegments.A(parts[index], "-", true);
+				string[] bounds = ByteSegments.Split(parts[index], "-", true);
 				int start = 0;
 				int end = 0;
 				try {
@@ -298,7 +298,7 @@ namespace App.Certificates {
 					}
 				}
 
-				ThreadWaiter.kI(SyncRoot);
+				ThreadWaiter.PulseAll(SyncRoot);
 
 				// With wait set, this blocks until the accept thread clears ListenerThread.
 				// Passing false avoids self-deadlock when called from that thread.
@@ -318,7 +318,7 @@ namespace App.Certificates {
 					// The accept loop waits while CanAccept is false. It exits if listening stops
 					// during the wait.
 					while (!CanAccept() && IsListening) {
-						ThreadWaiter.n(SyncRoot, 0);
+						ThreadWaiter.Wait(SyncRoot, 0);
 					}
 
 					if (!IsListening)
@@ -378,7 +378,7 @@ namespace App.Certificates {
 			// CloseListener's wait loop depends on this order.
 			lock (SyncRoot) {
 				listenerSocket = null;
-				ThreadWaiter.kI(SyncRoot);
+				ThreadWaiter.PulseAll(SyncRoot);
 			}
 
 			ListenerThread = null;

@@ -62,7 +62,7 @@ namespace App.Certificates
 			return this.SynchronizeEvents;
 		}
 
-		internal void GetDefaultCharsetMode()
+		internal void BindCurrentThread()
 		{
 			if (this.useMasterThread)
 				this.BindThread(ThreadWaiter.kl());
@@ -76,17 +76,17 @@ namespace App.Certificates
 		{
             if (MasterThread != thread)
 			{
-                threadStack.kh(MasterThread);
+                threadStack.Add(MasterThread);
 				MasterThread = thread;
 			}
 		}
 
 		internal void RestoreThread()
 		{
-            if (threadStack.pk() > 0)
+            if (threadStack.GetCount() > 0)
 			{
-                MasterThread = (System.Threading.Thread)threadStack.kM(threadStack.pk() - 1);
-                threadStack.pJ(threadStack.pk() - 1);
+                MasterThread = (System.Threading.Thread)threadStack.GetItem(threadStack.GetCount() - 1);
+                threadStack.RemoveItem(threadStack.GetCount() - 1);
             }
 			else
 			{
@@ -96,42 +96,43 @@ namespace App.Certificates
 
 		protected internal override string ApplyConfig(ChannelOptions option)
 		{
-			if (option.kI("AbsoluteTimeout"))
+			if (option.NameEquals("AbsoluteTimeout"))
 			{
-			    if (!option.kl()) return CodecBase.EmptyString + this.GetAbsoluteTimeout();
-				this.SetAbsoluteTimeout(option.pJ());
+			    if (!option.HasValue()) return CodecBase.EmptyString + this.GetAbsoluteTimeout();
+				this.SetAbsoluteTimeout(option.GetBoolValue());
 			}
-			else if (option.kI("UseMasterThread"))
+			else if (option.NameEquals("UseMasterThread"))
 			{
-			    if (!option.kl()) return CodecBase.EmptyString + this.IsMonoRuntime();
-				this.SetUseMasterThread(option.pJ());
+			    if (!option.HasValue()) return CodecBase.EmptyString + this.IsMonoRuntime();
+				this.SetUseMasterThread(option.GetBoolValue());
 			}
-			else if (option.kI("SynchronizeEvents"))
+			else if (option.NameEquals("SynchronizeEvents"))
 			{
-			    if (!option.kl()) return CodecBase.EmptyString + this.GetSyncRoot();
-				this.SetSynchronizeEvents(option.pJ());
+			    if (!option.HasValue()) return CodecBase.EmptyString + this.GetSyncRoot();
+				this.SetSynchronizeEvents(option.GetBoolValue());
 			}
-			else if (option.kI("TimeoutInMilliseconds"))
+			else if (option.NameEquals("TimeoutInMilliseconds"))
 			{
-			    if (!option.kl()) return CodecBase.EmptyString + (TimeoutMultiplier == 1);
+			    if (!option.HasValue()) return CodecBase.EmptyString + (TimeoutMultiplier == 1);
                 // True means Timeout is in milliseconds. False means seconds, which are multiplied
                 // by 1000.
-                TimeoutMultiplier = option.pJ()? 1:1000;
+                TimeoutMultiplier = option.GetBoolValue()? 1:1000;
 			}
-			else if (option.kI("GuiAvailable"))
+			else if (option.NameEquals("GuiAvailable"))
 			{
-			    if (!option.kl()) return CodecBase.EmptyString + this.IsGuiAvailable();
-				this.OnFlagChanged(option.pJ());
+			    if (!option.HasValue()) return CodecBase.EmptyString + this.IsGuiAvailable();
+				this.OnFlagChanged(option.GetBoolValue());
 			}
-			else if (option.kI("RecordToFile"))
+			else if (option.NameEquals("RecordToFile"))
 			{
-			    if (!option.kl()) return this.GetRecordFilePath();
-				this.SetRecordFilePath(option.ps());
+			    if (!option.HasValue()) return this.GetRecordFilePath();
+				this.SetRecordFilePath(option.GetValue());
+				this.StartRecording();
 			}
-			else if (option.kI("UseCustomAWTEventQueue"))
+			else if (option.NameEquals("UseCustomAWTEventQueue"))
 			{
-			    if (!option.kl()) return "" + this.GetUseCustomEventQueue();
-				this.SetUseCustomEventQueue(option.pJ());
+			    if (!option.HasValue()) return "" + this.GetUseCustomEventQueue();
+				this.SetUseCustomEventQueue(option.GetBoolValue());
 			}
 			else
 			{
@@ -172,7 +173,7 @@ namespace App.Certificates
 				{
 					Timeout = timeout;
 					// Wakes any waiter on SyncRoot so that it sees the new timeout.
-					ThreadWaiter.kI(SyncRoot);
+					ThreadWaiter.PulseAll(SyncRoot);
 				}
                 finally
 				{
@@ -206,7 +207,7 @@ namespace App.Certificates
 				try
 				{
 					if (this.SynchronizeEvents)
-						this.GetDefaultCharsetMode();
+						this.BindCurrentThread();
 
 				    this.UpdateStartTime();
 				    PendingException = null;
@@ -222,7 +223,7 @@ namespace App.Certificates
 		{
 			// A Timeout of zero stores StartTime as 0, which WaitRemaining treats as having no
 			// deadline.
-			StartTime = Timeout == 0 ? 0L : ArrayHelper.pk();
+			StartTime = Timeout == 0 ? 0L : ArrayHelper.GetTimeMillis();
 		}
 
 		public virtual void Interrupt()
@@ -242,7 +243,7 @@ namespace App.Certificates
 					// SetError stores this only if no other error is pending. The next WaitFor
 					// then throws it.
 					this.SetError(new EngineException(301, "Interrupted."));
-					ThreadWaiter.kI(SyncRoot);
+					ThreadWaiter.PulseAll(SyncRoot);
 				}
 				finally
 				{
@@ -333,7 +334,7 @@ namespace App.Certificates
 		{
 			// With no deadline, each wait slice is 100 ms. A negative remaining time makes WaitFor
 			// throw timeout error 201.
-			int remaining = StartTime == 0L ? 100 : (int) (StartTime + Timeout*TimeoutMultiplier - ArrayHelper.pk());
+			int remaining = StartTime == 0L ? 100 : (int) (StartTime + Timeout*TimeoutMultiplier - ArrayHelper.GetTimeMillis());
 			this.WaitFor(remaining);
 		}
 
@@ -360,7 +361,7 @@ namespace App.Certificates
 					}
 				
     				if (milliseconds > 0)
-						ThreadWaiter.n(SyncRoot, (milliseconds > 20)? 20: milliseconds);
+						ThreadWaiter.Wait(SyncRoot, (milliseconds > 20)? 20: milliseconds);
 
 					this.ThrowPendingErrors();
 				}
@@ -426,18 +427,18 @@ namespace App.Certificates
                     switch (direction)
                     {
                         case 0:
-                            recordWriter.kR(ByteSegments.kl("\r\nexpect -exact \""));
-                            this.RecordEscapedBytes(ByteSegments.I(buffer, offset, count));
-                            this.RecordEscapedBytes(ByteSegments.kM(suffix));
-                            recordWriter.kR(ByteSegments.kl("\"\r\n"));
+                            recordWriter.kR(ByteSegments.GetBytes("\r\nexpect -exact \""));
+                            this.RecordEscapedBytes(ByteSegments.CopyRange(buffer, offset, count));
+                            this.RecordEscapedBytes(ByteSegments.FromAsciiText(suffix));
+                            recordWriter.kR(ByteSegments.GetBytes("\"\r\n"));
 
                             break;
 
                         case 1:
-                            recordWriter.kR(ByteSegments.kl("\r\nsend -nonewline \""));
-                            this.RecordEscapedBytes(ByteSegments.I(buffer, offset, count));
-                            this.RecordEscapedBytes(ByteSegments.kM(suffix));
-                            recordWriter.kR(ByteSegments.kl("\"\r\n"));
+                            recordWriter.kR(ByteSegments.GetBytes("\r\nsend -nonewline \""));
+                            this.RecordEscapedBytes(ByteSegments.CopyRange(buffer, offset, count));
+                            this.RecordEscapedBytes(ByteSegments.FromAsciiText(suffix));
+                            recordWriter.kR(ByteSegments.GetBytes("\"\r\n"));
 
                             break;
                     }
@@ -472,7 +473,7 @@ namespace App.Certificates
 							case '[':
 							case ']':
 
-                                recordWriter.kR(ByteSegments.kl("\\"));
+                                recordWriter.kR(ByteSegments.GetBytes("\\"));
                                 break;
 						}
 
@@ -481,7 +482,7 @@ namespace App.Certificates
 				    else
 				    {
 						int c0 = (int) data[i];
-                    recordWriter.kR(ByteSegments.kl(
+                    recordWriter.kR(ByteSegments.GetBytes(
                     "\\" + (c0 >> 6 & 7) +
                            (c0 >> 3 & 7) +
                            (c0      & 7)));

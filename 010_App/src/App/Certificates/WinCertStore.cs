@@ -147,7 +147,7 @@ namespace App.Certificates {
 				// creating a new store.
 				openFlags |= 16384;
 				
-				StoreHandle = CertStoreOpener.OpenCertStore(openFlags, ByteSegments.kQ(storeData));
+				StoreHandle = CertStoreOpener.OpenCertStore(openFlags, ByteSegments.GetString(storeData));
 			} else if ((storeType == 2 || storeType == 3)) {
 				System.OperatingSystem os = System.Environment.OSVersion;
 				flag = os.Platform != PlatformID.WinCE || !(os.Version.Major < 5);
@@ -159,14 +159,14 @@ namespace App.Certificates {
 				byte[] pfxData = storeData;
 				flag = !(storeType == 2);
 				if (!flag) {
-					string fileName = ByteSegments.kQ(storeData);
+					string fileName = ByteSegments.GetString(storeData);
 					pfxData = PemCodec.ReadFileBytes(fileName);
 				}
 				// PFX bytes that fail this check are converted before import, so both forms of
 				// input reach OpenPFXStore in one shape.
 				flag = ByteSegments.kB(pfxData);
 				if (!flag) {
-					pfxData = ByteSegments.A(1, pfxData);
+					pfxData = ByteSegments.Decode(1, pfxData);
 				}
 				
 				try {
@@ -266,9 +266,9 @@ namespace App.Certificates {
 				String algorithm = nsoftware.Sys.Internal.Public.CertLib.GetPublicKeyAlgorithm(cert);
 				if (algorithm == null) {
 					keyType = 0;
-				} else if (algorithm.Equals(CertificateData.mz)) {
+				} else if (algorithm.Equals(CertificateData.RsaAlgorithmName)) {
 					keyType = 1;
-				} else if (algorithm.Equals(CertificateData.na)) {
+				} else if (algorithm.Equals(CertificateData.DsaAlgorithmName)) {
 					keyType = 2;
 				} else {
 					keyType = 255;
@@ -282,7 +282,7 @@ namespace App.Certificates {
 			byte[] keyData = CodecBase.EmptyBytes;
 			PublicKeyInfo publicKey = this.ReadPublicKey(cert);
 			if (publicKey != null) {
-				keyData = publicKey.I();
+				keyData = publicKey.EncodePublicKey();
 			}
 			return keyData;
 		}
@@ -343,7 +343,7 @@ namespace App.Certificates {
 					}
 				}
 				
-				return ByteSegments.kQ(keyData);
+				return ByteSegments.GetString(keyData);
 			}
 		}
 		
@@ -371,7 +371,7 @@ namespace App.Certificates {
 				flag = privateKey != null;
 				if (!flag) {
 				} else {
-					keyData = privateKey.I();
+					keyData = privateKey.EncodePublicKey();
 				}
 				// The armour label comes from the selected certificate, not from keyName, so a
 				// certificate must be selected first.
@@ -387,7 +387,7 @@ namespace App.Certificates {
 					}
 				}
 				
-				return ByteSegments.kQ(keyData);
+				return ByteSegments.GetString(keyData);
 			}
 		}
 		
@@ -505,7 +505,7 @@ namespace App.Certificates {
 
 		//returns specific number of bytes from the byte array in little-endian order
 		byte[] ReadReversed(byte[] data, int offset, int length) {
-			byte[] result = ByteSegments.I(data, offset, length);
+			byte[] result = ByteSegments.CopyRange(data, offset, length);
 			Array.Reverse(result);
 			return result;
 		}
@@ -659,7 +659,7 @@ namespace App.Certificates {
 				try {
 					writer = new CertFileWriter(fileName);
 				} catch (EngineException ex) {
-					throw new EngineException(ex.kl(), "Can't open certificate file.");
+					throw new EngineException(ex.GetCode(), "Can't open certificate file.");
 				}
 				try {
 					flag = !(pfxData == null);
@@ -668,7 +668,7 @@ namespace App.Certificates {
 						writer.R(pfxData, 0, pfxData.Length);
 					}
 				} catch (EngineException ex) {
-					throw new EngineException(ex.kl(), "Can't write to certificate file.");
+					throw new EngineException(ex.GetCode(), "Can't write to certificate file.");
 				}
 			} finally {
 				flag = writer != null;
@@ -696,7 +696,7 @@ namespace App.Certificates {
 			WinCertStore pfxStore = new WinCertStore();
 			IntPtr cert = IntPtr.Zero;
 			try {
-				pfxStore.OpenStore(2, ByteSegments.kl(fileName), password);
+				pfxStore.OpenStore(2, ByteSegments.GetBytes(fileName), password);
 				// Clearing ownership keeps CloseStore below from deleting the PFX store's
 				// certificates after one was added here.
 				pfxStore.OwnsStore = false;
@@ -721,8 +721,8 @@ namespace App.Certificates {
 		public override void AddCertificateFromPayload(String subject, int serialNumber, int validityDays, CertificateData issuer, CertData certData, NativeObjectList extensions, String providerName, int keyFlags, String hashAlgorithm) {
 			// The issuer's name and thumbprint go into k and za, where SignCertificate reads them.
 			// issuerData sends that lookup to the issuer's own store.
-			k = issuer.Jh();
-			za = issuer.Jd();
+			k = issuer.GetSubject();
+			za = issuer.GetEncoded();
 			issuerData = issuer;
 			CreateCertificateCore(subject, serialNumber, validityDays, providerName, keyFlags, false, hashAlgorithm);
 		}
@@ -837,7 +837,7 @@ namespace App.Certificates {
 			certInfo.SerialNumber.cbData = serialBytes.Length;
 			
 			// The OID is passed as null-terminated bytes because the native field is a C string.
-			byte[] oidBytes = ByteSegments.kl(signatureOid + '\0');
+			byte[] oidBytes = ByteSegments.GetBytes(signatureOid + '\0');
 			nsoftware.Sys.Internal.Public.CertMgrLib.SetCertInfoSignatureAlg(oidBytes, ref certInfo);
 			
 			nsoftware.Sys.Internal.Public.MYFILETIME fileTime;
@@ -885,7 +885,7 @@ namespace App.Certificates {
 			//Convert to PEM-format
 			byte[] pem = ByteSegments.B(encoded, "CERTIFICATE");
 
-			return ByteSegments.kQ(pem);
+			return ByteSegments.GetString(pem);
 		}
 
 		/// <summary>
@@ -895,7 +895,7 @@ namespace App.Certificates {
 		byte[] SignCertificate(nsoftware.Sys.Internal.Public.CERT_INFO certInfo) {
 			int encodedLength = 3000;
 			byte[] buffer = new byte[encodedLength];
-			WinCertStore issuerStore = issuerData != null ? issuerData.JI() as WinCertStore : this;
+			WinCertStore issuerStore = issuerData != null ? issuerData.GetStore() as WinCertStore : this;
 			IntPtr issuerCert = IntPtr.Zero;
 			bool flag = issuerStore == null;
 			if (!flag) {
@@ -1001,7 +1001,7 @@ namespace App.Certificates {
 			if (!flag) {
 				CertStoreItem found = null;
 				for (int index = 0; index < yy.Count; index++) {
-					CertStoreItem item = (CertStoreItem) yy.kz(index);
+					CertStoreItem item = (CertStoreItem) yy.GetItem(index);
 					flag = !x(item.zd).Equals(this.k);
 					if (!flag) {
 						found = item;
@@ -1011,7 +1011,7 @@ namespace App.Certificates {
 				flag = found == null;
 				if (!flag) {
 					certContext = LoadCertFromBytes(i(found.zd));
-					this.SetCertHandle(this.FindCertByName(x(found.zd)));
+					this.SetHandle(this.FindCertByName(x(found.zd)));
 				}
 			}
 			return certContext;
@@ -1021,7 +1021,7 @@ namespace App.Certificates {
 		/// The old context is freed and the new one duplicated, so this object always owns exactly
 		/// one reference. Setting the same handle again does nothing.
 		/// </summary>
-		public override void SetCertHandle(System.IntPtr handle) {
+		public override void SetHandle(System.IntPtr handle) {
 			bool flag = !(certContext == handle);
 			if (!flag) {
 			} else {
@@ -1060,7 +1060,7 @@ namespace App.Certificates {
 			int bitLength = (key.GetModulus().d() + 7) / 8 * 8;
 			ByteBuilder blob = new ByteBuilder();
 			blob.AppendBytes(new byte[] { 7, 2, 0, 0, 0, 164, 0, 0 });
-			blob.AppendBytes(ByteSegments.kl("RSA2"));
+			blob.AppendBytes(ByteSegments.GetBytes("RSA2"));
 			blob.AppendBytes(System.BitConverter.GetBytes(bitLength));
 			blob.AppendBytes(System.BitConverter.GetBytes(key.GetPrivateExponent().y()));
 			// ReverseBytes reverses the BigNumber's byte array in place and turns big-endian into

@@ -10,59 +10,59 @@ internal sealed class XmlTextParser : TimedCodec
         /// </summary>
         protected internal override string ApplyConfig (ChannelOptions options)
         {
-                if (options.kI ("IgnoreBadAttributePrefixes"))
+                if (options.NameEquals ("IgnoreBadAttributePrefixes"))
                 {
-                        if (options.kl ())
+                        if (options.IsQuery ())
                                 return CodecBase.EmptyString + IgnoresBadAttributePrefixes();
 
-                        SetIgnoreBadAttributePrefixes (options.pJ ());
-                } else if (options.kI ("IgnoreBadElementPrefixes"))
+                        SetIgnoreBadAttributePrefixes (options.GetBoolValue ());
+                } else if (options.NameEquals ("IgnoreBadElementPrefixes"))
                 {
-                        if (options.kl ())
+                        if (options.IsQuery ())
                                 return CodecBase.EmptyString + IgnoresBadElementPrefixes();
                         
-                        SetIgnoreBadElementPrefixes (options.pJ ());
-                } else if (options.kI ("CacheContent"))
+                        SetIgnoreBadElementPrefixes (options.GetBoolValue ());
+                } else if (options.NameEquals ("CacheContent"))
                 {
-                        if (options.kl ())
+                        if (options.IsQuery ())
                                 return CodecBase.EmptyString + IsCacheEnabled();
 
-                        SetCacheContent (options.pJ ());
-                } else if (options.kI ("HTMLComments"))
+                        SetCacheContent (options.GetBoolValue ());
+                } else if (options.NameEquals ("HTMLComments"))
                 {
-                        if (options.kl ())
+                        if (options.IsQuery ())
                                 return CodecBase.EmptyString + htmlComments;
                         
-                        htmlComments = options.pJ ();
-                } else if (options.kI ("ResolveXPathOnSet"))
+                        htmlComments = options.GetBoolValue ();
+                } else if (options.NameEquals ("ResolveXPathOnSet"))
                 {
-                        if (options.kl ()) {
+                        if (options.IsQuery ()) {
                                 return CodecBase.EmptyString + resolveXPathOnSet;
                         }
-                        resolveXPathOnSet = options.pJ ();
-                } else if (options.kI ("CustomNamespace"))
+                        resolveXPathOnSet = options.GetBoolValue ();
+                } else if (options.NameEquals ("CustomNamespace"))
                 {
                         // Querying CustomNamespace returns an empty string. Setting it adds a
                         // namespace declaration.
-                        if (options.kl())
+                        if (options.IsQuery())
                                 return CodecBase.EmptyString;
 
-                        AddNamespaceDeclaration (options.kz());
-                } else if (options.kI ("PreserveWhitespace"))
+                        AddNamespaceDeclaration (options.GetValue());
+                } else if (options.NameEquals ("PreserveWhitespace"))
                 {
-                        if (options.kl ())
+                        if (options.IsQuery ())
                                 return CodecBase.EmptyString + preserveWhitespace;
                         
-                        preserveWhitespace = options.pJ ();
-                } else if (options.kI ("ErrorOnEmptyAttr"))
+                        preserveWhitespace = options.GetBoolValue ();
+                } else if (options.NameEquals ("ErrorOnEmptyAttr"))
                 {
-                        if (options.kl ())
+                        if (options.IsQuery ())
                                 return CodecBase.EmptyString + this.errorOnEmptyAttr;
 
-                        this.errorOnEmptyAttr = options.pJ ();
-                } else if (options.kI ("HasXPath") && !options.kl ())
+                        this.errorOnEmptyAttr = options.GetBoolValue ();
+                } else if (options.NameEquals ("HasXPath") && !options.IsQuery ())
                 {
-                        return CodecBase.EmptyString + this.ResolvesPath (options.kz());
+                        return CodecBase.EmptyString + this.ResolvesPath (options.GetValue());
                 }
 
                 else
@@ -80,8 +80,8 @@ internal sealed class XmlTextParser : TimedCodec
                 int index = declaration.IndexOf (":");
                 if (index > -1)
                 {
-                        string prefix = ByteSegments.V (declaration, 0, index);
-                        string ns = ByteSegments.Jw (declaration, index + 1);
+                        string prefix = ByteSegments.Substring (declaration, 0, index);
+                        string ns = ByteSegments.SubstringFrom (declaration, index + 1);
                         NamespaceEntry pair = new NamespaceEntry (ns, prefix);
                         if (this.recordNamespaceDeclarations)
                                 namespaceDeclarations.Add (pair);
@@ -89,24 +89,24 @@ internal sealed class XmlTextParser : TimedCodec
                         // Once names have been cached, the declaration fills in the URI of cached
                         // names that use this prefix and still have no URI. Otherwise it goes into
                         // the innermost scope. A base scope is created if the stack is empty.
-                        if (ThreadWaiter.kA (qualifiedNameCache) > 0)
+                        if (ThreadWaiter.GetCount (qualifiedNameCache) > 0)
                         {
-                                IEnumerator en = ThreadWaiter.kt (qualifiedNameCache);
+                                IEnumerator en = ThreadWaiter.GetKeyEnumerator (qualifiedNameCache);
                                 while (en.MoveNext ())
                                 {
                                         string key = (string) en.Current;
-                                        QualifiedName name = (QualifiedName) ThreadWaiter.X (qualifiedNameCache, key);
+                                        QualifiedName name = (QualifiedName) ThreadWaiter.GetValue (qualifiedNameCache, key);
                                         if (name.J.Equals (prefix) && name.k.Equals (""))
                                                 name.k = ns;
                                 }
                         } 
                         else
                         {
-                                if ( namespaceStack.pk() == 0 )
+                                if ( namespaceStack.GetCount() == 0 )
                                         namespaceStack.Add (null);
 
-                                int idx = namespaceStack.pk() - 1;
-                                NativeObjectList scope = (NativeObjectList) namespaceStack.kz (idx);
+                                int idx = namespaceStack.GetCount() - 1;
+                                NativeObjectList scope = (NativeObjectList) namespaceStack.GetItem (idx);
                                 if ( scope == null ) {
                                         scope = new NativeObjectList();
                                         namespaceStack.l (scope, idx);
@@ -230,7 +230,7 @@ internal sealed class XmlTextParser : TimedCodec
 
         public int GetNamespaceDeclarationCount ()
         {
-                return namespaceDeclarations.pk();
+                return namespaceDeclarations.GetCount();
         }
         
         /// <summary>
@@ -286,7 +286,7 @@ internal sealed class XmlTextParser : TimedCodec
                 if (path.StartsWith ("/"))
                 {
                         absolute = true;
-                        path = ByteSegments.Jw (path, 1);
+                        path = ByteSegments.SubstringFrom (path, 1);
                 }
 
                 current = null;
@@ -457,7 +457,7 @@ internal sealed class XmlTextParser : TimedCodec
                                         // parse, and because the exception is swallowed it is
                                         // passed through as written. Values above 0xFFFF wrap when
                                         // cast to char.
-                                        char value = (char) int.Parse (ByteSegments.Jw (name, 1));
+                                        char value = (char) int.Parse (ByteSegments.SubstringFrom (name, 1));
                                         entityText.Append (value);
                                 }
                                 catch (Exception)
@@ -497,7 +497,7 @@ internal sealed class XmlTextParser : TimedCodec
                 PushNamespaceScope ();
 
                 if (namespaceAware)
-                        elementStack.kh(elementName);
+                        elementStack.Add(elementName);
         }
 
         private void EndAttributeName ()
@@ -521,7 +521,7 @@ internal sealed class XmlTextParser : TimedCodec
                         // empty prefix, which is the key FindNamespace uses for the default
                         // namespace.
                         if (index > 0)
-                                prefix = ByteSegments.Jw (attributeName, index + 1);
+                                prefix = ByteSegments.SubstringFrom (attributeName, index + 1);
 
                         string uri = tokenBuffer.ToText ();
                         NamespaceEntry entry = new NamespaceEntry (uri, prefix);
@@ -583,7 +583,7 @@ internal sealed class XmlTextParser : TimedCodec
 
                 // This is the only place the SCRIPT flag is set. Everything between the start and
                 // end SCRIPT tags is then read as text.
-                if (ByteSegments.Jf (elementName, "SCRIPT"))
+                if (ByteSegments.EqualsIgnoreCase (elementName, "SCRIPT"))
                 {
                         inScript = true;
                 }
@@ -615,7 +615,7 @@ internal sealed class XmlTextParser : TimedCodec
                 else
                         name = new QualifiedName (tagName);
 
-                if (this.inScript && ByteSegments.Jf (tagName, "SCRIPT"))
+                if (this.inScript && ByteSegments.EqualsIgnoreCase (tagName, "SCRIPT"))
                 {
                         inScript = false;
                 }
@@ -645,16 +645,16 @@ internal sealed class XmlTextParser : TimedCodec
                         if (elementStack.pw () || !tagName.Equals (elementStack.pp()))
                                 throw new EngineException (201, "Unbalanced element tag: " + tagName);
 
-                        elementStack.kQ (elementStack.pk()-1);
+                        elementStack.RemoveItem (elementStack.GetCount()-1);
 
                         // Each namespace URI declared on the closing element is reported through
                         // EmitCData before its scope is removed.
-                        NativeObjectList scope = (NativeObjectList) namespaceStack.kz( namespaceStack.pk () - 1 );
+                        NativeObjectList scope = (NativeObjectList) namespaceStack.GetItem( namespaceStack.GetCount () - 1 );
                         if (scope != null)
                         {
-                                for ( int ii = 0; ii < scope.pk(); ii++ )
+                                for ( int ii = 0; ii < scope.GetCount(); ii++ )
                                 {
-                                        NamespaceEntry entry = (NamespaceEntry) scope.kz ( ii );
+                                        NamespaceEntry entry = (NamespaceEntry) scope.GetItem ( ii );
                                         EmitCData ( entry.pk() );
                                 }
                         }
@@ -689,9 +689,9 @@ internal sealed class XmlTextParser : TimedCodec
 
                 if (i > -1)
                 {
-                string attributes = ByteSegments.Jw (text, i+1);
+                string attributes = ByteSegments.SubstringFrom (text, i+1);
                         
-                        CipherMatch matcher = AttributePattern.kO (attributes);
+                        MatchResults matcher = AttributePattern.Match (attributes);
 
                         if (matcher.kl())
                                 do
@@ -699,7 +699,7 @@ internal sealed class XmlTextParser : TimedCodec
                                         string name = matcher.kI(1);
                                         string value = matcher.kI(3);
 
-                                        if (ByteSegments.Jf (name, "encoding"))
+                                        if (ByteSegments.EqualsIgnoreCase (name, "encoding"))
                                         {
                                                 SetEncoding (value);
                                         }
@@ -759,11 +759,11 @@ internal sealed class XmlTextParser : TimedCodec
                         int i = name.IndexOf (':');
                         // When there is no ':', the index is -1, so the local name is the whole
                         // string and the prefix is empty.
-                        string localName = ByteSegments.Jw (name, i + 1);
+                        string localName = ByteSegments.SubstringFrom (name, i + 1);
                         String prefix = "";
 
                         if (i > 0)
-                                prefix = ByteSegments.V (name, 0, i);
+                                prefix = ByteSegments.Substring (name, 0, i);
 
                         string uri = LookupElementNamespace (prefix);
                         ret = GetOrCreateName (qualifiedName, prefix, localName, uri);
@@ -824,7 +824,7 @@ internal sealed class XmlTextParser : TimedCodec
 
         private QualifiedName FindCachedName (string qualifiedName)
         {
-                return (QualifiedName) ThreadWaiter.X (qualifiedNameCache, qualifiedName);
+                return (QualifiedName) ThreadWaiter.GetValue (qualifiedNameCache, qualifiedName);
         }
 
         /// <summary>
@@ -839,13 +839,13 @@ internal sealed class XmlTextParser : TimedCodec
                 if (namespaceUri != null && namespaceUri.Length > 0)
                         key = key + ":" + namespaceUri;
 
-                QualifiedName pair = (QualifiedName) ThreadWaiter.X (qualifiedNameCache, key);
+                QualifiedName pair = (QualifiedName) ThreadWaiter.GetValue (qualifiedNameCache, key);
                 if (pair == null)
                 {
                         pair = new QualifiedName (prefix, localName, namespaceUri, qualifiedName);
-                        ThreadWaiter.I (qualifiedNameCache, key, pair);
+                        ThreadWaiter.SetValue (qualifiedNameCache, key, pair);
                         if (namespaceUri != null && namespaceUri.Length > 0)
-                                ThreadWaiter.I (qualifiedNameCache, qualifiedName, pair);
+                                ThreadWaiter.SetValue (qualifiedNameCache, qualifiedName, pair);
                 }
 
                 return pair;
@@ -853,8 +853,8 @@ internal sealed class XmlTextParser : TimedCodec
 
         private void PopNamespaceScope ()
         {
-                if (namespaceStack.pk() > 0) { 
-                        namespaceStack.kQ( namespaceStack.pk() - 1);
+                if (namespaceStack.GetCount() > 0) { 
+                        namespaceStack.RemoveItem( namespaceStack.GetCount() - 1);
                 }
         }
 
@@ -866,8 +866,8 @@ internal sealed class XmlTextParser : TimedCodec
         private void AddNamespaceToScope (NamespaceEntry entry)
         {
 
-                int idx = namespaceStack.pk () - 1;
-                NativeObjectList scope = (NativeObjectList) namespaceStack.kz (idx);
+                int idx = namespaceStack.GetCount () - 1;
+                NativeObjectList scope = (NativeObjectList) namespaceStack.GetItem (idx);
 
                 if ( scope == null ) {
                         scope = new NativeObjectList();
@@ -886,15 +886,15 @@ internal sealed class XmlTextParser : TimedCodec
         {
                 prefix = ( prefix == null ) ? "" : prefix;
 
-                int i = namespaceStack.pk () - 1;
+                int i = namespaceStack.GetCount () - 1;
                 while (i >= 0)
                 {
-                        NativeObjectList scope = (NativeObjectList) namespaceStack.kz (i);
+                        NativeObjectList scope = (NativeObjectList) namespaceStack.GetItem (i);
                         if (scope != null)
                         {
-                                for (int j = 0; j < scope.pk(); j++)
+                                for (int j = 0; j < scope.GetCount(); j++)
                                 {
-                                        NamespaceEntry pair = (NamespaceEntry) scope.kz (j);
+                                        NamespaceEntry pair = (NamespaceEntry) scope.GetItem (j);
                                         if (prefix.Equals (pair.pp()))
                                                 return pair;
                                 }
@@ -925,10 +925,10 @@ internal sealed class XmlTextParser : TimedCodec
                         int i = qualifiedName.IndexOf (':');
                         if (i > 0)
                         {
-                                prefix = ByteSegments.V (qualifiedName, 0, i);
+                                prefix = ByteSegments.Substring (qualifiedName, 0, i);
                                 if (prefix.Equals ("xml"))
                                         uri = "http://www.w3.org/XML/1998/namespace";
-                                localName = ByteSegments.Jw (qualifiedName, i + 1);
+                                localName = ByteSegments.SubstringFrom (qualifiedName, i + 1);
                         }
                         uri = LookupAttributeNamespace (prefix);
                         ret = GetOrCreateName (qualifiedName, prefix, localName, uri);
@@ -1626,25 +1626,25 @@ internal sealed class XmlTextParser : TimedCodec
         public void EmitText (string s)
         {
                 if ( handler != null )
-                        handler.kX( ByteSegments.JR( s, GetEncoding() ) );
+                        handler.OnCharacters( ByteSegments.GetBytes( s, GetEncoding() ) );
         }
 
         public void EmitComment (string s)
         {
                 if ( handler != null )
-                        handler.kc ( s );
+                        handler.OnMeta ( s );
         }
 
         public void EmitCData (String s)
         {
                 if ( handler != null )
-                        handler.ky ( s );
+                        handler.OnEndPrefixMapping ( s );
         }
 
         public void EmitWhitespace (String s)
         {
                 if ( handler != null )
-                        handler.kB ( s );
+                        handler.OnIgnorableWhitespace ( s );
         }
 
         /// <summary>
@@ -1657,7 +1657,7 @@ internal sealed class XmlTextParser : TimedCodec
                 {
                         string[] values = new string[1];
                         values[0] = text.ToText();
-                        handler.B (name, values);
+                        handler.OnEvalEntity (name, values);
                         text.Truncate (0);
                         text.Append (values[0]);
                 }
@@ -1666,43 +1666,43 @@ internal sealed class XmlTextParser : TimedCodec
         public void EmitStartElement (String namespaceUri, String localName, String qualifiedName, bool isEmpty)
         {
                 if ( handler != null ) 
-                        handler.u (namespaceUri, localName, qualifiedName, isEmpty);
+                        handler.OnStartElement (namespaceUri, localName, qualifiedName, isEmpty);
         }
 
         public void EmitEndElement (String namespaceUri, String localName, String qualifiedName, bool isEmpty)
         {
                 if ( handler != null )
-                        handler.g (namespaceUri, localName, qualifiedName, isEmpty);
+                        handler.OnEndElement (namespaceUri, localName, qualifiedName, isEmpty);
         }
 
         public void NotifyNamespace (string prefix, string uri)
         {
                 if ( handler != null )
-                        handler.e (prefix, uri);
+                        handler.OnStartPrefixMapping (prefix, uri);
         }
 
         public void EmitDeclaration (String s)
         {
                 if ( handler != null )
-                        handler.ke ( s );
+                        handler.OnProcessingInstruction ( s );
         }
 
         public void EmitCharacters (String s)
         {
                 if ( handler != null )
-                        handler.kV ( s );
+                        handler.OnComment ( s );
         }
 
         public void EmitAttribute (String name, String value)
         {
                 if ( handler != null )
-                        handler.c ( name, value );
+                        handler.OnSpecialSection ( name, value );
         }
 
         public override void ReportError (int code, string message)
         {
                 if ( handler != null )
-                        handler.p (code, message);
+                        handler.OnErrorOccurred (code, message);
         }
 
         protected internal NativeObjectList elementStack;
@@ -1750,7 +1750,7 @@ internal sealed class XmlTextParser : TimedCodec
         /// value runs to the matching quote. An unquoted value stops at the first character that is
         /// not a word character.
         /// </summary>
-        private static PatternMatcher AttributePattern = new PatternMatcher ("(\\w*)=(\"|')?((?:(?<=')[^']*)|(?:(?<=\")[^\"]*)|[\\w]*)\\2?");
+        private static RegexMatcher AttributePattern = new RegexMatcher ("(\\w*)=(\"|')?((?:(?<=')[^']*)|(?:(?<=\")[^\"]*)|[\\w]*)\\2?");
         private IParserHandler handler = null;
 }
 

@@ -606,7 +606,7 @@ internal sealed class Pkcs12ByteDeriver {
     public static byte[] DeriveBytes(int iterations, string hashName, string password, byte[] salt, int length, bool previousAfterPassword) {
         System.Security.Cryptography.HashAlgorithm algorithm = System.Security.Cryptography.HashAlgorithm.Create(hashName);
         byte[] passwordBytes = empty;
-        if (password != null && password.Length > 0) passwordBytes = ByteSegments.kl(password);
+        if (password != null && password.Length > 0) passwordBytes = ByteSegments.GetBytes(password);
         if (salt == null) salt = empty;
 
         byte[] b = new byte[length];
@@ -664,10 +664,10 @@ internal class BlockCipher : DesBase {
         PaddingValue = System.Security.Cryptography.PaddingMode.None;
     }
     /// <summary>
-    /// Draws KeySizeValue/8 random bytes, 8 by default, and passes them to s.
+    /// Draws KeySizeValue/8 random bytes, 8 by default, and passes them to SetKey.
     /// </summary>
     public override void GenerateKey() {
-        this.s(CryptoUtil.GenerateRandomBytes(KeySizeValue / 8));
+        this.SetKey(CryptoUtil.GenerateRandomBytes(KeySizeValue / 8));
     }
     /// <summary>
     /// Draws FeedbackSizeValue/8 random bytes, 8 here, matching the block size, and passes them to
@@ -698,11 +698,11 @@ internal sealed class CipherEncryptor : EncryptingTransform {
         // The key schedule is computed once here and reused for every block this transform
         // processes.
         keySchedule = Rc2Algorithm.O(key);
-        cx = true;
-        cy = true;
+        ReusableFlag = true;
+        MultiBlockFlag = true;
     }
     protected override void ProcessBlock() {
-        Rc2Algorithm.f(db, keySchedule);
+        Rc2Algorithm.f(Register, keySchedule);
     }
 }
 
@@ -713,25 +713,25 @@ internal sealed class CipherEncryptor : EncryptingTransform {
 internal sealed class CipherDecryptor : DecryptingTransform {
     private int[] keySchedule;
     internal CipherDecryptor(byte[] key, byte[] iv, System.Security.Cryptography.CipherMode mode, System.Security.Cryptography.PaddingMode padding) : base(iv, 8, 8, mode, padding) {
-        if (dd == System.Security.Cryptography.CipherMode.CFB || dd == System.Security.Cryptography.CipherMode.OFB) {
+        if (Mode == System.Security.Cryptography.CipherMode.CFB || Mode == System.Security.Cryptography.CipherMode.OFB) {
             this.keySchedule = Rc2Algorithm.O(key);
         }
         else {
             this.keySchedule = Rc2Algorithm.O(key);
         }
-        cx = true;
-        cy = true;
+        ReusableFlag = true;
+        MultiBlockFlag = true;
     }
     /// <summary>
     /// In CFB and OFB, decryption applies the cipher's forward operation to the feedback, so f is
     /// used, as in the encryptor; every other mode uses u.
     /// </summary>
     protected override void ProcessBlock() {
-        if (dd == System.Security.Cryptography.CipherMode.CFB || dd == System.Security.Cryptography.CipherMode.OFB) {
-            Rc2Algorithm.f(db, keySchedule);
+        if (Mode == System.Security.Cryptography.CipherMode.CFB || Mode == System.Security.Cryptography.CipherMode.OFB) {
+            Rc2Algorithm.f(Register, keySchedule);
         }
         else {
-            Rc2Algorithm.u(db, keySchedule);
+            Rc2Algorithm.u(Register, keySchedule);
         }
     }
 }

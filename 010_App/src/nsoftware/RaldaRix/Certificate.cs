@@ -121,7 +121,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetEffectiveDate();
+					return obj.GetNotBefore();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -192,7 +192,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetExpirationDate();
+					return obj.GetNotAfter();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -227,7 +227,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetIssuer();
+					return obj.GetDistinguishedName();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -255,7 +255,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetPrivateKeyAvailable();
+					return obj.HasPrivateKey();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -269,7 +269,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetPrivateKeyContainer();
+					return obj.GetKeyContainerName();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -283,7 +283,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetPublicKey();
+					return obj.GetPublicKeyPem();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -297,14 +297,14 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetPublicKeyAlgorithm();
+					return obj.GetKeyAlgorithm();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
 			}
 			set {
 				try {
-					obj.SetPublicKeyAlgorithm(value);
+					obj.SetKeyAlgorithm(value);
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -318,7 +318,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetPublicKeyLength();
+					return obj.GetKeyLength();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -360,7 +360,7 @@ namespace nsoftware.RaldaRix {
 			get {
 				try {
 					// The array from the engine is returned without a copy, as with EncodedB.
-					return obj.GetStore();
+					return obj.GetStoreData();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -368,7 +368,7 @@ namespace nsoftware.RaldaRix {
 			set {
 				try {
 					// The value is cloned, so the caller's array can be reused once this returns.
-					obj.SetStore(value!=null ? (byte[])value.Clone() : null);
+					obj.SetStoreData(value!=null ? (byte[])value.Clone() : null);
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -381,7 +381,7 @@ namespace nsoftware.RaldaRix {
 				try {
 					// This is a text view of the StoreB bytes, converted with the certificate's
 					// charset. Both properties read and write one store value.
-					return App.Certificates.CertificateEncoder.ToText(obj.GetStore(), obj.GetCharset());
+					return App.Certificates.CertificateEncoder.ToText(obj.GetStoreData(), obj.GetCharset());
 				}
 				catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
@@ -389,7 +389,7 @@ namespace nsoftware.RaldaRix {
 			}
 			set {
 				try {
-					obj.SetStore(App.Certificates.CertificateEncoder.ToBytes(value, obj.GetCharset()));
+					obj.SetStoreData(App.Certificates.CertificateEncoder.ToBytes(value, obj.GetCharset()));
 				}
 				catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
@@ -402,7 +402,7 @@ namespace nsoftware.RaldaRix {
 			try {
 				// The buffer is passed through uncopied, and any range errors surface from the
 				// engine.
-				obj.SetStore(store, offset, length);
+				obj.SetStoreData(store, offset, length);
 			}catch (App.Certificates.EngineException e) {
 				throw new RaldaRixException(e);
 			}
@@ -495,7 +495,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetThumbprintMD5();
+					return obj.GetAvailability();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -509,7 +509,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetThumbprintSHA1();
+					return obj.GetValidity();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -523,14 +523,14 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetUsage();
+					return obj.GetUsageText();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
 			}
 			set {
 				try {
-					obj.SetUsage(value);
+					obj.SetUsageText(value);
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}
@@ -565,7 +565,7 @@ namespace nsoftware.RaldaRix {
 			
 			get {
 				try {
-					return obj.GetVersion();
+					return obj.GetStoreName();
 				}catch (App.Certificates.EngineException e) {
 					throw new RaldaRixException(e);
 				}

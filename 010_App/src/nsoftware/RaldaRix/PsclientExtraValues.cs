@@ -40,7 +40,7 @@ namespace nsoftware.RaldaRix {
                try {
                   // Any exception from the key store is swallowed, leaving key null so nothing
                   // gets saved. The value written to result is not read again here.
-                  key = LicenseKeyStore.GetKey(11, type, ref result);
+                  key = LicenseKeyStore.GetRuntimeKey(11, type, ref result);
                } catch (System.Exception) {
                }
                if (key != null) {

@@ -292,7 +292,7 @@ namespace nsoftware.RaldaRix {
     public string DataType {
       get {
         try {
-          return obj.GetDataType();
+          return obj.GetParameterType();
         } catch (EngineException exc) {
           throw new RaldaRixException(exc);
         }
@@ -348,7 +348,7 @@ namespace nsoftware.RaldaRix {
     /// Clones the native object, so the copy and the original can be disposed independently.
     /// </summary>
     public object Clone() {
-      return new PSProperty((NativePSProperty)obj.Clone());
+      return new PSProperty((NativePSProperty)obj.CloneParameter());
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

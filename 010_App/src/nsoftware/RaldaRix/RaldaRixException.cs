@@ -53,7 +53,7 @@ public class RaldaRixException : System.SystemException
         
 		}
 
-		internal RaldaRixException(EngineException e) : this(e.GetErrorMessage(), e)
+		internal RaldaRixException(EngineException e) : this(e.GetDescription(), e)
 		{
         
 		}
@@ -63,7 +63,7 @@ public class RaldaRixException : System.SystemException
 		{
 			// The code is taken from the direct engine exception only; otherwise it stays -1.
 			if(e != null && e is EngineException)
-				code = ((EngineException)e).GetErrorCode();
+				code = ((EngineException)e).GetCode();
 		}
 
 		public int Code

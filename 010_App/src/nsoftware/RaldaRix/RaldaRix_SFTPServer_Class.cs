@@ -39,7 +39,7 @@ internal sealed class SftpserverExtraValues : System.ComponentModel.LicenseProvi
       // Lookup failures are swallowed so that licensing problems never raise from here; data then
       // stays null and nothing is saved.
       try {
-        data = LicenseKeyStore.k(74, type, ref __pos);
+        data = LicenseKeyStore.GetRuntimeKey(74, type, ref __pos);
       } catch (Exception) {
       }
       // The key is saved only when the lookup returned one, so a failed lookup leaves any earlier

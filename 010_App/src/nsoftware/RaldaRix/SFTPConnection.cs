@@ -17,7 +17,7 @@ namespace nsoftware.RaldaRix {
 		public bool Connected { 
 			get {
 				try {
-					return obj.StartRecording();
+					return obj.IsConnected();
 				}
 				catch(EngineException ex) {
 					throw new RaldaRixException(ex);
@@ -167,7 +167,7 @@ namespace nsoftware.RaldaRix {
 		public int RemotePort { 
 			get {
 				try {
-					return obj.IsGuiAvailable();
+					return obj.GetRemotePort();
 				}
 				catch(EngineException ex) {
 					throw new RaldaRixException(ex);

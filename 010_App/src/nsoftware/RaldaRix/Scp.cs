@@ -98,7 +98,6 @@ namespace nsoftware.RaldaRix {
 				this.obj.SetRemoteFile("");
 				this.obj.SetAuthMethod(2);
 				((SshSessionBase)this.obj).SetCompressionAlgorithms("none");
-				((SshSessionBase)this.obj).SetEncryptionAlgorithms("");
 				((SshSessionBase)this.obj).SetBanner("");
 				this.obj.SetCompressionAlgorithms("");
 				this.obj.SetReadTimeout(22);
@@ -110,7 +109,7 @@ namespace nsoftware.RaldaRix {
 			}
 			else if (rtk != null) {
 				this.rtk = rtk;
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), rtk);
 				rtk_pass = true;
 			}else if((GetHttpContext() != null) && (System.ComponentModel.LicenseManager.CurrentContext.UsageMode == System.ComponentModel.LicenseUsageMode.Runtime)) {
 				lock(typeof(LicenseManager)) {
@@ -210,7 +209,7 @@ namespace nsoftware.RaldaRix {
 			set { ((CodecBase)obj).SetSyncRoot(value); }
 		}
 
-		void IScpEvents.FireConnected(int statusCode, string description) {
+		void IScpEvents.OnConnected(int statusCode, string description) {
 			if (OnConnected != null) {
 				ScpConnectedEventArgs e = new ScpConnectedEventArgs();
 
@@ -242,7 +241,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void IScpEvents.FireConnectionStatus(string connectionEvent, int statusCode, string description) {
+		void IScpEvents.OnConnectionStatus(string connectionEvent, int statusCode, string description) {
 			if (OnConnectionStatus != null) {
 				ScpConnectionStatusEventArgs e = new ScpConnectionStatusEventArgs();
 
@@ -275,7 +274,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void IScpEvents.FireDisconnected(int statusCode, string description) {
+		void IScpEvents.OnDisconnected(int statusCode, string description) {
 			if (OnDisconnected != null) {
 				ScpDisconnectedEventArgs e = new ScpDisconnectedEventArgs();
 
@@ -307,7 +306,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void IScpEvents.FireEndTransfer(int direction) {
+		void IScpEvents.OnEndTransfer(int direction) {
 			if (OnEndTransfer != null) {
 				ScpEndTransferEventArgs e = new ScpEndTransferEventArgs();
 
@@ -338,7 +337,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void IScpEvents.FireError(int errorCode, string description) {
+		void IScpEvents.OnError(int errorCode, string description) {
 			if (OnError != null) {
 				ScpErrorEventArgs e = new ScpErrorEventArgs();
 
@@ -364,7 +363,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void ISshAuthEvents.FireSSHCustomAuth(string[] packet) {
+		void ISshAuthEvents.OnCustomAuth(string[] packet) {
 			if (OnSSHCustomAuth != null) {
 				ScpSSHCustomAuthEventArgs e = new ScpSSHCustomAuthEventArgs();
 
@@ -396,7 +395,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void ISshAuthEvents.FireSSHKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
+		void ISshAuthEvents.OnKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
 			if (OnSSHKeyboardInteractive != null) {
 				ScpSSHKeyboardInteractiveEventArgs e = new ScpSSHKeyboardInteractiveEventArgs();
 
@@ -432,7 +431,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void ISshAuthEvents.FireSSHServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
+		void ISshAuthEvents.OnServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
 			if (OnSSHServerAuthentication != null) {
 				ScpSSHServerAuthenticationEventArgs e = new ScpSSHServerAuthenticationEventArgs();
 
@@ -467,7 +466,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void ISshAuthEvents.FireSSHStatus(string message) {
+		void ISshAuthEvents.OnSshStatus(string message) {
 			if (OnSSHStatus != null) {
 				ScpSSHStatusEventArgs e = new ScpSSHStatusEventArgs();
 
@@ -498,7 +497,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void IScpEvents.FireStartTransfer(int direction) {
+		void IScpEvents.OnStartTransfer(int direction) {
 			if (OnStartTransfer != null) {
 				ScpStartTransferEventArgs e = new ScpStartTransferEventArgs();
 
@@ -529,7 +528,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void IScpEvents.FireTransfer(int direction, long bytesTransferred, int percentDone, byte[] text) {
+		void IScpEvents.OnTransfer(int direction, long bytesTransferred, int percentDone, byte[] text) {
 			if (OnTransfer != null) {
 				ScpTransferEventArgs e = new ScpTransferEventArgs();
 
@@ -1003,7 +1002,7 @@ namespace nsoftware.RaldaRix {
 
 		public string Config(string configurationString) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			if (configurationString == "NodeID")
@@ -1018,7 +1017,7 @@ namespace nsoftware.RaldaRix {
 
 		public byte[] DecodePacket(string encodedPacket) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1031,7 +1030,7 @@ namespace nsoftware.RaldaRix {
 
 		public void DoEvents() {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1044,7 +1043,7 @@ namespace nsoftware.RaldaRix {
 
 		public void Download() {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1057,7 +1056,7 @@ namespace nsoftware.RaldaRix {
 
 		public string EncodePacket(byte[] packet) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1070,7 +1069,7 @@ namespace nsoftware.RaldaRix {
 
 		public string GetSSHParam(byte[] payload, string field) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1083,7 +1082,7 @@ namespace nsoftware.RaldaRix {
 
 		public byte[] GetSSHParamBytes(byte[] payload, string field) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1096,7 +1095,7 @@ namespace nsoftware.RaldaRix {
 
 		public void Interrupt() {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1109,7 +1108,7 @@ namespace nsoftware.RaldaRix {
 
 		public void SetDownloadStream(System.IO.Stream downloadStream) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1122,7 +1121,7 @@ namespace nsoftware.RaldaRix {
 
 		public byte[] SetSSHParam(byte[] payload, string fieldType, string fieldValue) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1135,7 +1134,7 @@ namespace nsoftware.RaldaRix {
 
 		public void SetUploadStream(System.IO.Stream uploadStream) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1148,7 +1147,7 @@ namespace nsoftware.RaldaRix {
 
 		public void SSHLogoff() {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1161,7 +1160,7 @@ namespace nsoftware.RaldaRix {
 
 		public void SSHLogon(string SSHHost, int SSHPort) {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {
@@ -1174,7 +1173,7 @@ namespace nsoftware.RaldaRix {
 
 		public void Upload() {
 			if (!rtk_pass) {
-				LicenseKeyStore.ValidateRuntimeKey(18, typeof(Scp), this.rtk);
+				LicenseKeyStore.Validate(18, typeof(Scp), this.rtk);
 				rtk_pass = true;
 			}
 			try {

@@ -39,7 +39,7 @@ string key = null;
 try {
 // Lookup failures are swallowed, so a missing or unreadable key never throws out of GetLicense and
 // design-time use carries on.
-key = LicenseKeyStore.LookupKey(18, type, ref j);
+key = LicenseKeyStore.GetRuntimeKey(18, type, ref j);
 }
 catch (Exception){
 }
@@ -57,7 +57,7 @@ return new LicenseBlob(null);
 [ComVisible(false)]
 public class AboutScpTypeEditor : AboutUITypeEditor {
 public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value) {
-// 18 is the same value GetLicense passes to LookupKey.
+// 18 is the same value GetLicense passes to GetRuntimeKey.
 return ShowAbout(18, context, provider, value);
 }
 }

@@ -55,7 +55,6 @@ namespace nsoftware.RaldaRix
                 obj.Q(0);
                 ((SshClient)obj).SetAuthMethod(2);
                 ((SshSessionBase)obj).SetCompressionAlgorithms("none");
-                ((SshSessionBase)obj).SetEncryptionAlgorithms("");
                 ((SshSessionBase)obj).SetBanner("");
                 ((SshClient)obj).SetCompressionAlgorithms("");
                 obj.SetReadTimeout(22);
@@ -72,7 +71,7 @@ namespace nsoftware.RaldaRix
             else if (rtk != null)
             {
                 this.rtk = rtk;
-                LicenseKeyStore.s(83, typeof(Sexec), rtk);
+                LicenseKeyStore.Validate(83, typeof(Sexec), rtk);
                 rtk_pass = true;
             }
             else
@@ -95,7 +94,7 @@ namespace nsoftware.RaldaRix
         {
             if (!rtk_pass)
             {
-                LicenseKeyStore.s(83, typeof(Sexec), rtk);
+                LicenseKeyStore.Validate(83, typeof(Sexec), rtk);
                 rtk_pass = true;
             }
         }
@@ -113,7 +112,7 @@ namespace nsoftware.RaldaRix
                 try
                 {
                     int result = 0;
-                    rtk = LicenseKeyStore.k(83, typeof(Sexec), ref result);
+                    rtk = LicenseKeyStore.GetRuntimeKey(83, typeof(Sexec), ref result);
                 }
                 catch (Exception)
                 {
@@ -273,7 +272,7 @@ namespace nsoftware.RaldaRix
                         IAsyncResult result = invoker.BeginInvoke(handler, new object[] { this, args });
                         while (!result.IsCompleted)
                         {
-                            ThreadWaiter.n(syncObj, 10);
+                            ThreadWaiter.Wait(syncObj, 10);
                         }
                         invoker.EndInvoke(result);
                     }
@@ -289,15 +288,15 @@ namespace nsoftware.RaldaRix
                 if (reportError && onError != null)
                 {
                     SexecErrorEventArgs errorArgs = new SexecErrorEventArgs();
-                    errorArgs._ErrorCode = error.kl();
-                    errorArgs._Description = error.kM();
+                    errorArgs._ErrorCode = error.GetCode();
+                    errorArgs._Description = error.GetDescription();
                     onError.Invoke(this, errorArgs);
                 }
                 obj.SetError(error);
             }
         }
 
-        void ISexecEvents.s(int statusCode, string description)
+        void ISexecEvents.OnConnected(int statusCode, string description)
         {
             OnConnectedHandler handler = onConnected;
             if (handler == null) return;
@@ -308,7 +307,7 @@ namespace nsoftware.RaldaRix
             Fire(handler, args, () => handler.Invoke(this, args), true);
         }
 
-        void ISexecEvents.s(string connectionEvent, int statusCode, string description)
+        void ISexecEvents.OnConnectionStatus(string connectionEvent, int statusCode, string description)
         {
             OnConnectionStatusHandler handler = onConnectionStatus;
             if (handler == null) return;
@@ -320,7 +319,7 @@ namespace nsoftware.RaldaRix
             Fire(handler, args, () => handler.Invoke(this, args), true);
         }
 
-        void ISexecEvents.J(int statusCode, string description)
+        void ISexecEvents.OnDisconnected(int statusCode, string description)
         {
             OnDisconnectedHandler handler = onDisconnected;
             if (handler == null) return;
@@ -331,7 +330,7 @@ namespace nsoftware.RaldaRix
             Fire(handler, args, () => handler.Invoke(this, args), true);
         }
 
-        void ISexecEvents.k(int errorCode, string description)
+        void ISexecEvents.OnError(int errorCode, string description)
         {
             OnErrorHandler handler = onError;
             if (handler == null) return;
@@ -342,7 +341,7 @@ namespace nsoftware.RaldaRix
             Fire(handler, args, () => handler.Invoke(this, args), false);
         }
 
-        void ISshAuthEvents.J(string[] packet)
+        void ISshAuthEvents.OnCustomAuth(string[] packet)
         {
             OnSSHCustomAuthHandler handler = onSSHCustomAuth;
             if (handler == null) return;
@@ -353,7 +352,7 @@ namespace nsoftware.RaldaRix
             packet[0] = args._Packet;
         }
 
-        void ISshAuthEvents.s(string name, string instructions, string prompt, string[] response, bool echoResponse)
+        void ISshAuthEvents.OnKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse)
         {
             OnSSHKeyboardInteractiveHandler handler = onSSHKeyboardInteractive;
             if (handler == null) return;
@@ -368,7 +367,7 @@ namespace nsoftware.RaldaRix
             response[0] = args._Response;
         }
 
-        void ISshAuthEvents.s(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept)
+        void ISshAuthEvents.OnServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept)
         {
             OnSSHServerAuthenticationHandler handler = onSSHServerAuthentication;
             if (handler == null) return;
@@ -382,7 +381,7 @@ namespace nsoftware.RaldaRix
             accept[0] = args._Accept;
         }
 
-        void ISshAuthEvents.s(string message)
+        void ISshAuthEvents.OnSshStatus(string message)
         {
             OnSSHStatusHandler handler = onSSHStatus;
             if (handler == null) return;
@@ -392,7 +391,7 @@ namespace nsoftware.RaldaRix
             Fire(handler, args, () => handler.Invoke(this, args), true);
         }
 
-        void ISexecEvents.s(byte[] text)
+        void ISexecEvents.OnStderr(byte[] text)
         {
             OnStderrHandler handler = onStderr;
             if (handler == null) return;
@@ -402,7 +401,7 @@ namespace nsoftware.RaldaRix
             Fire(handler, args, () => handler.Invoke(this, args), true);
         }
 
-        void ISexecEvents.J(byte[] text)
+        void ISexecEvents.OnStdout(byte[] text)
         {
             OnStdoutHandler handler = onStdout;
             if (handler == null) return;
@@ -536,7 +535,7 @@ namespace nsoftware.RaldaRix
             {
                 try
                 {
-                    return ((ICommandSettings)obj).pO();
+                    return ((ICommandSettings)obj).GetHostName();
                 }
                 catch (EngineException ex)
                 {
@@ -547,7 +546,7 @@ namespace nsoftware.RaldaRix
             {
                 try
                 {
-                    obj.pA(value);
+                    obj.RunCommand(value);
                 }
                 catch (EngineException ex)
                 {
@@ -567,7 +566,7 @@ namespace nsoftware.RaldaRix
             {
                 try
                 {
-                    return obj.StartRecording();
+                    return obj.IsConnected();
                 }
                 catch (EngineException ex)
                 {
@@ -599,7 +598,7 @@ namespace nsoftware.RaldaRix
             {
                 try
                 {
-                    return obj.pd();
+                    return obj.GetKeyExchangeAlgorithms();
                 }
                 catch (EngineException ex)
                 {
@@ -620,7 +619,7 @@ namespace nsoftware.RaldaRix
             {
                 try
                 {
-                    return obj.pA();
+                    return obj.GetEncryptionAlgorithms();
                 }
                 catch (EngineException ex)
                 {
@@ -914,7 +913,7 @@ namespace nsoftware.RaldaRix
             {
                 try
                 {
-                    obj.pV(value != null ? (byte[])value.Clone() : null);
+                    obj.SendStdIn(value != null ? (byte[])value.Clone() : null);
                 }
                 catch (EngineException ex)
                 {
@@ -938,7 +937,7 @@ namespace nsoftware.RaldaRix
             {
                 try
                 {
-                    obj.pV(CertificateEncoder.ToBytes(value, CurrentCharset()));
+                    obj.SendStdIn(CertificateEncoder.ToBytes(value, CurrentCharset()));
                 }
                 catch (EngineException ex)
                 {
@@ -951,7 +950,7 @@ namespace nsoftware.RaldaRix
         {
             try
             {
-                obj.pV(ByteSegments.I(value, offset, length));
+                obj.SendStdIn(ByteSegments.CopyRange(value, offset, length));
             }
             catch (EngineException ex)
             {
@@ -994,7 +993,7 @@ namespace nsoftware.RaldaRix
             EnsureRuntimeLicense();
             if (configurationString == "NodeID")
             {
-                return NodeIdProvider.s();
+                return NodeIdProvider.GetNodeId();
             }
             try
             {
@@ -1050,7 +1049,7 @@ namespace nsoftware.RaldaRix
             EnsureRuntimeLicense();
             try
             {
-                obj.pO(command);
+                obj.RunCommand(command);
             }
             catch (EngineException ex)
             {
@@ -1102,7 +1101,7 @@ namespace nsoftware.RaldaRix
             EnsureRuntimeLicense();
             try
             {
-                obj.py(text);
+                obj.WriteStdIn(text);
             }
             catch (EngineException ex)
             {
@@ -1128,7 +1127,7 @@ namespace nsoftware.RaldaRix
             EnsureRuntimeLicense();
             try
             {
-                ((SshClient)obj).pV();
+                ((SshClient)obj).GetHostKeyAlgorithms();
             }
             catch (EngineException ex)
             {

@@ -35,15 +35,14 @@ namespace nsoftware.RaldaRix{
 				obj.SetLinger(true);
 				obj.SetLocalPort(22);
 				obj.SetIdentity("");
-				obj.SetCompressionAlgorithms("none");
-				obj.SetEncryptionAlgorithms("");
+				obj.SetCompressionAlgorithmList("none");
 			} catch (App.Certificates.EngineException ipwe) {
 			}
 			if (App.Certificates.CodecBase.IsMonoRuntime() == true) {
 				rtk_pass = true;
 			} else if (rtk != null) {
 				this.rtk = rtk;
-				App.Certificates.LicenseKeyStore.Check(74, typeof(Sftpserver), rtk);
+				App.Certificates.LicenseKeyStore.Validate(74, typeof(Sftpserver), rtk);
 				rtk_pass = true;
 			} else if(GetHttpContext() != null && System.ComponentModel.LicenseManager.CurrentContext.UsageMode == System.ComponentModel.LicenseUsageMode.Runtime) {
 				lock(typeof(System.ComponentModel.LicenseManager)) {
@@ -198,7 +197,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireConnected(string connectionId, int statusCode, string description) {
+		void App.Certificates.ISftpServerEvents.OnConnected(string connectionId, int statusCode, string description) {
 			if(OnConnected != null) {
 				SftpserverConnectedEventArgs e = new SftpserverConnectedEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -219,7 +218,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -228,7 +227,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireConnectionRequest(string address, int port, bool[] accept) {
+		void App.Certificates.ISftpServerEvents.OnConnectionRequest(string address, int port, bool[] accept) {
 			if(OnConnectionRequest != null) {
 				SftpserverConnectionRequestEventArgs e = new SftpserverConnectionRequestEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -249,7 +248,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -259,7 +258,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireDirCreate(string connectionId, string user, string path, int fileType, long fileSize, string fileOwner, string fileGroup, int filePermissions, long fileATime, long fileCreateTime, long fileMTime, int fileAttribBits, int fileAttribBitsValid, string otherAttributes, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnMakeDirectory(string connectionId, string user, string path, int fileType, long fileSize, string fileOwner, string fileGroup, int filePermissions, long fileATime, long fileCreateTime, long fileMTime, int fileAttribBits, int fileAttribBitsValid, string otherAttributes, int[] statusCode) {
 			if(OnDirCreate != null) {
 				SftpserverDirCreateEventArgs e = new SftpserverDirCreateEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -292,7 +291,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -302,7 +301,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireDirList(string connectionId, string user, string path, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnOpenDirectory(string connectionId, string user, string path, int[] statusCode) {
 			if(OnDirList != null) {
 				SftpserverDirListEventArgs e = new SftpserverDirListEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -324,7 +323,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -334,7 +333,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireDirRemove(string connectionId, string user, string path, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnRemoveDirectory(string connectionId, string user, string path, int[] statusCode) {
 			if(OnDirRemove != null) {
 				SftpserverDirRemoveEventArgs e = new SftpserverDirRemoveEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -356,7 +355,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -366,7 +365,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireDisconnected(string connectionId, int statusCode, string description) {
+		void App.Certificates.ISftpServerEvents.OnDisconnected(string connectionId, int statusCode, string description) {
 			if(OnDisconnected != null) {
 				SftpserverDisconnectedEventArgs e = new SftpserverDisconnectedEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -387,7 +386,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -396,7 +395,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireError(string connectionId, int errorCode, string description) {
+		void App.Certificates.ISftpServerEvents.OnError(string connectionId, int errorCode, string description) {
 			if(OnError != null) {
 				SftpserverErrorEventArgs e = new SftpserverErrorEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -420,7 +419,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireFileClose(string connectionId, string user, string path, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnCloseFile(string connectionId, string user, string path, int[] statusCode) {
 			if(OnFileClose != null) {
 				SftpserverFileCloseEventArgs e = new SftpserverFileCloseEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -442,7 +441,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -452,7 +451,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireFileOpen(string connectionId, string user, string path, int desiredAccess, int flags, int fileType, long fileSize, string fileOwner, string fileGroup, int filePermissions, long fileATime, long fileCreateTime, long fileMTime, int fileAttribBits, int fileAttribBitsValid, string otherAttributes, string[] handle, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnFileOpen(string connectionId, string user, string path, int desiredAccess, int flags, int fileType, long fileSize, string fileOwner, string fileGroup, int filePermissions, long fileATime, long fileCreateTime, long fileMTime, int fileAttribBits, int fileAttribBitsValid, string otherAttributes, string[] handle, int[] statusCode) {
 			if(OnFileOpen != null) {
 				SftpserverFileOpenEventArgs e = new SftpserverFileOpenEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -488,7 +487,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -499,7 +498,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireFileRead(string connectionId, string user, string handle, long fileOffset, int length, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnFileRead(string connectionId, string user, string handle, long fileOffset, int length, int[] statusCode) {
 			if(OnFileRead != null) {
 				SftpserverFileReadEventArgs e = new SftpserverFileReadEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -523,7 +522,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -533,7 +532,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireFileRemove(string connectionId, string user, string path, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnRemoveFile(string connectionId, string user, string path, int[] statusCode) {
 			if(OnFileRemove != null) {
 				SftpserverFileRemoveEventArgs e = new SftpserverFileRemoveEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -555,7 +554,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -565,7 +564,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireFileRename(string connectionId, string user, string path, string newPath, int flags, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnRename(string connectionId, string user, string path, string newPath, int flags, int[] statusCode) {
 			if(OnFileRename != null) {
 				SftpserverFileRenameEventArgs e = new SftpserverFileRenameEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -589,7 +588,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -599,7 +598,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireFileWrite(string connectionId, string user, string handle, long fileOffset, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnFileWrite(string connectionId, string user, string handle, long fileOffset, int[] statusCode) {
 			if(OnFileWrite != null) {
 				SftpserverFileWriteEventArgs e = new SftpserverFileWriteEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -622,7 +621,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -632,7 +631,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireGetAttributes(string connectionId, string user, string path, int flags, int[] fileType, long[] fileSize, string[] fileOwner, string[] fileGroup, int[] filePermissions, long[] fileATime, long[] fileCreateTime, long[] fileMTime, int[] fileAttribBits, int[] fileAttribBitsValid, string[] otherAttributes, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnGetAttributes(string connectionId, string user, string path, int flags, int[] fileType, long[] fileSize, string[] fileOwner, string[] fileGroup, int[] filePermissions, long[] fileATime, long[] fileCreateTime, long[] fileMTime, int[] fileAttribBits, int[] fileAttribBitsValid, string[] otherAttributes, int[] statusCode) {
 			if(OnGetAttributes != null) {
 				SftpserverGetAttributesEventArgs e = new SftpserverGetAttributesEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -666,7 +665,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -687,7 +686,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireResolvePath(string connectionId, string user, string originalPath, int controlFlags, string[] realPath, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnResolvePath(string connectionId, string user, string originalPath, int controlFlags, string[] realPath, int[] statusCode) {
 			if(OnResolvePath != null) {
 				SftpserverResolvePathEventArgs e = new SftpserverResolvePathEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -711,7 +710,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -722,7 +721,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireSetAttributes(string connectionId, string user, string path, int fileType, long fileSize, string fileOwner, string fileGroup, int filePermissions, long fileATime, long fileCreateTime, long fileMTime, int fileAttribBits, int fileAttribBitsValid, string otherAttributes, int[] statusCode) {
+		void App.Certificates.ISftpServerEvents.OnSetAttributes(string connectionId, string user, string path, int fileType, long fileSize, string fileOwner, string fileGroup, int filePermissions, long fileATime, long fileCreateTime, long fileMTime, int fileAttribBits, int fileAttribBitsValid, string otherAttributes, int[] statusCode) {
 			if(OnSetAttributes != null) {
 				SftpserverSetAttributesEventArgs e = new SftpserverSetAttributesEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -755,7 +754,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -765,7 +764,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireSSHStatus(string connectionId, string message) {
+		void App.Certificates.ISftpServerEvents.OnLog(string connectionId, string message) {
 			if(OnSSHStatus != null) {
 				SftpserverSSHStatusEventArgs e = new SftpserverSSHStatusEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -785,7 +784,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -794,7 +793,7 @@ private static readonly Object licenseManagerLock = new Object();
 			}
 		}
 
-		void App.Certificates.ISftpServerEvents.FireSSHUserAuthRequest(string connectionId, string user, string service, string authMethod, string authParam, bool[] accept, string[] availableMethods, string[] homeDir) {
+		void App.Certificates.ISftpServerEvents.OnUserAuthRequest(string connectionId, string user, string service, string authMethod, string authParam, bool[] accept, string[] availableMethods, string[] homeDir) {
 			if(OnSSHUserAuthRequest != null) {
 				SftpserverSSHUserAuthRequestEventArgs e = new SftpserverSSHUserAuthRequestEventArgs();
 				e.Charset = ((App.Certificates.CodecBase)obj).GetEncoding();
@@ -820,7 +819,7 @@ private static readonly Object licenseManagerLock = new Object();
 					App.Certificates.EngineException ipwe = new App.Certificates.EngineException(_ex, -1, "External application error: " + _ex.Message);
 					if (OnError != null) {
 						SftpserverErrorEventArgs err = new SftpserverErrorEventArgs();
-						err._ErrorCode = ipwe.GetErrorCode();
+						err._ErrorCode = ipwe.GetCode();
 						err._Description = ipwe.GetDescription();
 						OnError(this, err);
 					}
@@ -914,7 +913,7 @@ private static readonly Object licenseManagerLock = new Object();
 		public int DefaultTimeout {
 			get {
 				try {
-					return obj.GetDefaultTimeout();
+					return ((App.Certificates.SocketServer)obj).IsListening2();
 				}catch(App.Certificates.EngineException ipwe) {
 					throw new RaldaRixSftpserverException(ipwe);
 				}
@@ -958,7 +957,7 @@ private static readonly Object licenseManagerLock = new Object();
 	public string KeyboardInteractiveMessage {
 		get {
 			try {
-				return obj.GetKeyboardInteractiveMessage();
+				return ((App.Certificates.SshTransport)obj).HostName();
 			}catch(App.Certificates.EngineException ipwe) {
 				throw new RaldaRixSftpserverException(ipwe);
 			}
@@ -979,7 +978,7 @@ private static readonly Object licenseManagerLock = new Object();
 	public SSHPromptList KeyboardInteractivePrompts {
 		get {
 			try {
-				return new SSHPromptList(obj.GetPrompts(), false);
+				return new SSHPromptList(obj.ObjectList(), false);
 			}catch(App.Certificates.EngineException ipwe) {
 				throw new RaldaRixException(ipwe);
 			}
@@ -1113,7 +1112,7 @@ private static readonly Object licenseManagerLock = new Object();
 		}
 		set {
 			try {
-				obj.SetCompressionAlgorithms(value);
+				obj.SetCompressionAlgorithmList(value);
 			}catch(App.Certificates.EngineException ipwe) {
 				throw new RaldaRixSftpserverException(ipwe);
 			}
@@ -1128,14 +1127,14 @@ private static readonly Object licenseManagerLock = new Object();
 	public string SSHEncryptionAlgorithms {
 		get {
 			try {
-				return obj.GetEncryptionAlgorithms();
+				return obj.EncryptionAlgorithmList();
 			}catch(App.Certificates.EngineException ipwe) {
 				throw new RaldaRixSftpserverException(ipwe);
 			}
 		}
 		set {
 			try {
-				obj.SetEncryptionAlgorithms(value);
+				obj.SetEncryptionAlgorithmList(value);
 			}catch(App.Certificates.EngineException ipwe) {
 				throw new RaldaRixSftpserverException(ipwe);
 			}
@@ -1145,7 +1144,7 @@ private static readonly Object licenseManagerLock = new Object();
 	// Methods
 	public string Config(string configurationString) {
 		if(!rtk_pass) {
-			App.Certificates.LicenseKeyStore.Check(74, typeof(Sftpserver), rtk);
+			App.Certificates.LicenseKeyStore.Validate(74, typeof(Sftpserver), rtk);
 			rtk_pass = true;
 		}
 
@@ -1161,7 +1160,7 @@ private static readonly Object licenseManagerLock = new Object();
 
 	public void Disconnect(string connectionId) {
 		if(!rtk_pass) {
-			App.Certificates.LicenseKeyStore.Check(74, typeof(Sftpserver), rtk);
+			App.Certificates.LicenseKeyStore.Validate(74, typeof(Sftpserver), rtk);
 			rtk_pass = true;
 		}
 
@@ -1174,7 +1173,7 @@ private static readonly Object licenseManagerLock = new Object();
 
 	public void DoEvents() {
 		if(!rtk_pass) {
-			App.Certificates.LicenseKeyStore.Check(74, typeof(Sftpserver), rtk);
+			App.Certificates.LicenseKeyStore.Validate(74, typeof(Sftpserver), rtk);
 			rtk_pass = true;
 		}
 
@@ -1187,7 +1186,7 @@ private static readonly Object licenseManagerLock = new Object();
 
 	public void ExchangeKeys(string connectionId) {
 		if(!rtk_pass) {
-			App.Certificates.LicenseKeyStore.Check(74, typeof(Sftpserver), rtk);
+			App.Certificates.LicenseKeyStore.Validate(74, typeof(Sftpserver), rtk);
 			rtk_pass = true;
 		}
 
@@ -1200,12 +1199,12 @@ private static readonly Object licenseManagerLock = new Object();
 
 	public void SetFileList(string connectionId, string[] list) {
 		if(!rtk_pass) {
-			App.Certificates.LicenseKeyStore.Check(74, typeof(Sftpserver), rtk);
+			App.Certificates.LicenseKeyStore.Validate(74, typeof(Sftpserver), rtk);
 			rtk_pass = true;
 		}
 
 		try {
-			obj.SetFileList(connectionId, list);
+			obj.SetPathFilters(connectionId, list);
 		}catch(App.Certificates.EngineException ipwe) {
 			throw new RaldaRixSftpserverException(ipwe);
 		}
@@ -1213,7 +1212,7 @@ private static readonly Object licenseManagerLock = new Object();
 
 	public void Shutdown() {
 		if(!rtk_pass) {
-			App.Certificates.LicenseKeyStore.Check(74, typeof(Sftpserver), rtk);
+			App.Certificates.LicenseKeyStore.Validate(74, typeof(Sftpserver), rtk);
 			rtk_pass = true;
 		}
 

@@ -48,7 +48,7 @@ namespace nsoftware.RaldaRix{
                 // Any exception from the key lookup is swallowed. A failed lookup behaves like a
                 // missing key: nothing is saved, and a license object is still returned.
                 try {
-                    cachekey = App.Certificates.LicenseKeyStore.k(17, type, ref r);
+                    cachekey = App.Certificates.LicenseKeyStore.GetRuntimeKey(17, type, ref r);
                 } catch (Exception) {
                 }
                 // The key is saved only when the lookup produced one, so an existing saved key is

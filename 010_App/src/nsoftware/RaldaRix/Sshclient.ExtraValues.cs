@@ -32,7 +32,7 @@ namespace nsoftware.RaldaRix {
 			if(license == null) {
 				licenseKey = null;
 				// Lookup failures are swallowed so a missing key never throws out of GetLicense.
-				try { licenseKey = LicenseKeyStore.k(92, type, ref status); } catch (global::System.Exception ) { }
+				try { licenseKey = LicenseKeyStore.GetRuntimeKey(92, type, ref status); } catch (global::System.Exception ) { }
 				if(licenseKey != null) {
 					context.SetSavedLicenseKey(type, licenseKey);
 				}

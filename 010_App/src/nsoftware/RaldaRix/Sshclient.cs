@@ -64,13 +64,11 @@ namespace nsoftware.RaldaRix {
 			obj.SetLocalPort(0);
 			obj.SetAuthMethod(2);
 			((App.Certificates.SshSessionBase)obj).SetCompressionAlgorithms("none");
-			obj.SetEncryptionAlgorithms("");
 			obj.SetBanner("");
 			obj.SetKeyExchangeAlgorithms("diffie-hellman-group14-sha1,diffie-hellman-group1-sha1,diffie-hellman-group-exchange-sha256,diffie-hellman-group-exchange-sha1");
 			obj.SetMacAlgorithms("hmac-sha1,hmac-md5,hmac-sha1-96,hmac-md5-96");
 			obj.SetCompressionAlgorithms("");
 			obj.SetReadTimeout(22);
-			((App.Certificates.SshSessionBase)obj).SetHostKeyAlgorithms("");
 			obj.SetUserName("");
 			obj.SetTimeout(60);
 		} catch (App.Certificates.EngineException) { }	
@@ -125,7 +123,7 @@ namespace nsoftware.RaldaRix {
 				else
 				try {
 					int ret_code = 0;
-					rtk = App.Certificates.LicenseKeyStore.GetKey(92, typeof(Sshclient), ref ret_code);
+					rtk = App.Certificates.LicenseKeyStore.GetRuntimeKey(92, typeof(Sshclient), ref ret_code);
 				} catch(Exception) { }
 				return (rtk == null) ? "" : rtk;
 			}
@@ -247,7 +245,7 @@ namespace nsoftware.RaldaRix {
 		}
 
 #region FireEvents
-		void App.Certificates.ISshEvents.FireConnected(int statusCode, string description) {
+		void App.Certificates.ISshEvents.OnConnected(int statusCode, string description) {
 			if (OnConnected != null) {
 				SshclientConnectedEventArgs e = new SshclientConnectedEventArgs();
 				
@@ -278,7 +276,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireConnectionStatus(string connectionEvent, int statusCode, string description) {
+		void App.Certificates.ISshEvents.OnConnectionStatus(string connectionEvent, int statusCode, string description) {
 			if (OnConnectionStatus != null) {
 				SshclientConnectionStatusEventArgs e = new SshclientConnectionStatusEventArgs();
 				
@@ -310,7 +308,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireDisconnected(int statusCode, string description) {
+		void App.Certificates.ISshEvents.OnDisconnected(int statusCode, string description) {
 			if (OnDisconnected != null) {
 				SshclientDisconnectedEventArgs e = new SshclientDisconnectedEventArgs();
 				
@@ -341,7 +339,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireError(int errorCode, string description) {
+		void App.Certificates.ISshEvents.OnError(int errorCode, string description) {
 			if (OnError != null) {
 				SshclientErrorEventArgs e = new SshclientErrorEventArgs();
 				
@@ -366,7 +364,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireSSHChannelClosed(string channelId) {
+		void App.Certificates.ISshEvents.OnChannelClosed(string channelId) {
 			if (OnSSHChannelClosed != null) {
 				SshclientSSHChannelClosedEventArgs e = new SshclientSSHChannelClosedEventArgs();
 				
@@ -396,7 +394,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireSSHChannelData(string channelId, byte[] channelData) {
+		void App.Certificates.ISshEvents.OnChannelData(string channelId, byte[] channelData) {
 			if (OnSSHChannelData != null) {
 				SshclientSSHChannelDataEventArgs e = new SshclientSSHChannelDataEventArgs();
 				
@@ -427,7 +425,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireSSHChannelEOF(string channelId) {
+		void App.Certificates.ISshEvents.OnChannelEof(string channelId) {
 			if (OnSSHChannelEOF != null) {
 				SshclientSSHChannelEOFEventArgs e = new SshclientSSHChannelEOFEventArgs();
 				
@@ -457,7 +455,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireSSHChannelOpened(string channelId) {
+		void App.Certificates.ISshEvents.OnChannelOpened(string channelId) {
 			if (OnSSHChannelOpened != null) {
 				SshclientSSHChannelOpenedEventArgs e = new SshclientSSHChannelOpenedEventArgs();
 				
@@ -487,7 +485,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireSSHChannelRequest(string channelId, string requestType, byte[] packet, bool[] success) {
+		void App.Certificates.ISshEvents.OnChannelRequest(string channelId, string requestType, byte[] packet, bool[] success) {
 			if (OnSSHChannelRequest != null) {
 				SshclientSSHChannelRequestEventArgs e = new SshclientSSHChannelRequestEventArgs();
 				
@@ -521,7 +519,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshEvents.FireSSHChannelRequested(string channelId, string requestType, byte[] packet) {
+		void App.Certificates.ISshEvents.OnChannelRequested(string channelId, string requestType, byte[] packet) {
 			if (OnSSHChannelRequested != null) {
 				SshclientSSHChannelRequestedEventArgs e = new SshclientSSHChannelRequestedEventArgs();
 				
@@ -553,7 +551,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshAuthEvents.FireSSHCustomAuth(string[] packet) {
+		void App.Certificates.ISshAuthEvents.OnCustomAuth(string[] packet) {
 			if (OnSSHCustomAuth != null) {
 				SshclientSSHCustomAuthEventArgs e = new SshclientSSHCustomAuthEventArgs();
 				
@@ -584,7 +582,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshAuthEvents.FireSSHKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
+		void App.Certificates.ISshAuthEvents.OnKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
 			if (OnSSHKeyboardInteractive != null) {
 				SshclientSSHKeyboardInteractiveEventArgs e = new SshclientSSHKeyboardInteractiveEventArgs();
 				
@@ -619,7 +617,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshAuthEvents.FireSSHServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
+		void App.Certificates.ISshAuthEvents.OnServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
 			if (OnSSHServerAuthentication != null) {
 				SshclientSSHServerAuthenticationEventArgs e = new SshclientSSHServerAuthenticationEventArgs();
 				
@@ -653,7 +651,7 @@ namespace nsoftware.RaldaRix {
 			}
 		}
 
-		void App.Certificates.ISshAuthEvents.FireSSHStatus(string message) {
+		void App.Certificates.ISshAuthEvents.OnSshStatus(string message) {
 			if (OnSSHStatus != null) {
 				SshclientSSHStatusEventArgs e = new SshclientSSHStatusEventArgs();
 
@@ -765,7 +763,7 @@ namespace nsoftware.RaldaRix {
 		[Category("SSHClient")]
 		[Description("Triggers a connection or disconnection.")]
 		public bool Connected {
-			get { try { return this.obj.StartRecording(); }
+			get { try { return this.obj.IsConnected(); }
 				catch (App.Certificates.EngineException ex) { throw new RaldaRixSshclientException(ex); } }
 			set { try { this.obj.ToggleConnection(value); }
 				catch (App.Certificates.EngineException ex) { throw new RaldaRixSshclientException(ex); } }

@@ -77,7 +77,6 @@ namespace nsoftware.RaldaRix {
                 obj.Q(0);
                 ((SshClient)obj).SetAuthMethod(2);
                 ((SshSessionBase)obj).SetCompressionAlgorithms("none");
-                ((SshSessionBase)obj).SetEncryptionAlgorithms("");
                 ((SshSessionBase)obj).SetBanner("");
                 ((SshClient)obj).SetCompressionAlgorithms("");
                 obj.SetReadTimeout(22);
@@ -90,7 +89,7 @@ namespace nsoftware.RaldaRix {
             } else {
                 if (rtk != null) {
                     this.rtk = rtk;
-                    LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                    LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                     rtk_pass = true;
                 } else if (GetHttpContext()!=null && System.ComponentModel.LicenseManager.CurrentContext.UsageMode==System.ComponentModel.LicenseUsageMode.Runtime){
                         lock (typeof(System.ComponentModel.LicenseManager)) {
@@ -138,7 +137,7 @@ namespace nsoftware.RaldaRix {
                 if ((rtk != null && rtk.Length > 0)) return rtk;
                 try {
                     int ecode = 0;
-                    rtk = LicenseKeyStore.k(63, typeof(Sshell), ref ecode);
+                    rtk = LicenseKeyStore.GetRuntimeKey(63, typeof(Sshell), ref ecode);
                 } catch (Exception) {}
                 return (rtk == null) ? "" : rtk;
             }
@@ -263,7 +262,7 @@ namespace nsoftware.RaldaRix {
             remove { m_OnStdout = (OnStdoutHandler) System.Delegate.Remove(m_OnStdout, value); }
         }
 
-        void ISessionEvents.s(int statusCode, string description) {
+        void ISessionEvents.OnConnected(int statusCode, string description) {
             if (m_OnConnected != null) {
                 SshellConnectedEventArgs e = new SshellConnectedEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -274,7 +273,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnConnected, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnConnected(this, e);
@@ -284,8 +283,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -294,7 +293,7 @@ namespace nsoftware.RaldaRix {
                 }
             }
         }
-                void ISessionEvents.s(string connectionEvent, int statusCode, string description) {
+                void ISessionEvents.OnConnectionStatus(string connectionEvent, int statusCode, string description) {
             if (m_OnConnectionStatus != null) {
                 SshellConnectionStatusEventArgs e = new SshellConnectionStatusEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -306,7 +305,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnConnectionStatus, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnConnectionStatus(this, e);
@@ -316,8 +315,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -326,7 +325,7 @@ namespace nsoftware.RaldaRix {
                 }
             }
         }
-                void ISessionEvents.J(int statusCode, string description) {
+                void ISessionEvents.OnDisconnected(int statusCode, string description) {
             if (m_OnDisconnected != null) {
                 SshellDisconnectedEventArgs e = new SshellDisconnectedEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -337,7 +336,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnDisconnected, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnDisconnected(this, e);
@@ -347,8 +346,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -358,7 +357,7 @@ namespace nsoftware.RaldaRix {
             }
         }
 
-        void ISessionEvents.k(int errorCode, string description) {
+        void ISessionEvents.OnError(int errorCode, string description) {
             if (m_OnError != null) {
                 SshellErrorEventArgs e = new SshellErrorEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -369,7 +368,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnError, new object[] { this, e });
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else
@@ -381,7 +380,7 @@ namespace nsoftware.RaldaRix {
             }
         }
 
-                void ISshAuthEvents.J(string[] packet) {
+                void ISshAuthEvents.OnCustomAuth(string[] packet) {
             if (m_OnSSHCustomAuth != null) {
                 SshellSSHCustomAuthEventArgs e = new SshellSSHCustomAuthEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -391,7 +390,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnSSHCustomAuth, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnSSHCustomAuth(this, e);
@@ -401,8 +400,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -412,7 +411,7 @@ namespace nsoftware.RaldaRix {
                 packet[0] = e._Packet;
             }
         }
-                void ISshAuthEvents.s(string name, string instructions, string prompt, string[] response, bool echoResponse) {
+                void ISshAuthEvents.OnKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
             if (m_OnSSHKeyboardInteractive != null) {
                 SshellSSHKeyboardInteractiveEventArgs e = new SshellSSHKeyboardInteractiveEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -426,7 +425,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnSSHKeyboardInteractive, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnSSHKeyboardInteractive(this, e);
@@ -436,8 +435,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -447,7 +446,7 @@ namespace nsoftware.RaldaRix {
                 response[0] = e._Response;
             }
         }
-                void ISshAuthEvents.s(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
+                void ISshAuthEvents.OnServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
             if (m_OnSSHServerAuthentication != null) {
                 SshellSSHServerAuthenticationEventArgs e = new SshellSSHServerAuthenticationEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -460,7 +459,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnSSHServerAuthentication, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnSSHServerAuthentication(this, e);
@@ -470,8 +469,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -481,7 +480,7 @@ namespace nsoftware.RaldaRix {
                 accept[0] = e._Accept;
             }
         }
-                void ISshAuthEvents.s(string message) {
+                void ISshAuthEvents.OnSshStatus(string message) {
             if (m_OnSSHStatus != null) {
                 SshellSSHStatusEventArgs e = new SshellSSHStatusEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -491,7 +490,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnSSHStatus, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnSSHStatus(this, e);
@@ -501,8 +500,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -511,7 +510,7 @@ namespace nsoftware.RaldaRix {
                 }
             }
         }
-                void ISessionEvents.s(byte[] text) {
+                void ISessionEvents.OnStderr(byte[] text) {
             if (m_OnStderr != null) {
                 SshellStderrEventArgs e = new SshellStderrEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -521,7 +520,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnStderr, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnStderr(this, e);
@@ -531,8 +530,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -541,7 +540,7 @@ namespace nsoftware.RaldaRix {
                 }
             }
         }
-                void ISessionEvents.J(byte[] text) {
+                void ISessionEvents.OnStdout(byte[] text) {
             if (m_OnStdout != null) {
                 SshellStdoutEventArgs e = new SshellStdoutEventArgs();
                 e.Charset = ((CodecBase)obj).GetEncoding();
@@ -551,7 +550,7 @@ namespace nsoftware.RaldaRix {
                     if (invoker != null && invoker.InvokeRequired) {
                         lock (syncObj) {
                             IAsyncResult ar = invoker.BeginInvoke(m_OnStdout, new object[] {this, e});
-                            while (!ar.IsCompleted) ThreadWaiter.n(syncObj, 10);
+                            while (!ar.IsCompleted) ThreadWaiter.Wait(syncObj, 10);
                             invoker.EndInvoke(ar);
                         }
                     } else m_OnStdout(this, e);
@@ -561,8 +560,8 @@ namespace nsoftware.RaldaRix {
 
                     if (m_OnError != null) {
                         SshellErrorEventArgs ee = new SshellErrorEventArgs();
-                        ee._ErrorCode = (int) err.kl();
-                        ee._Description = (string) err.kM();
+                        ee._ErrorCode = (int) err.GetCode();
+                        ee._Description = (string) err.GetDescription();
 
                         m_OnError(this, ee);
                     }
@@ -687,7 +686,7 @@ namespace nsoftware.RaldaRix {
         public string Command {
             get {
                 try {
-                    return ((ICommandSettings)obj).pO();
+                    return ((ICommandSettings)obj).GetHostName();
                 }
                 catch (EngineException e) {
                     throw new RaldaRixSshellException(e);
@@ -695,7 +694,7 @@ namespace nsoftware.RaldaRix {
             }
             set {
                 try {
-                    ((ICommandSettings)obj).pA(value);
+                    ((ICommandSettings)obj).RunCommand(value);
                 }
                 catch (EngineException e) {
                     throw new RaldaRixSshellException(e);
@@ -711,7 +710,7 @@ namespace nsoftware.RaldaRix {
         public bool Connected {
             get {
                 try {
-                    return obj.StartRecording();
+                    return obj.IsConnected();
                 }
                 catch (EngineException e) {
                     throw new RaldaRixSshellException(e);
@@ -736,7 +735,7 @@ namespace nsoftware.RaldaRix {
         public string ErrorMessage {
             get {
                 try {
-                    return obj.pd();
+                    return obj.GetKeyExchangeAlgorithms();
                 }
                 catch (EngineException e) {
                     throw new RaldaRixSshellException(e);
@@ -967,7 +966,7 @@ namespace nsoftware.RaldaRix {
             }
             set {
                 try {
-                    obj.pV((byte[]) (value == null ? null : value.Clone()));
+                    obj.SendStdIn((byte[]) (value == null ? null : value.Clone()));
                 }
                 catch (EngineException e) {
                     throw new RaldaRixSshellException(e);
@@ -982,7 +981,7 @@ namespace nsoftware.RaldaRix {
         /// <param name="length">The number of elements of <c>value</c> to use.</param>
         public void SetStdin(byte[] value, int offset, int length) {
             try {
-                obj.pV(ByteSegments.I(value, offset, length));
+                obj.SendStdIn(ByteSegments.CopyRange(value, offset, length));
             } catch (EngineException ex) { throw new RaldaRixSshellException(ex); }
         }
                 [Browsable(false)]
@@ -1002,7 +1001,7 @@ namespace nsoftware.RaldaRix {
             }
             set {
                 try {
-                    obj.pV(CertificateEncoder.ToBytes(value, ((CodecBase)obj).GetEncoding()));
+                    obj.SendStdIn(CertificateEncoder.ToBytes(value, ((CodecBase)obj).GetEncoding()));
                 }
                 catch (EngineException e) {
                     throw new RaldaRixSshellException(e);
@@ -1039,10 +1038,10 @@ namespace nsoftware.RaldaRix {
         /// <summary>Sets or retrieves a configuration setting for Sshell.</summary>
                 public string Config(string configurationString) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            if (configurationString == "NodeID") {
-                return NodeIdProvider.s();
+                return NodeIdProvider.GetNodeId();
             }            try {
                 return ((CodecBase)obj).ApplyConfigText(configurationString);
             }            catch (EngineException e) {
@@ -1052,7 +1051,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Decodes an encoded SSH packet into its raw bytes.</summary>
                 public byte[] DecodePacket(System.String encodedPacket) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
@@ -1064,7 +1063,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Processes events from the internal message queue.</summary>
                 public  void DoEvents() {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
@@ -1076,7 +1075,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Encodes raw packet data into an encoded SSH packet.</summary>
                 public System.String EncodePacket(byte[] packet) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
@@ -1088,11 +1087,11 @@ namespace nsoftware.RaldaRix {
         /// <summary>Execute a command on a remote server.</summary>
                 public  void Execute(System.String command) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
-                obj.pO(command);
+                obj.RunCommand(command);
             }            catch (EngineException e) {
                 throw new RaldaRixSshellException(e);
             }
@@ -1100,7 +1099,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Retrieve the value of a field in an SSH payload.</summary>
                 public System.String GetSSHParam(byte[] payload, System.String field) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
@@ -1112,7 +1111,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Retrieve the value of a field in an SSH payload as a byte.</summary>
                 public byte[] GetSSHParamBytes(byte[] payload, System.String field) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
@@ -1124,7 +1123,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Sends an interrupt signal to the SSH server.</summary>
                 public  void Interrupt() {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
@@ -1136,11 +1135,11 @@ namespace nsoftware.RaldaRix {
         /// <summary>Send data through the shell.</summary>
                 public  void Send(byte[] text) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
-                obj.py(text);
+                obj.WriteStdIn(text);
             }            catch (EngineException e) {
                 throw new RaldaRixSshellException(e);
             }
@@ -1148,7 +1147,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Set the value of a field in an SSH payload.</summary>
                 public byte[] SetSSHParam(byte[] payload, System.String fieldType, System.String fieldValue) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
@@ -1160,7 +1159,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Terminates the SSH connection with the remote host.</summary>
                 public  void SSHLogoff() {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }            
             try {
@@ -1172,7 +1171,7 @@ namespace nsoftware.RaldaRix {
         /// <summary>Connects and authenticates a session with an SSH server.</summary>
                 public  void SSHLogon(System.String SSHHost, int SSHPort) {
             if (!rtk_pass) {
-                LicenseKeyStore.s(63, typeof(Sshell), rtk);
+                LicenseKeyStore.Validate(63, typeof(Sshell), rtk);
                 rtk_pass = true;
             }           
             try {

@@ -41,7 +41,7 @@ namespace nsoftware.RaldaRix {
                 // Lookup failures are swallowed so the license check still returns a blob; s stays
                 // null and nothing is saved.
                 try {
-                    s = LicenseKeyStore.GetKey(63,type, ref r);
+                    s = LicenseKeyStore.GetRuntimeKey(63,type, ref r);
                 }
                 catch (Exception) {
                 }

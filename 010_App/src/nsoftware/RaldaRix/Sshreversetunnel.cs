@@ -40,7 +40,6 @@ namespace nsoftware.RaldaRix {
           obj.SetLocalPort(0);
           obj.SetSshAuthMode(2);
           ((App.Certificates.SshSessionBase)(obj)).SetCompressionAlgorithms("none");
-          obj.SetEncryptionAlgorithms("");
           obj.SetSshHost("");
           obj.SetSshPassword("");
           obj.SetReadTimeout(22);
@@ -51,7 +50,7 @@ namespace nsoftware.RaldaRix {
         rtk_pass = true;
       } else if (rtk != null) {
         this.rtk = rtk;
-        App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+        App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
         rtk_pass = true;
       } else if (GetHttpContext() != null && LicenseManager.CurrentContext.UsageMode == LicenseUsageMode.Runtime) {
           lock(typeof(LicenseManager)) {
@@ -97,7 +96,7 @@ namespace nsoftware.RaldaRix {
         return this.rtk;
       try {
         int result = 0;
-        this.rtk = App.Certificates.LicenseKeyStore.GetRuntimeLicense(19, typeof(Sshreversetunnel), ref result);
+        this.rtk = App.Certificates.LicenseKeyStore.GetRuntimeKey(19, typeof(Sshreversetunnel), ref result);
       }
       catch (System.Exception) { }
       return (rtk == null) ? "" : rtk;
@@ -591,7 +590,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Cancel listening on the specified TCP/IP address.</summary>
       public void CancelTcpIpForwarding(string address, int port) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -605,7 +604,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Closes the specified channel.</summary>
       public void CloseChannel(string channelId) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -619,7 +618,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Sets or retrieves a configuration setting.</summary>
       public string Config(string configurationString) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         if (configurationString == "NodeID")
@@ -635,7 +634,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Takes an encoded SSH packet and decodes it.</summary>
       public byte[] DecodePacket(string encodedPacket) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -649,7 +648,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Processes events from the internal message queue.</summary>
       public void DoEvents() {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -663,7 +662,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Takes an SSH packet and encodes it into a string.</summary>
       public string EncodePacket(byte[] packet) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -677,7 +676,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Starts exchanging cryptographic keys.</summary>
       public void ExchangeKeys() {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -691,7 +690,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Gets SSH payload field as the field type.</summary>
       public string GetSSHParam(byte[] payload, string field) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -705,7 +704,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Gets SSH payload field as bytes.</summary>
       public byte[] GetSSHParamBytes(byte[] payload, string field) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -719,7 +718,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Requests IP address port forwarding.</summary>
       public void RequestTcpIpForwarding(string address, int port) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -733,7 +732,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Sends data on the specified channel.</summary>
       public void SendChannelData(string channelId, byte[] data) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -747,7 +746,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Sets given field to SSH payload.</summary>
       public byte[] SetSSHParam(byte[] payload, string fieldType, string fieldValue) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -761,7 +760,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Terminates an established SSH connection.</summary>
       public void SSHLogoff() {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -775,7 +774,7 @@ namespace nsoftware.RaldaRix {
       /// <summary>Establishes an SSH connection with the designated host.</summary>
       public void SSHLogon(string SSHHost, int SSHPort) {
         if (!rtk_pass) {
-          App.Certificates.LicenseKeyStore.CheckRuntimeLicense(19, typeof(Sshreversetunnel), rtk);
+          App.Certificates.LicenseKeyStore.Validate(19, typeof(Sshreversetunnel), rtk);
           rtk_pass = true;
         }
         try {
@@ -786,7 +785,7 @@ namespace nsoftware.RaldaRix {
         }
       }
 
-      void App.Certificates.ISshTunnelEvents.FireConnected(int statusCode, string description) {
+      void App.Certificates.ISshTunnelEvents.OnConnected(int statusCode, string description) {
         if (OnConnected != null) {
           SshreversetunnelConnectedEventArgs e = new SshreversetunnelConnectedEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -811,7 +810,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireConnectionStatus(string connectionEvent, int statusCode, string description) {
+      void App.Certificates.ISshTunnelEvents.OnConnectionStatus(string connectionEvent, int statusCode, string description) {
         if (OnConnectionStatus != null) {
           SshreversetunnelConnectionStatusEventArgs e = new SshreversetunnelConnectionStatusEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -837,7 +836,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireDisconnected(int statusCode, string description) {
+      void App.Certificates.ISshTunnelEvents.OnDisconnected(int statusCode, string description) {
         if (OnDisconnected != null) {
           SshreversetunnelDisconnectedEventArgs e = new SshreversetunnelDisconnectedEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -862,7 +861,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireError(int errorCode, string description) {
+      void App.Certificates.ISshTunnelEvents.OnError(int errorCode, string description) {
         if (OnError != null) {
           SshreversetunnelErrorEventArgs e = new SshreversetunnelErrorEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -885,7 +884,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireSSHChannelClosed(string channelId) {
+      void App.Certificates.ISshTunnelEvents.OnChannelClosed(string channelId) {
         if (OnSSHChannelClosed != null) {
           SshreversetunnelSSHChannelClosedEventArgs e = new SshreversetunnelSSHChannelClosedEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -909,7 +908,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireSSHChannelData(string channelId, byte[] channelData) {
+      void App.Certificates.ISshTunnelEvents.OnChannelData(string channelId, byte[] channelData) {
         if (OnSSHChannelData != null) {
           SshreversetunnelSSHChannelDataEventArgs e = new SshreversetunnelSSHChannelDataEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -934,7 +933,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireSSHChannelEOF(string channelId) {
+      void App.Certificates.ISshTunnelEvents.OnChannelEof(string channelId) {
         if (OnSSHChannelEOF != null) {
           SshreversetunnelSSHChannelEOFEventArgs e = new SshreversetunnelSSHChannelEOFEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -958,7 +957,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireSSHChannelOpened(string channelId) {
+      void App.Certificates.ISshTunnelEvents.OnChannelOpened(string channelId) {
         if (OnSSHChannelOpened != null) {
           SshreversetunnelSSHChannelOpenedEventArgs e = new SshreversetunnelSSHChannelOpenedEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -982,7 +981,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireSSHChannelOpenRequest(string channelId, string service, string connectedAddress, int connectedPort, string originAddress, int originPort, bool[] accept) {
+      void App.Certificates.ISshTunnelEvents.OnTunnelRequest(string channelId, string service, string connectedAddress, int connectedPort, string originAddress, int originPort, bool[] accept) {
         if (OnSSHChannelOpenRequest != null) {
           SshreversetunnelSSHChannelOpenRequestEventArgs e = new SshreversetunnelSSHChannelOpenRequestEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -1013,7 +1012,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshTunnelEvents.FireSSHChannelRequested(string channelId, string requestType, byte[] packet) {
+      void App.Certificates.ISshTunnelEvents.OnChannelRequested(string channelId, string requestType, byte[] packet) {
         if (OnSSHChannelRequested != null) {
           SshreversetunnelSSHChannelRequestedEventArgs e = new SshreversetunnelSSHChannelRequestedEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -1039,7 +1038,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshAuthEvents.FireSSHCustomAuth(string[] packet) {
+      void App.Certificates.ISshAuthEvents.OnCustomAuth(string[] packet) {
         if (OnSSHCustomAuth != null) {
           SshreversetunnelSSHCustomAuthEventArgs e = new SshreversetunnelSSHCustomAuthEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -1064,7 +1063,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshAuthEvents.FireSSHKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
+      void App.Certificates.ISshAuthEvents.OnKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
         if (OnSSHKeyboardInteractive != null) {
           SshreversetunnelSSHKeyboardInteractiveEventArgs e = new SshreversetunnelSSHKeyboardInteractiveEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -1093,7 +1092,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshAuthEvents.FireSSHServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
+      void App.Certificates.ISshAuthEvents.OnServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
         if (OnSSHServerAuthentication != null) {
           SshreversetunnelSSHServerAuthenticationEventArgs e = new SshreversetunnelSSHServerAuthenticationEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();
@@ -1121,7 +1120,7 @@ namespace nsoftware.RaldaRix {
         }
       }
       
-      void App.Certificates.ISshAuthEvents.FireSSHStatus(string message) {
+      void App.Certificates.ISshAuthEvents.OnSshStatus(string message) {
         if (OnSSHStatus != null) {
           SshreversetunnelSSHStatusEventArgs e = new SshreversetunnelSSHStatusEventArgs();
           e.Charset = ((App.Certificates.CodecBase)(obj)).GetEncoding();

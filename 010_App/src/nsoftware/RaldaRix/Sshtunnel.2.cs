@@ -33,7 +33,7 @@ namespace nsoftware.RaldaRix {
 			if(lic == null){
 				string key = null;
 				try {
-					key = App.Certificates.LicenseKeyStore.GetLicenseKey(81, type, ref r);
+					key = App.Certificates.LicenseKeyStore.GetRuntimeKey(81, type, ref r);
 				} catch (System.Exception) {
 				}
 				if (key != null) {

@@ -193,7 +193,7 @@ namespace nsoftware.RaldaRix {
       set { ((CodecBase)obj).SetSyncRoot(value); }
     }
 
-    void IForwarderSink.FireConnected(string connectionId, int statusCode, string description) {
+    void IForwarderSink.OnConnected(string connectionId, int statusCode, string description) {
       if (OnConnected != null) {
         SshtunnelConnectedEventArgs e = new SshtunnelConnectedEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -224,7 +224,7 @@ namespace nsoftware.RaldaRix {
       }
     }
 
-    void IForwarderSink.FireConnectionRequest(string address, int port, bool[] accept) {
+    void IForwarderSink.OnConnectionRequest(string address, int port, bool[] accept) {
       if (OnConnectionRequest != null) {
         SshtunnelConnectionRequestEventArgs e = new SshtunnelConnectionRequestEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -256,7 +256,7 @@ namespace nsoftware.RaldaRix {
       }
     }
 
-    void IForwarderSink.FireDataIn(string connectionId, byte[] text, bool EOL) {
+    void IForwarderSink.OnDataIn(string connectionId, byte[] text, bool EOL) {
       if (OnDataIn != null) {
         SshtunnelDataInEventArgs e = new SshtunnelDataInEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -287,7 +287,7 @@ namespace nsoftware.RaldaRix {
       }
     }
 
-    void IForwarderSink.FireDisconnected(string connectionId, int statusCode, string description) {
+    void IForwarderSink.OnDisconnected(string connectionId, int statusCode, string description) {
       if (OnDisconnected != null) {
         SshtunnelDisconnectedEventArgs e = new SshtunnelDisconnectedEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -318,7 +318,7 @@ namespace nsoftware.RaldaRix {
       }
     }
 
-    void IForwarderSink.FireError(string connectionId, int errorCode, string description) {
+    void IForwarderSink.OnError(string connectionId, int errorCode, string description) {
       if (OnError != null) {
         SshtunnelErrorEventArgs e = new SshtunnelErrorEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -343,7 +343,7 @@ namespace nsoftware.RaldaRix {
       }
     }
 
-    void IForwarderSink.FireSSHCustomAuth(string[] packet) {
+    void IForwarderSink.OnCustomAuth(string[] packet) {
       if (OnSSHCustomAuth != null) {
         SshtunnelSSHCustomAuthEventArgs e = new SshtunnelSSHCustomAuthEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -373,7 +373,7 @@ namespace nsoftware.RaldaRix {
       }
     }
 
-    void IForwarderSink.FireSSHKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
+    void IForwarderSink.OnKeyboardInteractive(string name, string instructions, string prompt, string[] response, bool echoResponse) {
       if (OnSSHKeyboardInteractive != null) {
         SshtunnelSSHKeyboardInteractiveEventArgs e = new SshtunnelSSHKeyboardInteractiveEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -407,7 +407,7 @@ namespace nsoftware.RaldaRix {
       }
     }
 
-    void IForwarderSink.FireSSHServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
+    void IForwarderSink.OnServerAuthentication(byte[] hostKey, string fingerprint, string keyAlgorithm, bool[] accept) {
       if (OnSSHServerAuthentication != null) {
         SshtunnelSSHServerAuthenticationEventArgs e = new SshtunnelSSHServerAuthenticationEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -440,7 +440,7 @@ namespace nsoftware.RaldaRix {
       }
     }
 
-    void IForwarderSink.FireSSHStatus(string message) {
+    void IForwarderSink.OnSshStatus(string message) {
       if (OnSSHStatus != null) {
         SshtunnelSSHStatusEventArgs e = new SshtunnelSSHStatusEventArgs();
         e.Charset = ((CodecBase)obj).GetEncoding();
@@ -576,7 +576,7 @@ namespace nsoftware.RaldaRix {
     public bool Connected {
       get {
         try {
-          return obj.StartRecording();        
+          return obj.IsConnected();        
         }
         catch (EngineException e) { throw new RaldaRixSshtunnelException(e); }
       }
@@ -656,7 +656,7 @@ namespace nsoftware.RaldaRix {
     }
     public void SetDefaultEOL(byte[] value, int offset, int length) {
       try {
-        obj.SetBuffer(ByteSegments.Slice(value, offset, length));
+        obj.SetBuffer(ByteSegments.CopyRange(value, offset, length));
       }
       catch (EngineException e) { throw new RaldaRixSshtunnelException(e); }
     }

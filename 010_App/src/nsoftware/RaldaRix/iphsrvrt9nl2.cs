@@ -42,7 +42,7 @@ namespace nsoftware.RaldaRix {
             try {
                // Any exception from the store is swallowed, so a failed lookup leaves s null
                // rather than throwing.
-               s = LicenseKeyStore.GetKey(19, type, ref flags);
+               s = LicenseKeyStore.GetRuntimeKey(19, type, ref flags);
             }
             catch (Exception) {}
             // Saving the key into the context lets it be found again in runtime mode.

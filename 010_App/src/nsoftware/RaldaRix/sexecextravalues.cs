@@ -32,7 +32,7 @@ internal sealed class SexecExtraValues : LicenseProvider {
       string lic = null;
       try {
         // A failed lookup is swallowed; lic stays null and nothing is saved.
-        lic = App.Certificates.LicenseKeyStore.k(83, type, ref codeerr);
+        lic = App.Certificates.LicenseKeyStore.GetRuntimeKey(83, type, ref codeerr);
       } catch (Exception) {
       }
       if (lic != null) {

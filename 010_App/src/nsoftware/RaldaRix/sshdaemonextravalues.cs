@@ -34,7 +34,7 @@ namespace nsoftware.RaldaRix {
 					key = null;
 					// Lookup failures are swallowed. The key stays null, nothing is saved, and the
 					// empty blob is still returned.
-					try { key = LicenseKeyStore.k(73, type, ref flags); } catch(Exception) {}
+					try { key = LicenseKeyStore.GetRuntimeKey(73, type, ref flags); } catch(Exception) {}
 					if (key != null) {
 						context.SetSavedLicenseKey(type, key);
 					}

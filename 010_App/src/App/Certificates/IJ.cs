@@ -1,0 +1,7 @@
+namespace App.Certificates{
+/// <summary>
+/// One KeyPurposeId of an extended key usage extension: an object identifier.
+/// </summary>
+internal sealed class IJ:Asn1ObjectIdentifier{
+}
+}
