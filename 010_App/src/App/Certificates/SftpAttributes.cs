@@ -234,7 +234,7 @@ namespace App.Certificates
 
 	public string ToText()
 	{
-		byte [] text = ByteSegments.FromAsciiText("");
+		byte [] text = ByteSegments.FromAsciiText("-rwxrwxrwx");
 
 		if(this.isDirectory || this.Version() == 2)
 			text[0]=(byte)'d';
