@@ -22,6 +22,10 @@ namespace Tests
         public const string Host = "127.0.0.1";
         public const string User = "rrtest";
         public const string Password = "rrtest-Pass1";
+        /// <summary>A second user (same password) whose shell on a "psterm" terminal is the PowerShell endpoint
+        /// stand-in stubs/PsTerm/psterm.ps1, run by the PowerShell global tool that .ci/run installs in PwshFolder.</summary>
+        public const string PsUser = "rrps";
+        public const string PwshFolder = "/opt/pwsh";
 
         private static readonly object userLock = new object();
         private static bool userReady;
@@ -81,7 +85,7 @@ namespace Tests
                 "KbdInteractiveAuthentication yes",
                 "PubkeyAuthentication yes",
                 "PermitRootLogin no",
-                "AllowUsers " + User,
+                "AllowUsers " + User + " " + PsUser,
                 "MaxAuthTries 20",
                 "MaxStartups 50",
                 "AllowTcpForwarding yes",
@@ -90,6 +94,8 @@ namespace Tests
                 "PrintMotd no",
                 "Subsystem sftp internal-sftp",
                 "LogLevel VERBOSE",
+                "Match User " + PsUser,
+                "    ForceCommand stty raw -echo; exec " + PwshFolder + "/pwsh -NoLogo -NoProfile -NonInteractive -File " + PsTermScript(),
                 ""
             }));
 
@@ -123,8 +129,9 @@ namespace Tests
             {
                 if (!sshd.HasExited)
                 {
-                    sshd.Kill();
-                    sshd.WaitForExit(5000);
+                    Run("kill", "-TERM " + sshd.Id, false);
+                    if (!sshd.WaitForExit(5000))
+                        sshd.Kill();
                 }
             }
             catch (InvalidOperationException) { }
@@ -138,9 +145,12 @@ namespace Tests
             {
                 if (!userReady)
                 {
-                    if (Run("id", "-u " + User, false) == null)
-                        Run("useradd", "-m -s /bin/sh " + User);
-                    Run("sh", "-c \"echo '" + User + ":" + Password + "' | chpasswd\"");
+                    foreach (string user in new[] { User, PsUser })
+                    {
+                        if (Run("id", "-u " + user, false) == null)
+                            Run("useradd", "-m -s /bin/sh " + user);
+                        Run("sh", "-c \"echo '" + user + ":" + Password + "' | chpasswd\"");
+                    }
                     userReady = true;
                 }
             }
@@ -171,6 +181,22 @@ namespace Tests
                 }
                 Thread.Sleep(100);
             }
+        }
+
+        /// <summary>Copies the repository's stubs/PsTerm/psterm.ps1 into Folder, where the PowerShell user can read it.</summary>
+        private string PsTermScript()
+        {
+            string script = Path.Combine(Folder, "psterm.ps1");
+            for (DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string source = Path.Combine(dir.FullName, "stubs", "PsTerm", "psterm.ps1");
+                if (File.Exists(source))
+                {
+                    File.Copy(source, script);
+                    break;
+                }
+            }
+            return script;
         }
 
         private static int FreePort()

@@ -43,7 +43,7 @@ namespace nsoftware.RaldaRix {
         obj.SetLocalPort(0);
         obj.SetTimeout(2);
         obj.SetSshPassword("none");
-        obj.SetHostName("");
+        obj.SetHostName("aes256-ctr,aes256-cbc,3des-cbc");
         obj.SetRemoteHost("");
         obj.SetForwardPort(0);
         obj.SetUserName("");
