@@ -123,15 +123,17 @@ namespace Tests
         [Fact]
         public void RefusedConnectThrows()
         {
-            TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            int port = PortOf(closed);
-            closed.Stop();
-            Client c = new Client();
-            EngineException e = Assert.Throws<EngineException>(() => c.Connect("127.0.0.1", port));
-            Assert.Equal(700, e.GetCode());
-            Assert.Equal(700, c.ConnectedCode);
-            Assert.False(c.IsConnected());
+            // A port bound but not listening refuses, and stays held so no other test takes it meanwhile.
+            using (Socket closed = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            {
+                closed.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+                int port = ((IPEndPoint)closed.LocalEndPoint).Port;
+                Client c = new Client();
+                EngineException e = Assert.Throws<EngineException>(() => c.Connect("127.0.0.1", port));
+                Assert.Equal(700, e.GetCode());
+                Assert.Equal(700, c.ConnectedCode);
+                Assert.False(c.IsConnected());
+            }
         }
 
         [Fact]

@@ -32,6 +32,7 @@ namespace Tests
 
         private readonly Process sshd;
         private readonly StringBuilder log = new StringBuilder();
+        private readonly System.Collections.Generic.List<string> remoteFolders = new System.Collections.Generic.List<string>();
 
         /// <summary>The port sshd listens on (127.0.0.1 only).</summary>
         public int Port { get; private set; }
@@ -95,7 +96,8 @@ namespace Tests
                 "Subsystem sftp internal-sftp",
                 "LogLevel VERBOSE",
                 "Match User " + PsUser,
-                "    ForceCommand stty raw -echo; exec " + PwshFolder + "/pwsh -NoLogo -NoProfile -NonInteractive -File " + PsTermScript(),
+                // The terminal stays raw and silent; pwsh reads and writes pipes, so its console does not take the terminal.
+                "    ForceCommand stty raw -echo; cat | " + PwshFolder + "/pwsh -NoLogo -NoProfile -NonInteractive -File " + PsTermScript() + " | cat",
                 ""
             }));
 
@@ -114,12 +116,13 @@ namespace Tests
             WaitForBanner();
         }
 
-        /// <summary>A fresh folder in the user's home, owned by the user; returns its full path.</summary>
+        /// <summary>A fresh folder in the user's home, owned by the user (removed on Dispose); returns its full path.</summary>
         public string NewRemoteFolder()
         {
             string dir = Path.Combine(HomeDir, "t" + Guid.NewGuid().ToString("N").Substring(0, 12));
             Directory.CreateDirectory(dir);
             Run("chown", User + ": " + dir);
+            lock (remoteFolders) remoteFolders.Add(dir);
             return dir;
         }
 
@@ -137,6 +140,8 @@ namespace Tests
             catch (InvalidOperationException) { }
             sshd.Dispose();
             try { Directory.Delete(Folder, true); } catch (IOException) { }
+            foreach (string dir in remoteFolders)
+                try { Directory.Delete(dir, true); } catch (IOException) { }
         }
 
         private void EnsureUser()

@@ -199,10 +199,9 @@ namespace App.Certificates {
     }
 
     /// <summary>
-    /// TcpServer reads this name through base as its IPv6 flag. It hides TimedCodec's
-    /// RestoreThread, which this class calls as base.RestoreThread.
+    /// The IPv6 flag of the connection; TcpServer binds and resolves IPv6 addresses when it is set.
     /// </summary>
-    protected internal new bool RestoreThread() {
+    protected internal bool GetIPv6() {
       return connection.GetIPv6();
     }
 

@@ -607,7 +607,8 @@ namespace App.Certificates
 				request.s.aeg.Algorithm.Header.Identifier = OidCatalog.k;
 				request.s.aeg.PublicKeyBits.Content = bitString;
 				request.aed.Header.Identifier = OidCatalog.f;
-				encodedKey = rsa.SignData(request.s.GetEncodedBytes(), new Sha1Hash());
+				// SHA-1 by name: Mono takes the DigestInfo OID from the hash object's type name.
+				encodedKey = rsa.SignData(request.s.GetEncodedBytes(), "SHA1");
 				byte[] signature = new byte[encodedKey.Length + 1];
 				Buffer.BlockCopy(encodedKey, 0, signature, 1, encodedKey.Length);
 				request.aee.Content = signature;

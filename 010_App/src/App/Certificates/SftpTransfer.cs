@@ -1515,7 +1515,7 @@ namespace App.Certificates {
 						this.ReportDetailedStatus( error.GetCode() , error.GetDescription() , transfer.LocalFile() , transfer.RemoteName() );
 					}
 					else if (stop) {
-						this.ReportPathStatus( 1 , transfer.LocalFile() , transfer.RemoteName() );
+						this.ReportPathStatus( 0 , transfer.LocalFile() , transfer.RemoteName() );
 					}
 				} // end of for
 

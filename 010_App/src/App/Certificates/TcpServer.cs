@@ -125,7 +125,7 @@ namespace App.Certificates {
 				Exception error = null;
 
 				try {
-					address = (base.RestoreThread() ? IPAddress.IPv6Any : IPAddress.Any);
+					address = (base.GetIPv6() ? IPAddress.IPv6Any : IPAddress.Any);
 
 					// An empty host or "localhost" binds to the wildcard address. Otherwise the
 					// first resolved address of the preferred family is used, or the last address
@@ -136,7 +136,7 @@ namespace App.Certificates {
 						if (hostEntry.AddressList.Length > 0) {
 							for (int index = 0; index < hostEntry.AddressList.Length; index++) {
 								address = hostEntry.AddressList[index];
-								if (hostEntry.AddressList[index].AddressFamily == (base.RestoreThread() ? AddressFamily.InterNetworkV6 : AddressFamily.InterNetwork))
+								if (hostEntry.AddressList[index].AddressFamily == (base.GetIPv6() ? AddressFamily.InterNetworkV6 : AddressFamily.InterNetwork))
 									break;
 							}
 						}
