@@ -590,6 +590,12 @@ namespace App.Certificates {
         WouldBlock = true;
       } finally {
         IsTerminated = false;
+        // ProcessReceived holds data back while a send runs. What arrived meanwhile is delivered
+        // now, on a pool thread, so that a send made from another connection's callback does not
+        // wait for it.
+        if (HasUnreadData()) {
+          ThreadPool.QueueUserWorkItem(delegate(object state) { this.RequestProcessing(); });
+        }
       }
     }
 
