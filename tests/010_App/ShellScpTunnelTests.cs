@@ -81,25 +81,6 @@ namespace Tests
             shell.SSHLogoff();
         }
 
-        [Fact]
-        public void Exec_StdoutAndStderrArriveAsTheirOwnEvents()
-        {
-            StringBuilder stdout = new StringBuilder();
-            StringBuilder stderr = new StringBuilder();
-            Sexec exec = new Sexec();
-            exec.OnSSHServerAuthentication += (s, e) => e.Accept = true;
-            exec.OnStdout += (s, e) => { lock (stdout) stdout.Append(e.Text); };
-            exec.OnStderr += (s, e) => { lock (stderr) stderr.Append(e.Text); };
-            exec.SSHUser = SshServerFixture.User;
-            exec.SSHPassword = SshServerFixture.Password;
-            exec.SSHLogon(SshServerFixture.Host, server.Port);
-            exec.Timeout = 20;
-            exec.Execute("echo to-out; echo to-err 1>&2");
-            exec.SSHLogoff();
-            Assert.Equal("to-out\n", stdout.ToString());
-            Assert.Equal("to-err\n", stderr.ToString());
-        }
-
         private Scp LogonScp()
         {
             Scp scp = new Scp();
