@@ -29,7 +29,6 @@ namespace nsoftware.RaldaRix{
 			try {
 				syncObj = new Object();
 				obj = new App.Certificates.SftpServerHandler(this, syncObj);
-				obj.SetThrottleLimit(0);
 				obj.SetKeepAlive(false);
 				((App.Certificates.SshTransport)obj).SetHostName("");
 				obj.SetLinger(true);
