@@ -85,6 +85,28 @@ internal sealed class BigNumber {
         return result;
     }
     /// <summary>
+    /// Reads unsigned big-endian bytes into the framework type, for the RSA and DSA providers.
+    /// </summary>
+    internal static BigInteger FromUnsigned(byte[] bytes) {
+        return new BigInteger(Reverse(bytes, 1));
+    }
+    /// <summary>
+    /// Writes a non-negative framework value as unsigned big-endian bytes, left-padded to length;
+    /// length 0 gives the shortest form.
+    /// </summary>
+    internal static byte[] ToUnsigned(BigInteger number, int length) {
+        byte[] little = number.ToByteArray();
+        int used = little.Length;
+        while (used > 1 && little[used - 1] == 0)
+            used--;
+        if (length == 0)
+            length = used;
+        byte[] result = new byte[length];
+        for (int i = 0; i < length && i < used; i++)
+            result[length - 1 - i] = little[i];
+        return result;
+    }
+    /// <summary>
     /// Java's toByteArray: the shortest big-endian two's complement form, so a positive value whose
     /// top bit is set gets a leading 0x00 (128 gives {0x00, 0x80}) and zero gives {0x00}.
     /// </summary>

@@ -81,9 +81,9 @@ internal sealed class DsaProvider : DSA {
     public override void ImportParameters(DSAParameters parameters) {
         key = parameters;
         if (key.Y == null && key.X != null)
-            key.Y = ToBytes(BigInteger.ModPow(ToInteger(key.G), ToInteger(key.X), ToInteger(key.P)), 0);
+            key.Y = BigNumber.ToUnsigned(BigInteger.ModPow(BigNumber.FromUnsigned(key.G), BigNumber.FromUnsigned(key.X), BigNumber.FromUnsigned(key.P)), 0);
         hasKey = true;
-        KeySizeValue = ToBytes(ToInteger(key.P), 0).Length * 8;
+        KeySizeValue = BigNumber.ToUnsigned(BigNumber.FromUnsigned(key.P), 0).Length * 8;
     }
     /// <summary>
     /// r = (g^k mod p) mod q and s = k^-1 (H + x r) mod q, with a fresh random k in 1 to q-1 and
@@ -92,14 +92,14 @@ internal sealed class DsaProvider : DSA {
     public override byte[] CreateSignature(byte[] hash) {
         if (!hasKey || key.X == null)
             throw new CryptographicException("A private key is needed to sign.");
-        BigInteger p = ToInteger(key.P);
-        BigInteger q = ToInteger(key.Q);
-        BigInteger g = ToInteger(key.G);
-        BigInteger x = ToInteger(key.X);
+        BigInteger p = BigNumber.FromUnsigned(key.P);
+        BigInteger q = BigNumber.FromUnsigned(key.Q);
+        BigInteger g = BigNumber.FromUnsigned(key.G);
+        BigInteger x = BigNumber.FromUnsigned(key.X);
         int length = QLength();
         BigInteger h = HashValue(hash, length);
         while (true) {
-            BigInteger k = BigInteger.Remainder(ToInteger(CryptoUtil.GenerateRandomBytes(length + 8)), q - 1) + 1;
+            BigInteger k = BigInteger.Remainder(BigNumber.FromUnsigned(CryptoUtil.GenerateRandomBytes(length + 8)), q - 1) + 1;
             BigInteger r = BigInteger.Remainder(BigInteger.ModPow(g, k, p), q);
             if (r.IsZero)
                 continue;
@@ -108,8 +108,8 @@ internal sealed class DsaProvider : DSA {
             if (s.IsZero)
                 continue;
             byte[] signature = new byte[2 * length];
-            Array.Copy(ToBytes(r, length), 0, signature, 0, length);
-            Array.Copy(ToBytes(s, length), 0, signature, length, length);
+            Array.Copy(BigNumber.ToUnsigned(r, length), 0, signature, 0, length);
+            Array.Copy(BigNumber.ToUnsigned(s, length), 0, signature, length, length);
             return signature;
         }
     }
@@ -120,29 +120,29 @@ internal sealed class DsaProvider : DSA {
     public override bool VerifySignature(byte[] hash, byte[] signature) {
         if (!hasKey)
             throw new CryptographicException("No key to verify with.");
-        BigInteger p = ToInteger(key.P);
-        BigInteger q = ToInteger(key.Q);
+        BigInteger p = BigNumber.FromUnsigned(key.P);
+        BigInteger q = BigNumber.FromUnsigned(key.Q);
         int length = QLength();
         if (signature.Length != 2 * length)
             return false;
         byte[] half = new byte[length];
         Array.Copy(signature, 0, half, 0, length);
-        BigInteger r = ToInteger(half);
+        BigInteger r = BigNumber.FromUnsigned(half);
         Array.Copy(signature, length, half, 0, length);
-        BigInteger s = ToInteger(half);
+        BigInteger s = BigNumber.FromUnsigned(half);
         if (r.Sign <= 0 || r >= q || s.Sign <= 0 || s >= q)
             return false;
         BigInteger w = BigInteger.ModPow(s, q - 2, q);
         BigInteger u1 = BigInteger.Remainder(HashValue(hash, length) * w, q);
         BigInteger u2 = BigInteger.Remainder(r * w, q);
-        BigInteger v = BigInteger.Remainder(BigInteger.Remainder(BigInteger.ModPow(ToInteger(key.G), u1, p) * BigInteger.ModPow(ToInteger(key.Y), u2, p), p), q);
+        BigInteger v = BigInteger.Remainder(BigInteger.Remainder(BigInteger.ModPow(BigNumber.FromUnsigned(key.G), u1, p) * BigInteger.ModPow(BigNumber.FromUnsigned(key.Y), u2, p), p), q);
         return v == r;
     }
     /// <summary>
     /// The length of q in bytes, without leading zero bytes.
     /// </summary>
     private int QLength() {
-        return ToBytes(ToInteger(key.Q), 0).Length;
+        return BigNumber.ToUnsigned(BigNumber.FromUnsigned(key.Q), 0).Length;
     }
     private static BigInteger HashValue(byte[] hash, int length) {
         byte[] leftmost = hash;
@@ -150,32 +150,7 @@ internal sealed class DsaProvider : DSA {
             leftmost = new byte[length];
             Array.Copy(hash, 0, leftmost, 0, length);
         }
-        return ToInteger(leftmost);
-    }
-    /// <summary>
-    /// Reads unsigned big-endian bytes.
-    /// </summary>
-    private static BigInteger ToInteger(byte[] bytes) {
-        byte[] little = new byte[bytes.Length + 1];
-        for (int i = 0; i < bytes.Length; i++)
-            little[i] = bytes[bytes.Length - 1 - i];
-        return new BigInteger(little);
-    }
-    /// <summary>
-    /// Writes a non-negative value as unsigned big-endian bytes, left-padded to length; length 0
-    /// gives the shortest form.
-    /// </summary>
-    private static byte[] ToBytes(BigInteger value, int length) {
-        byte[] little = value.ToByteArray();
-        int used = little.Length;
-        while (used > 1 && little[used - 1] == 0)
-            used--;
-        if (length == 0)
-            length = used;
-        byte[] result = new byte[length];
-        for (int i = 0; i < length && i < used; i++)
-            result[length - 1 - i] = little[i];
-        return result;
+        return BigNumber.FromUnsigned(leftmost);
     }
 }
 

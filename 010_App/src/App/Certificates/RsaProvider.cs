@@ -70,21 +70,21 @@ internal sealed class RsaProvider : RSA {
             throw new CryptographicException("A private key is needed to sign.");
         int length = ModulusLength();
         byte[] encoded = EncodeHash(hash, hashName, length);
-        BigInteger message = ToInteger(encoded);
+        BigInteger message = BigNumber.FromUnsigned(encoded);
         BigInteger signature;
         if (key.P != null && key.Q != null && key.DP != null && key.DQ != null && key.InverseQ != null) {
-            BigInteger p = ToInteger(key.P);
-            BigInteger q = ToInteger(key.Q);
-            BigInteger m1 = BigInteger.ModPow(message, ToInteger(key.DP), p);
-            BigInteger m2 = BigInteger.ModPow(message, ToInteger(key.DQ), q);
-            BigInteger h = BigInteger.Remainder(ToInteger(key.InverseQ) * (m1 - m2), p);
+            BigInteger p = BigNumber.FromUnsigned(key.P);
+            BigInteger q = BigNumber.FromUnsigned(key.Q);
+            BigInteger m1 = BigInteger.ModPow(message, BigNumber.FromUnsigned(key.DP), p);
+            BigInteger m2 = BigInteger.ModPow(message, BigNumber.FromUnsigned(key.DQ), q);
+            BigInteger h = BigInteger.Remainder(BigNumber.FromUnsigned(key.InverseQ) * (m1 - m2), p);
             if (h.Sign < 0)
                 h += p;
             signature = m2 + h * q;
         } else {
-            signature = BigInteger.ModPow(message, ToInteger(key.D), ToInteger(key.Modulus));
+            signature = BigInteger.ModPow(message, BigNumber.FromUnsigned(key.D), BigNumber.FromUnsigned(key.Modulus));
         }
-        return ToBytes(signature, length);
+        return BigNumber.ToUnsigned(signature, length);
     }
     /// <summary>
     /// Verifies a signature over a hash (VerifyHash): the public operation must give exactly the
@@ -96,11 +96,11 @@ internal sealed class RsaProvider : RSA {
             throw new CryptographicException("No key to verify with.");
         int length = ModulusLength();
         byte[] expected = EncodeHash(hash, hashName, length);
-        BigInteger modulus = ToInteger(key.Modulus);
-        BigInteger value = ToInteger(signature);
+        BigInteger modulus = BigNumber.FromUnsigned(key.Modulus);
+        BigInteger value = BigNumber.FromUnsigned(signature);
         if (signature.Length > length || value >= modulus)
             return false;
-        byte[] actual = ToBytes(BigInteger.ModPow(value, ToInteger(key.Exponent), modulus), length);
+        byte[] actual = BigNumber.ToUnsigned(BigInteger.ModPow(value, BigNumber.FromUnsigned(key.Exponent), modulus), length);
         bool equal = true;
         for (int i = 0; i < length; i++)
             equal &= actual[i] == expected[i];
@@ -158,25 +158,6 @@ internal sealed class RsaProvider : RSA {
         while (start < key.Modulus.Length - 1 && key.Modulus[start] == 0)
             start++;
         return key.Modulus.Length - start;
-    }
-    /// <summary>
-    /// Reads unsigned big-endian bytes.
-    /// </summary>
-    private static BigInteger ToInteger(byte[] bytes) {
-        byte[] little = new byte[bytes.Length + 1];
-        for (int i = 0; i < bytes.Length; i++)
-            little[i] = bytes[bytes.Length - 1 - i];
-        return new BigInteger(little);
-    }
-    /// <summary>
-    /// Writes a non-negative value as unsigned big-endian bytes, left-padded to length.
-    /// </summary>
-    private static byte[] ToBytes(BigInteger value, int length) {
-        byte[] little = value.ToByteArray();
-        byte[] result = new byte[length];
-        for (int i = 0; i < length && i < little.Length; i++)
-            result[length - 1 - i] = little[i];
-        return result;
     }
 }
 
