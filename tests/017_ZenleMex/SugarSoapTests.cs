@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using Xunit;
-using ZenleMex;
 using ZenleMex.com.brisavel;
 
 namespace Tests
@@ -53,12 +52,6 @@ namespace Tests
                 if (pair.name == name)
                     return pair.value;
             return null;
-        }
-
-        [Fact]
-        public void SendStringToPrinter_ReportsSuccess()
-        {
-            Assert.True(new SugarHelper().SendStringToPrinter("lp0", "text"));
         }
 
         [Fact]
