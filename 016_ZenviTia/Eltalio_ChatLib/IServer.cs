@@ -1,3 +1,5 @@
+// Stand-in for the chat library's Eltalio_ChatLib.IServer (the chat library is not part of the project): the
+// members SendChat calls, served by the chat server stand-in (stubs/ChatServer).
 using System.Collections;
 
 namespace Eltalio_ChatLib

@@ -9,7 +9,8 @@ namespace ComHost
     /// <summary>
     /// Does what the product's main application does with these components: creates one by its ProgId (or, for a
     /// class without one, its full type name), sets its fields and properties, calls its methods late-bound and
-    /// prints each result. Usage: ComHost ProgId [name=value ...] [Method arg ...] ...
+    /// prints each result, and prints a field or property named with a trailing '?'. A lone "--" ends one call's
+    /// arguments. Usage: ComHost ProgId [name=value ...] [name? ...] [Method arg ... [--]] ...
     /// </summary>
     static class Program
     {
@@ -17,7 +18,7 @@ namespace ComHost
         {
             if (args.Length == 0)
             {
-                Console.WriteLine("usage: ComHost ProgId [name=value ...] [Method arg ...] ...");
+                Console.WriteLine("usage: ComHost ProgId [name=value ...] [name? ...] [Method arg ... [--]] ...");
                 return 2;
             }
             Type type = FindType(args[0]);
@@ -41,8 +42,21 @@ namespace ComHost
                     i++;
                     continue;
                 }
-                // The overload that takes the most of the arguments that follow the method's name.
-                int left = args.Length - i - 1;
+                if (args[i].Length > 1 && args[i].EndsWith("?"))
+                {
+                    member = type.GetMember(args[i].TrimEnd('?')).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+                    if (member == null)
+                    {
+                        Console.WriteLine("No field or property " + args[i].TrimEnd('?') + " on " + type.FullName);
+                        return 1;
+                    }
+                    Console.WriteLine(member is FieldInfo read ? read.GetValue(component) : ((PropertyInfo)member).GetValue(component));
+                    i++;
+                    continue;
+                }
+                // The overload that takes the most of the arguments that follow the method's name, up to a lone "--".
+                int end = Array.IndexOf(args, "--", i + 1);
+                int left = (end < 0 ? args.Length : end) - i - 1;
                 MethodInfo method = type.GetMethods().Where(m => m.Name == args[i] && m.GetParameters().Length <= left)
                     .OrderByDescending(m => m.GetParameters().Length).FirstOrDefault();
                 if (method == null)
@@ -58,6 +72,8 @@ namespace ComHost
                 if (method.ReturnType != typeof(void))
                     Console.WriteLine(result);
                 i += 1 + parameters.Length;
+                if (i < args.Length && args[i] == "--")
+                    i++;
             }
             return 0;
         }

@@ -1,3 +1,5 @@
+// Stand-in for the chat controls' Eltalio_ChatControls.Eltalio_ChatContact (the chat controls are not part of the
+// project): a plain contact entry with the members SendChat uses.
 using System.Windows.Forms;
 
 namespace Eltalio_ChatControls
