@@ -18,6 +18,8 @@ namespace AxSHDocVw
 		{
 			lblAddress = new Label();
 			lblAddress.Dock = DockStyle.Fill;
+			// The address as it is: an '&' in it is no mnemonic.
+			lblAddress.UseMnemonic = false;
 			Controls.Add(lblAddress);
 		}
 

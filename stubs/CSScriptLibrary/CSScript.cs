@@ -4,7 +4,9 @@ using System;
 using System.CodeDom.Compiler;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Microsoft.CSharp;
 
 namespace CSScriptLibrary
@@ -54,12 +56,29 @@ namespace CSScriptLibrary
         }
 
         /// <summary>
-        /// Compiles into memory (file null) or into the file; compiler errors throw with the
-        /// compiler's messages.
+        /// Compiles into memory (file null) or into the file, as a script host does, against the assemblies
+        /// the calling program has loaded from a file and the framework assembly named after each namespace
+        /// the script uses (or after its nearest parent namespace), with the framework assemblies that one
+        /// references; compiler errors throw with the compiler's messages.
         /// </summary>
         private static CompilerResults Compile(string code, string file)
         {
             CompilerParameters options = new CompilerParameters(new string[] { "System.dll", "System.Core.dll" });
+            foreach (Assembly loaded in AppDomain.CurrentDomain.GetAssemblies())
+                if (!loaded.IsDynamic)
+                    Reference(options, loaded.Location);
+            foreach (Match use in Regex.Matches(code, @"^\s*using\s+([\w.]+)\s*;", RegexOptions.Multiline))
+                for (string name = use.Groups[1].Value; name.Length > 0; name = name.Substring(0, Math.Max(name.LastIndexOf('.'), 0)))
+                {
+                    string dll = Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), name + ".dll");
+                    if (File.Exists(dll))
+                    {
+                        foreach (AssemblyName used in Assembly.LoadFrom(dll).GetReferencedAssemblies())
+                            Reference(options, Path.Combine(RuntimeEnvironment.GetRuntimeDirectory(), used.Name + ".dll"));
+                        Reference(options, dll);
+                        break;
+                    }
+                }
             options.GenerateInMemory = file == null;
             if (file != null)
                 options.OutputAssembly = file;
@@ -75,6 +94,15 @@ namespace CSScriptLibrary
                 throw new ApplicationException(message.ToString());
             }
             return results;
+        }
+
+        /// <summary>
+        /// Adds an existing assembly file to the compiler's references once.
+        /// </summary>
+        private static void Reference(CompilerParameters options, string file)
+        {
+            if (File.Exists(file) && !options.ReferencedAssemblies.Contains(file))
+                options.ReferencedAssemblies.Add(file);
         }
     }
 }

@@ -56,25 +56,48 @@ namespace NetSpell.SpellChecker
 		}
 
 		/// <summary>
-		/// The first dictionary word at the smallest edit distance from the word.
+		/// The dictionary word at the smallest edit distance from the word; among those, one whose case
+		/// (lower, capitalised, capitals or mixed) matches the word's, then one that keeps more of the
+		/// word's beginning, then the first in file order.
 		/// </summary>
 		private string Nearest(string word)
 		{
 			string lower = word.ToLowerInvariant();
+			int wordCase = CaseOf(word);
 			string best = word;
-			int bestDistance = int.MaxValue;
+			int bestDistance = int.MaxValue, bestRank = -1;
 			foreach (string candidate in this.Dictionary.Words)
 			{
-				if (Math.Abs(candidate.Length - lower.Length) >= bestDistance)
+				if (Math.Abs(candidate.Length - lower.Length) > bestDistance)
 					continue;
-				int d = Distance(lower, candidate.ToLowerInvariant());
-				if (d < bestDistance)
+				string other = candidate.ToLowerInvariant();
+				int d = Distance(lower, other);
+				if (d > bestDistance)
+					continue;
+				int prefix = 0;
+				while (prefix < lower.Length && prefix < other.Length && lower[prefix] == other[prefix])
+					prefix++;
+				int rank = (CaseOf(candidate) == wordCase ? 1000 : 0) + prefix;
+				if (d < bestDistance || rank > bestRank)
 				{
 					bestDistance = d;
+					bestRank = rank;
 					best = candidate;
 				}
 			}
 			return best;
+		}
+
+		/// <summary>
+		/// 0 for all lower case, 1 for a leading capital, 2 for all capitals, 3 for any other mix.
+		/// </summary>
+		private static int CaseOf(string word)
+		{
+			if (word == word.ToLowerInvariant())
+				return 0;
+			if (word.Length > 1 && word == word.ToUpperInvariant())
+				return 2;
+			return word.Substring(1) == word.Substring(1).ToLowerInvariant() ? 1 : 3;
 		}
 
 		/// <summary>

@@ -2,7 +2,8 @@
 // Windows reads the library's own class IDs; this stand-in derives one class ID from the path instead and writes
 // HKCR\CLSID\{guid}\InProcServer32 with the path as default value into Mono's registry (MONO_REGISTRY_PATH),
 // or removes HKCR\CLSID\{guid} with /u. Switches are two characters (/u, /s); /s (silent) is accepted, as the stand-in
-// never shows anything. Any other argument is the path, which on this machine may itself begin with '/'.
+// never shows anything. Any other argument is the path, which on this machine may itself begin with '/'. As regsvr32
+// does, it fails (exit code 3) and writes nothing when the library can't be found.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -25,6 +26,8 @@ namespace Regsvr32
             }
             if (path == null)
                 return 1;
+            if (!System.IO.File.Exists(path))
+                return 3;
 
             string clsid;
             using (MD5 md5 = MD5.Create())

@@ -53,21 +53,24 @@ namespace java.text
 	/// Java's US locale prints them). Pattern letters: y, M (3 = short name, 4 or more = full
 	/// name), d, H, h, m, s, S, E, a; text in single quotes and other signs are copied. Any other
 	/// letter throws IllegalArgumentException, and parse throws ParseException on text that does
-	/// not fit the pattern.
+	/// not fit the pattern. As in Java, parse reads a numeric field that no other numeric field
+	/// follows directly with fewer digits than the pattern gives ("6/5/2022" for "MM/dd/yyyy").
 	/// </summary>
 	public class SimpleDateFormat
 	{
 		private readonly string netPattern;
+		private readonly string parsePattern;
 
 		public SimpleDateFormat( string pattern )
 		{
-			netPattern = ToNetPattern( pattern );
+			netPattern = ToNetPattern( pattern, false );
+			parsePattern = ToNetPattern( pattern, true );
 		}
 
 		public java.util.Date parse( string source )
 		{
 			System.DateTime value;
-			if( !System.DateTime.TryParseExact( source.Trim(), netPattern, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out value ) )
+			if( !System.DateTime.TryParseExact( source.Trim(), parsePattern, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out value ) )
 			{
 				throw new ParseException( "Unparseable date: \"" + source + "\"", 0 );
 			}
@@ -79,7 +82,7 @@ namespace java.text
 			return date.value.ToString( netPattern, CultureInfo.InvariantCulture );
 		}
 
-		private static string ToNetPattern( string pattern )
+		private static string ToNetPattern( string pattern, bool parsing )
 		{
 			StringBuilder result = new StringBuilder();
 			int i = 0;
@@ -106,13 +109,14 @@ namespace java.text
 				}
 				if( ( c >= 'a' && c <= 'z' ) || ( c >= 'A' && c <= 'Z' ) )
 				{
+					bool lenient = parsing && !( i + run < pattern.Length && char.IsLetter( pattern[i + run] ) );
 					switch( c )
 					{
 						case 'y':
 							result.Append( run == 2 ? "yy" : new string( 'y', System.Math.Max( run, 4 ) ) );
 							break;
 						case 'M':
-							result.Append( run >= 4 ? "MMMM" : new string( 'M', run ) );
+							result.Append( run >= 4 ? "MMMM" : run == 3 ? "MMM" : lenient || run == 1 ? "%M" : "MM" );
 							break;
 						case 'E':
 							result.Append( run >= 4 ? "dddd" : "ddd" );
@@ -130,7 +134,7 @@ namespace java.text
 						case 's':
 							// A lone letter is read as a custom format letter in .NET only
 							// with a leading '%'.
-							result.Append( run == 1 ? "%" + c : new string( c, run ) );
+							result.Append( run == 1 || lenient ? "%" + c : new string( c, run ) );
 							break;
 						default:
 							throw new java.lang.IllegalArgumentException( "Illegal pattern character '" + c + "'" );

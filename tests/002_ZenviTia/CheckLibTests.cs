@@ -38,6 +38,9 @@ namespace Tests
         {
             string dll = (string)AppDomain.CurrentDomain.GetData("dll");
             ZenviTia.CheckLib lib = new ZenviTia.CheckLib();
+            lib.RegisterDLL(dll.Replace("Sample", "Other"));
+            Directory.CreateDirectory(Path.GetDirectoryName(dll));
+            File.WriteAllBytes(dll, new byte[] { 77, 90 });
             lib.RegisterDLL(dll);
             bool[] results = new bool[4];
             results[0] = lib.IsDLLRegistered(dll);

@@ -6,8 +6,10 @@ namespace Tests
 {
     public class ProcessorTests
     {
-        private const string UpperClass =
-            "public class Script\n{\n    public string Process(string text)\n    {\n        return text.ToUpper();\n    }\n}\n";
+        // Uses assemblies that neither the script host's defaults nor this program have loaded.
+        private const string UpperClass = "using System.Data;\nusing System.Xml.Linq;\n" +
+            "public class Script\n{\n    public string Process(string text)\n    {\n" +
+            "        return new XElement(new DataTable(\"r\").TableName, text.ToUpper()).Value;\n    }\n}\n";
 
         [Fact]
         public void ClasslessScriptRunsItsStaticMethod()

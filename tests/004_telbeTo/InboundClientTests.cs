@@ -88,6 +88,10 @@ namespace Tests
             Assert.Equal("Jun 15, 2007", client.GetDateReceivedAsString(InboundClient.DF_20));
             Assert.Equal(new DateTime(2007, 6, 15, 14, 30, 0), client.GetRequestDateAsDate());
             Assert.Equal(new DateTime(2007, 6, 15, 14, 29, 10), client.GetDateReceivedAsDate());
+
+            // As Java parses, the stored date may have fewer digits than the pattern's fields.
+            client = new InboundClient(File.ReadAllText(SampleFile).Replace("06/15/2007 14:30:00", "6/5/2022 9:05:00"));
+            Assert.Equal("June 5, 2022 09:05:00 AM", client.GetRequestDateAsString(InboundClient.DF_13));
         }
 
         [Fact]

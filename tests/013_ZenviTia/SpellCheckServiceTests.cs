@@ -28,8 +28,9 @@ namespace Tests
         [Fact]
         public void MisspeltWordsAreCorrected()
         {
-            Assert.Equal("We will receive the package tomorrow.",
-                SpellIn(AppDomain.CurrentDomain.BaseDirectory, "We will recieve the pakage tomorrow."));
+            // Nearer in case and beginning than the capitalised names and the words before them in the list.
+            Assert.Equal("We will receive the package and the letter about the policy tomorrow.",
+                SpellIn(AppDomain.CurrentDomain.BaseDirectory, "We will recieve the pakage and the leter about the polcy tomorrow."));
         }
 
         [Fact]
