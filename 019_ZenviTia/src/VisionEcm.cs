@@ -200,7 +200,7 @@ namespace ZenviTia
                 FromAddress.InnerText = mail.From[0].Address;
 
                 XmlElement FromName = xml.CreateElement("FromName");
-                FromName.InnerText = mail.From[0].Address;
+                FromName.InnerText = mail.From[0].DisplayName;
 
                 XmlElement Subject = xml.CreateElement("Subject");
                 Subject.InnerText = mail.Subject;

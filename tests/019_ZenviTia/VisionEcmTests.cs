@@ -94,6 +94,7 @@ namespace Tests
             XmlNode message = xml.SelectSingleNode("/Mail/Messages[@MessageType='Email']");
             Assert.Equal("fax-1@gateway.example", message["MessageID"].InnerText);
             Assert.Equal("fax@gateway.example", message["FromAddress"].InnerText);
+            Assert.Equal("Fax Gateway", message["FromName"].InnerText);
             Assert.Equal("Fax from 5550199", message["Subject"].InnerText);
             Assert.Equal("<p>A fax of 1 page.</p>", message["HtmlBody"].InnerText.Trim());
             Assert.Equal("A fax of 1 page.", message["TextBody"].InnerText.Trim());

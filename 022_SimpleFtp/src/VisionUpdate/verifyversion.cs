@@ -44,14 +44,14 @@ namespace VisionUpdate
 			//
 			this.button1.Location = new System.Drawing.Point(16, 96);
 			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(104, 23);
+			this.button1.Size = new System.Drawing.Size(120, 23);
 			this.button1.TabIndex = 0;
 			this.button1.Text = "Update to release";
 			this.button1.Click += new System.EventHandler(this.button1_Click);
 			//
 			// button2
 			//
-			this.button2.Location = new System.Drawing.Point(128, 96);
+			this.button2.Location = new System.Drawing.Point(144, 96);
 			this.button2.Name = "button2";
 			this.button2.Size = new System.Drawing.Size(104, 23);
 			this.button2.TabIndex = 1;
@@ -61,9 +61,9 @@ namespace VisionUpdate
 			// button3
 			//
 			this.button3.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.button3.Location = new System.Drawing.Point(240, 96);
+			this.button3.Location = new System.Drawing.Point(256, 96);
 			this.button3.Name = "button3";
-			this.button3.Size = new System.Drawing.Size(96, 23);
+			this.button3.Size = new System.Drawing.Size(80, 23);
 			this.button3.TabIndex = 2;
 			this.button3.Text = "Cancel";
 			//
