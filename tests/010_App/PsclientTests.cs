@@ -55,8 +55,9 @@ namespace Tests
             Assert.Equal("System.DateTime", engine.GetKeyExchangeAlgorithms());
             Assert.Equal("Thursday", engine.GetOutputParameterValue("DayOfWeek"));
 
-            engine.RunCommand("'first', 2");
+            engine.RunCommand("'a<b & \"c\" ''d''', 2");
             Assert.Equal(2, engine.GetReadTimeout());
+            Assert.Equal("a<b & \"c\" 'd'", engine.GetMacAlgorithms());
             engine.SetOutputIndex(1);
             Assert.Equal("System.Int32", engine.GetKeyExchangeAlgorithms());
             Assert.Equal("2", engine.GetMacAlgorithms());

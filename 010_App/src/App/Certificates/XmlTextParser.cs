@@ -434,9 +434,8 @@ internal sealed class XmlTextParser : TimedCodec
 
                 string name = entityBuffer.ToText();
 
-                // Named and numeric entities are decoded only while a tree is being built.
-                // Otherwise the entity is passed on as written.
-                if (buildTree)
+                // The predefined entities and decimal character references are decoded, whether
+                // or not a tree is being built.
                 {
                         if (name.Equals ("lt"))
                                 entityText.Append ("<");
