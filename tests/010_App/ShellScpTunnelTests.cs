@@ -105,7 +105,7 @@ namespace Tests
             byte[] data = new byte[100000];
             new Random(5).NextBytes(data);
             File.WriteAllBytes(local, data);
-            string remote = server.NewRemoteFolder() + "/copy.bin";
+            string remote = server.NewRemoteFolder() + "/it's a copy.bin";
 
             Scp scp = LogonScp();
             long lastCount = 0;
@@ -212,7 +212,7 @@ namespace Tests
 
         private static string Stat(string path)
         {
-            using (Process p = Process.Start(new ProcessStartInfo("stat", "-c %a " + path) { UseShellExecute = false, RedirectStandardOutput = true }))
+            using (Process p = Process.Start(new ProcessStartInfo("stat", "-c %a \"" + path + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
             {
                 string mode = p.StandardOutput.ReadToEnd().Trim();
                 p.WaitForExit();

@@ -120,7 +120,7 @@ namespace App.Certificates {
                     size = fileSize[0];
                     name = Path.GetFileName(localFile);
                 }
-                bool connected = Begin("scp -t " + remoteFile);
+                bool connected = Begin("scp -t");
                 try {
                     ReadStatus();
                     WriteText("C" + fileMode + " " + size + " " + name + "\n");
@@ -164,7 +164,7 @@ namespace App.Certificates {
         {
             lock(SyncRoot) {
                 FileTransfer transfer = new FileTransfer(remoteFile, null);
-                bool connected = Begin("scp -f " + remoteFile);
+                bool connected = Begin("scp -f");
                 try {
                     scpChannel.Send(new byte[] { 0 });
                     // The server answers with the control line of the file, or with a status byte
@@ -219,8 +219,9 @@ namespace App.Certificates {
         }
 
         /// <summary>
-        /// Connects when there is no connection and starts the remote scp program. Returns whether
-        /// this call made the connection, so that End can undo it.
+        /// Connects when there is no connection and starts the remote scp program with RemoteFile
+        /// as one word for the server's POSIX shell: in single quotes, each single quote written as
+        /// '\''. Returns whether this call made the connection, so that End can undo it.
         /// </summary>
         private bool Begin(string command)
         {
@@ -236,7 +237,7 @@ namespace App.Certificates {
                 receivedCount = 0;
                 channelClosed = false;
                 scpChannel = OpenChannel("session");
-                StartSubsystemChannel(scpChannel, "exec", command);
+                StartSubsystemChannel(scpChannel, "exec", command + " '" + remoteFile.Replace("'", "'\\''") + "'");
             }
             catch(EngineException) {
                 End(connected);
