@@ -214,7 +214,7 @@ namespace Tests
         }
 
         /// <summary>Runs a tool and returns its stdout; a non-zero exit throws (or returns null when check is false).</summary>
-        private static string Run(string file, string args, bool check = true)
+        internal static string Run(string file, string args, bool check = true)
         {
             using (Process p = new Process())
             {

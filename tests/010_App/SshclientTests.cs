@@ -81,12 +81,18 @@ namespace Tests
         }
 
         [Fact]
-        public void PublicKeyLogon_WithOpensslPemKey()
+        public void PublicKeyLogon_WithOpensslPemKey_AndItsSshComForm()
         {
-            Sshclient ssh = NewClient(SshclientSSHAuthModes.amPublicKey);
-            ssh.SSHCert = new Certificate(CertStoreTypes.cstPEMKeyFile, sshd.UserKeyFile, "", "*");
-            Logon(ssh);
-            ssh.SSHLogoff();
+            // The same key as an ssh.com private key (puttygen), which RsaKeyBlob reads.
+            string sshcom = sshd.UserKeyFile + ".sshcom";
+            SshServerFixture.Run("puttygen", sshd.UserKeyFile + " -O private-sshcom -o " + sshcom);
+            foreach (string keyFile in new[] { sshd.UserKeyFile, sshcom })
+            {
+                Sshclient ssh = NewClient(SshclientSSHAuthModes.amPublicKey);
+                ssh.SSHCert = new Certificate(CertStoreTypes.cstPEMKeyFile, keyFile, "", "*");
+                Logon(ssh);
+                ssh.SSHLogoff();
+            }
         }
 
         [Fact]
