@@ -53,7 +53,7 @@ namespace java.text
 	/// Java's US locale prints them). Pattern letters: y, M (3 = short name, 4 or more = full
 	/// name), d, H, h, m, s, S, E, a; text in single quotes and other signs are copied. Any other
 	/// letter throws IllegalArgumentException, and parse throws ParseException on text that does
-	/// not fit the pattern. As in Java, parse reads a numeric field that no other numeric field
+	/// not fit the pattern. As in Java, parse reads a numeric field that no other pattern letter
 	/// follows directly with fewer digits than the pattern gives ("6/5/2022" for "MM/dd/yyyy").
 	/// </summary>
 	public class SimpleDateFormat
