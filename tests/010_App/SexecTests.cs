@@ -38,5 +38,26 @@ namespace Tests
             Assert.Equal("to-err\n", stderr.ToString());
             Assert.Equal(3, exec.ExitStatus);
         }
+
+        [Fact]
+        public void OneObject_LogsOnAgain_AfterARefusedLogon_AndAfterSSHLogoff()
+        {
+            StringBuilder stdout = new StringBuilder();
+            Sexec exec = new Sexec();
+            exec.OnSSHServerAuthentication += (s, e) => e.Accept = true;
+            exec.OnStdout += (s, e) => { lock (stdout) stdout.Append(e.Text); };
+            exec.Timeout = 20;
+            exec.SSHUser = SshServerFixture.User;
+            exec.SSHPassword = "wrong";
+            Assert.Throws<RaldaRixSexecException>(() => exec.SSHLogon(SshServerFixture.Host, server.Port));
+            exec.SSHPassword = SshServerFixture.Password;
+            exec.SSHLogon(SshServerFixture.Host, server.Port);
+            exec.Execute("echo one");
+            exec.SSHLogoff();
+            exec.SSHLogon(SshServerFixture.Host, server.Port);
+            exec.Execute("echo two");
+            exec.SSHLogoff();
+            Assert.Equal("one\ntwo\n", stdout.ToString());
+        }
     }
 }

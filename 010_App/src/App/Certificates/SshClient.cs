@@ -257,6 +257,8 @@ internal class SshClient : SshSessionBase {
   {
     Jh();
     serverHostKey = null;
+    // Each connection holds incoming data until the version exchange reads it, as the first one does.
+    SetReceiveEnabled(false);
     I(true, true);
     base.ResetSession();
     RequestUserAuth("ssh-connection");
