@@ -14,7 +14,13 @@ namespace ComHost
     /// </summary>
     static class Program
     {
-        static int Main(string[] args)
+        // The process ends itself once the call is done: Mono 6.8 at times waits at exit for its thread pool.
+        static void Main(string[] args)
+        {
+            Environment.Exit(Run(args));
+        }
+
+        static int Run(string[] args)
         {
             if (args.Length == 0)
             {
