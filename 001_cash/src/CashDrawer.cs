@@ -54,9 +54,17 @@ namespace cash
                     Console.Read();
                 }
             }
-            catch
+            catch (IndexOutOfRangeException)
             {
                 Console.WriteLine("Please pass the proper cash drawer code as a parameter");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+            finally
+            {
+                CloseUSBcr();
             }
         }
 	}
