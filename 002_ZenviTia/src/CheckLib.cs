@@ -23,6 +23,7 @@ namespace ZenviTia
             //First get the GUID associated with this filename
             RegistryKey rk1 = Registry.ClassesRoot.OpenSubKey("CLSID");
             string[] GUIDs = rk1.GetSubKeyNames();
+            rk1.Close();
             string GUIDstr = "";
             bool bResult = false;
             for (int i = 0; i < GUIDs.Length; i++)
@@ -39,6 +40,7 @@ namespace ZenviTia
                         // The default value of InProcServer32 holds the library path. A missing
                         // value becomes "", which never matches a non-empty path.
                         string regStr = rk2.GetValue("", "").ToString();
+                        rk2.Close();
 
                         // The comparison ignores case and surrounding spaces, but the paths must
                         // otherwise match exactly. A relative or differently written path will not
@@ -71,6 +73,7 @@ namespace ZenviTia
             proc.Start();
             // This blocks until regsvr32 exits, and its exit code is never read.
             proc.WaitForExit();
+            proc.Dispose();
         }
         /// <summary>
         /// Calls regsvr32.exe to unregister the file
@@ -84,6 +87,7 @@ namespace ZenviTia
             proc.StartInfo.CreateNoWindow = true;
             proc.Start();
             proc.WaitForExit();
+            proc.Dispose();
         }
     }
 }
