@@ -31,6 +31,8 @@ namespace CsharpCode
         /// </summary>
         public string execute()
         {
+            this.haserrors = false;
+            this.lasterror = "";
             if (!this.remote)
                 this.ExecuteProcessTextLocaly();
             else
@@ -64,7 +66,7 @@ namespace CsharpCode
 
             catch (Exception e)
             {
-                // haserrors is never reset, so after one failure it stays true for later calls.
+                // haserrors is cleared at the start of each execute() call.
                 this.haserrors = true;
                 this.lasterror = e.ToString();
                 this.returncode = "<Error>";

@@ -51,6 +51,11 @@ namespace Tests
             Assert.True(p.haserrors);
             Assert.Equal("<Error>", p.returncode);
             Assert.Contains("undefinedName", p.lasterror);
+
+            p.code_to_execute = UpperClass;
+            p.execute();
+            Assert.False(p.haserrors);
+            Assert.Equal("", p.lasterror);
         }
     }
 }
