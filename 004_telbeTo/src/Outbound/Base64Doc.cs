@@ -39,9 +39,9 @@ public class Base64Doc
 		fIn.Close();
 		
 		b64Document = System.Convert.ToString(System.Convert.ToBase64String((System.Byte[]) fContent));
-		// Everything after the last dot becomes the extension, e.g. "c:\docs\a.pdf" gives "pdf"; a
-		// path with no dot yields the whole path, since LastIndexOf returns -1.
-		extension = System.Convert.ToString(documentPath.Substring(documentPath.LastIndexOf('.') + 1, (documentPath.Length) - (documentPath.LastIndexOf('.') + 1)));
+		// Everything after the last dot of the file name becomes the extension, e.g. "c:\docs\a.pdf"
+		// gives "pdf"; a file name with no dot yields an empty extension.
+		extension = System.Convert.ToString(Path.GetExtension(documentPath).TrimStart('.'));
 	}
 	
 	public Base64Doc(System.String contentString, System.String fileType)
