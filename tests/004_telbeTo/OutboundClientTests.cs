@@ -134,6 +134,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ReadsADispositionThatDeclaresANamespace()
+        {
+            DispositionCatcher disposition = new DispositionCatcher("<Disposition xmlns=\"urn:fax\" TransmissionID=\"T1\" PagesSent=\"2\"/>");
+            Assert.Equal("T1", disposition.GetTransmissionID());
+            Assert.Equal("2", disposition.GetPagesSent());
+        }
+
+        [Fact]
         public void RefusesANullDocumentOrType()
         {
             DocumentBundler documents = new DocumentBundler();
@@ -145,8 +153,9 @@ namespace Tests
         [Fact]
         public void RefusesADispositionWithAnUnknownAttribute()
         {
-            Assert.Throws<java.lang.Exception>(() => new DispositionCatcher(
+            java.lang.Exception e = Assert.Throws<java.lang.Exception>(() => new DispositionCatcher(
                 "<Disposition UserName=\"acme\" TransmissionID=\"T1\" Foo=\"bar\"/>"));
+            Assert.Contains("Foo", e.Message);
         }
     }
 }

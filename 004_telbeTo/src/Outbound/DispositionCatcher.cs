@@ -136,8 +136,10 @@ namespace telbeTo.Outbound
 					pagesSent = attribute.Value;
 				else if (System.Convert.ToString(attribute.Name).Equals((System.Object) "NumberOfRetries"))
 					numberOfRetries = attribute.Value;
+				else if (System.Convert.ToString(attribute.Name).Equals((System.Object) "xmlns") || attribute.Prefix == "xmlns")
+					continue;
 				else
-					throw new java.lang.Exception("Unexpected attribute encountered: " + attribute.Value);
+					throw new java.lang.Exception("Unexpected attribute encountered: " + attribute.Name);
 			}
 		}
 		
