@@ -43,6 +43,15 @@ namespace java.util
 		Set keySet();
 	}
 
+	/// <summary>
+	/// Orders two keys for a TreeMap: negative, zero or positive, as Java's Comparator does.
+	/// </summary>
+	public interface Comparator
+	{
+		int compare( object a, object b );
+		bool equals( object obj );
+	}
+
 	public interface List
 	{
 		bool add( object o );
@@ -77,7 +86,8 @@ namespace java.util
 
 	/// <summary>
 	/// A map kept sorted by the keys' natural order. Strings compare as Java's String.compareTo
-	/// does, char by char (ordinal), so "10" sorts before "2".
+	/// does, char by char (ordinal), so "10" sorts before "2". A Comparator given to the constructor
+	/// orders them instead.
 	/// </summary>
 	public class TreeMap : Map
 	{
@@ -85,6 +95,11 @@ namespace java.util
 
 		public TreeMap()
 		{
+		}
+
+		public TreeMap( Comparator comparator )
+		{
+			entries = new SortedDictionary<object, object>( new ComparatorOrder( comparator ) );
 		}
 
 		public object put( object key, object value )
@@ -128,6 +143,21 @@ namespace java.util
 					return string.CompareOrdinal( sa, sb );
 				}
 				return ( (System.IComparable)a ).CompareTo( b );
+			}
+		}
+
+		private sealed class ComparatorOrder : IComparer<object>
+		{
+			private readonly Comparator comparator;
+
+			internal ComparatorOrder( Comparator comparator )
+			{
+				this.comparator = comparator;
+			}
+
+			public int Compare( object a, object b )
+			{
+				return comparator.compare( a, b );
 			}
 		}
 

@@ -68,6 +68,21 @@ namespace Tests
         }
 
         [Fact]
+        public void KeepsTheDocumentsInTheOrderAdded()
+        {
+            DocumentBundler documents = new DocumentBundler();
+            for (int n = 1; n <= 10; n++)
+            {
+                documents.Add("Page " + n, "xhtml");
+            }
+            java.util.Iterator keys = documents.Get().keySet().iterator();
+            for (int n = 1; n <= 10; n++)
+            {
+                Assert.Equal(n.ToString(), keys.next());
+            }
+        }
+
+        [Fact]
         public void KeepsAnHtmlReplyAsIs()
         {
             DocumentBundler documents = new DocumentBundler();

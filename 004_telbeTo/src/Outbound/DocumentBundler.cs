@@ -8,15 +8,27 @@ namespace telbeTo.Outbound
 	public class DocumentBundler : telbeTo.Outbound.IDocumentBundler
 	{
 		/// <summary>
-		/// Keys are the running count as strings, and TreeMap orders them as strings, so "10" sorts
-		/// before "2" once there are ten or more documents.
+		/// Keys are the running count as strings, and TreeMap orders them by their numeric value.
 		/// </summary>
 		private java.util.Map documents;
 		private int docCount;
 		
+		private class NumericKeyComparator : java.util.Comparator
+		{
+			public int compare(System.Object a, System.Object b)
+			{
+				return System.Convert.ToInt32((System.String) a).CompareTo(System.Convert.ToInt32((System.String) b));
+			}
+			
+			public bool equals(System.Object obj)
+			{
+				return base.Equals(obj);
+			}
+		}
+		
 		public DocumentBundler()
 		{
-			documents = new java.util.TreeMap();
+			documents = new java.util.TreeMap(new NumericKeyComparator());
 			docCount = 0;
 		}
 		
