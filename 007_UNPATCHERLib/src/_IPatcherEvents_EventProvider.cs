@@ -38,7 +38,7 @@ namespace UNPATCHERLib
             {
                 lock (this)
                 {
-                    int count = m_aEventSinkHelpers.Count;
+                    int count = null == m_aEventSinkHelpers ? 0 : m_aEventSinkHelpers.Count;
                     for (int index = 0; index < count; ++index)
                     {
                         _IPatcherEvents_SinkHelper sinkHelper = (_IPatcherEvents_SinkHelper)m_aEventSinkHelpers[index];

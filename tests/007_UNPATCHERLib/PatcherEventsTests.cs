@@ -41,6 +41,7 @@ namespace Tests
             events.OnProgress -= second;
             Assert.Empty(container.Cookies);
             Assert.Equal(0, container.PointReferences);
+            events.OnProgress -= second;
 
             events.OnProgress += first;
             Assert.Equal(2, container.FindCount);
