@@ -47,7 +47,7 @@ namespace Tests
             string key = Path.Combine(dir, name + ".key"), cert = Path.Combine(dir, name + ".crt");
             Openssl("req -x509 -newkey rsa:2048 -nodes -keyout " + key + ".p8 -out " + cert + " -subj \"" + subject + "\" -days 30 -set_serial " + serial +
                 " -addext subjectAltName=DNS:probe.test,DNS:alt.probe.test -addext keyUsage=critical,digitalSignature,keyEncipherment" +
-                " -addext extendedKeyUsage=serverAuth,clientAuth");
+                " -addext extendedKeyUsage=serverAuth,clientAuth,2.999.1");
             Openssl("rsa -in " + key + ".p8 -traditional -out " + key);
             return cert;
         }
@@ -83,7 +83,7 @@ namespace Tests
             Assert.Contains("Public-Key: (" + cert.PublicKeyLength + " bit)", Openssl("x509 -in " + file + " -noout -text"));
             Assert.Equal("V3", cert.Version);
             Assert.Equal("probe.test, alt.probe.test", cert.SubjectAltNames);
-            Assert.Equal("1.3.6.1.5.5.7.3.1, 1.3.6.1.5.5.7.3.2", cert.ExtendedKeyUsage);
+            Assert.Equal("1.3.6.1.5.5.7.3.1, 1.3.6.1.5.5.7.3.2, 2.999.1", cert.ExtendedKeyUsage);
             Assert.Equal(0x80 | 0x20, cert.UsageFlags); // digitalSignature, keyEncipherment
             Assert.False(cert.PrivateKeyAvailable);
         }

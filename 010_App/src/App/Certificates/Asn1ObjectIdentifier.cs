@@ -59,10 +59,10 @@ namespace App.Certificates {
 			int[] arrayOfInt2 = new int[i];
 			ArrayHelper.Copy(k, 0, arrayOfInt2, 0, i);
 			// The first encoded value equals 40*X+Y; for example 42 becomes 1.2. Values of 80 or
-			// more become X≥2, which does not match the standard rule for those.
+			// more all belong to X=2, with Y equal to the value minus 80.
 			int i1 = arrayOfInt2[1];
-			arrayOfInt2[0] = i1 / 40;
-			arrayOfInt2[1] = i1 % 40;
+			arrayOfInt2[0] = i1 >= 80 ? 2 : i1 / 40;
+			arrayOfInt2[1] = i1 - 40 * arrayOfInt2[0];
 			return arrayOfInt2;
 		}
 
