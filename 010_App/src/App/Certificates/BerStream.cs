@@ -156,7 +156,7 @@ namespace App.Certificates
 			// Starting at -1 sign-extends a negative value. With 80 the result is -128, not 128.
 			value = (this.PeekByte() & 128) != 0 ? -1 : 0;
 
-			for (int j = 0; j < ContentLength; j++)
+			for (int j = 0; j < ContentLength && j < 4; j++)
 				value = value << 8 | this.ReadByte();
 
 			return value;
@@ -209,7 +209,7 @@ namespace App.Certificates
 				Position = Position + ContentLength;
 				return a;
 			}
-			else if ((Tag | 32) == 0)
+			else if ((Tag & 32) == 0)
 				throw new EngineException(446, "Error decoding.");
 
 			// Rewinds over the two header bytes just read (tag and 0x80), so OpenSubReader reads
@@ -278,8 +278,8 @@ namespace App.Certificates
 			ArrayHelper.Copy(components, 0, r, 0, count);
 
 			value = r[1];
-			r[0] = value / 40;
-			r[1] = value % 40;
+			r[0] = value < 80 ? value / 40 : 2;
+			r[1] = value - 40 * r[0];
 
 			return r;
 		}
@@ -313,7 +313,10 @@ namespace App.Certificates
 				return;
 
 			if ((a & 128) <= 0)
+			{
 				ContentLength = a;
+				IsIndefinite = false;
+			}
 			else
 			{
 				a = (byte)(a & -129);
@@ -431,7 +434,7 @@ namespace App.Certificates
 
 		internal void WriteObjectIdentifierTagged(string oid, int tag)
 		{
-			this.WriteOid(ParseOid(oid), 6);
+			this.WriteOid(ParseOid(oid), tag);
 		}
 
 		internal void WriteObjectIdentifier(string oid)
@@ -514,7 +517,7 @@ namespace App.Certificates
 		}
 
 		/// <summary>
-		/// The first two arcs share one byte, 40*a+b. For example, 1.2 gives 0x2A. The remaining
+		/// The first two arcs share one subidentifier, 40*a+b. For example, 1.2 gives 0x2A. The remaining
 		/// arcs are written base-128 with the high bit set on every byte but the last.
 		/// </summary>
 		private void WriteOid(int[] components, int tag)
@@ -525,8 +528,8 @@ namespace App.Certificates
 			StreamBuffer encoded = new StreamBuffer();
 			if (count >= 2)
 			{
-				encoded.kR(40 * components[0] + components[1]);
-				i += 2;
+				components[1] += 40 * components[0];
+				i += 1;
 			}
 			else
 			{
