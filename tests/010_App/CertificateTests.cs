@@ -101,6 +101,25 @@ namespace Tests
         }
 
         [Fact]
+        public void P7bFile_OpensThroughTheStoreProperties_AndCertmgrListsIt()
+        {
+            string cert = NewCertificate("p7b", "/CN=p7b.test", "9");
+            string p7b = Path.Combine(dir, "bundle.p7b");
+            Openssl("crl2pkcs7 -nocrl -certfile " + cert + " -out " + p7b);
+            Certificate loaded = new Certificate { StoreType = CertStoreTypes.cstP7BFile, Store = p7b, StorePassword = "", Subject = "*" };
+            Assert.Equal(Hex(OpensslField(cert, "-fingerprint -sha1")), loaded.ThumbprintSHA1);
+            List<string> listed = new List<string>();
+            using (Certmgr mgr = new Certmgr())
+            {
+                mgr.OnCertList += (s, e) => listed.Add(e.CertSubject);
+                mgr.CertStoreType = CertStoreTypes.cstP7BFile;
+                mgr.CertStore = p7b;
+                mgr.ListStoreCertificates();
+            }
+            Assert.Equal(new[] { "CN=p7b.test" }, listed.ToArray());
+        }
+
+        [Fact]
         public void Certmgr_ListsTheCertificatesOfAPemFile_WithTheOneItsKeyBelongsTo()
         {
             string first = NewCertificate("first", "/CN=first.test", "1");

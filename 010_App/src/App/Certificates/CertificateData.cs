@@ -211,9 +211,11 @@ namespace App.Certificates {
 
       this.storePassword = password;
 
-      // This repeats the store choice in Load, but without the branch for types 11 and 12; the
-      // store is created and opened here, and SetSubject or SetEncoded then search it.
-      if (CodecBase.UsePlatformSecurity == true) {
+      // This repeats the store choice in Load; the store is created and opened here, and
+      // SetSubject or SetEncoded then search it.
+      if ((storeType == 11) || (storeType == 12)) {
+        store = new fl();
+      } else if (CodecBase.UsePlatformSecurity == true) {
         store = new WinCertStore();
       } else if ((storeType == 0) || (storeType == 1)) {
         store = new CertificateStore(); // PFX Memory

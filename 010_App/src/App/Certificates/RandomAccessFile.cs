@@ -775,7 +775,11 @@ namespace App.Certificates
         private ICertStore CreateStore()
         {
             ICertStore store = null;
-            if (CodecBase.UsePlatformSecurity)
+            if ((storeType == 11) || (storeType == 12))
+            {
+                store = new fl();
+            }
+            else if (CodecBase.UsePlatformSecurity)
             {
                 store = new WinCertStore();
             }
