@@ -1012,10 +1012,12 @@ internal sealed class ExtendedCertificateChoice:Asn1NullElement{
       if(!flag){
          return offset;
       }
-      // Both branch fields are cleared before the branch is chosen again, so a value left from an
-      // earlier decode is never encoded.
-      Certificate = null;
-      ExtendedCertificate = null;
+      // Both branch fields are cleared until the branch is chosen, so a value set before decoding
+      // is never encoded; a resumed decode keeps the branch and what it has decoded so far.
+      if(!choiceResolved){
+         Certificate = null;
+         ExtendedCertificate = null;
+      }
       // The branch is chosen once, so a decode that resumes after running short of data keeps the
       // branch it began with.
       flag = choiceResolved;
