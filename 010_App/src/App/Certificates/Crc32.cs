@@ -338,9 +338,9 @@ namespace App.Certificates
         {
             long crc = this.GetCrc();
             byte[] buffer = new byte[4];
-            // Writes the most significant byte first: i = 0 takes bits 24..31 and i = 2 takes bits
-            // 8..15.
-            for (int i = 0; i < 3; i++)
+            // Writes the most significant byte first: i = 0 takes bits 24..31 and i = 3 takes bits
+            // 0..7.
+            for (int i = 0; i < 4; i++)
             {
                 buffer[i] = (byte)((crc >> (24 - (8 * i))) & 0xff);
             }
