@@ -60,6 +60,11 @@ namespace Tests
                 Assert.True(packet.Length < 100 || compressed.Length < packet.Length / 4);
                 Assert.Equal(packet, Inflate(inflater, compressed));
             }
+            // A packet larger than the room left in the window, sent while less than 32768 bytes lie
+            // behind the compress position; the window slides with input still waiting.
+            byte[] large = new byte[60000];
+            new Random(1).NextBytes(large);
+            Assert.Equal(large, Inflate(inflater, Deflate(compressor, large)));
         }
 
         [Fact]

@@ -312,7 +312,7 @@ namespace App.Certificates
             // When the buffer would overflow, everything more than 32768 bytes behind aft is
             // discarded, keeping a full window of history. Example: if aft=40000, the shift is
             // 7232.
-            if (base.J + base.p - base.k >= 65535)
+            if (base.J + base.p - base.k >= 65535 && aft > 32768)
             {
                 int num = aft - 32768;
                 ArrayHelper.Copy(afs, num, afs, 0, base.J - num);
@@ -322,7 +322,7 @@ namespace App.Certificates
             }
             // Input is copied in up to the 65535-byte capacity, and k advances past the bytes that
             // were consumed.
-            int num2 = Math.Min(65535 - aft, base.p - base.k);
+            int num2 = Math.Min(65535 - base.J, base.p - base.k);
             ArrayHelper.Copy(afu, base.k, afs, base.J, num2);
             base.J += num2;
             base.k += num2;
