@@ -41,13 +41,17 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 			// bytes.
 			byte[] buf = new byte[65536];
 			int cnt = 0;
+			FileReadStream st = null;
 			try {
-				FileReadStream st = new FileReadStream(f);
+				st = new FileReadStream(f);
 				while ((cnt = st.ku(buf)) > 0) {
 					sbKeyMaterial.AppendSegment(buf, 0, cnt);
 				}
 				st.kQ();
 			} catch (System.Exception e) {
+				if (st != null) {
+					try { st.kQ(); } catch (System.Exception) {}
+				}
 				// Any read failure, including a failed close, is reported as error 305 with the
 				// file name.
 				throw new EngineException(305, "Could not read file (" + f.pk() + ").");
@@ -434,8 +438,11 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 			byte[] sign = PemCodec.CreatePkcs12Bytes(subject, keyFormat, yx, options, certificate, certData, certificates, mode, algorithm);
 			if (yz == 2) {
 				CertFileWriter writer = new CertFileWriter(ByteSegments.GetString(zb));
-				writer.kR(sign);
-				writer.kQ(); // close
+				try {
+					writer.kR(sign);
+				} finally {
+					writer.kQ(); // close
+				}
 			} else {
 				zb = ByteSegments.kt(sign);
 			}
