@@ -1027,6 +1027,8 @@ internal class SftpSession : SshConnection
                 {
                     string message = "Can't read from file \"" + handle.GetPath() + "\": " + EngineException.FormatMessage(ex);
                     ReportError(305, message);
+                    status[0] = 4;
+                    SetLastPath(message);
                 }
             }
             server.OnReadFile(base.GetHostName(), GetChannels(), handleId, offset, length, status);
