@@ -562,11 +562,15 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
     /// </summary>
     public void ExportPfxFile(string fileName, string pfxPassword) {
         store.Open(System.Security.Cryptography.X509Certificates.OpenFlags.ReadWrite);
+        System.Security.Cryptography.X509Certificates.X509Certificate2Collection matches =
+            new System.Security.Cryptography.X509Certificates.X509Certificate2Collection();
         foreach (System.Security.Cryptography.X509Certificates.X509Certificate2 cert in store.Certificates) {
             if (subject.Equals("*") || PemCodec.ContainsUsage(subject, cert.Subject)) {
-                File.WriteAllBytes(fileName, cert.Export(
-                    System.Security.Cryptography.X509Certificates.X509ContentType.Pfx,
-                    pfxPassword.Length == 0 ? null : pfxPassword));}}
+                matches.Add(cert);}}
+        if (matches.Count > 0)
+            File.WriteAllBytes(fileName, matches.Export(
+                System.Security.Cryptography.X509Certificates.X509ContentType.Pfx,
+                pfxPassword.Length == 0 ? null : pfxPassword));
         store.Close();
     }
     /// <summary>
@@ -645,9 +649,9 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
         IRsaKey privateKey = (IRsaKey)this.ExportPrivateKey(certificateInfo.pu(), password);
         IRsaPublicKey publicKey = (IRsaPublicKey)this.ExportPublicKey(subject, encodedCertificate);
 
-        // Returns null only when neither key is found. If just one is found, the code goes on to
-        // build the RSA parameters.
-        if (privateKey == null && publicKey == null)
+        // Returns null when no private key is found. When the private key is found, the code goes
+        // on to build the RSA parameters.
+        if (privateKey == null)
             return null;
 
         System.Security.Cryptography.RSAParameters rsaParameters = new System.Security.Cryptography.RSAParameters();
@@ -673,9 +677,9 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
         provider.ImportParameters(rsaParameters);
 
         byte[] signature = provider.p(certificate.Envelope.GetEncodedBytes(), new Sha1Hash());
-        // When the first signature byte is nonzero, a leading zero byte is added to fill the BIT
-        // STRING unused-bits count before the signature is stored.
-        if (signature != null && signature.Length > 0 && signature[0] != 0) {
+        // A leading zero byte is added to fill the BIT STRING unused-bits count before the
+        // signature is stored.
+        if (signature != null && signature.Length > 0) {
             byte[] paddedSignature = new byte[signature.Length + 1];
             ArrayHelper.Copy(signature, 0, paddedSignature, 1, signature.Length);
             certificate.Trailer.Content = paddedSignature;
