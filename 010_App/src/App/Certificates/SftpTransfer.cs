@@ -1144,7 +1144,17 @@ namespace App.Certificates {
 				FileTransfer transfer = null;
 				if (this.currentAction == 3) { // download
 					transfer = this.OpenRemoteFile(remoteName, 0L);
-					transfer.Download(localName, overwrite);
+					try {
+						transfer.Download(localName, overwrite);
+					}
+					catch (EngineException e) {
+						try {
+							transfer.Close();
+							this.ReleaseHandle( transfer.Data() );
+						}
+						catch (EngineException) {}
+						throw e;
+					}
 					this.ReportOperation(1, transfer.LocalFile(), transfer.RemoteName());
 				}
 				else {
