@@ -50,7 +50,7 @@ internal class SshClient : SshSessionBase {
     SetLocalVersion2("SSH-2.0-IP*Works! SSH Client v9.0");
     // Preferred group size for group exchange. It is sent between the fixed bounds of 1024 and
     // 8192 in the group request.
-    KexGroupSize = 1024;
+    KexGroupSize = 2048;
   }
 
   /// <summary>
