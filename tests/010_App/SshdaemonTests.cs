@@ -89,6 +89,23 @@ namespace Tests
         }
 
         [Fact]
+        public void LogonWithoutNone_GetsOneFailureReplyForTheUnlistedMethod()
+        {
+            engine.StartListening(true);
+            Sshclient ssh = new Sshclient();
+            ssh.SSHUser = "tester";
+            ssh.SSHPassword = "pw";
+            ssh.SSHAuthMode = SshclientSSHAuthModes.amPassword;
+            ssh.Timeout = 30;
+            // Without "none" the client first asks with an empty method name, which the daemon does not list.
+            ssh.Config("UseNone=false");
+            ssh.OnSSHServerAuthentication += (s, e) => e.Accept = true;
+            ssh.SSHLogon("127.0.0.1", engine.GetLocalPort());
+            Assert.True(ssh.Connected);
+            ssh.SSHLogoff();
+        }
+
+        [Fact]
         public void WrongPassword_IsRefused()
         {
             engine.StartListening(true);

@@ -319,7 +319,7 @@ namespace App.Certificates {
           string[] methods = ByteSegments.Split(allowedMethods[0], ",");
           bool hasSignature = false;
           if (!ByteSegments.ContainsString(methods, method)) {
-            SendAuthFailure(allowedMethods, false);
+            accept[0] = false;
           } else {
             if (ByteSegments.StringEquals(method, "password")) {
               hasSignature = request.ReadBool();
@@ -610,12 +610,13 @@ namespace App.Certificates {
       int chunk = 0;
       while (sent < length) {
         // Once any data is pending, later data is queued behind it as well, which keeps the byte
-        // order intact until the window grows.
-        if (channel.GetRemoteWindow() == 0L || channel.HasPendingData()) {
-          lock (channel) {
+        // order intact until the window grows. The check is made under the channel lock, which
+        // a drain in OnWindowAdjust holds until the drained data is sent or queued again.
+        lock (channel) {
+          if (channel.GetRemoteWindow() == 0L || channel.HasPendingData()) {
             channel.AppendPendingData(data, offset + sent, length - sent);
+            return;
           }
-          return;
         }
         lock (SyncRoot) {
           // 48 bytes of each packet are reserved for headers. A maximum of 32768 allows 32720 data
