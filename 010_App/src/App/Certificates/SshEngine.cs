@@ -258,6 +258,7 @@ namespace App.Certificates {
             }
             try
             {
+                PendingException = null;
                 ChangeMode(MODE_IDLE);
                 NormalExecute(command);
             }
