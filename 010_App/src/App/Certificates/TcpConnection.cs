@@ -398,7 +398,7 @@ namespace App.Certificates {
 
         if (ActiveSocket != null && ActiveSocket.Connected) {
           try {
-            ActiveSocket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.Debug, value);
+            ActiveSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Debug, value);
           } catch (Exception ex) {
             //ignore
           }
@@ -800,6 +800,8 @@ namespace App.Certificates {
 
     private void ConnectSocket(object stateInfo) //THREAD
     {
+      // The socket this work item was queued for; a newer connect may replace ActiveSocket.
+      Socket socket = (Socket)stateInfo;
       lock (SyncRoot) {
 
         // Stops if OnReset or a newer connect replaced the socket after this work item was queued.
@@ -811,7 +813,7 @@ namespace App.Certificates {
       }
 
       try {
-        if (!ActiveSocket.Connected) {
+        if (!socket.Connected) {
           // Without a fixed local port and with the flag set, this tries ports in the privileged
           // range. The start point is 512 plus ticks mod 300, so 512..811, and ports are tried
           // upward up to 999.
@@ -819,7 +821,7 @@ namespace App.Certificates {
             bool success = false;
             for (int pi = (512 + (int)(ArrayHelper.GetTimeMillis() % 300)); !success && pi < 1000; pi++) {
               try {
-                ActiveSocket.Bind(new IPEndPoint(localAddress, pi));
+                socket.Bind(new IPEndPoint(localAddress, pi));
                 success = true;
               } catch (System.Net.Sockets.SocketException) {
                 Manager.CheckTimeout(0);
@@ -830,7 +832,7 @@ namespace App.Certificates {
             }
           } else {
             try {
-              ActiveSocket.Bind(new IPEndPoint(localAddress, localPort));
+              socket.Bind(new IPEndPoint(localAddress, localPort));
             } catch (Exception ex) {
               LastError = new EngineException(ex, 5001, "Could not bind to LocalPort.");
             }
@@ -840,15 +842,18 @@ namespace App.Certificates {
           // CompleteConnect to report.
           if (LastError == null) {
             try {
-              ActiveSocket.Connect(new IPEndPoint(remoteAddress, remotePort));
+              socket.Connect(new IPEndPoint(remoteAddress, remotePort));
             } catch (Exception ex) {
-              LastError = new EngineException(ex, 700, "Connection failed: " + ex.Message);
+              // A superseded socket was closed by OnReset, and its failure must not reach the new one.
+              if (socket == ActiveSocket) {
+                LastError = new EngineException(ex, 700, "Connection failed: " + ex.Message);
+              }
             }
           }
         }
 
         // Always called, so that waiters are pulsed whether the connect succeeded or failed.
-        CompleteConnect(ActiveSocket);
+        CompleteConnect(stateInfo);
       } catch {
         //ignore
       }
@@ -859,9 +864,13 @@ namespace App.Certificates {
       try {
         lock (SyncRoot) {
 
+          // A result for a superseded socket stops here, before options, RequestProcessing and
+          // the pulse.
+          if (sckt != (object)ActiveSocket) {
+            return;
+          }
           connecting = false;
-          // On success, options are applied before reads start. A result for a superseded socket
-          // stops here, before RequestProcessing and the pulse.
+          // On success, options are applied before reads start.
           if (ActiveSocket != null && ActiveSocket.Connected) {
             ApplySocketOptions();
             CloseState = 1;
@@ -892,9 +901,9 @@ namespace App.Certificates {
       // value is refreshed from the socket's actual one.
       ActiveSocket.Blocking = SendBlocking; // Blocking must be set in connected method
       try {
-        ActiveSocket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.Debug, debugEnabled ? 1 : 0);
+        ActiveSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Debug, debugEnabled ? 1 : 0);
       } catch {
-        try { debugEnabled = (int)ActiveSocket.GetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.Debug) == 1; }
+        try { debugEnabled = (int)ActiveSocket.GetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Debug) == 1; }
         catch { }
       }
       try {
