@@ -179,6 +179,7 @@ namespace App.Certificates {
 
 					listenerSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, (ExclusiveAddress ? 0 : 1));
 				} catch (Exception ex) {
+					listenerSocket.Close();
 					listenerSocket = null;
 					string configureMessage = "Could not configure server socket: " + EngineException.FormatMessage(ex);
 					throw new EngineException((ex is SocketException ? ((SocketException)ex).ErrorCode : 0), configureMessage);
@@ -207,6 +208,7 @@ namespace App.Certificates {
 						// and that port is tried. Without a range, or once it is exhausted, the
 						// bind error is thrown.
 						if (portRange == null || portRange.Length == 0 || (currentPort = NextPortInRange(portRange, currentPort)) == -1) {
+							listenerSocket.Close();
 							listenerSocket = null;
 							throw new EngineException(code, message);
 						} else {
