@@ -284,6 +284,7 @@ namespace App.Certificates
             if (disposing && !IsDisposed)
 			{
 				this.RaiseInterrupt();
+				this.StopRecording();
 			}
 		}
 
