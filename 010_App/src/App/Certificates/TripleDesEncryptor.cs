@@ -11,11 +11,18 @@ internal sealed class TripleDesEncryptor {
 	public static byte[] EncryptTripleDes(byte[] data, byte[] key, byte[] iv) {
 		ICryptoTransform encryptor = null;
 		SymmetricAlgorithm algorithm = CryptoUtil.CreateSymmetricAlgorithm("3des");
-		algorithm.Padding = PaddingMode.PKCS7;
-		byte[] ivCopy = new byte[iv.Length];
-		Array.Copy(iv, 0, ivCopy, 0, iv.Length);
-		encryptor = algorithm.CreateEncryptor(key, ivCopy);
-		return encryptor.TransformFinalBlock(data, 0, data.Length);
+		try {
+			algorithm.Padding = PaddingMode.PKCS7;
+			byte[] ivCopy = new byte[iv.Length];
+			Array.Copy(iv, 0, ivCopy, 0, iv.Length);
+			encryptor = algorithm.CreateEncryptor(key, ivCopy);
+			return encryptor.TransformFinalBlock(data, 0, data.Length);
+		} finally {
+			if (encryptor != null) {
+				encryptor.Dispose();
+			}
+			((IDisposable)algorithm).Dispose();
+		}
 	}
 
 }

@@ -9,14 +9,22 @@ namespace App.Certificates {
 /// </summary>
 internal sealed class fV {
 	public static byte[] p(byte[] data, byte[] key, byte[] iv, int keyBits) {
+		ICryptoTransform encryptor = null;
 		SymmetricAlgorithm algorithm = CryptoUtil.CreateSymmetricAlgorithm("rc2");
-		CryptoUtil.SetPadding(algorithm, PaddingMode.PKCS7);
-		CryptoUtil.SetMode(algorithm, CipherMode.CBC);
-		CryptoUtil.SetKeySize(algorithm, keyBits);
-		byte[] ivCopy = new byte[iv.Length];
-		Array.Copy(iv, 0, ivCopy, 0, iv.Length);
-		ICryptoTransform encryptor = algorithm.CreateEncryptor(key, ivCopy);
-		return encryptor.TransformFinalBlock(data, 0, data.Length);
+		try {
+			CryptoUtil.SetPadding(algorithm, PaddingMode.PKCS7);
+			CryptoUtil.SetMode(algorithm, CipherMode.CBC);
+			CryptoUtil.SetKeySize(algorithm, keyBits);
+			byte[] ivCopy = new byte[iv.Length];
+			Array.Copy(iv, 0, ivCopy, 0, iv.Length);
+			encryptor = algorithm.CreateEncryptor(key, ivCopy);
+			return encryptor.TransformFinalBlock(data, 0, data.Length);
+		} finally {
+			if (encryptor != null) {
+				encryptor.Dispose();
+			}
+			((IDisposable)algorithm).Dispose();
+		}
 	}
 }
 }
