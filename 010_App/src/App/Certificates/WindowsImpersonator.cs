@@ -20,11 +20,13 @@ internal sealed class WindowsImpersonator {
     private IntPtr tokenHandle = IntPtr.Zero;
 
 	/// <summary>
-	/// The finalizer reverts too, so a leaked instance still undoes impersonation and closes its
-	/// token.
+	/// The finalizer only closes the token of a leaked instance; undoing impersonation must happen
+	/// on the impersonating thread.
 	/// </summary>
 	~WindowsImpersonator () {
-		RevertImpersonation();
+		if(tokenHandle != System.IntPtr.Zero)
+			CloseHandle(tokenHandle);
+		tokenHandle = System.IntPtr.Zero;
 	}
 
     internal void Impersonate(string userName, string password) {
