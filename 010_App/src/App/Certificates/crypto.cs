@@ -361,7 +361,7 @@ internal sealed class CombinedHasher : System.Security.Cryptography.HashAlgorith
     private System.Security.Cryptography.HashAlgorithm md5;
     private System.Security.Cryptography.HashAlgorithm sha1;
     public CombinedHasher() {
-        HashSizeValue = 36;
+        HashSizeValue = 288;
         try {
             Initialize();
         } catch (System.Exception) {
@@ -391,7 +391,7 @@ internal sealed class CombinedHasher : System.Security.Cryptography.HashAlgorith
         byte[] hash_sha = CryptoUtil.GetHash(sha1);
 
         // Layout is MD5 bytes at offset 0, then SHA-1 bytes directly after, 16+20 = 36 bytes.
-        HashValue = new byte[HashSizeValue];
+        HashValue = new byte[HashSizeValue / 8];
         System.Array.Copy(hash_md5, 0, HashValue, 0, hash_md5.Length);
         System.Array.Copy(hash_sha, 0, HashValue, hash_md5.Length, hash_sha.Length);
 
