@@ -100,6 +100,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AesTransformStartsEachMessageFromItsIv()
+        {
+            // NIST SP 800-38A F.2.1, first block: a reusable transform starts every message from its IV.
+            SymmetricAlgorithm aes = CryptoUtil.CreateSymmetricAlgorithm("aes");
+            CryptoUtil.SetMode(aes, CipherMode.CBC);
+            CryptoUtil.SetPadding(aes, PaddingMode.None);
+            ICryptoTransform encryptor = aes.CreateEncryptor(Bytes("2b7e151628aed2a6abf7158809cf4f3c"), Bytes("000102030405060708090a0b0c0d0e0f"));
+            ICryptoTransform decryptor = aes.CreateDecryptor(Bytes("2b7e151628aed2a6abf7158809cf4f3c"), Bytes("000102030405060708090a0b0c0d0e0f"));
+            for (int message = 0; message < 2; message++)
+            {
+                Assert.Equal("7649abac8119b246cee98e9b12e9197d", Hex(encryptor.TransformFinalBlock(Bytes("6bc1bee22e409f96e93d7e117393172a"), 0, 16)));
+                Assert.Equal("6bc1bee22e409f96e93d7e117393172a", Hex(decryptor.TransformFinalBlock(Bytes("7649abac8119b246cee98e9b12e9197d"), 0, 16)));
+            }
+        }
+
+        [Fact]
         public void OpensslRsaSignatureVerifies()
         {
             RSAParameters key = new RSAParameters { Modulus = Bytes(RsaModulus), Exponent = Bytes("010001") };

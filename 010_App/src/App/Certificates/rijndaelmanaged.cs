@@ -16,6 +16,7 @@ namespace App.Certificates
         protected int FeedbackSize = 0;
         protected byte[] Register = null;
         protected byte[] Iv = null;
+        protected byte[] InitialIv = null;
         protected CipherMode Mode = CipherMode.ECB;
         protected PaddingMode Padding = PaddingMode.None;
         private bool disposed = false;
@@ -37,6 +38,7 @@ namespace App.Certificates
             // The parameter named Key receives the IV in the shown subclasses and is copied so
             // later chaining updates never alter the caller's array.
             Iv = (Key != null) ? (byte[])Key.Clone() : null;
+            InitialIv = (Key != null) ? (byte[])Key.Clone() : null;
             
             Register = new byte[BlockSize];
         }
@@ -307,6 +309,7 @@ namespace App.Certificates
             }
             byte[] outputBuffer = new byte[inputCount];
             this.TransformBlocks(inputBuffer, inputOffset, inputCount, outputBuffer, 0);
+            if (InitialIv != null) { System.Array.Copy(InitialIv, 0, Iv, 0, BlockSize); }
             return outputBuffer;
         }
     }
@@ -452,6 +455,7 @@ namespace App.Certificates
             }
             byte[] paddedBuffer = new byte[inputCount];
             this.TransformBlocks(inputBuffer, inputOffset, inputCount, paddedBuffer, 0);
+            if (InitialIv != null) { System.Array.Copy(InitialIv, 0, Iv, 0, BlockSize); }
 
             // Padding is removed only for ECB and CBC; streaming output is returned at full
             // length.
@@ -461,9 +465,12 @@ namespace App.Certificates
                 switch (Padding)
                 {
                     case PaddingMode.PKCS7:
-                        // The last byte is taken as the count without checking that the other
-                        // padding bytes match.
+                        // The last byte is taken as the count; it must lie in 1..BlockSize and every
+                        // padding byte must match it.
                         PaddingBytesCount = paddedBuffer[paddedBuffer.Length - 1];
+                        bool BadPadding = (PaddingBytesCount < 1 || PaddingBytesCount > BlockSize || PaddingBytesCount > paddedBuffer.Length);
+                        for (int i = 1; !BadPadding && i <= PaddingBytesCount; i++) { BadPadding = (paddedBuffer[paddedBuffer.Length - i] != PaddingBytesCount); }
+                        if (BadPadding) { throw new System.Security.Cryptography.CryptographicException("Invalid padding. This may be an indication that the key is incorrect."); }
                         break;
                     case PaddingMode.Zeros:
                         // Zeros padding strips every trailing zero, including zero bytes that
