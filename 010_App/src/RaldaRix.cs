@@ -238,7 +238,7 @@ using System; using System.Collections; using System.Windows.Forms; using System
       this.hashNames.Add("sha224");
       this.hashNames.Add("sha-224");
       this.keyedHashNames.Add("hmacsha1");
-      this.hashNames.Add("hmacsha256");
+      this.keyedHashNames.Add("hmacsha256");
       this.randomNames.Add("rng");
       if (aesProviderType != null) this.symmetricNames.Add("aes");
       this.symmetricNames.Add("3des");
@@ -285,6 +285,7 @@ using System; using System.Collections; using System.Windows.Forms; using System
     public override KeyedHashAlgorithm CreateKeyedHashAlgorithm(string name)
     { string lower = name.ToLower();
       if (lower.Equals("hmacsha1")) return new HMACSHA1();
+      if (lower.Equals("hmacsha256")) return new HmacSha256Hash();
       throw new CryptographicException("Could not create keyed hash algorithm: \"" + name + "\" not supported.");
     }
     public override RandomNumberGenerator CreateRandomNumberGenerator(string name)
@@ -330,10 +331,10 @@ using System; using System.Collections; using System.Windows.Forms; using System
     public override AsymmetricAlgorithm CreateAsymmetricAlgorithm(string name) { return (AsymmetricAlgorithm)ReflectedCryptoProvider.CreateInstanceOf(this.provider, "getAsymmetricAlgorithm", name, "asymmetric algorithm"); }
     public override HashAlgorithm CreateHashAlgorithm(string name) { return (HashAlgorithm)ReflectedCryptoProvider.CreateInstanceOf(this.provider, "getHashAlgorithm", name, "hash algorithm"); }
     /// <summary>
-    /// If the first attempt fails, the same call is made again without the TLS wrapper, so the
+    /// If the TLS-specific attempt fails, the plain hash call is made instead, so the
     /// error that propagates is the plain hash error.
     /// </summary>
-    public override HashAlgorithm CreateTlsHashAlgorithm(string name) { try { return (HashAlgorithm)ReflectedCryptoProvider.CreateInstanceOf(this.provider, "getHashAlgorithm", name, "tls hash algorithm"); } catch (CryptographicException) { } return this.CreateHashAlgorithm(name); }
+    public override HashAlgorithm CreateTlsHashAlgorithm(string name) { try { return (HashAlgorithm)ReflectedCryptoProvider.CreateInstanceOf(this.provider, "getTLSHashAlgorithm", name, "tls hash algorithm"); } catch (CryptographicException) { } return this.CreateHashAlgorithm(name); }
     public override KeyedHashAlgorithm CreateKeyedHashAlgorithm(string name) { return (KeyedHashAlgorithm)ReflectedCryptoProvider.CreateInstanceOf(this.provider, "getKeyedHashAlgorithm", name, "keyed hash algorithm"); }
     public override RandomNumberGenerator CreateRandomNumberGenerator(string name) { return (RandomNumberGenerator)ReflectedCryptoProvider.CreateInstanceOf(this.provider, "getRandomNumberGenerator", name, "random number generator"); }
     public override SymmetricAlgorithm CreateSymmetricAlgorithm(string name) { return (SymmetricAlgorithm)ReflectedCryptoProvider.CreateInstanceOf(this.provider, "getSymmetricAlgorithm", name, "symmetric algorithm"); }
@@ -413,7 +414,7 @@ using System; using System.Collections; using System.Windows.Forms; using System
     /// checks never see null tables.
     /// </summary>
     static CheckedDes()
-    { CheckedDes.weakKeys = new byte[][] { new byte[] { 1, 1, 1, 1, 1, 1, 1, 1 }, new byte[] { 254, 254, 254, 254, 254, 254, 254, 254 }, new byte[] { 31, 31, 31, 31, 31, 31, 31, 31 }, new byte[] { 224, 224, 224, 224, 224, 224, 224, 224 } };
+    { CheckedDes.weakKeys = new byte[][] { new byte[] { 1, 1, 1, 1, 1, 1, 1, 1 }, new byte[] { 254, 254, 254, 254, 254, 254, 254, 254 }, new byte[] { 31, 31, 31, 31, 14, 14, 14, 14 }, new byte[] { 224, 224, 224, 224, 241, 241, 241, 241 } };
       CheckedDes.semiWeakKeys = new byte[][] { new byte[] { 1, 254, 1, 254, 1, 254, 1, 254 }, new byte[] { 254, 1, 254, 1, 254, 1, 254, 1 }, new byte[] { 31, 224, 31, 224, 14, 241, 14, 241 }, new byte[] { 224, 31, 224, 31, 241, 14, 241, 14 }, new byte[] { 1, 224, 1, 224, 1, 241, 1, 241 }, new byte[] { 224, 1, 224, 1, 241, 1, 241, 1 }, new byte[] { 31, 254, 31, 254, 14, 254, 14, 254 }, new byte[] { 254, 31, 254, 31, 254, 14, 254, 14 }, new byte[] { 1, 31, 1, 31, 1, 14, 1, 14 }, new byte[] { 31, 1, 31, 1, 14, 1, 14, 1 }, new byte[] { 224, 254, 224, 254, 241, 254, 241, 254 }, new byte[] { 254, 224, 254, 224, 254, 241, 254, 241 } };
     }
   }
