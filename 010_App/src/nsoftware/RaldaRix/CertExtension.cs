@@ -270,11 +270,11 @@ namespace nsoftware.RaldaRix {
 		}
 
 		public Object Clone() {
-			// Deep copy that keeps the read-only flag. Entries are wrappers, which Wrap accepts
-			// unchanged.
+			// Deep copy that keeps the read-only flag. Entries are stored as native objects, like
+			// the original list.
 			App.Certificates.NativeObjectList proplist = new App.Certificates.NativeObjectList();
 			for (int i = 0; i < this.Count; i++) {
-				proplist.Add(((CertExtension)this[i]).Clone());
+				proplist.Add(UnwrapHelper(((CertExtension)this[i]).Clone()));
 			}
 			return new CertExtensionList(proplist, readOnly);
 		}

@@ -262,7 +262,7 @@ public sealed class SSHPromptList : System.ICloneable, IList<SSHPrompt>, System.
         // The wrapping indexer is used, so a null element would throw on Clone().
         for (int i = 0; i < this.Count; i++)
 		{
-            list.Add(this[i].Clone());
+            list.Add(UnwrapHelper(this[i].Clone()));
 		}
 		return new SSHPromptList(list, readOnly);
     }

@@ -211,7 +211,7 @@ namespace nsoftware.RaldaRix {
     public object Clone() {
       NativeObjectList list = new NativeObjectList();
       for (int i = 0; i < Count; ++i) {
-        list.Add(this[i].Clone());
+        list.Add(UnwrapHelper(this[i].Clone()));
       }
       return new FirewallList(list, readOnly);
     }
@@ -990,7 +990,7 @@ namespace nsoftware.RaldaRix {
     public object Clone() {
       NativeObjectList list = new NativeObjectList();
       for (int i = 0; i < Count; ++i) {
-        list.Add(this[i].Clone());
+        list.Add(UnwrapHelper(this[i].Clone()));
       }
       return new DirEntryList(list, readOnly);
     }

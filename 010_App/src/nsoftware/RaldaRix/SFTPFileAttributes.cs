@@ -582,7 +582,7 @@ namespace nsoftware.RaldaRix {
 		public object Clone() {
 			NativeObjectList list = new NativeObjectList();
 			for (int i = 0; i < this.Count; i++) {
-				list.Add(this[i].Clone());
+				list.Add(UnwrapHelper(this[i].Clone()));
 			}
 			return new SFTPFileAttributesList(list, this.readOnly);
 		}
