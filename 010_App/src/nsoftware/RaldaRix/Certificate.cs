@@ -790,10 +790,10 @@ namespace nsoftware.RaldaRix {
 
 		public Object Clone() {
 			// A deep copy into a new native list that keeps this list's read-only flag. The clones
-			// are Certificate wrappers, and Wrap and Unwrap accept them as they are.
+			// are unwrapped to native objects before they are stored.
 			App.Certificates.NativeObjectList proplist = new App.Certificates.NativeObjectList();
 			for (int i = 0; i < this.Count; i++) {
-				proplist.Add(((Certificate)this[i]).Clone());
+				proplist.Add(UnwrapHelper(((Certificate)this[i]).Clone()));
 			}
 			return new CertificateList(proplist, readOnly);
 		}
