@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -94,6 +95,8 @@ namespace Tests
                     byte[] sent = Encoding.ASCII.GetBytes("through-the-tunnel");
                     stream.Write(sent, 0, sent.Length);
                     Assert.Equal(sent, ReadAll(stream, sent.Length));
+                    // The open connection, copied out of Connections (ToArray goes through CopyTo).
+                    Assert.Single(tunnel.Connections.ToArray());
                 }
                 Assert.True(WaitFor(() => { lock (log) return log.Count == 2; }, tunnel), string.Join(", ", log));
                 Assert.StartsWith("connected ", log[0]);

@@ -571,7 +571,7 @@ namespace nsoftware.RaldaRix {
 
 		public void CopyTo(KeyValuePair<object,Connection>[] array, int index) {
 			KeyValuePair<object,Connection> o;
-			System.Collections.IEnumerator e = this.GetEnumerator();
+			IEnumerator<KeyValuePair<object,Connection>> e = ((IEnumerable<KeyValuePair<object,Connection>>)this).GetEnumerator();
 			try {
 				while (e.MoveNext()) {
 					o = (KeyValuePair<object,Connection>)e.Current;

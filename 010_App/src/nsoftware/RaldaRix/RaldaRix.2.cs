@@ -521,7 +521,7 @@ public sealed class SSHChannelMap : System.ICloneable, IDictionary<object, SSHCh
 	{
 		// No bounds check is made here, so the array needs room for Count entries starting at
 		// index.
-		foreach (KeyValuePair<object, SSHChannel> kvp in this)
+		foreach (KeyValuePair<object, SSHChannel> kvp in (IEnumerable<KeyValuePair<object, SSHChannel>>)this)
 		{
 			array.SetValue(kvp, index++);
 		}
@@ -1145,7 +1145,7 @@ public sealed class SSHConnectionMap : System.ICloneable, IDictionary<object, SS
 	{
 		// No bounds check is made here, so the array needs room for Count entries starting at
 		// index.
-		foreach (KeyValuePair<object, SSHConnection> kvp in this)
+		foreach (KeyValuePair<object, SSHConnection> kvp in (IEnumerable<KeyValuePair<object, SSHConnection>>)this)
 		{
 			array.SetValue(kvp, index++);
 		}

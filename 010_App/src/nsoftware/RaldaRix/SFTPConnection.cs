@@ -266,7 +266,7 @@ namespace nsoftware.RaldaRix {
 		public void CopyTo(global::System.Collections.Generic.KeyValuePair<object, SFTPConnection>[] array, int index) {
 			// Writes one pair per entry starting at the given index, and does no bounds check
 			// before writing.
-			foreach (global::System.Collections.Generic.KeyValuePair<object, SFTPConnection> item in this) {
+			foreach (global::System.Collections.Generic.KeyValuePair<object, SFTPConnection> item in (global::System.Collections.Generic.IEnumerable<global::System.Collections.Generic.KeyValuePair<object, SFTPConnection>>)this) {
 				array.SetValue(item, index++);
 			}
 		}
