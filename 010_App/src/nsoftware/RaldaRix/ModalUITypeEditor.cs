@@ -42,6 +42,9 @@ internal abstract class ModalUITypeEditor : UITypeEditor
                     value = GetValue(frm);
                 }
             }
+            if( frm != null ) {
+                frm.Dispose();
+            }
 
         }
 
