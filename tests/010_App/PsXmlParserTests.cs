@@ -1,5 +1,7 @@
+using System.Linq;
 using System.Reflection;
 using App.Certificates;
+using nsoftware.RaldaRix;
 using Xunit;
 
 namespace Tests
@@ -27,6 +29,8 @@ namespace Tests
             Assert.Equal("System.String", engine.GetKeyExchangeAlgorithms());
             Assert.Equal("5", engine.GetOutputParameterValue("Length"));
             Assert.Equal("", engine.GetOutputParameterValue("Gone"));
+            // Psclient.OutputProperties wraps this table; ToList copies it out through CopyTo.
+            Assert.Equal("5", new PSPropertyMap(engine.GetEncryptionAlgorithms()).ToList().Single(p => p.Value.Name == "Length").Value.Value);
             engine.SetOutputIndex(1);
             Assert.Equal("System.Int32", engine.GetKeyExchangeAlgorithms());
             Assert.Equal("42", engine.GetMacAlgorithms());

@@ -426,7 +426,7 @@ namespace nsoftware.RaldaRix {
     /// runs past the end.
     /// </summary>
     public void CopyTo(KeyValuePair<object, PSProperty>[] array, int index) {
-      IEnumerator enumerator = GetEnumerator();
+      IEnumerator<KeyValuePair<object, PSProperty>> enumerator = ((IEnumerable<KeyValuePair<object, PSProperty>>)this).GetEnumerator();
       try {
         while (enumerator.MoveNext())
           array.SetValue((KeyValuePair<object, PSProperty>)enumerator.Current, index++);
