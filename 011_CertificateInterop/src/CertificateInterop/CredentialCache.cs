@@ -19,7 +19,7 @@ namespace CertificateInterop {
       }
     }
 
-    //Queries for a token of form "<serverName>-<domainName>-<packageName>". Returns a token.
+    //Queries for a token under the key CredentialEntry.BuildKey gives. Returns a token.
     public CredentialEntry FindCredential(String serverName, String domainName, String packageName) {
       // Locks on the instance, which is the single static cache held by SecuritySession.
       lock (this) {

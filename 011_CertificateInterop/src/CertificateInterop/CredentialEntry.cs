@@ -65,9 +65,9 @@ namespace CertificateInterop {
     }
 
     public static string BuildKey(string serverName, string domainName, string packageName) {
-      // The key is ambiguous if a part contains '-', for example "a-b","c" and "a","b-c" both give
-      // "a-b-c".
-      return String.Format("{0}-{1}-{2}", serverName, domainName, packageName);
+      // The server and domain parts are prefixed with their lengths, so parts that contain '-'
+      // cannot run together.
+      return String.Format("{0}:{1}-{2}:{3}-{4}", (serverName ?? "").Length, serverName, (domainName ?? "").Length, domainName, packageName);
     }
 
     /*

@@ -350,11 +350,11 @@ internal class KerberosTicket {
       }
     }
     /// <summary>
-    /// The key joins the three parts with dashes. For user "u", domain "d" and service "s" it gives
-    /// "u-d-s". A null part becomes empty, so null and "" produce the same key.
+    /// The user and domain parts are prefixed with their lengths, so parts that contain '-' cannot
+    /// run together. A null part becomes empty, so null and "" produce the same key.
     /// </summary>
     public static String constructKey(String user, String domain, String service) {
-      return String.Format("{0}-{1}-{2}", user, domain, service);
+      return String.Format("{0}:{1}-{2}:{3}-{4}", (user ?? "").Length, user, (domain ?? "").Length, domain, service);
     }
     
     public void Dispose() { 
