@@ -52,10 +52,10 @@ namespace CertificateInterop {
 			private static extern void SetLastErrorCE(int code);
 
 		[DllImport("Kernel32.dll", EntryPoint="FormatMessage", CharSet=CharSet.Auto)]
-			private static extern int FormatMessageNT(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+			private static extern int FormatMessageNT(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
 		[DllImport("coredll.dll", EntryPoint="FormatMessage", CharSet=CharSet.Auto)]
-			private static extern int FormatMessageCE(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments);
+			private static extern int FormatMessageCE(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments);
 
 		/* QUALITY OF SERVICE METHODS */
 
@@ -170,7 +170,7 @@ namespace CertificateInterop {
 			}
 		}
 
-		internal static int FormatMessageText(int flags, IntPtr source, int messageId, int languageId, ref string buffer, int size, IntPtr arguments) {
+		internal static int FormatMessageText(int flags, IntPtr source, int messageId, int languageId, ref IntPtr buffer, int size, IntPtr arguments) {
 			switch (Environment.OSVersion.Platform) {
 				case PlatformID.Win32NT: return FormatMessageNT(flags, source, messageId, languageId, ref buffer, size, arguments);
 				case PlatformID.WinCE: return FormatMessageCE(flags, source, messageId, languageId, ref buffer, size, arguments);
@@ -279,8 +279,11 @@ namespace CertificateInterop {
 			// 4352 = 0x1100 and 512 = 0x200 combine to 0x1300. Because of ALLOCATE_BUFFER, the
 			// system allocates the buffer itself, and size 0 means no minimum length.
 			int flags = 4352 /*FORMAT_MESSAGE_ALLOCATE_BUFFER | FORMAT_MESSAGE_FROM_SYSTEM*/ | 512 /*FORMAT_MESSAGE_IGNORE_INSERTS*/;
-			string message = "";
-			int length = FormatMessageText(flags, IntPtr.Zero, code, 0, ref message, 0, IntPtr.Zero);
+			// The system-allocated text is copied out and released with LocalFree.
+			IntPtr buffer = IntPtr.Zero;
+			int length = FormatMessageText(flags, IntPtr.Zero, code, 0, ref buffer, 0, IntPtr.Zero);
+			string message = buffer != IntPtr.Zero ? Marshal.PtrToStringAuto(buffer, length) : null;
+			FreeHLocal(ref buffer);
 			if (message != null && length > 0) {
 				// System messages end in CR/LF; trailing line breaks are trimmed. For example,
 				// "Access is denied.\r\n" with length 19 becomes length 17.

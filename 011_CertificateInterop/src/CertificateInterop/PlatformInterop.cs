@@ -42,9 +42,9 @@ namespace CertificateInterop {
 		[DllImport("coredll.dll", EntryPoint = "FileTimeToSystemTime", SetLastError = false)]
 		private static extern unsafe bool FileTimeToSystemTime_coredll(MYFILETIME* lpFileTime, SYSTEMTIME* lpSystemTime);
 		[DllImport("kernel32.dll", SetLastError = false)]
-		private static extern bool GetSystemTime(ref SYSTEMTIME lpSystemTime);
+		private static extern void GetSystemTime(ref SYSTEMTIME lpSystemTime);
 		[DllImport("coredll.dll", EntryPoint = "GetSystemTime", SetLastError = false)]
-		private static extern bool GetSystemTime_coredll(ref SYSTEMTIME lpSystemTime);
+		private static extern void GetSystemTime_coredll(ref SYSTEMTIME lpSystemTime);
 		[DllImport("kernel32.dll", SetLastError = false)]
 		private static extern bool SystemTimeToFileTime(ref SYSTEMTIME lpSystemTime, ref MYFILETIME lpFileTime);
 		[DllImport("coredll.dll", EntryPoint = "SystemTimeToFileTime", SetLastError = false)]
@@ -54,9 +54,13 @@ namespace CertificateInterop {
 		[DllImport("coredll.dll", EntryPoint = "GetLastError", SetLastError = false)]
 		private static extern int GetLastError_coredll();
 		[DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = false)]
-		private static extern int FormatMessage(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId, ref string lpBuffer, int nSize, IntPtr Arguments);
+		private static extern int FormatMessage(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId, ref IntPtr lpBuffer, int nSize, IntPtr Arguments);
 		[DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto, SetLastError = false)]
-		private static extern int FormatMessage_coredll(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId, ref string lpBuffer, int nSize, IntPtr Arguments);
+		private static extern int FormatMessage_coredll(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId, ref IntPtr lpBuffer, int nSize, IntPtr Arguments);
+		[DllImport("kernel32.dll", SetLastError = false)]
+		private static extern IntPtr LocalFree(IntPtr hMem);
+		[DllImport("coredll.dll", EntryPoint = "LocalFree", SetLastError = false)]
+		private static extern IntPtr LocalFree_coredll(IntPtr hMem);
 
 		/*
 		 * Converts a MYFILETIME to an SYSTEMTIME object and prints it out using the format provided. The format can use these parameterized replacements:
@@ -146,10 +150,12 @@ namespace CertificateInterop {
 		 */
 		internal static bool GetSystemTimePortable(ref SYSTEMTIME lpSystemTime) {
 			if (Environment.OSVersion.Platform == PlatformID.Win32NT) {
-				return GetSystemTime(ref lpSystemTime);
+				GetSystemTime(ref lpSystemTime);
+				return true;
 			}
 			if (Environment.OSVersion.Platform == PlatformID.WinCE) {
-				return GetSystemTime_coredll(ref lpSystemTime);
+				GetSystemTime_coredll(ref lpSystemTime);
+				return true;
 			}
 			string msg = String.Format("GetSystemTime not supported on current operating system ({0}).", Environment.OSVersion.ToString());
 			throw new SystemException(msg);
@@ -180,7 +186,7 @@ namespace CertificateInterop {
 			throw new SystemException(msg);
 		}
 		private static int FormatMessagePortable(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId,
-			ref string lpBuffer, int nSize, IntPtr Arguments) {
+			ref IntPtr lpBuffer, int nSize, IntPtr Arguments) {
 			if (Environment.OSVersion.Platform == PlatformID.Win32NT) {
 				return FormatMessage(dwFlags, lpSource, dwMessageId, dwLanguageId, ref lpBuffer, nSize, Arguments);
 			}
@@ -196,6 +202,7 @@ namespace CertificateInterop {
 			const int safeFormattingHeader = 0x1000 | 0x0200 | 0x0100; //from system | ignore inserts | alloc buffer
 
 			string sO = "";
+			IntPtr sOBuf = IntPtr.Zero;
 
 			// The error code must be read before any other native call can overwrite it.
 			// SetLastError is false on these imports, so the code is whatever the last native call
@@ -205,9 +212,15 @@ namespace CertificateInterop {
 				IntPtr.Zero,
 				GetLastErrorCode(),
 				0,
-				ref sO,
+				ref sOBuf,
 				0,
 				IntPtr.Zero);
+
+			if (sOBuf != IntPtr.Zero) {
+				sO = Marshal.PtrToStringAuto(sOBuf);
+				if (Environment.OSVersion.Platform == PlatformID.WinCE) LocalFree_coredll(sOBuf);
+				else LocalFree(sOBuf);
+			}
 
 			return sO;
 		}
