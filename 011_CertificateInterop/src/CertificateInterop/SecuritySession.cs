@@ -202,8 +202,8 @@ namespace CertificateInterop {
 
 			//If you need to connect but don't have the necessary session information cached then read it in
 			if (credentialHandle == null || contextHandle == null) {
-				// The serverName is passed as the package name, and isFirstCall is passed as the
-				// asServer flag, of Authenticate.
+				// serverName holds the target principal and isFirstCall the server role (Kerberos.Authenticate
+				// passes them so), which is what Authenticate takes; the package comes from authProtocol.
 				Authenticate(serverName, isFirstCall);
 			}
 
@@ -263,7 +263,7 @@ namespace CertificateInterop {
 			IntPtr domainInfo = IntPtr.Zero;
 
 			try {
-				uint dcStatus = DsGetDcName(domainName, null, IntPtr.Zero, null, DS_RETURN_DNS_NAME, out domainInfo);
+				uint dcStatus = DsGetDcName(null, domainName, IntPtr.Zero, null, DS_RETURN_DNS_NAME, out domainInfo);
 
 				//If locator or network response ended in anything but success
 				if (dcStatus != 0) {
