@@ -36,15 +36,13 @@ internal partial class CryptHelper {
       fixed (char *providerPtr = (provider + "\0").ToCharArray()) {provInfo.pwszProvName = providerPtr; provInfo.dwProvType = provType; provInfo.dwKeySpec = (uint)keySpec; provInfo.dwFlags = flags; result = SecurityInterop.CertSetCertificateContextProperty((CERT_CONTEXT*)(void*)certContext, 2, 0, (void*)&provInfo); if (!result) {throw new NSSystemException("Can't set key provider info.");};}} }
   internal static unsafe void SignAndEncodeCertificate (System.IntPtr cryptProv, int keySpec, CERT_INFO certInfo, CRYPT_ALGORITHM_IDENTIFIER algorithm, byte[] encoded, ref int encodedLength) {fixed (byte *encodedPtr = encoded) {if (!SecurityInterop.CryptSignAndEncodeCertificate(cryptProv, keySpec, 1, 2, (void*)&certInfo, &algorithm, System.IntPtr.Zero, encodedPtr, ref encodedLength)) {throw new NSSystemException("The certificate could not be encoded.");}}}
   /// <summary>
-  /// The OID pointer is taken inside a fixed block that closes before signing, so the native call
-  /// reads it from an array that is no longer pinned.
+  /// The OID and output arrays stay pinned together through the native signing call.
   /// </summary>
   internal static unsafe void SignAndEncodeRequest (System.IntPtr cryptProv, int keySpec, byte[] objectId, CERT_REQUEST_INFO requestInfo, byte[] encoded, ref int encodedLength) {
     CRYPT_BLOB parameters; parameters = new CRYPT_BLOB();
     CRYPT_ALGORITHM_IDENTIFIER algorithm; algorithm = new CRYPT_ALGORITHM_IDENTIFIER();
-    fixed (byte* objectIdPtr = objectId) {algorithm.pszObjId = objectIdPtr;}
     algorithm.Parameters = parameters;
-    fixed (byte* encodedPtr = encoded) {if (!SecurityInterop.CryptSignAndEncodeCertificate(cryptProv, keySpec, 65537, 4, (void*)&requestInfo, &algorithm, System.IntPtr.Zero, encodedPtr, ref encodedLength)) {throw new NSSystemException("Cannot create certificate signing request.");}}
+    fixed (byte* objectIdPtr = objectId, encodedPtr = encoded) {algorithm.pszObjId = objectIdPtr; if (!SecurityInterop.CryptSignAndEncodeCertificate(cryptProv, keySpec, 65537, 4, (void*)&requestInfo, &algorithm, System.IntPtr.Zero, encodedPtr, ref encodedLength)) {throw new NSSystemException("Cannot create certificate signing request.");}}
   }
   /// <summary>
   /// blob.cbData starts as the buffer capacity and, once the call succeeds, is read back as the

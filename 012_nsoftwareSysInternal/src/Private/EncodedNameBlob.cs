@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using nsoftware.Sys.Internal.Public;
 namespace nsoftware.Sys.Internal.Private {
 /// <summary>
@@ -8,22 +9,31 @@ namespace nsoftware.Sys.Internal.Private {
 internal class EncodedNameBlob {
 private CRYPT_BLOB blob;
 private byte[] buffer = new byte[0];
+private GCHandle handle;
 internal EncodedNameBlob() {
 blob = new CRYPT_BLOB();
 blob.pbData = IntPtr.Zero;
 blob.cbData = 0;
 }
 internal unsafe void Allocate(int size) {
-// pbData keeps the array address after the fixed block ends. The pointer is unpinned from then on,
-// and the garbage collector may move the array.
+// pbData keeps the array address after the fixed block ends. The array stays pinned by a handle
+// until it is replaced or this object is finalized.
 fixed (byte* data = (buffer = new byte[size]))
 {
+Pin(buffer);
 blob.pbData = (System.IntPtr)data;
 blob.cbData = size;
 }
 }
 internal CRYPT_BLOB GetBlob() {
 return blob;
+}
+private void Pin(byte[] array) {
+if (handle.IsAllocated) handle.Free();
+handle = GCHandle.Alloc(array, GCHandleType.Pinned);
+}
+~EncodedNameBlob() {
+if (handle.IsAllocated) handle.Free();
 }
 /// <summary>
 /// Encodes an X.500 subject string with the same two-call sizing pattern. On failure the length is
@@ -43,6 +53,7 @@ throw new NSSystemException("Can't encode certificate subject.");
 buffer = new byte[blob.cbData];
 fixed (byte* data = buffer)
 {
+Pin(buffer);
 blob.pbData = (System.IntPtr)data;
 encoded = SecurityInterop.CertStrToName(65537, subject, 3, IntPtr.Zero, blob.pbData, ref blob.cbData, IntPtr.Zero);
 if (!encoded) {
