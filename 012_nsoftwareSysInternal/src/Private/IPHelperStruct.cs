@@ -190,6 +190,7 @@ namespace nsoftware.Sys.Internal.Private {
       length = bytes.Length + 12;
 
       IntPtr ptr = Marshal.AllocHGlobal(length);
+      Marshal.Copy(new byte[length], 0, ptr, length);
 
       WriteInt32(ptr, 0, (int)address.AddressFamily);
 
