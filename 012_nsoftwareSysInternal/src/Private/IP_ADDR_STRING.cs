@@ -30,10 +30,10 @@ namespace nsoftware.Sys.Internal.Private {
     }
 
     /// <summary>
-    /// Read at pointer width, so only the low 4 bytes are meaningful on 32-bit.
+    /// Read as the native 4-byte field; any following bytes are padding.
     /// </summary>
     internal Int64 Context {
-      get { return ReadLong(CONTEXT_OFFSET, PTR_SIZE); }
+      get { return ReadLong(CONTEXT_OFFSET, 4); }
     }
 
   }
