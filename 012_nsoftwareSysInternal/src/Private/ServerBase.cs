@@ -19,8 +19,8 @@ internal partial class SspiContext : CertificateInterop.NativeNtlm {
   public static void setKerberosServerTicket(bool ft) { kerberosServerTicket = ft; }
   public static bool getKerberosServerTicket() { return kerberosServerTicket; }
   /// <summary>
-  /// Removes only tickets that are unused or no longer valid. Tickets still referenced by a live
-  /// context stay in the cache.
+  /// Removes tickets that are unused or no longer valid. A ticket still referenced by a live
+  /// context stays in the cache only while it is valid.
   /// </summary>
   public static void clearTicketCache() { ticketCache.clear(); }
   public static int getSecondsKerberosTicketValid() { return secondsKerberosTicketValid; }
@@ -195,7 +195,7 @@ internal partial class SspiContext : CertificateInterop.NativeNtlm {
 
       try 
       {
-        status = DsGetDcName( domain,null,IntPtr.Zero,null,DS_RETURN_DNS_NAME, out pinfo );
+        status = DsGetDcName( null,domain,IntPtr.Zero,null,DS_RETURN_DNS_NAME, out pinfo );
         if (status != 0) { // Try without specifying a domain
           status = DsGetDcName( null,null,IntPtr.Zero,null, DS_RETURN_DNS_NAME, out pinfo );
         }
