@@ -120,7 +120,7 @@ namespace nsoftware.Sys.Internal.Private {
       int i;
 
       // Length is clipped to the struct's bounds. In ansi mode the terminator is written at index
-      // length, which can land one byte past the clipped span.
+      // length, which is kept inside the struct's bounds.
       if (offset + length > Size)
         length = (int)(Size - offset);
 
@@ -133,6 +133,8 @@ namespace nsoftware.Sys.Internal.Private {
 
       // ANSI mode truncates each char to its low byte.
       if (ansi) {
+        if (offset + length >= Size)
+          length--;
         for (i = 0; i < length; i++)
           Marshal.WriteByte(ptr, i, (byte)value[i]);
         Marshal.WriteByte(ptr, length, (byte)0);
