@@ -279,20 +279,20 @@ WriteIntPtr(VendorInfoOffset, value);
 /// </summary>
 private static int VersionOffset = 0;
 private static int HighVersionOffset = VersionOffset + 2;
-private static int DescriptionOffset = HighVersionOffset + 2;
 /// <summary>
-/// Each text field holds 257 characters, for example 256 plus a terminator. Its byte width scales
-/// with CHAR_WIDTH.
+/// The description holds 257 and the status 129 one-byte characters, each including a terminator;
+/// WSADATA has no wide form. 64-bit Windows puts the two counts and the vendor pointer before them.
 /// </summary>
-private static int SystemStatusOffset = DescriptionOffset + (257 * CHAR_WIDTH);
-private static int MaxSocketsOffset = SystemStatusOffset + (257 * CHAR_WIDTH);
+private static int DescriptionOffset = PTR_SIZE == 8 ? 16 : HighVersionOffset + 2;
+private static int SystemStatusOffset = DescriptionOffset + 257;
+private static int MaxSocketsOffset = PTR_SIZE == 8 ? HighVersionOffset + 2 : SystemStatusOffset + 129;
 private static int MaxUdpDatagramOffset = MaxSocketsOffset + 2;
-private static int VendorInfoOffset = MaxUdpDatagramOffset + 2;
+private static int VendorInfoOffset = PTR_SIZE == 8 ? MaxUdpDatagramOffset + 2 : MaxUdpDatagramOffset + 4;
 /// <summary>
-/// The size ends at the vendor pointer, so it changes between 32-bit and 64-bit processes through
-/// PTR_SIZE.
+/// 400 bytes on 32-bit, ending at the 4-aligned vendor pointer; 408 on 64-bit, the status padded to
+/// pointer alignment.
 /// </summary>
-private static int StructSize = VendorInfoOffset + PTR_SIZE;
+private static int StructSize = PTR_SIZE == 8 ? (SystemStatusOffset + 129 + 7) / 8 * 8 : VendorInfoOffset + PTR_SIZE;
 protected override int Size { get { return StructSize; } }
 }
 /// <summary>
@@ -323,7 +323,7 @@ int result = WSAStartup(version, (IntPtr)wsaData);
 if (result != 0) {
 // If startup fails the exception is thrown before the try block, so no cleanup call runs for a
 // start that never succeeded.
-throw new CSystemException(WSAGetLastError());
+throw new CSystemException(result);
 }
 nsoftware.Sys.Internal.Public.servent service = new nsoftware.Sys.Internal.Public.servent();
 try {
@@ -353,7 +353,7 @@ WsaData wsaData = new WsaData();
 UInt16 version = 257;
 int result = WSAStartup(version, (IntPtr)wsaData);
 if (result != 0) {
-throw new CSystemException(WSAGetLastError());
+throw new CSystemException(result);
 }
 nsoftware.Sys.Internal.Public.servent service = new nsoftware.Sys.Internal.Public.servent();
 try {
@@ -363,8 +363,9 @@ IntPtr entry = GetServByPort((Int16)System.Net.IPAddress.HostToNetworkOrder((sho
 if (entry == IntPtr.Zero) {
 return service;
 }
-// The port field is copied as stored and not converted back here, unlike GetServiceByName.
+// The port field is converted back to host order here, as in GetServiceByName.
 service = (nsoftware.Sys.Internal.Public.servent)Marshal.PtrToStructure(entry, typeof(nsoftware.Sys.Internal.Public.servent));
+service.port = System.Net.IPAddress.NetworkToHostOrder(service.port);
 }
 finally {
 WSACleanup();
