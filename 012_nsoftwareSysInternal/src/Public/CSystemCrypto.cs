@@ -31,7 +31,7 @@ namespace nsoftware.Sys.Internal.Public
 					fixed (byte* tmpMsg = msg)
 					{
 						byte* ppMsg = tmpMsg;
-						return nsoftware.Sys.Internal.Private.NativeCrypt.CryptVerifyDetachedMessageSignature(ref pVerifyPara, dwSignerIndex, upSig, sig.Length, 1, &ppMsg, &cbMsg, &pSignerCert);
+						return nsoftware.Sys.Internal.Private.NativeCrypt.CryptVerifyDetachedMessageSignature(ref pVerifyPara, dwSignerIndex, upSig, sig.Length, 1, &ppMsg, &cbMsg, (CERT_CONTEXT**)ppSignerCert);
 					}
 				}
 			}
@@ -123,7 +123,6 @@ namespace nsoftware.Sys.Internal.Public
 					{
 						if (tmpCertContext[i] != null)
 						{
-							WinSSL.CertFreeCertificateContext(recCerts[i]);
 							nsoftware.Sys.Internal.Private.NativeCrypt.CertFreeCertificateContext(tmpCertContext[i]);
 							tmpCertContext[i] = null;
 						}

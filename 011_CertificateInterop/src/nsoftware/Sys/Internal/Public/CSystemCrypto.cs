@@ -12,10 +12,9 @@ namespace nsoftware.Sys.Internal.Public {
 					// matching length array, as the detached-signature call takes arrays of
 					// message parts.
 					byte* ppMsg = pMsg;
-					CERT_CONTEXT* lppSignerCert = (CERT_CONTEXT*)ppSignerCert;
-					// The signer certificate pointer is passed by address, but the value written
-					// back goes to a local copy and is not returned to the caller.
-					return nsoftware.Sys.Internal.Private.SecurityInterop.CryptVerifyDetachedMessageSignature(ref pVerifyPara, dwSignerIndex, pSig, sig.Length, 1, &ppMsg, &cbMsg, &lppSignerCert);
+					// ppSignerCert is the address of the caller's CERT_CONTEXT pointer, or zero when no
+					// signer certificate is wanted; the caller frees a context written there.
+					return nsoftware.Sys.Internal.Private.SecurityInterop.CryptVerifyDetachedMessageSignature(ref pVerifyPara, dwSignerIndex, pSig, sig.Length, 1, &ppMsg, &cbMsg, (CERT_CONTEXT**)ppSignerCert);
 				}
 			}
 		}
@@ -86,7 +85,6 @@ namespace nsoftware.Sys.Internal.Public {
 					prov.Release();
 					for (int i = 0; i < certCont.Length; i++) {
 						if ((IntPtr)certCont[i] != IntPtr.Zero) {
-							WinSSL.CertFreeCertificateContext(recCerts[i]);
 							nsoftware.Sys.Internal.Private.SecurityInterop.CertFreeCertificateContext(certCont[i]);
 							certCont[i] = null;
 						}
