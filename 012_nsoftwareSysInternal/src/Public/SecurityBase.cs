@@ -88,7 +88,7 @@ namespace nsoftware.Sys.Internal.Public {
                                                     SecBufferDesc* outputBuffer,              ref uint attributes,     ref ulong timestamp);
 
     // NT
-    [DllImport(SCHANNEL_DLL, EntryPoint="AcceptSecurityContext")]
+    [DllImport(SECURITY_DLL, EntryPoint="AcceptSecurityContext")]
     unsafe extern private static int AcceptSecurityContextNT( SecHandle credentialHandle,           SecHandle context,       SecBufferDesc* inputBuffer,  
                                                     uint dwSSPIFlags,                         uint endianness,         SecHandle newContext,
                                                     SecBufferDesc* outputBuffer,              ref uint attributes,     ref ulong timestamp);
