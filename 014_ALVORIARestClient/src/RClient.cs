@@ -111,7 +111,8 @@ namespace ALVORIARestClient
 
         public void UnloadApp() {
             AppDomain ad = AppDomain.CurrentDomain;
-            AppDomain.Unload(ad);
+            if (!ad.IsDefaultAppDomain())
+                AppDomain.Unload(ad);
         }
     }
 }

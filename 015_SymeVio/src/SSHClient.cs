@@ -29,7 +29,8 @@ namespace SymeVio
 		public void UnloadApp()
 		{
 			AppDomain MyDomain = AppDomain.CurrentDomain;
-			AppDomain.Unload(MyDomain);
+			if (!MyDomain.IsDefaultAppDomain())
+				AppDomain.Unload(MyDomain);
 		}
 	}
 }

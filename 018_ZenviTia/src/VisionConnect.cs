@@ -258,7 +258,8 @@ namespace ZenviTia
         public void UnloadApp()
         {
             AppDomain domain = AppDomain.CurrentDomain;
-            AppDomain.Unload(domain);
+            if (!domain.IsDefaultAppDomain())
+                AppDomain.Unload(domain);
         }
 
     }

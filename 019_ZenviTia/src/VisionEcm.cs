@@ -135,7 +135,8 @@ namespace ZenviTia
         public void UnloadApp()
         {
             AppDomain currentDomain = AppDomain.CurrentDomain;
-            AppDomain.Unload(currentDomain);
+            if (!currentDomain.IsDefaultAppDomain())
+                AppDomain.Unload(currentDomain);
         }
         public string getMessageCollection(string search_folder, string search_commands)
         {
