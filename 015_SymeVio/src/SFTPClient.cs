@@ -128,7 +128,7 @@ namespace SymeVio
 			
 		private void Client_OnSSHServerAuthentication(object sender, SftpSSHServerAuthenticationEventArgs e)
 		{
-			e.Accept = true;
+			e.Accept = string.IsNullOrEmpty(SSHKey) || string.Equals(SSHKey, e.Fingerprint, StringComparison.OrdinalIgnoreCase);
 		}
 
 		// Close Application Domain

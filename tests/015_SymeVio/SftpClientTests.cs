@@ -56,6 +56,24 @@ namespace Tests
             return Path.GetFileName(folder) + "/" + name;
         }
 
+        /// <summary>SFTPClient as the COM host sets it up, without SSHKey and without a host key handler of the
+        /// caller's own: behind the licence check the engine logs on, as it did before SSHKey was checked.</summary>
+        [Fact]
+        public void Logon_WithoutSSHKey_AcceptsTheServer()
+        {
+            SFTPClient plain = new SFTPClient();
+            plain.init();
+            plain.SSHServer = SshServerFixture.Host;
+            plain.SSHPort = sshd.Port;
+            plain.SSHUser = SshServerFixture.User;
+            plain.SSHPassword = SshServerFixture.Password;
+            SftpTransfer plainEngine = (SftpTransfer)typeof(Sftp).GetField("obj", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plain.Client);
+            Assert.Throws<LicenseException>(() => plain.LoginPass());
+            plainEngine.ConnectWithCredentials(plain.SSHServer, plain.SSHPort);
+            Assert.True(plainEngine.JM());
+            plain.Client.Dispose();
+        }
+
         [Fact]
         public void LoginPass_RefusedForWantOfLicence()
         {
