@@ -32,6 +32,7 @@ namespace ZenviTia
 			catch (Exception oEx)
 			{
 				MessageBox.Show(oEx + "\n" + oEx.Message);
+				return;
 			}				
 
 			Global.username = cUserFrom;
