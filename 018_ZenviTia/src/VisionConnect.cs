@@ -46,20 +46,24 @@ namespace ZenviTia
         {
             string result = "";
             int iCyc = 0;
-            DirectoryEntry gp = new DirectoryEntry("WinNT://" + Environment.MachineName);
-            DirectoryEntry gpm = gp.Children.Find("administrators", "group");
-            object members = gpm.Invoke("members", null);
-            foreach (object member in (IEnumerable)members)
+            using (DirectoryEntry gp = new DirectoryEntry("WinNT://" + Environment.MachineName))
+            using (DirectoryEntry gpm = gp.Children.Find("administrators", "group"))
             {
-                iCyc++;
-                DirectoryEntry memberEntry = new DirectoryEntry(member);
-                if (iCyc == 1)
+                object members = gpm.Invoke("members", null);
+                foreach (object member in (IEnumerable)members)
                 {
-                    result = memberEntry.Name;
-                }
-                else
-                {
-                    result = result + "," + memberEntry.Name;
+                    iCyc++;
+                    using (DirectoryEntry memberEntry = new DirectoryEntry(member))
+                    {
+                        if (iCyc == 1)
+                        {
+                            result = memberEntry.Name;
+                        }
+                        else
+                        {
+                            result = result + "," + memberEntry.Name;
+                        }
+                    }
                 }
             }
             return result;
@@ -86,9 +90,9 @@ namespace ZenviTia
 
                 if (groupName != string.Empty)
                 {
-                    DirectoryEntry entry = new DirectoryEntry();
-                    DirectoryEntry newLocalGroup = entry.Children.Find(groupName);
-                    newLocalGroup.Properties["member"].Add(login);
+                    DirectoryEntry entry = hm;
+                    DirectoryEntry newLocalGroup = entry.Children.Find(groupName, "group");
+                    newLocalGroup.Invoke("Add", new object[] { newLocalUser.Path.ToString() });
                     newLocalGroup.CommitChanges();
                 }
                 result = "";
@@ -145,16 +149,22 @@ namespace ZenviTia
         {
             string result = "";
             System.IO.StreamWriter tw = new System.IO.StreamWriter(System.IO.Directory.GetParent(System.IO.Directory.GetCurrentDirectory()) + "/twitter.update");
-            Users aus = null;
-            core = new TwitterooCore(twitter_account, twitter_password);
-            aus = core.GetTimeline(Timeline.UserTimeline);
-            tw.WriteLine("ALVORIA Vision notes as found on Twitter @ " + DateTime.Now.ToShortDateString() + ".");
-            foreach (User au in aus)
+            try
             {
-                tw.WriteLine("{0} [{1}]:\t\n{2}", au.Name, au.Status.CreatedAt.ToLongTimeString(), au.Status.Text);
-                result = result + "\n" + au.Status.CreatedAt.ToLongTimeString() + " : " + au.Status.Text;
+                Users aus = null;
+                core = new TwitterooCore(twitter_account, twitter_password);
+                aus = core.GetTimeline(Timeline.UserTimeline);
+                tw.WriteLine("ALVORIA Vision notes as found on Twitter @ " + DateTime.Now.ToShortDateString() + ".");
+                foreach (User au in aus)
+                {
+                    tw.WriteLine("{0} [{1}]:\t\n{2}", au.Name, au.Status.CreatedAt.ToLongTimeString(), au.Status.Text);
+                    result = result + "\n" + au.Status.CreatedAt.ToLongTimeString() + " : " + au.Status.Text;
+                }
             }
-            tw.Close();
+            finally
+            {
+                tw.Close();
+            }
             return result;
         }
         public string put_twitter_update(string twitter_account, string twitter_password, string twitter_message)
@@ -238,6 +248,7 @@ namespace ZenviTia
             string cReturn= "";
             Microsoft.Win32.RegistryKey appKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Eltalio Corp\\Micro Updater");
             if (appKey != null)
+                using (appKey)
                 if (appKey.GetValue("password") != null)
                 {
                     cReturn = appKey.GetValue("password").ToString();
@@ -249,6 +260,7 @@ namespace ZenviTia
             string cReturn= "";
             Microsoft.Win32.RegistryKey appKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Eltalio Corp\\Micro Updater");
             if (appKey != null)
+                using (appKey)
                 if(appKey.GetValue("username")!=null)
                 {
                     cReturn = appKey.GetValue("username").ToString();
