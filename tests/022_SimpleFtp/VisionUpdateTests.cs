@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -228,12 +229,23 @@ namespace Tests
         }
 
         [Fact]
+        public void SignIn_WithNoStoredAccount_ClosesAfterThreeTries()
+        {
+            string updates = fx.NewInstall("secret");
+            File.Delete(Path.Combine(Path.GetDirectoryName(updates), "vauth.xml"));
+            UpdaterRun run = new UpdaterRun();
+            run.Run(updates);
+            Assert.Equal("To many failed attempts, we will now exit the program!", run.Messages.Last());
+        }
+
+        [Fact]
         public void SignIn_WithAWrongPassword_ClosesAfterThreeTries()
         {
             UpdaterRun run = new UpdaterRun();
             run.Run(fx.NewInstall("wrong"));
             Assert.Equal(4, run.Messages.Count(m => m == "Your account and/or password are incorrect"));
             Assert.Equal("To many failed attempts, we will now exit the program!", run.Messages.Last());
+            Assert.DoesNotContain("Logged on using account", run.Log);
         }
 
         [Fact]
@@ -260,6 +272,31 @@ namespace Tests
             Assert.Contains("<acct>C200</acct><product>PTMVISION</product><version>1.2.4</version>",
                 File.ReadAllText(fx.Site.StoreFile).Replace("\n", "").Replace("\r", "").Replace(" ", ""));
             Assert.True(File.Exists(Path.Combine(updates, "updates.txt")));
+        }
+
+        [Fact]
+        public void CheckUpdates_WithNoRecordedVersion_DownloadsTheRelease_AndRecordsIt()
+        {
+            string updates = fx.NewInstall("secret");
+            string app = Path.GetDirectoryName(updates);
+            File.WriteAllText(Path.Combine(app, "vauth.xml"), "<Auth type='regular'><vAcct>C200</vAcct><vPass>secret</vPass><vVer></vVer></Auth>");
+            File.WriteAllText(fx.Site.StoreFile, Regex.Replace(File.ReadAllText(fx.Site.StoreFile), "<installed>.*?</installed>", "", RegexOptions.Singleline));
+            bool clicked = false;
+            UpdaterRun run = new UpdaterRun();
+            run.OnIdle = main =>
+            {
+                if (!clicked && CanCheckUpdates(main))
+                {
+                    clicked = true;
+                    UpdaterRun.Click(main, "linkLabel1_LinkClicked");
+                }
+            };
+            run.Run(updates);
+            Assert.Empty(run.Messages);
+            Assert.Equal(fx.New, File.ReadAllBytes(Path.Combine(updates, "124.exe")));
+            Assert.Equal("124.exe", File.ReadAllText(Path.Combine(app, "vlauncher.txt")).Trim());
+            Assert.Contains("<acct>C200</acct><product>PTMVISION</product><version>1.2.4</version>",
+                File.ReadAllText(fx.Site.StoreFile).Replace("\n", "").Replace("\r", "").Replace(" ", ""));
         }
 
         [Fact]

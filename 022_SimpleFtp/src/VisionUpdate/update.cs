@@ -143,6 +143,8 @@ namespace VisionUpdate
 					{
 						updpass=myKey2.GetValue("password").ToString();
 					}
+					myKey.Close();
+					myKey2.Close();
 
 					bool success=create_xml(updaccount,updpass);
 
@@ -446,6 +448,10 @@ namespace VisionUpdate
 			{
 				label3.Text=label3.Text + "\nConnection established to eltalio.";
 				authenticate();
+				if(IsDisposed)
+				{
+					return;
+				}
 				linkLabel1.Text="Check Updates";
 				linkLabel1.Enabled=true;
 				linkLabel1.Update();
@@ -567,7 +573,7 @@ namespace VisionUpdate
 				
 				for(int i=1;i<=urisegs.GetUpperBound(0);i++)
 				{
-					dfile=destpath + urisegs[i].ToString().Trim();
+					dfile=destpath + "\\" + urisegs[i].ToString().Trim();
 				}
 
 				label3.Text=label3.Text + "\nDownloading " + file_uri;
@@ -697,10 +703,19 @@ namespace VisionUpdate
 				if (vconnect.ValidateCustomer(updaccount)!="Found" || vconnect.ValidatePassword(updaccount,updpass)!="Authenticated")
 				{
 					MessageBox.Show("Your account and/or password are incorrect");
+					int tries=0;
 					do
 					{
 
-					}while(!Verify());
+						tries=tries+1;
+					}while(!Verify() && tries<3);
+					if(tries==3 && (vconnect.ValidateCustomer(updaccount)!="Found" || vconnect.ValidatePassword(updaccount,updpass)!="Authenticated"))
+					{
+						linkLabel1.Text="Check Updates";
+						linkLabel1.Enabled=true;
+						linkLabel1.Update();
+						return;
+					}
 
 				}
 
@@ -717,9 +732,9 @@ namespace VisionUpdate
 				aLastVersion=lastversion.Split(".".ToCharArray(),3);
 				aBetaVersion=betaversion.Split(".".ToCharArray(),3);
 
-				int iCurRev=Convert.ToInt16(aCurrentVersion[1]);
+				int iCurRev=aCurrentVersion.Length>1 ? Convert.ToInt16(aCurrentVersion[1]) : 0;
 				int iLastRev=Convert.ToInt16(aLastVersion[1]);
-				int iCurChg=Convert.ToInt16(aCurrentVersion[2]);
+				int iCurChg=aCurrentVersion.Length>2 ? Convert.ToInt16(aCurrentVersion[2]) : 0;
 				int iLastChg=Convert.ToInt16(aLastVersion[2]);
 				
 
@@ -928,8 +943,9 @@ namespace VisionUpdate
 												fileVersion.Close();
 
 											}
-											catch(System.Exception)
+											catch(System.Exception ex)
 											{
+												MessageBox.Show(this,"The launcher file vlauncher.txt could not be updated, so the previous version may still start: " + ex.Message);
 											}
 											
 											if(!System.IO.File.Exists(System.IO.Directory.GetCurrentDirectory() + @"/vlauncher.exe"))
@@ -1036,6 +1052,8 @@ namespace VisionUpdate
 
 									if(downloaded)
 									{
+										vconnect.SetCurrentVer(updaccount,software,lastversion);
+
 										if(!System.IO.File.Exists(System.IO.Directory.GetCurrentDirectory() + @"/vlauncher.exe"))
 										{
 											getlauncher();
@@ -1048,8 +1066,9 @@ namespace VisionUpdate
 											fileVersion.Close();
 
 										}
-										catch(System.Exception)
+										catch(System.Exception ex)
 										{
+											MessageBox.Show(this,"The launcher file vlauncher.txt could not be updated, so the previous version may still start: " + ex.Message);
 										}
 
 										try
@@ -1510,6 +1529,7 @@ namespace VisionUpdate
 				{
 					StreamReader strrev=File.OpenText(revf);
 					revnum=strrev.ReadLine();
+					strrev.Close();
 				}
 			}
 
@@ -1555,7 +1575,7 @@ namespace VisionUpdate
 			verify.ShowDialog(this);
 			rfresh();
 
-			if(updaccount.Trim().Length==0)
+			if(updaccount==null || updaccount.Trim().Length==0)
 			{
 				return false;
 			}
@@ -1698,11 +1718,10 @@ namespace VisionUpdate
 			{
 				progressBar1.Visible=true;
 			}
-			progressBar1.Visible=true;
-			progressBar1.Value=CurrentPosition;
 			progressBar1.Maximum=MaximumPosition;
+			progressBar1.Value=CurrentPosition;
 
-			int pct=(int)(CurrentPosition/MaximumPosition * 100);
+			int pct=(int)((long)CurrentPosition * 100 / MaximumPosition);
 			label2.Text = pct.ToString().Trim() + "% Complete";
 			label2.Update();
 			progressBar1.Update();
@@ -1744,6 +1763,8 @@ namespace VisionUpdate
 			}
 			while (count > 0); // any more data to read?
 
+			resStream.Close();
+			response.Close();
 			return sb.ToString();
 		}
 
