@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Psclient's job, PowerShell over SSH (issue 35). Psclient keeps its runtime licence check on every
+    /// Psclient's job, PowerShell over SSH. Psclient keeps its runtime licence check on every
     /// runtime, so the tests begin behind it, at the engine it drives (SshEngine, set up through the names
     /// Psclient's constructor, SSHUser, SSHPassword, SSHLogon and SSHLogoff call). The host is the test sshd,
     /// whose PsUser gets the PowerShell endpoint stand-in (stubs/PsTerm) as the shell of the "psterm" terminal.

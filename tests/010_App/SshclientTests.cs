@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The SSH client job (issue 29): Sshclient logs on to the test sshd on 127.0.0.1 by password,
+    /// The SSH client job: Sshclient logs on to the test sshd on 127.0.0.1 by password,
     /// keyboard-interactive and public key, checks the offered host key, runs a command on an exec channel
     /// and logs off. On Mono the component's own licence check is skipped by its constructor (CodecBase.IsMonoRuntime).
     /// </summary>

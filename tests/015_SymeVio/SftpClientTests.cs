@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 015's SFTPClient over 010's Sftp (issue 30). Sftp checks its runtime licence and no key exists, so
+    /// 015's SFTPClient over 010's Sftp. Sftp checks its runtime licence and no key exists, so
     /// SFTPClient's logon and upload stop at that check. The jobs are tried behind it, at the SftpTransfer
     /// engine that the Sftp made by SFTPClient.init() drives, with the settings SFTPClient gave it; the
     /// engine's events still arrive as the Sftp's events. Host: the test sshd (internal-sftp).
