@@ -167,7 +167,7 @@ internal static extern int CertGetPublicKeyLength(int encodingType, IntPtr publi
 [DllImport("crypt32.dll", EntryPoint = "CertGetIntendedKeyUsage")]
 internal unsafe static extern bool CertGetIntendedKeyUsage(int encodingType, CERT_INFO* certInfo, ref int keyUsage, int keyUsageLength);
 [DllImport("crypt32.dll", EntryPoint = "CertGetEnhancedKeyUsage")]
-internal unsafe static extern bool CertGetEnhancedKeyUsage(CERT_CONTEXT* certContext, int flags, nsoftware1Systemt* usage, ref int usageLength);
+internal unsafe static extern bool CertGetEnhancedKeyUsage(CERT_CONTEXT* certContext, int flags, CERT_ENHKEY_USAGE* usage, ref int usageLength);
 [DllImport("crypt32.dll", EntryPoint = "CertCreateCertificateContext")]
 internal static extern IntPtr CertCreateCertificateContext(int encodingType, byte[] encoded, int encodedLength);
 /// <summary>

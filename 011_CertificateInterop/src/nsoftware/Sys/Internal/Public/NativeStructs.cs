@@ -228,7 +228,7 @@ namespace nsoftware.Sys.Internal.Public
 	/// A list of usage OIDs (CERT_ENHKEY_USAGE).
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
-	internal struct nsoftware1Systemt
+	internal struct CERT_ENHKEY_USAGE
 	{
 		public int cUsageIdentifier;
 		public IntPtr rgpszUsageIdentifier;
@@ -317,7 +317,7 @@ namespace nsoftware.Sys.Internal.Public
 	{
 		public int cbSize;
 		public int dwType;
-		public nsoftware1Systemt RequestedUsage;
+		public CERT_ENHKEY_USAGE RequestedUsage;
 	}
 
 	/// <summary>
