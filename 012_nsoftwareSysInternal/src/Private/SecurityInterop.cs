@@ -193,7 +193,7 @@ internal unsafe static extern bool CryptSignAndEncodeCertificate(IntPtr provider
 [DllImport("crypt32.dll", EntryPoint = "CryptDecodeObject")]
 internal static extern bool CryptDecodeObject(int encodingType, int structType, byte[] encoded, int encodedLength, int flags, byte[] structInfo, ref int structInfoLength);
 [DllImport("crypt32.dll", EntryPoint = "CryptFindOIDInfo")]
-internal unsafe static extern nsoftware1Systemx* CryptFindOIDInfo(uint keyType, byte[] key, int groupId);
+internal unsafe static extern CRYPT_OID_INFO* CryptFindOIDInfo(uint keyType, byte[] key, int groupId);
 [DllImport("crypt32.dll", EntryPoint = "CertAddEncodedCertificateToStore")]
 internal unsafe static extern bool CertAddEncodedCertificateToStore(IntPtr store, int encodingType, byte* encoded, int encodedLength, int disposition, ref CERT_CONTEXT* certContext);
 [DllImport("crypt32.dll", EntryPoint = "CertAddCertificateContextToStore", SetLastError = true)]

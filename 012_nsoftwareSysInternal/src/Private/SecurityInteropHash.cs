@@ -22,7 +22,7 @@ internal static extern bool CryptDestroyHash(IntPtr hash);
 /// there is none. Callers turn the OID into a name with CertLib.TransAlg.
 /// </summary>
 internal unsafe static string CryptFindOIDInfoReturnString(uint keyType, byte[] key, int groupId) {
-nsoftware1Systemx* info = CryptFindOIDInfo(keyType, key, groupId);
+CRYPT_OID_INFO* info = CryptFindOIDInfo(keyType, key, groupId);
 if (info == null || info->pszOID == null) {
 return "";
 }

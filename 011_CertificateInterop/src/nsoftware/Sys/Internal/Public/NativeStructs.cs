@@ -238,7 +238,7 @@ namespace nsoftware.Sys.Internal.Public
 	/// CRYPT_OID_INFO as returned by CryptFindOIDInfo; pwszName is the display name of the OID.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
-	internal unsafe struct nsoftware1Systemx
+	internal unsafe struct CRYPT_OID_INFO
 	{
 		public int cbSize;
 		public byte* pszOID;
