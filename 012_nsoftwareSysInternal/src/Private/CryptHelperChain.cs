@@ -18,15 +18,15 @@ internal partial class CryptHelper {
   internal static unsafe System.IntPtr GetChainContext (System.IntPtr certContext, int flags) {
     CERT_CHAIN_PARA chainPara = new CERT_CHAIN_PARA();
     chainPara.cbSize = sizeof(CERT_CHAIN_PARA);
-    nsoftware1Systembg* chainContext = null;
+    CERT_CHAIN_CONTEXT* chainContext = null;
     if (SecurityInterop.CertGetCertificateChain(System.IntPtr.Zero, (CERT_CONTEXT*)(void*)certContext, System.IntPtr.Zero, null, (void*)&chainPara, flags, System.IntPtr.Zero, ref chainContext) == 0 || chainContext == null) {
       throw new NSSystemException("Can't get certificate chain: " + CertificateInterop.NativeHelpers.GetLastErrorMessage());
     }
     return (System.IntPtr)(void*)chainContext;
   }
-  internal static unsafe System.IntPtr GetChain (System.IntPtr chainContext) {return ((nsoftware1Systembg*)(void*)chainContext)->rgpChain;}
-  internal static unsafe int GetChainCount (System.IntPtr chainContext) {return ((nsoftware1Systembg*)(void*)chainContext)->cChain;}
-  internal static unsafe CERT_TRUST_STATUS GetTrustStatus (System.IntPtr chainContext) {return ((nsoftware1Systembg*)(void*)chainContext)->TrustStatus;}
+  internal static unsafe System.IntPtr GetChain (System.IntPtr chainContext) {return ((CERT_CHAIN_CONTEXT*)(void*)chainContext)->rgpChain;}
+  internal static unsafe int GetChainCount (System.IntPtr chainContext) {return ((CERT_CHAIN_CONTEXT*)(void*)chainContext)->cChain;}
+  internal static unsafe CERT_TRUST_STATUS GetTrustStatus (System.IntPtr chainContext) {return ((CERT_CHAIN_CONTEXT*)(void*)chainContext)->TrustStatus;}
   internal static unsafe System.IntPtr GetChainElement (System.IntPtr chain) {return ((CERT_SIMPLE_CHAIN*)(void*)((nsoftware1Systema1*)(void*)chain)->a)->rgpElement;}
   internal static unsafe int GetChainElementCount (System.IntPtr chain) {return ((CERT_SIMPLE_CHAIN*)(void*)((nsoftware1Systema1*)(void*)chain)->a)->cElement;}
   internal static unsafe System.IntPtr GetCertContext (System.IntPtr element) {return ((CERT_CHAIN_ELEMENT*)(void*)((nsoftware1Systemd*)(void*)element)->a)->pCertContext;}

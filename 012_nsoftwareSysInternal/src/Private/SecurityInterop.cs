@@ -157,7 +157,7 @@ internal static extern bool CertDeleteCertificateFromStore(IntPtr certContext);
 [DllImport("crypt32.dll", EntryPoint = "CertDeleteCertificateFromStore")]
 internal unsafe static extern bool CertDeleteCertificateFromStore(CERT_CONTEXT* certContext);
 [DllImport("crypt32.dll", EntryPoint = "CertGetCertificateChain")]
-internal unsafe static extern int CertGetCertificateChain(IntPtr chainEngine, CERT_CONTEXT* certContext, IntPtr time, void* additionalStore, void* chainPara, int flags, IntPtr reserved, ref nsoftware1Systembg* chainContext);
+internal unsafe static extern int CertGetCertificateChain(IntPtr chainEngine, CERT_CONTEXT* certContext, IntPtr time, void* additionalStore, void* chainPara, int flags, IntPtr reserved, ref CERT_CHAIN_CONTEXT* chainContext);
 [DllImport("crypt32.dll", EntryPoint = "CertFreeCertificateChain")]
 internal static extern void CertFreeCertificateChain(IntPtr chainContext);
 [DllImport("crypt32.dll", EntryPoint = "CertEnumSystemStore")]

@@ -252,7 +252,7 @@ namespace nsoftware.Sys.Internal.Public
 	/// CERT_CHAIN_CONTEXT: rgpChain holds cChain pointers to CERT_SIMPLE_CHAIN.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
-	internal struct nsoftware1Systembg
+	internal struct CERT_CHAIN_CONTEXT
 	{
 		public int cbSize;
 		public CERT_TRUST_STATUS TrustStatus;
