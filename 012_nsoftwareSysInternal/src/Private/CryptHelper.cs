@@ -61,9 +61,9 @@ internal partial class CryptHelper {
   /// <summary>
   /// Returns the address just past one header struct, where the following data begins.
   /// </summary>
-  internal static unsafe System.IntPtr PointerPastHeader (System.IntPtr ptr) {nsoftware1Systema1* header; header = (nsoftware1Systema1*)(void*)ptr; header+=1; return (System.IntPtr)(void*)header;}
+  internal static unsafe System.IntPtr PointerPastHeader (System.IntPtr ptr) {PCERT_SIMPLE_CHAIN* header; header = (PCERT_SIMPLE_CHAIN*)(void*)ptr; header+=1; return (System.IntPtr)(void*)header;}
   /// <summary>
   /// Advances by exactly one entry struct size, for stepping through a packed array.
   /// </summary>
-  internal static unsafe System.IntPtr PointerPastEntry (System.IntPtr ptr) {nsoftware1Systemd* entry; entry = (nsoftware1Systemd*)(void*)ptr; entry+=1; return (System.IntPtr)(void*)entry;}
+  internal static unsafe System.IntPtr PointerPastEntry (System.IntPtr ptr) {PCERT_CHAIN_ELEMENT* entry; entry = (PCERT_CHAIN_ELEMENT*)(void*)ptr; entry+=1; return (System.IntPtr)(void*)entry;}
 }}

@@ -27,9 +27,9 @@ internal partial class CryptHelper {
   internal static unsafe System.IntPtr GetChain (System.IntPtr chainContext) {return ((CERT_CHAIN_CONTEXT*)(void*)chainContext)->rgpChain;}
   internal static unsafe int GetChainCount (System.IntPtr chainContext) {return ((CERT_CHAIN_CONTEXT*)(void*)chainContext)->cChain;}
   internal static unsafe CERT_TRUST_STATUS GetTrustStatus (System.IntPtr chainContext) {return ((CERT_CHAIN_CONTEXT*)(void*)chainContext)->TrustStatus;}
-  internal static unsafe System.IntPtr GetChainElement (System.IntPtr chain) {return ((CERT_SIMPLE_CHAIN*)(void*)((nsoftware1Systema1*)(void*)chain)->a)->rgpElement;}
-  internal static unsafe int GetChainElementCount (System.IntPtr chain) {return ((CERT_SIMPLE_CHAIN*)(void*)((nsoftware1Systema1*)(void*)chain)->a)->cElement;}
-  internal static unsafe System.IntPtr GetCertContext (System.IntPtr element) {return ((CERT_CHAIN_ELEMENT*)(void*)((nsoftware1Systemd*)(void*)element)->a)->pCertContext;}
+  internal static unsafe System.IntPtr GetChainElement (System.IntPtr chain) {return ((CERT_SIMPLE_CHAIN*)(void*)((PCERT_SIMPLE_CHAIN*)(void*)chain)->a)->rgpElement;}
+  internal static unsafe int GetChainElementCount (System.IntPtr chain) {return ((CERT_SIMPLE_CHAIN*)(void*)((PCERT_SIMPLE_CHAIN*)(void*)chain)->a)->cElement;}
+  internal static unsafe System.IntPtr GetCertContext (System.IntPtr element) {return ((CERT_CHAIN_ELEMENT*)(void*)((PCERT_CHAIN_ELEMENT*)(void*)element)->a)->pCertContext;}
   internal static unsafe System.IntPtr GetCertInfo (System.IntPtr certContext) {return (System.IntPtr)(void*)((CERT_CONTEXT*)(void*)certContext)->pCertInfo;}
   internal static unsafe CRYPT_ALGORITHM_IDENTIFIER GetSignatureAlgorithm (System.IntPtr certContext) {return ((CERT_CONTEXT*)(void*)certContext)->pCertInfo->SignatureAlgorithm;}
   /// <summary>

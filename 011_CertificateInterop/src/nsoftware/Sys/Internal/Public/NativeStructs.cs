@@ -295,7 +295,7 @@ namespace nsoftware.Sys.Internal.Public
 	/// One slot of CERT_CHAIN_CONTEXT.rgpChain: a pointer to a simple chain.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
-	internal struct nsoftware1Systema1
+	internal struct PCERT_SIMPLE_CHAIN
 	{
 		public IntPtr a;
 	}
@@ -304,7 +304,7 @@ namespace nsoftware.Sys.Internal.Public
 	/// One slot of CERT_SIMPLE_CHAIN.rgpElement: a pointer to a chain element.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential)]
-	internal struct nsoftware1Systemd
+	internal struct PCERT_CHAIN_ELEMENT
 	{
 		public IntPtr a;
 	}
