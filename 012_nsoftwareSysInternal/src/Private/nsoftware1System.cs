@@ -175,8 +175,8 @@ internal nsoftware1Systeme() {
 				return ReadInt32(IfTypeOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemar getOperState() {
-				return (nsoftware1Systemar)(ReadInt32(OperStateOffset));
+[SpecialName] internal IF_OPER_STATUS getOperState() {
+				return (IF_OPER_STATUS)(ReadInt32(OperStateOffset));
 			}
 
 [SpecialName] internal int getIpv6IfIndex() {
@@ -237,8 +237,8 @@ internal nsoftware1Systeme() {
 				if (dotnetver) return ReadInt32(NlMtuOffset); else return 0;
 			}
 
-[SpecialName] internal nsoftware1Systemm getConnectionType() {
-				if (dotnetver) return (nsoftware1Systemm)(ReadInt32(ConnectionTypeOffset)); else return (nsoftware1Systemm)(0);
+[SpecialName] internal NET_IF_CONNECTION_TYPE getConnectionType() {
+				if (dotnetver) return (NET_IF_CONNECTION_TYPE)(ReadInt32(ConnectionTypeOffset)); else return (NET_IF_CONNECTION_TYPE)(0);
 			}
 
 [SpecialName] internal int getLuid() {
@@ -287,16 +287,16 @@ internal nsoftware1Systeme() {
 				return readPSOCKADDR_IN(AddressOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemf getPrefixOrigin() {
-				return (nsoftware1Systemf)(ReadInt32(PrefixOriginOffset));
+[SpecialName] internal IP_PREFIX_ORIGIN getPrefixOrigin() {
+				return (IP_PREFIX_ORIGIN)(ReadInt32(PrefixOriginOffset));
 			}
 
-[SpecialName] internal nsoftware1Systemi getSuffixOrigin() {
-				return (nsoftware1Systemi)(ReadInt32(SuffixOriginOffset));
+[SpecialName] internal IP_SUFFIX_ORIGIN getSuffixOrigin() {
+				return (IP_SUFFIX_ORIGIN)(ReadInt32(SuffixOriginOffset));
 			}
 
-[SpecialName] internal nsoftware1Systemba getDadState() {
-				return (nsoftware1Systemba)(ReadInt32(DadStateOffset));
+[SpecialName] internal IP_DAD_STATE getDadState() {
+				return (IP_DAD_STATE)(ReadInt32(DadStateOffset));
 			}
 
 [SpecialName] internal ulong getValidLifetime() {

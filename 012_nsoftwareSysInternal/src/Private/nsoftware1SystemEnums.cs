@@ -6,7 +6,7 @@ namespace nsoftware.Sys.Internal.Private
     /// Operational state of an interface (IF_OPER_STATUS), as read by nsoftware1Systeme.getOperState.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    enum nsoftware1Systemar
+    enum IF_OPER_STATUS
     {
         IfOperStatusUp = 1,
         IfOperStatusDown = 2,
@@ -21,7 +21,7 @@ namespace nsoftware.Sys.Internal.Private
     /// How an interface connects (NET_IF_CONNECTION_TYPE), as read by getConnectionType.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    enum nsoftware1Systemm
+    enum NET_IF_CONNECTION_TYPE
     {
         NetIfConnectionDedicated = 1,
         NetIfConnectionPassive = 2,
@@ -33,7 +33,7 @@ namespace nsoftware.Sys.Internal.Private
     /// Origin of an address prefix (IP_PREFIX_ORIGIN), as read by nsoftware1Systemae.getPrefixOrigin.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    enum nsoftware1Systemf
+    enum IP_PREFIX_ORIGIN
     {
         IpPrefixOriginOther = 0,
         IpPrefixOriginManual = 1,
@@ -47,7 +47,7 @@ namespace nsoftware.Sys.Internal.Private
     /// Origin of an address suffix (IP_SUFFIX_ORIGIN), as read by getSuffixOrigin.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    enum nsoftware1Systemi
+    enum IP_SUFFIX_ORIGIN
     {
         IpSuffixOriginOther = 0,
         IpSuffixOriginManual = 1,
@@ -62,7 +62,7 @@ namespace nsoftware.Sys.Internal.Private
     /// Duplicate-address-detection state of an address (IP_DAD_STATE), as read by getDadState.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    enum nsoftware1Systemba
+    enum IP_DAD_STATE
     {
         IpDadStateInvalid = 0,
         IpDadStateTentative = 1,
