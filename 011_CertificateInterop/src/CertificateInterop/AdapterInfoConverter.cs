@@ -17,15 +17,15 @@ namespace CertificateInterop
 				return GetMyAdapter(((IP_ADAPTER_INFO) adapterPtr));
 			}
 
-			if (adapterPtr is nsoftware1Systeme)
+			if (adapterPtr is IP_ADAPTER_ADDRESSES)
 			{
-				return GetMyAdapter(((nsoftware1Systeme) adapterPtr));
+				return GetMyAdapter(((IP_ADAPTER_ADDRESSES) adapterPtr));
 			}
 
 			return new AdapterInfo();
 		}
 
-		private static AdapterInfo GetMyAdapter(nsoftware1Systeme tptr)
+		private static AdapterInfo GetMyAdapter(IP_ADAPTER_ADDRESSES tptr)
 		{
 			AdapterInfo adapter = new AdapterInfo();
 
@@ -168,7 +168,7 @@ namespace CertificateInterop
 			// These fields are read only when the record length (its first field) covers the DHCPv4
 			// server address, the socket address the view reads as getMldsQuerier; smaller records
 			// leave them at their defaults.
-			if (tptr.getIfIndex() >= nsoftware1Systeme.MldsQuerierUptimeOffset)
+			if (tptr.getIfIndex() >= IP_ADAPTER_ADDRESSES.MldsQuerierUptimeOffset)
 			{
 				if (tptr.getMldsQuerier() != null)
 				{

@@ -263,15 +263,15 @@ namespace CertificateInterop
 
 		internal static void FillAdapterList(IList adapters, bool is98)
 		{
-			// Despite the names, major versions above 4 without is98 take the nsoftware1Systeme
+			// Despite the names, major versions above 4 without is98 take the IP_ADAPTER_ADDRESSES
 			// path; the other path reads IP_ADAPTER_INFO.
 			if (Environment.OSVersion.Version.Major > 4 && !is98)
 			{
-				nsoftware1Systeme first = new nsoftware1Systeme();
+				IP_ADAPTER_ADDRESSES first = new IP_ADAPTER_ADDRESSES();
 				// The list is cleared only after the native query succeeds, so a failure leaves
 				// the caller's earlier contents in place.
 				adapters.Clear();
-				for (nsoftware1Systeme current = first; current != null; current = current.getNext())
+				for (IP_ADAPTER_ADDRESSES current = first; current != null; current = current.getNext())
 				{
 					adapters.Add(AdapterInfoConverter.ConvertAdapter(current));
 				}

@@ -73,14 +73,14 @@ namespace nsoftware.Sys.Internal.Private {
       return new IP_ADDRESS_STRING(false, ptr);
     }     
 
-    protected nsoftware1Systeme readPMIB_ADAPTERINDEXMAP(int offset) {
-      return getPMIB_ADAPTERINDEXMAP(ReadStruct(offset, nsoftware1Systeme.StructSize));
+    protected IP_ADAPTER_ADDRESSES readPMIB_ADAPTERINDEXMAP(int offset) {
+      return getPMIB_ADAPTERINDEXMAP(ReadStruct(offset, IP_ADAPTER_ADDRESSES.StructSize));
     }
-    protected nsoftware1Systeme getPMIB_ADAPTERINDEXMAP(IntPtr ptr) {
+    protected IP_ADAPTER_ADDRESSES getPMIB_ADAPTERINDEXMAP(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
-      return new nsoftware1Systeme(false, ptr);
+      return new IP_ADAPTER_ADDRESSES(false, ptr);
     }     
 
     protected nsoftware1Systemae readPMIB_ADAPTEROR_ADDRMAP(int offset) {

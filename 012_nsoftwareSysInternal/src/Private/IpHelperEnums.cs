@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace nsoftware.Sys.Internal.Private
 {
     /// <summary>
-    /// Operational state of an interface (IF_OPER_STATUS), as read by nsoftware1Systeme.getOperState.
+    /// Operational state of an interface (IF_OPER_STATUS), as read by IP_ADAPTER_ADDRESSES.getOperState.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     enum IF_OPER_STATUS

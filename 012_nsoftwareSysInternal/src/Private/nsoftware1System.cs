@@ -8,7 +8,7 @@ using System.Net.Sockets;
 namespace nsoftware.Sys.Internal.Private
 {
     [EditorBrowsable(EditorBrowsableState.Never)]
-    class nsoftware1Systeme : IPHelperStruct
+    class IP_ADAPTER_ADDRESSES : IPHelperStruct
     {
         /// <summary>
         /// The DUID is stored inline as a fixed 130-byte array, so this length is added directly to
@@ -87,7 +87,7 @@ namespace nsoftware.Sys.Internal.Private
             get { return StructSize; }
         }
 
-internal nsoftware1Systeme() {
+internal IP_ADAPTER_ADDRESSES() {
 				uint size = (uint)StructSize;
 				// The first call uses a buffer of one record's size. On ERROR_BUFFER_OVERFLOW the
 				// API writes the required byte count into size, the buffer is grown to that size,
@@ -106,7 +106,7 @@ internal nsoftware1Systeme() {
 			/// querying the system. The false flag is passed to the base and differs from the flag
 			/// the nested list types pass through.
 			/// </summary>
-			internal nsoftware1Systeme(bool o, IntPtr p) : base(false, p) {
+			internal IP_ADAPTER_ADDRESSES(bool o, IntPtr p) : base(false, p) {
 			}
 			
 [SpecialName] internal int getIfIndex() {
@@ -117,7 +117,7 @@ internal nsoftware1Systeme() {
 				return ReadInt32(OtherIfIndexOffset);
 			}
 
-[SpecialName] internal nsoftware1Systeme getNext() {
+[SpecialName] internal IP_ADAPTER_ADDRESSES getNext() {
 				return getPMIB_ADAPTERINDEXMAP(ReadIntPtr(NextOffset));
 			}
 
