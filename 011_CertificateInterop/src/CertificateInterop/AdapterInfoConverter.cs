@@ -89,7 +89,7 @@ namespace CertificateInterop
 			adapter.Index = tptr.getOtherIfIndex();
 			adapter.Luid = tptr.getLuid();
 
-			nsoftware1Systemae ipAddress = tptr.getUniqueAddresses();
+			IP_ADAPTER_UNICAST_ADDRESS ipAddress = tptr.getUniqueAddresses();
 			while (ipAddress != null)
 			{
 				// Only the first IPv4 address sets the IPv4 fields and the lease times; later IPv4

@@ -83,14 +83,14 @@ namespace nsoftware.Sys.Internal.Private {
       return new IP_ADAPTER_ADDRESSES(false, ptr);
     }     
 
-    protected nsoftware1Systemae readPMIB_ADAPTEROR_ADDRMAP(int offset) {
-      return getPMIB_ADAPTEROR_ADDRMAP(ReadStruct(offset, nsoftware1Systemae.StructSize));
+    protected IP_ADAPTER_UNICAST_ADDRESS readPMIB_ADAPTEROR_ADDRMAP(int offset) {
+      return getPMIB_ADAPTEROR_ADDRMAP(ReadStruct(offset, IP_ADAPTER_UNICAST_ADDRESS.StructSize));
     }
-    protected nsoftware1Systemae getPMIB_ADAPTEROR_ADDRMAP(IntPtr ptr) {
+    protected IP_ADAPTER_UNICAST_ADDRESS getPMIB_ADAPTEROR_ADDRMAP(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
-      return new nsoftware1Systemae(false, ptr);
+      return new IP_ADAPTER_UNICAST_ADDRESS(false, ptr);
     }     
 
     protected nsoftware1Systema readPMIB_ARP6TABLE(int offset) {

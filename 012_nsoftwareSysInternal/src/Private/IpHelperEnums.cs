@@ -30,7 +30,7 @@ namespace nsoftware.Sys.Internal.Private
     }
 
     /// <summary>
-    /// Origin of an address prefix (IP_PREFIX_ORIGIN), as read by nsoftware1Systemae.getPrefixOrigin.
+    /// Origin of an address prefix (IP_PREFIX_ORIGIN), as read by IP_ADAPTER_UNICAST_ADDRESS.getPrefixOrigin.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     enum IP_PREFIX_ORIGIN

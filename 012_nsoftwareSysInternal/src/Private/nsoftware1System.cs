@@ -125,7 +125,7 @@ internal IP_ADAPTER_ADDRESSES() {
 				return ReadPCHARString(AdapterIdOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemae getUniqueAddresses() {
+[SpecialName] internal IP_ADAPTER_UNICAST_ADDRESS getUniqueAddresses() {
 				return getPMIB_ADAPTEROR_ADDRMAP(ReadIntPtr(UniqueAddressesOffset));
 			}
 
@@ -246,7 +246,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemae : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class IP_ADAPTER_UNICAST_ADDRESS : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -265,7 +265,7 @@ internal IP_ADAPTER_ADDRESSES() {
 		internal static int OnLinkPrefixLengthOffset = LeaseLifetimeOffset + 4;
 		internal static int StructSize = OnLinkPrefixLengthOffset + 4;
 
-			internal nsoftware1Systemae(bool o, IntPtr p) : base(o, p) {
+			internal IP_ADAPTER_UNICAST_ADDRESS(bool o, IntPtr p) : base(o, p) {
 			}
 			
 		protected override int Size {
@@ -279,7 +279,7 @@ internal IP_ADAPTER_ADDRESSES() {
 				return ReadInt32(FlagsOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemae getNext() {
+[SpecialName] internal IP_ADAPTER_UNICAST_ADDRESS getNext() {
 				return getPMIB_ADAPTEROR_ADDRMAP(ReadIntPtr(NextOffset));
 			}
 
