@@ -93,24 +93,24 @@ namespace nsoftware.Sys.Internal.Private {
       return new IP_ADAPTER_UNICAST_ADDRESS(false, ptr);
     }     
 
-    protected nsoftware1Systema readPMIB_ARP6TABLE(int offset) {
-      return getPMIB_ARP6TABLE(ReadStruct(offset, nsoftware1Systema.StructSize));
+    protected IP_ADAPTER_ANYCAST_ADDRESS readPMIB_ARP6TABLE(int offset) {
+      return getPMIB_ARP6TABLE(ReadStruct(offset, IP_ADAPTER_ANYCAST_ADDRESS.StructSize));
     }
-    protected nsoftware1Systema getPMIB_ARP6TABLE(IntPtr ptr) {
+    protected IP_ADAPTER_ANYCAST_ADDRESS getPMIB_ARP6TABLE(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
-      return new nsoftware1Systema(false, ptr);
+      return new IP_ADAPTER_ANYCAST_ADDRESS(false, ptr);
     }     
 
-    protected nsoftware1Systemr readPMIB_ARPTABLE(int offset) {
-      return getPMIB_ARPTABLE(ReadStruct(offset, nsoftware1Systemr.StructSize));
+    protected IP_ADAPTER_MULTICAST_ADDRESS readPMIB_ARPTABLE(int offset) {
+      return getPMIB_ARPTABLE(ReadStruct(offset, IP_ADAPTER_MULTICAST_ADDRESS.StructSize));
     }
-    protected nsoftware1Systemr getPMIB_ARPTABLE(IntPtr ptr) {
+    protected IP_ADAPTER_MULTICAST_ADDRESS getPMIB_ARPTABLE(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
-      return new nsoftware1Systemr(false, ptr);
+      return new IP_ADAPTER_MULTICAST_ADDRESS(false, ptr);
     }     
 
     protected nsoftware1Systemai readPMIB_IFROW(int offset) {

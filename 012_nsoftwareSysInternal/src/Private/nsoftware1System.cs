@@ -129,11 +129,11 @@ internal IP_ADAPTER_ADDRESSES() {
 				return getPMIB_ADAPTEROR_ADDRMAP(ReadIntPtr(UniqueAddressesOffset));
 			}
 
-[SpecialName] internal nsoftware1Systema getAnycastAddresses() {
+[SpecialName] internal IP_ADAPTER_ANYCAST_ADDRESS getAnycastAddresses() {
 				return getPMIB_ARP6TABLE(ReadIntPtr(AnycastAddressesOffset));
 			}
 
-[SpecialName] internal nsoftware1Systemr getMulticastAddresses() {
+[SpecialName] internal IP_ADAPTER_MULTICAST_ADDRESS getMulticastAddresses() {
 				return getPMIB_ARPTABLE(ReadIntPtr(MulticastAddressesOffset));
 			}
 
@@ -319,7 +319,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systema : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class IP_ADAPTER_ANYCAST_ADDRESS : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -327,7 +327,7 @@ internal IP_ADAPTER_ADDRESSES() {
 		internal static int AddressOffset = NextOffset + StructBase.PTR_SIZE;
 		internal static int StructSize = AddressOffset + StructBase.PTR_SIZE + 4;
 
-			internal nsoftware1Systema(bool o, IntPtr p) : base(o, p) {
+			internal IP_ADAPTER_ANYCAST_ADDRESS(bool o, IntPtr p) : base(o, p) {
 			}
 			
 		protected override int Size {
@@ -341,7 +341,7 @@ internal IP_ADAPTER_ADDRESSES() {
 				return ReadInt32(LengthOffset);
 			}
 
-[SpecialName] internal nsoftware1Systema getNext() {
+[SpecialName] internal IP_ADAPTER_ANYCAST_ADDRESS getNext() {
 				return getPMIB_ARP6TABLE(ReadIntPtr(NextOffset));
 			}
 
@@ -350,7 +350,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemr : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class IP_ADAPTER_MULTICAST_ADDRESS : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -358,7 +358,7 @@ internal IP_ADAPTER_ADDRESSES() {
 		internal static int AddressOffset = NextOffset + StructBase.PTR_SIZE;
 		internal static int StructSize = AddressOffset + StructBase.PTR_SIZE + 4;
 
-			internal nsoftware1Systemr(bool o, IntPtr p) : base(o, p) {
+			internal IP_ADAPTER_MULTICAST_ADDRESS(bool o, IntPtr p) : base(o, p) {
 			}
 			
 		protected override int Size {
@@ -372,7 +372,7 @@ internal IP_ADAPTER_ADDRESSES() {
 				return ReadInt32(LengthOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemr getNext() {
+[SpecialName] internal IP_ADAPTER_MULTICAST_ADDRESS getNext() {
 				return getPMIB_ARPTABLE(ReadIntPtr(NextOffset));
 			}
 
