@@ -152,7 +152,7 @@ namespace CertificateInterop
 			// Bit 4 of the flags marks DHCP as enabled.
 			adapter.DhcpEnabled = (tptr.getFlags() & 4) == 4;
 
-			nsoftware1Systemai dns = tptr.getDnsServerAddresses();
+			IP_ADAPTER_DNS_SERVER_ADDRESS dns = tptr.getDnsServerAddresses();
 			while (dns != null)
 			{
 				if (adapter.DnsServers.Length > 0)
@@ -187,7 +187,7 @@ namespace CertificateInterop
 					}
 				}
 
-				nsoftware1Systemai gateways = tptr.getGatewayAddresses();
+				IP_ADAPTER_DNS_SERVER_ADDRESS gateways = tptr.getGatewayAddresses();
 				while (gateways != null)
 				{
 					if (adapter.Gateways.Length > 0)

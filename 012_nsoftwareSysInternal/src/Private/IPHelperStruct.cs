@@ -113,14 +113,14 @@ namespace nsoftware.Sys.Internal.Private {
       return new IP_ADAPTER_MULTICAST_ADDRESS(false, ptr);
     }     
 
-    protected nsoftware1Systemai readPMIB_IFROW(int offset) {
-      return getPMIB_IFROW(ReadStruct(offset, nsoftware1Systemai.StructSize));
+    protected IP_ADAPTER_DNS_SERVER_ADDRESS readPMIB_IFROW(int offset) {
+      return getPMIB_IFROW(ReadStruct(offset, IP_ADAPTER_DNS_SERVER_ADDRESS.StructSize));
     }
-    protected nsoftware1Systemai getPMIB_IFROW(IntPtr ptr) {
+    protected IP_ADAPTER_DNS_SERVER_ADDRESS getPMIB_IFROW(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
-      return new nsoftware1Systemai(false, ptr);
+      return new IP_ADAPTER_DNS_SERVER_ADDRESS(false, ptr);
     }     
 
     protected nsoftware1Systemac readPMIB_IPADDRTABLE(int offset) {

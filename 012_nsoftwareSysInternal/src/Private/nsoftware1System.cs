@@ -137,7 +137,7 @@ internal IP_ADAPTER_ADDRESSES() {
 				return getPMIB_ARPTABLE(ReadIntPtr(MulticastAddressesOffset));
 			}
 
-[SpecialName] internal nsoftware1Systemai getDnsServerAddresses() {
+[SpecialName] internal IP_ADAPTER_DNS_SERVER_ADDRESS getDnsServerAddresses() {
 				return getPMIB_IFROW(ReadIntPtr(DnsServerAddressesOffset));
 			}
 
@@ -205,11 +205,11 @@ internal IP_ADAPTER_ADDRESSES() {
 				if (dotnetver) return ReadLong(ReceiveLinkSpeedOffset, 0x8); else return 0;
 			}
 
-[SpecialName] internal nsoftware1Systemai getWinsServerAddresses() {
+[SpecialName] internal IP_ADAPTER_DNS_SERVER_ADDRESS getWinsServerAddresses() {
 				if (dotnetver) return getPMIB_IFROW(ReadIntPtr(WinsServerAddressesOffset)); else return null;
 			}
 
-[SpecialName] internal nsoftware1Systemai getGatewayAddresses() {
+[SpecialName] internal IP_ADAPTER_DNS_SERVER_ADDRESS getGatewayAddresses() {
 				if (dotnetver) return getPMIB_IFROW(ReadIntPtr(GatewayAddressesOffset)); else return null;
 			}
 
@@ -381,7 +381,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemai : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class IP_ADAPTER_DNS_SERVER_ADDRESS : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -389,7 +389,7 @@ internal IP_ADAPTER_ADDRESSES() {
 		internal static int AddressOffset = NextOffset + StructBase.PTR_SIZE;
 		internal static int StructSize = AddressOffset + StructBase.PTR_SIZE + 4;
 
-			internal nsoftware1Systemai(bool o, IntPtr p) : base(o, p) {
+			internal IP_ADAPTER_DNS_SERVER_ADDRESS(bool o, IntPtr p) : base(o, p) {
 			}
 			
 		protected override int Size {
@@ -403,7 +403,7 @@ internal IP_ADAPTER_ADDRESSES() {
 				return ReadInt32(LengthOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemai getNext() {
+[SpecialName] internal IP_ADAPTER_DNS_SERVER_ADDRESS getNext() {
 				return getPMIB_IFROW(ReadIntPtr(NextOffset));
 			}
 
