@@ -105,7 +105,7 @@ namespace CertificateInterop
 					adapter.LeaseExpires = leaseExpires.ToString();
 					adapter.LeaseObtained = leaseExpires.Subtract(TimeSpan.FromSeconds(ipAddress.getValidLifetime())).ToString();
 
-					nsoftware1Systemac subnetMask = tptr.getFirstPrefix();
+					IP_ADAPTER_PREFIX subnetMask = tptr.getFirstPrefix();
 					while (subnetMask != null)
 					{
 						if (subnetMask.getAddress().AddressFamily == AddressFamily.InterNetwork)

@@ -123,14 +123,14 @@ namespace nsoftware.Sys.Internal.Private {
       return new IP_ADAPTER_DNS_SERVER_ADDRESS(false, ptr);
     }     
 
-    protected nsoftware1Systemac readPMIB_IPADDRTABLE(int offset) {
-      return getPMIB_IPADDRTABLE(ReadStruct(offset, nsoftware1Systemac.StructSize));
+    protected IP_ADAPTER_PREFIX readPMIB_IPADDRTABLE(int offset) {
+      return getPMIB_IPADDRTABLE(ReadStruct(offset, IP_ADAPTER_PREFIX.StructSize));
     }
-    protected nsoftware1Systemac getPMIB_IPADDRTABLE(IntPtr ptr) {
+    protected IP_ADAPTER_PREFIX getPMIB_IPADDRTABLE(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
-      return new nsoftware1Systemac(false, ptr);
+      return new IP_ADAPTER_PREFIX(false, ptr);
     }     
 
     protected nsoftware1Systembi readPMIB_PERADAPTER_ADDRMAPTABLE(int offset) {

@@ -191,7 +191,7 @@ internal IP_ADAPTER_ADDRESSES() {
 				return ret;
 			}
 
-[SpecialName] internal nsoftware1Systemac getFirstPrefix() {
+[SpecialName] internal IP_ADAPTER_PREFIX getFirstPrefix() {
 				return getPMIB_IPADDRTABLE(ReadIntPtr(FirstPrefixOffset));
 			}
 
@@ -412,7 +412,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemac : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class IP_ADAPTER_PREFIX : IPHelperStruct {
 
 		internal static int LengthOffset = 0;
 		internal static int FlagsOffset = LengthOffset + 4;
@@ -421,7 +421,7 @@ internal IP_ADAPTER_ADDRESSES() {
 		internal static int PrefixLengthOffset = AddressOffset + StructBase.PTR_SIZE + 4;
 		internal static int StructSize = PrefixLengthOffset + 4;
 
-			internal nsoftware1Systemac(bool o, IntPtr p) : base(o, p) {
+			internal IP_ADAPTER_PREFIX(bool o, IntPtr p) : base(o, p) {
 			}
 			
 		protected override int Size {
@@ -435,7 +435,7 @@ internal IP_ADAPTER_ADDRESSES() {
 				return ReadInt32(LengthOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemac getNext() {
+[SpecialName] internal IP_ADAPTER_PREFIX getNext() {
 				return getPMIB_IPADDRTABLE(ReadIntPtr(NextOffset));
 			}
 
