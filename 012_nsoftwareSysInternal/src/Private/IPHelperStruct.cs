@@ -133,14 +133,14 @@ namespace nsoftware.Sys.Internal.Private {
       return new IP_ADAPTER_PREFIX(false, ptr);
     }     
 
-    protected nsoftware1Systembi readPMIB_PERADAPTER_ADDRMAPTABLE(int offset) {
-      return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadStruct(offset, nsoftware1Systembi.StructSize));
+    protected IP_ADAPTER_DNS_SUFFIX readPMIB_PERADAPTER_ADDRMAPTABLE(int offset) {
+      return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadStruct(offset, IP_ADAPTER_DNS_SUFFIX.StructSize));
     }
-    protected nsoftware1Systembi getPMIB_PERADAPTER_ADDRMAPTABLE(IntPtr ptr) {
+    protected IP_ADAPTER_DNS_SUFFIX getPMIB_PERADAPTER_ADDRMAPTABLE(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
-      return new nsoftware1Systembi(false, ptr);
+      return new IP_ADAPTER_DNS_SUFFIX(false, ptr);
     }
 
     /// <summary>

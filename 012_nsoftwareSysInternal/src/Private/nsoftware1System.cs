@@ -448,7 +448,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systembi : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class IP_ADAPTER_DNS_SUFFIX : IPHelperStruct {
 		private const int MaxStringLength = 256;
 		protected override int Size {
 			get { return StructSize; }
@@ -462,10 +462,10 @@ internal IP_ADAPTER_ADDRESSES() {
 		internal static int StringOffset = NextOffset + StructBase.PTR_SIZE;
 		internal static int StructSize = StringOffset + MaxStringLength;
 
-			internal nsoftware1Systembi(bool o, IntPtr p) : base(o, p) {
+			internal IP_ADAPTER_DNS_SUFFIX(bool o, IntPtr p) : base(o, p) {
 			}
 			
-		[SpecialName] internal nsoftware1Systembi getNext() {
+		[SpecialName] internal IP_ADAPTER_DNS_SUFFIX getNext() {
 				return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadIntPtr(NextOffset));
 			}
 
