@@ -475,12 +475,12 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemas : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class FIXED_INFO : IPHelperStruct {
 		private const int ERROR_BUFFER_OVERFLOW = 111;
 		protected override int Size {
 			get { return StructSize; }
 		}
-internal nsoftware1Systemas() {
+internal FIXED_INFO() {
 				int size = StructSize;
 				// This follows the same grow-and-retry-once pattern as the adapter query. The
 				// overflow code is 111 here.
