@@ -553,7 +553,7 @@ internal FIXED_INFO() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemv : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class IP_ADAPTER_INDEX_MAP : IPHelperStruct {
 		protected override int Size {
 			get { return StructSize; }
 		}
@@ -565,7 +565,7 @@ internal FIXED_INFO() {
 		/// </summary>
 		internal static int StructSize = AdapterNameOffset + 256;
 
-			internal nsoftware1Systemv(bool o, IntPtr p) : base(o, p) {
+			internal IP_ADAPTER_INDEX_MAP(bool o, IntPtr p) : base(o, p) {
 			}
 
 [SpecialName] internal int getContext() {
@@ -579,13 +579,13 @@ internal FIXED_INFO() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemao : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class IP_INTERFACE_INFO : IPHelperStruct {
 		/// <summary>
 		/// This API reports a too-small buffer with code 122, unlike the 111 checked by the other
 		/// queries.
 		/// </summary>
 		private const int ERROR_INSUFFICIENT_BUFFER = 122;
-		private nsoftware1Systemv[] rgAdapterInfo = new nsoftware1Systemv[0];
+		private IP_ADAPTER_INDEX_MAP[] rgAdapterInfo = new IP_ADAPTER_INDEX_MAP[0];
 
 		internal static int CountOffset = 0;
 		internal static int AdaptersOffset = CountOffset + 4;
@@ -593,9 +593,9 @@ internal FIXED_INFO() {
 		/// The initial size holds the count plus exactly one entry. Larger lists go through the
 		/// retry below.
 		/// </summary>
-		internal static int StructSize = AdaptersOffset + nsoftware1Systemv.StructSize;
+		internal static int StructSize = AdaptersOffset + IP_ADAPTER_INDEX_MAP.StructSize;
 
-internal nsoftware1Systemao() {
+internal IP_INTERFACE_INFO() {
 				int size = StructSize;
 				int ret = CertificateInterop.IpHelperNative.GetInterfaceInfo(((StructBase)this).head, ref size);
 				if (ret == ERROR_INSUFFICIENT_BUFFER) {
@@ -604,15 +604,15 @@ internal nsoftware1Systemao() {
 				}
 				if (ret != 0) throw new CSystemException(ret);
 				//read the count
-				rgAdapterInfo = new nsoftware1Systemv[ReadInt32(CountOffset)];
+				rgAdapterInfo = new IP_ADAPTER_INDEX_MAP[ReadInt32(CountOffset)];
 				//read the AdapterInfo structures
 				long nextAdapterInfoPtr = ((StructBase)this).head.ToInt64() + AdaptersOffset;
 				// The entries are views into this object's buffer, not copies. Entry i lies at
 				// base + 4 + 260*i; for example, entry 2 is at base + 524. They must not be used
 				// after the buffer is resized or released. A count of 0 leaves an empty array.
 				for(int i = 0; i < rgAdapterInfo.Length; i++) {
-					IntPtr loc = new IntPtr(nextAdapterInfoPtr + nsoftware1Systemv.StructSize * i);
-					rgAdapterInfo[i] = new nsoftware1Systemv(false, loc);
+					IntPtr loc = new IntPtr(nextAdapterInfoPtr + IP_ADAPTER_INDEX_MAP.StructSize * i);
+					rgAdapterInfo[i] = new IP_ADAPTER_INDEX_MAP(false, loc);
 				}
 			}
 
@@ -623,7 +623,7 @@ internal nsoftware1Systemao() {
 				return rgAdapterInfo.Length;
 			}
 
-[SpecialName] internal nsoftware1Systemv[] getAdapterInfo() {
+[SpecialName] internal IP_ADAPTER_INDEX_MAP[] getAdapterInfo() {
 				return rgAdapterInfo;
 			}
 }
