@@ -628,8 +628,8 @@ internal IP_INTERFACE_INFO() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemaw : IPHelperStruct {
-		internal nsoftware1Systemaw(IntPtr p) : base(false, p) {}
+[EditorBrowsable(EditorBrowsableState.Never)] class SOCKADDR_IN : IPHelperStruct {
+		internal SOCKADDR_IN(IntPtr p) : base(false, p) {}
 		private const int Ipv4AddressLength = 4;
 		protected override int Size {
 			get { return StructSize; }
@@ -672,8 +672,8 @@ internal IP_INTERFACE_INFO() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systeman : IPHelperStruct {
-		internal nsoftware1Systeman(IntPtr p) : base(false, p) {}
+[EditorBrowsable(EditorBrowsableState.Never)] class SOCKADDR_IN6 : IPHelperStruct {
+		internal SOCKADDR_IN6(IntPtr p) : base(false, p) {}
 		private const int Ipv6AddressLength = 16;
 		protected override int Size {
 			get { return StructSize; }
@@ -725,8 +725,8 @@ internal IP_INTERFACE_INFO() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemaj : IPHelperStruct {
-		internal nsoftware1Systemaj(IntPtr p) : base(false, p) {}
+[EditorBrowsable(EditorBrowsableState.Never)] class SOCKADDR_INET : IPHelperStruct {
+		internal SOCKADDR_INET(IntPtr p) : base(false, p) {}
 		protected override int Size {
 			get { return StructSize; }
 		}
@@ -739,18 +739,18 @@ internal IP_INTERFACE_INFO() {
 		internal static int FamilyOffset = 0;
 		internal static int V4Offset = 0;
 		internal static int V6Offset = 0;
-		internal static int StructSize = nsoftware1Systeman.StructSize;
+		internal static int StructSize = SOCKADDR_IN6.StructSize;
 
 [SpecialName] internal AddressFamily getFamily() {
 				return (AddressFamily)ReadInt16(FamilyOffset);
 			}
 
-[SpecialName] internal nsoftware1Systemaw getV4() {
-				return new nsoftware1Systemaw(ReadStruct(V4Offset, nsoftware1Systemaw.StructSize));
+[SpecialName] internal SOCKADDR_IN getV4() {
+				return new SOCKADDR_IN(ReadStruct(V4Offset, SOCKADDR_IN.StructSize));
 			}
 
-[SpecialName] internal nsoftware1Systeman getV6() {
-				return new nsoftware1Systeman(ReadStruct(V6Offset, nsoftware1Systeman.StructSize));
+[SpecialName] internal SOCKADDR_IN6 getV6() {
+				return new SOCKADDR_IN6(ReadStruct(V6Offset, SOCKADDR_IN6.StructSize));
 			}
 
 [SpecialName] internal IPAddress getIpAddress() {
@@ -778,8 +778,8 @@ internal IP_INTERFACE_INFO() {
 		protected override int Size {
 			get { return StructSize; }
 		}
-		[SpecialName] internal nsoftware1Systemaj getAddress() {
-				return new nsoftware1Systemaj(ReadStruct(AddressOffset, nsoftware1Systemaj.StructSize));
+		[SpecialName] internal SOCKADDR_INET getAddress() {
+				return new SOCKADDR_INET(ReadStruct(AddressOffset, SOCKADDR_INET.StructSize));
 			}
 
 		[SpecialName] internal IPAddress getIpAddress() {
@@ -821,7 +821,7 @@ internal IP_INTERFACE_INFO() {
 		/// area, its 4-byte length, then trailing fields of 4, 2 and 4 bytes.
 		/// </summary>
 		internal static int AddressOffset = 0;
-		internal static int PortRangeOffset = AddressOffset + nsoftware1Systemaj.StructSize;
+		internal static int PortRangeOffset = AddressOffset + SOCKADDR_INET.StructSize;
 		internal static int LeaseDurationOffset = PortRangeOffset + 4;
 		internal static int NonceOffset = LeaseDurationOffset + 8;
 		internal static int NonceLengthOffset = NonceOffset + 32;
