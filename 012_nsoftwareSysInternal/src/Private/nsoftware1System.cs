@@ -774,7 +774,7 @@ internal IP_INTERFACE_INFO() {
 			}
 }
 
-[EditorBrowsable(EditorBrowsableState.Never)] class nsoftware1Systemc : IPHelperStruct {
+[EditorBrowsable(EditorBrowsableState.Never)] class MIB_IPNETROW2 : IPHelperStruct {
 		protected override int Size {
 			get { return StructSize; }
 		}
@@ -814,7 +814,7 @@ internal IP_INTERFACE_INFO() {
 		[SpecialName] internal int getNonceLength() {
 				return ReadInt32(NonceLengthOffset);
 			}
-		public nsoftware1Systemc() {}
+		public MIB_IPNETROW2() {}
 
 		/// <summary>
 		/// Layout: a 28-byte address union, 4-byte port range, 8-byte lease duration, 32-byte nonce
