@@ -681,7 +681,7 @@ internal sealed class PemCodec {
         return TripleDesEncryptor.EncryptTripleDes(data, key, iv);
       }
       if (algorithm.Equals(OidCatalog.Jk) || algorithm.Equals(OidCatalog.Jp)) {
-        return fV.p(data, key, iv, keyBits);
+        return Rc2Encryptor.EncryptRc2(data, key, iv, keyBits);
       }
 
       return CodecBase.EmptyBytes;

@@ -7,8 +7,8 @@ namespace App.Certificates {
 /// pbewithSHAAnd40BitRC2-CBC), the counterpart of the RC2 decryption in Pkcs12KeyStore. The key
 /// size is set to the derived key length so that a 40-bit key encrypts as 40-bit RC2.
 /// </summary>
-internal sealed class fV {
-	public static byte[] p(byte[] data, byte[] key, byte[] iv, int keyBits) {
+internal sealed class Rc2Encryptor {
+	public static byte[] EncryptRc2(byte[] data, byte[] key, byte[] iv, int keyBits) {
 		ICryptoTransform encryptor = null;
 		SymmetricAlgorithm algorithm = CryptoUtil.CreateSymmetricAlgorithm("rc2");
 		try {
