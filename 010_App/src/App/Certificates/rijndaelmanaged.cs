@@ -542,7 +542,7 @@ namespace App.Certificates
     /// <summary>
     /// AES (Rijndael) key schedule and single block cipher operations.
     /// </summary>
-    sealed class AesCore : R
+    sealed class AesCore : AesBase
     {
         #region Encryption tables
         private static uint[] SBox = new uint[256];

@@ -7,8 +7,8 @@ namespace App.Certificates {
 /// 256-bit keys, CBC without padding by default. Its transforms are AesEncryptor and AesDecryptor,
 /// which run AesCore's block functions; the SSH CTR modes use the ECB encryptor on the counter.
 /// </summary>
-internal abstract class R : SymmetricAlgorithm {
-    protected R() {
+internal abstract class AesBase : SymmetricAlgorithm {
+    protected AesBase() {
         LegalKeySizesValue = new KeySizes[] { new KeySizes(128, 256, 64) };
         LegalBlockSizesValue = new KeySizes[] { new KeySizes(128, 128, 0) };
         BlockSizeValue = 128;
