@@ -325,7 +325,7 @@ namespace App.Certificates {
         ExtensionsSetList temp2 = new ExtensionsSetList();
         temp2.DecodeComplete(temp1);
         for ( int temp3 = 0; temp3 < temp2.GetKeepEncoding(); temp3++) {
-          IJ temp4 =(IJ)temp2.GetChild(temp3);
+          KeyPurposeId temp4 =(KeyPurposeId)temp2.GetChild(temp3);
           if (temp4.Identifier != null) {
             if (retval.Length > 0) retval += ", ";
             retval += temp4.Identifier;
@@ -346,7 +346,7 @@ namespace App.Certificates {
       ExtensionsSetList temp1 = new ExtensionsSetList();
       string[] temp2 = ByteSegments.Split(usages, ",");
       for ( int temp3 = 0; temp3 < temp2.Length; temp3++) {
-        IJ temp4 = new IJ();
+        KeyPurposeId temp4 = new KeyPurposeId();
         temp4.Identifier = temp2[temp3].Trim();
         temp1.AddChild(temp4);
       }

@@ -1602,9 +1602,9 @@ internal sealed class ExtensionsSetList:Asn1ConstructedElement{
       BerStream buffer= new BerStream();
       int i = 0;
       while(i < Children.GetCount()){
-         bool valid = Children.GetItem(i) is IJ;
+         bool valid = Children.GetItem(i) is KeyPurposeId;
          if(!valid)throw new EngineException(222, "Type validation error in Extensions.");
-         ((IJ)Children.GetItem(i)).EncodeTo(buffer);
+         ((KeyPurposeId)Children.GetItem(i)).EncodeTo(buffer);
          i++;
       }
       buffer.SetTag(base.Tag);
@@ -1612,7 +1612,7 @@ internal sealed class ExtensionsSetList:Asn1ConstructedElement{
    }
 
    protected internal override Asn1Element CreateChildElement(){
-      return new IJ();
+      return new KeyPurposeId();
    }
 }
 }

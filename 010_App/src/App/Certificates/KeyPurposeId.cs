@@ -2,6 +2,6 @@ namespace App.Certificates{
 /// <summary>
 /// One KeyPurposeId of an extended key usage extension: an object identifier.
 /// </summary>
-internal sealed class IJ:Asn1ObjectIdentifier{
+internal sealed class KeyPurposeId:Asn1ObjectIdentifier{
 }
 }
