@@ -450,7 +450,7 @@ namespace App.Certificates {
       byte[] temp1 = GetExtension(OidCatalog.kV);  
       if (temp1 != null && temp1.Length > 0) {      
         string retval = SystemConstants.EmptyString;
-        Ip temp2 = new Ip();
+        CertificatePolicies temp2 = new CertificatePolicies();
         temp2.DecodeComplete(temp1);
         for ( int temp3 = 0; temp3 < temp2.GetKeepEncoding(); temp3++) {
           retval += (retval.Length > 0 ? ", " : SystemConstants.EmptyString) + ((Asn1ObjectIdentifier)temp2.GetChild(temp3)).Identifier;
@@ -466,7 +466,7 @@ namespace App.Certificates {
       if (isNew == false) {
         throw new EngineException(202, "This property may not be set when a certificate is loaded.");
       }
-      Ip temp1 = new Ip();
+      CertificatePolicies temp1 = new CertificatePolicies();
       // Each comma-separated entry is trimmed and turned into an identifier, and the whole policy
       // list replaces any earlier policy extension.
       string[] temp2 = ByteSegments.Split(policies, ",");

@@ -2,8 +2,8 @@ namespace App.Certificates{
 /// <summary>
 /// A SEQUENCE OF object identifiers; the certificate policies are read and written as this list.
 /// </summary>
-internal sealed class Ip:Asn1ConstructedElement{
-   public Ip(){
+internal sealed class CertificatePolicies:Asn1ConstructedElement{
+   public CertificatePolicies(){
       base.Tag = 48;
    }
 
