@@ -103,7 +103,7 @@ namespace App.Certificates {
       // Store types 11 and 12 are matched before the platform-security check, so they never use
       // WinCertStore even when UsePlatformSecurity is on.
       if ((type == 11) || (type == 12)) {
-        store = new fl();
+        store = new Pkcs7CertStore();
       } else if (CodecBase.UsePlatformSecurity == true) {
         store = new WinCertStore();
       } else if ((type == 0) || (type == 1)) {
@@ -214,7 +214,7 @@ namespace App.Certificates {
       // This repeats the store choice in Load; the store is created and opened here, and
       // SetSubject or SetEncoded then search it.
       if ((storeType == 11) || (storeType == 12)) {
-        store = new fl();
+        store = new Pkcs7CertStore();
       } else if (CodecBase.UsePlatformSecurity == true) {
         store = new WinCertStore();
       } else if ((storeType == 0) || (storeType == 1)) {

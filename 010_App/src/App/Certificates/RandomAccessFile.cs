@@ -777,7 +777,7 @@ namespace App.Certificates
             ICertStore store = null;
             if ((storeType == 11) || (storeType == 12))
             {
-                store = new fl();
+                store = new Pkcs7CertStore();
             }
             else if (CodecBase.UsePlatformSecurity)
             {

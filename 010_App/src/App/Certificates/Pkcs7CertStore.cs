@@ -5,9 +5,9 @@ namespace App.Certificates {
 	/// ("PKCS7"); its certificates become the store's list, and all lookups are those of
 	/// CertStoreBase. The bundle holds no key.
 	/// </summary>
-	internal sealed class fl : CertStoreBase {
+	internal sealed class Pkcs7CertStore : CertStoreBase {
 
-		public fl() : base() {
+		public Pkcs7CertStore() : base() {
 		}
 
 		public override void OpenStore(int storeType, byte[] storeData, string password) {
