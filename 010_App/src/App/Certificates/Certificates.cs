@@ -184,7 +184,7 @@ internal sealed class TaggedCertificateSet:Asn1Element{
       Payload.SetTag(128);
    }
 
-   public TaggedCertificateSet(gI source){
+   public TaggedCertificateSet(IOctetSink source){
       base.Tag = 48;
       Payload = new ImplicitTaggedOctets(source);
       Payload.SetTag(160);
@@ -231,7 +231,7 @@ internal sealed class SignedDataPackage:Asn1Element{
       Certificates = new TaggedCertificateSet();
    }
 
-   public SignedDataPackage(gI source){
+   public SignedDataPackage(IOctetSink source){
       base.Tag = 48;
       Certificates = new TaggedCertificateSet(source);
    }
@@ -335,13 +335,13 @@ internal sealed class ExplicitTaggedObject:Asn1Element{
    }
 }
 internal sealed class ImplicitTaggedOctets:Asn1OctetString{
-   internal gI Source = null;
+   internal IOctetSink Source = null;
 
    public ImplicitTaggedOctets(){
       base.Tag = 4;
    }
 
-   public ImplicitTaggedOctets(gI source){
+   public ImplicitTaggedOctets(IOctetSink source){
       base.Tag = 4;
       Source = source;
    }
@@ -402,7 +402,7 @@ internal sealed class ImplicitTaggedOctets:Asn1OctetString{
             }
             flag = Source == null;
             if(!flag){
-               Source.s(data,start,contentLength);
+               Source.Write(data,start,contentLength);
             }
             else {
                // Joins the segments in order. Example: an earlier 5-byte segment followed by a
@@ -424,7 +424,7 @@ internal sealed class ImplicitTaggedOctets:Asn1OctetString{
          }
          flag = Source == null;
          if(!flag){
-            Source.s(data,offset,contentLength);
+            Source.Write(data,offset,contentLength);
          }
          else {
             Content = ByteSegments.CopyRange(data,offset,contentLength);
@@ -440,13 +440,13 @@ internal sealed class ContentInfoSelector:Asn1Element{
 
    internal ExplicitTaggedObject Alternative = new ExplicitTaggedObject(160);
 
-   private gI source;
+   private IOctetSink source;
 
    public ContentInfoSelector(){
       base.Tag = 48;
    }
 
-   public ContentInfoSelector(gI source){
+   public ContentInfoSelector(IOctetSink source){
       this.source = source;
       base.Tag = 48;
    }
@@ -1292,7 +1292,7 @@ internal sealed class SignedDataBody:Asn1Element{
       Crls.SetKeepEncoding(false);
    }
 
-   public SignedDataBody(gI source){
+   public SignedDataBody(IOctetSink source){
       ContentInfo = new ContentInfoSelector(source);
       base.Tag = 48;
       Certificates.Tag = 160;
@@ -1437,7 +1437,7 @@ internal sealed class EncapContentInfo:Asn1Element{
       base.Tag = 48;
    }
 
-   public EncapContentInfo(gI source){
+   public EncapContentInfo(IOctetSink source){
       base.Tag = 48;
       ContentInfo = new ContentInfoSelector(source);
    }

@@ -3,7 +3,7 @@ namespace App.Certificates{
 /// Receives the content of a long octet string piece by piece while it is decoded, instead of the
 /// pieces being joined in memory (ImplicitTaggedOctets with a Source).
 /// </summary>
-internal interface gI{
-   void s(byte[] data,int offset,int length);
+internal interface IOctetSink{
+   void Write(byte[] data,int offset,int length);
 }
 }
