@@ -668,7 +668,7 @@ internal sealed class SubjectPublicKeyInfoHolder:Asn1Element{
 internal sealed class SignedDataEnvelope:Asn1Element{
    internal ExplicitTaggedObject Tag0 = new ExplicitTaggedObject(160);
 
-   internal un Digests = new un();
+   internal CertificateSerialNumber Digests = new CertificateSerialNumber();
 
    internal BerConstructedBase Info = new BerConstructedBase();
 

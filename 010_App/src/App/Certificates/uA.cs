@@ -6,7 +6,7 @@ namespace App.Certificates{
 internal sealed class uA:Asn1Element{
    internal ut Issuer = new ut();
 
-   internal un SerialNumber = new un();
+   internal CertificateSerialNumber SerialNumber = new CertificateSerialNumber();
 
    public uA(){
       base.Tag = 48;

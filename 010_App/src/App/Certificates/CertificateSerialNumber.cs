@@ -3,6 +3,6 @@ namespace App.Certificates{
 /// The certificate serial number: an INTEGER kept as its raw two's complement bytes, so serials
 /// longer than an int survive a decode and encode unchanged.
 /// </summary>
-internal sealed class un:Asn1RawIntegerElement{
+internal sealed class CertificateSerialNumber:Asn1RawIntegerElement{
 }
 }
