@@ -7,7 +7,7 @@ namespace App.Certificates{
 internal sealed class CertRequestInfo:Asn1Element{
    internal Asn1IntegerElement Version = new Asn1IntegerElement();
 
-   internal ut aef = new ut();
+   internal X500Name aef = new X500Name();
 
    internal SubjectPublicKeyInfoHolder aeg = new SubjectPublicKeyInfoHolder();
 

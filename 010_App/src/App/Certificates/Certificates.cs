@@ -672,11 +672,11 @@ internal sealed class SignedDataEnvelope:Asn1Element{
 
    internal BerConstructedBase Info = new BerConstructedBase();
 
-   internal ut Certs = new ut();
+   internal X500Name Certs = new X500Name();
 
    internal DsaPublicKeySequence Crls = new DsaPublicKeySequence();
 
-   internal ut Signers = new ut();
+   internal X500Name Signers = new X500Name();
 
    internal SubjectPublicKeyInfoHolder Unsigned = new SubjectPublicKeyInfoHolder();
 

@@ -4,7 +4,7 @@ namespace App.Certificates{
 /// certificate inside PKCS#7 recipient and signer infos.
 /// </summary>
 internal sealed class uA:Asn1Element{
-   internal ut Issuer = new ut();
+   internal X500Name Issuer = new X500Name();
 
    internal CertificateSerialNumber SerialNumber = new CertificateSerialNumber();
 

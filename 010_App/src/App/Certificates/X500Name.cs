@@ -4,10 +4,10 @@ namespace App.Certificates{
 /// subject of a request. The only choice is the RDNSequence in s, so the element decodes and
 /// encodes as that sequence.
 /// </summary>
-internal sealed class ut:Asn1Element{
+internal sealed class X500Name:Asn1Element{
    internal DistinguishedName s = new DistinguishedName();
 
-   public ut(){
+   public X500Name(){
       base.Tag = 48;
    }
 
