@@ -95,7 +95,7 @@ internal sealed class BerOctetMarker:Asn1IntegerElement{
 internal sealed class ContentInfoSequence:Asn1Element{
    internal BerOctetMarker Version = new BerOctetMarker();
 
-   internal uA DataSegment = new uA();
+   internal IssuerAndSerialNumber DataSegment = new IssuerAndSerialNumber();
 
    internal BerConstructedOptional Extras = new BerConstructedOptional();
 
@@ -1118,7 +1118,7 @@ internal sealed class DataContentHolder:BerConstructedBase{
 internal sealed class SignerInfoEntry:Asn1Element{
    internal BerOctetMarker Version = new BerOctetMarker();
 
-   internal uA Digest = new uA();
+   internal IssuerAndSerialNumber Digest = new IssuerAndSerialNumber();
 
    internal DigestAlgorithmIdentifier DigestAlgorithm = new DigestAlgorithmIdentifier();
 

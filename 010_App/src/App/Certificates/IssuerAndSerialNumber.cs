@@ -3,12 +3,12 @@ namespace App.Certificates{
 /// IssuerAndSerialNumber ::= SEQUENCE { issuer Name, serialNumber INTEGER }, which names a
 /// certificate inside PKCS#7 recipient and signer infos.
 /// </summary>
-internal sealed class uA:Asn1Element{
+internal sealed class IssuerAndSerialNumber:Asn1Element{
    internal X500Name Issuer = new X500Name();
 
    internal CertificateSerialNumber SerialNumber = new CertificateSerialNumber();
 
-   public uA(){
+   public IssuerAndSerialNumber(){
       base.Tag = 48;
    }
 
