@@ -1122,7 +1122,7 @@ internal sealed class SignerInfoEntry:Asn1Element{
 
    internal DigestAlgorithmIdentifier DigestAlgorithm = new DigestAlgorithmIdentifier();
 
-   internal uR SignedAttrs = new uR();
+   internal Attributes SignedAttrs = new Attributes();
 
    internal DataContentHolder SignatureAlgorithm = new DataContentHolder();
 

@@ -10,7 +10,7 @@ internal sealed class SafeBagEntry:Asn1Element{
 
    internal ExplicitTaggedObject abj = new ExplicitTaggedObject(160);
 
-   internal uR abk = new uR();
+   internal Attributes abk = new Attributes();
 
    public SafeBagEntry(){
       base.Tag = 48;

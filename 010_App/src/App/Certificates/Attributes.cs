@@ -3,8 +3,8 @@ namespace App.Certificates{
 /// A SET OF attributes (AttributeSet): the signed attributes of a signer, where the owner sets the
 /// implicit [0] tag, and the attributes of a PKCS#12 safe bag.
 /// </summary>
-internal sealed class uR:Asn1ConstructedElement{
-   public uR(){
+internal sealed class Attributes:Asn1ConstructedElement{
+   public Attributes(){
       base.Tag = 49;
    }
 
