@@ -36,6 +36,9 @@ namespace PatcherStub
 
         // The delegates stay referenced here for as long as the vtable points at them.
         readonly Delegate[] vtableMethods;
+        // The vtable is never freed, and a runtime wrapper of the point may still call Release through it
+        // from its finalizer after this container is unreachable, so every vtable's delegates live on.
+        static readonly List<Delegate[]> liveVtables = new List<Delegate[]>();
         readonly IntPtr point;
         // The container's own reference to its point; the rest belong to callers.
         int references = 1;
@@ -56,6 +59,7 @@ namespace PatcherStub
             IntPtr vtable = Marshal.AllocHGlobal(IntPtr.Size * vtableMethods.Length);
             for (int i = 0; i < vtableMethods.Length; i++)
                 Marshal.WriteIntPtr(vtable, i * IntPtr.Size, Marshal.GetFunctionPointerForDelegate(vtableMethods[i]));
+            lock (liveVtables) liveVtables.Add(vtableMethods);
             point = Marshal.AllocHGlobal(IntPtr.Size);
             Marshal.WriteIntPtr(point, vtable);
         }
