@@ -417,7 +417,7 @@ namespace App.Certificates {
 			if (certificate == null || certificate.Certificate == null) {
 				return CodecBase.EmptyString;
 			}
-			SubjectPublicKeyInfoHolder keyInfo = certificate.Certificate.Envelope.Unsigned;
+			SubjectPublicKeyInfoHolder keyInfo = certificate.Certificate.Envelope.SubjectPublicKeyInfo;
 			string algorithm = keyInfo.Algorithm.Header.Identifier;
 			if (algorithm.Equals(OidCatalog.k)) {
 				return ByteSegments.GetString(ByteSegments.B(keyInfo.GetEncodedBytes(), "RSA PUBLIC KEY"));
@@ -432,7 +432,7 @@ namespace App.Certificates {
 			if (certificate == null || certificate.Certificate == null) {
 				return null;
 			}
-			SubjectPublicKeyInfoHolder keyInfo = certificate.Certificate.Envelope.Unsigned;
+			SubjectPublicKeyInfoHolder keyInfo = certificate.Certificate.Envelope.SubjectPublicKeyInfo;
 			string algorithm = keyInfo.Algorithm.Header.Identifier;
 			if (algorithm.Equals(OidCatalog.k)) {
 				return new Pkcs1RsaKey(keyInfo.GetEncodedBytes(), null);

@@ -665,20 +665,20 @@ internal sealed class SubjectPublicKeyInfoHolder:Asn1Element{
       return offset;
    }
 }
-internal sealed class SignedDataEnvelope:Asn1Element{
+internal sealed class TbsCertificate:Asn1Element{
    internal ExplicitTaggedObject Tag0 = new ExplicitTaggedObject(160);
 
-   internal CertificateSerialNumber Digests = new CertificateSerialNumber();
+   internal CertificateSerialNumber SerialNumber = new CertificateSerialNumber();
 
    internal BerConstructedBase Info = new BerConstructedBase();
 
-   internal X500Name Certs = new X500Name();
+   internal X500Name Issuer = new X500Name();
 
-   internal DsaPublicKeySequence Crls = new DsaPublicKeySequence();
+   internal DsaPublicKeySequence Validity = new DsaPublicKeySequence();
 
-   internal X500Name Signers = new X500Name();
+   internal X500Name Subject = new X500Name();
 
-   internal SubjectPublicKeyInfoHolder Unsigned = new SubjectPublicKeyInfoHolder();
+   internal SubjectPublicKeyInfoHolder SubjectPublicKeyInfo = new SubjectPublicKeyInfoHolder();
 
    internal Asn1IndefiniteElement Tagged1 = new Asn1IndefiniteElement();
 
@@ -696,7 +696,7 @@ internal sealed class SignedDataEnvelope:Asn1Element{
    /// Tagged1 to Tagged3 start as absent and are kept only when their context tag (161, 162, 163)
    /// is found while decoding.
    /// </summary>
-   public SignedDataEnvelope(){
+   public TbsCertificate(){
       base.Tag = 48;
       Tagged1.SetTag(161);
       Tagged2.SetTag(162);
@@ -715,12 +715,12 @@ internal sealed class SignedDataEnvelope:Asn1Element{
       if(!flag){
          Tag0.EncodeTo(buffer);
       }
-      Digests.EncodeTo(buffer);
+      SerialNumber.EncodeTo(buffer);
       Info.EncodeTo(buffer);
-      Certs.EncodeTo(buffer);
-      Crls.EncodeTo(buffer);
-      Signers.EncodeTo(buffer);
-      Unsigned.EncodeTo(buffer);
+      Issuer.EncodeTo(buffer);
+      Validity.EncodeTo(buffer);
+      Subject.EncodeTo(buffer);
+      SubjectPublicKeyInfo.EncodeTo(buffer);
       // The outer tag is set before the optional fields are written, which is possible because the
       // enclosing length is only worked out in FinishEncoding.
       buffer.SetTag(base.Tag);
@@ -755,8 +755,8 @@ internal sealed class SignedDataEnvelope:Asn1Element{
       else {
          Tag0.SetKeepEncoding(false);
       }
-      offset = Digests.DecodeElement(data,offset);
-      flag = Digests.isComplete;
+      offset = SerialNumber.DecodeElement(data,offset);
+      flag = SerialNumber.isComplete;
       if(!flag){
          return offset;
       }
@@ -765,23 +765,23 @@ internal sealed class SignedDataEnvelope:Asn1Element{
       if(!flag){
          return offset;
       }
-      offset = Certs.DecodeElement(data,offset);
-      flag = Certs.isComplete;
+      offset = Issuer.DecodeElement(data,offset);
+      flag = Issuer.isComplete;
       if(!flag){
          return offset;
       }
-      offset = Crls.DecodeElement(data,offset);
-      flag = Crls.isComplete;
+      offset = Validity.DecodeElement(data,offset);
+      flag = Validity.isComplete;
       if(!flag){
          return offset;
       }
-      offset = Signers.DecodeElement(data,offset);
-      flag = Signers.isComplete;
+      offset = Subject.DecodeElement(data,offset);
+      flag = Subject.isComplete;
       if(!flag){
          return offset;
       }
-      offset = Unsigned.DecodeElement(data,offset);
-      flag = Unsigned.isComplete;
+      offset = SubjectPublicKeyInfo.DecodeElement(data,offset);
+      flag = SubjectPublicKeyInfo.isComplete;
       if(!flag){
          return offset;
       }
@@ -850,7 +850,7 @@ internal sealed class SignedDataEnvelope:Asn1Element{
    }
 }
 internal sealed class CertificateOrCrlBlock:Asn1Element{
-   internal SignedDataEnvelope Envelope = new SignedDataEnvelope();
+   internal TbsCertificate Envelope = new TbsCertificate();
 
    internal BerConstructedBase SignatureAlgorithm = new BerConstructedBase();
 

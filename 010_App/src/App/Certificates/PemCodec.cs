@@ -417,16 +417,16 @@ internal sealed class PemCodec {
     CertificateOrCrlBlock certificate = new CertificateOrCrlBlock();
 
     certificate.Envelope.Tag0.Inner = version;
-    certificate.Envelope.Digests.Content = new BigNumber(1, ByteSegments.Int32ToBytes(serialNumber)).V();
+    certificate.Envelope.SerialNumber.Content = new BigNumber(1, ByteSegments.Int32ToBytes(serialNumber)).V();
     if (issuer == null) {
-      certificate.Envelope.Certs.s = ParseDistinguishedName(subject);
+      certificate.Envelope.Issuer.s = ParseDistinguishedName(subject);
     } else {
-      certificate.Envelope.Certs.s = ParseDistinguishedName(issuer.GetSubject());
+      certificate.Envelope.Issuer.s = ParseDistinguishedName(issuer.GetSubject());
     }
 
-    certificate.Envelope.Crls.Prime.Text = FormatUtcTime(DateTime.UtcNow);
-    certificate.Envelope.Crls.Generator.Text = FormatUtcTime(DateTime.UtcNow.AddDays(validDays));
-    certificate.Envelope.Signers.s = PemCodec.ParseDistinguishedName(subject);
+    certificate.Envelope.Validity.Prime.Text = FormatUtcTime(DateTime.UtcNow);
+    certificate.Envelope.Validity.Generator.Text = FormatUtcTime(DateTime.UtcNow.AddDays(validDays));
+    certificate.Envelope.Subject.s = PemCodec.ParseDistinguishedName(subject);
 
     byte[] encoded = null;
     if (keyAlgorithm.Equals(OidCatalog.k)) {
@@ -440,8 +440,8 @@ internal sealed class PemCodec {
       byte[] publicKeyBits = new byte[encoded.Length + 1];
       ArrayHelper.Copy(encoded, 0, publicKeyBits, 1, encoded.Length);
 
-      certificate.Envelope.Unsigned.Algorithm.Header.Identifier = OidCatalog.k;
-      certificate.Envelope.Unsigned.PublicKeyBits.Content = publicKeyBits;
+      certificate.Envelope.SubjectPublicKeyInfo.Algorithm.Header.Identifier = OidCatalog.k;
+      certificate.Envelope.SubjectPublicKeyInfo.PublicKeyBits.Content = publicKeyBits;
       certificate.Envelope.Info.Header.Identifier = signatureAlgorithm;
     } else {
       if (keyAlgorithm.Equals(OidCatalog.s)) {
@@ -458,9 +458,9 @@ internal sealed class PemCodec {
         byte[] dsaPublicKeyBits = new byte[encoded.Length + 1];
         ArrayHelper.Copy(encoded, 0, dsaPublicKeyBits, 1, encoded.Length);
 
-        certificate.Envelope.Unsigned.Algorithm.Header.Identifier = OidCatalog.s;
-        certificate.Envelope.Unsigned.PublicKeyBits.Content = dsaPublicKeyBits;
-        certificate.Envelope.Unsigned.Algorithm.Body = dsaDomain;
+        certificate.Envelope.SubjectPublicKeyInfo.Algorithm.Header.Identifier = OidCatalog.s;
+        certificate.Envelope.SubjectPublicKeyInfo.PublicKeyBits.Content = dsaPublicKeyBits;
+        certificate.Envelope.SubjectPublicKeyInfo.Algorithm.Body = dsaDomain;
         certificate.Envelope.Info.Header.Identifier = signatureAlgorithm;
       }
     }

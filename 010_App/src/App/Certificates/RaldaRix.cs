@@ -628,22 +628,22 @@ internal sealed class CertificateStore : CodecBase, ICertStore {
 
         CertificateOrCrlBlock certificate = new CertificateOrCrlBlock();
         certificate.Envelope.Tag0.Inner = version;
-        certificate.Envelope.Digests.Content = new BigNumber(1, ByteSegments.pf(serialNumber)).V();
+        certificate.Envelope.SerialNumber.Content = new BigNumber(1, ByteSegments.pf(serialNumber)).V();
         // The same OID is set in the signed part and in the outer signature algorithm, because
         // X.509 requires these two fields to agree.
         certificate.Envelope.Info.Header.Identifier = OidCatalog.f;
         // The issuer is the subject of the certificate found earlier, not a name taken from the
         // request.
-        certificate.Envelope.Certs.s = PemCodec.ParseDistinguishedName(subject);
+        certificate.Envelope.Issuer.s = PemCodec.ParseDistinguishedName(subject);
         // Validity starts at the current UTC time and ends validityDays later. For example, a
         // value of 365 gives a span of one year of days from now.
-        certificate.Envelope.Crls.Prime.Text = PemCodec.FormatUtcTime(DateTime.UtcNow);
-        certificate.Envelope.Crls.Generator.Text = PemCodec.FormatUtcTime(DateTime.UtcNow.AddDays(validityDays));
+        certificate.Envelope.Validity.Prime.Text = PemCodec.FormatUtcTime(DateTime.UtcNow);
+        certificate.Envelope.Validity.Generator.Text = PemCodec.FormatUtcTime(DateTime.UtcNow.AddDays(validityDays));
         // The subject and the public key bits are copied from the decoded request. Only the key
         // algorithm OID is set here.
-        certificate.Envelope.Signers = requestBlob.s.aef;
-        certificate.Envelope.Unsigned.Algorithm.Header.Identifier = OidCatalog.k;
-        certificate.Envelope.Unsigned.PublicKeyBits = requestBlob.s.aeg.PublicKeyBits;
+        certificate.Envelope.Subject = requestBlob.s.aef;
+        certificate.Envelope.SubjectPublicKeyInfo.Algorithm.Header.Identifier = OidCatalog.k;
+        certificate.Envelope.SubjectPublicKeyInfo.PublicKeyBits = requestBlob.s.aeg.PublicKeyBits;
         certificate.SignatureAlgorithm.Header.Identifier = OidCatalog.f;
 
         IRsaKey privateKey = (IRsaKey)this.ExportPrivateKey(certificateInfo.pu(), password);
