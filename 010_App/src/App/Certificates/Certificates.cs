@@ -1118,7 +1118,7 @@ internal sealed class DataContentHolder:BerConstructedBase{
 internal sealed class SignerInfoEntry:Asn1Element{
    internal BerOctetMarker Version = new BerOctetMarker();
 
-   internal IssuerAndSerialNumber Digest = new IssuerAndSerialNumber();
+   internal IssuerAndSerialNumber Sid = new IssuerAndSerialNumber();
 
    internal DigestAlgorithmIdentifier DigestAlgorithm = new DigestAlgorithmIdentifier();
 
@@ -1145,7 +1145,7 @@ internal sealed class SignerInfoEntry:Asn1Element{
    public override void EncodeTo(BerStream stream){
       BerStream buffer= new BerStream();
       Version.EncodeTo(buffer);
-      Digest.EncodeTo(buffer);
+      Sid.EncodeTo(buffer);
       DigestAlgorithm.EncodeTo(buffer);
       bool flag = !((Asn1Element)SignedAttrs).GetKeepEncoding();
       if(!flag){
@@ -1169,8 +1169,8 @@ internal sealed class SignerInfoEntry:Asn1Element{
       if(!flag){
          return offset;
       }
-      offset = Digest.DecodeElement(data,offset);
-      flag = Digest.isComplete;
+      offset = Sid.DecodeElement(data,offset);
+      flag = Sid.isComplete;
       if(!flag){
          return offset;
       }
