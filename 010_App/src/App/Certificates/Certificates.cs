@@ -92,7 +92,7 @@ internal sealed class BerPrimitiveEmpty:Asn1OctetString{
 }
 internal sealed class BerOctetMarker:Asn1IntegerElement{
 }
-internal sealed class ContentInfoSequence:Asn1Element{
+internal sealed class KeyTransRecipientInfo:Asn1Element{
    internal BerOctetMarker Version = new BerOctetMarker();
 
    internal IssuerAndSerialNumber DataSegment = new IssuerAndSerialNumber();
@@ -101,7 +101,7 @@ internal sealed class ContentInfoSequence:Asn1Element{
 
    internal BerPrimitiveEmpty Marker = new BerPrimitiveEmpty();
 
-   public ContentInfoSequence(){
+   public KeyTransRecipientInfo(){
       base.Tag = 48;
    }
 
@@ -151,12 +151,12 @@ internal sealed class ContentInfoList:Asn1ConstructedElement{
    public override void EncodeTo(BerStream stream){
       BerStream buffer= new BerStream();
       int i = 0;
-      // Every child must be a ContentInfoSequence; the first child of another type stops encoding
+      // Every child must be a KeyTransRecipientInfo; the first child of another type stops encoding
       // with an exception.
       while(i < Children.GetCount()){
-         bool valid = Children.GetItem(i) is ContentInfoSequence;
+         bool valid = Children.GetItem(i) is KeyTransRecipientInfo;
          if(!valid)throw new EngineException(222, "Type validation error in RDNSequence.");
-         ((ContentInfoSequence)Children.GetItem(i)).EncodeTo(buffer);
+         ((KeyTransRecipientInfo)Children.GetItem(i)).EncodeTo(buffer);
          i++;
       }
       buffer.SetTag(base.Tag);
@@ -164,7 +164,7 @@ internal sealed class ContentInfoList:Asn1ConstructedElement{
    }
 
    protected internal override Asn1Element CreateChildElement(){
-      return new ContentInfoSequence();
+      return new KeyTransRecipientInfo();
    }
 }
 internal sealed class TaggedCertificateSet:Asn1Element{
