@@ -322,7 +322,7 @@ namespace App.Certificates {
       string retval = SystemConstants.EmptyString;
       byte[] temp1 = GetExtension(OidCatalog.kA);    
       if (temp1 != null && temp1.Length > 0) {
-        ExtensionsSetList temp2 = new ExtensionsSetList();
+        ExtKeyUsageSyntax temp2 = new ExtKeyUsageSyntax();
         temp2.DecodeComplete(temp1);
         for ( int temp3 = 0; temp3 < temp2.GetKeepEncoding(); temp3++) {
           KeyPurposeId temp4 =(KeyPurposeId)temp2.GetChild(temp3);
@@ -343,7 +343,7 @@ namespace App.Certificates {
       if (isNew == false) {
         throw new EngineException(202, "This property may not be set when a certificate is loaded.");
       }
-      ExtensionsSetList temp1 = new ExtensionsSetList();
+      ExtKeyUsageSyntax temp1 = new ExtKeyUsageSyntax();
       string[] temp2 = ByteSegments.Split(usages, ",");
       for ( int temp3 = 0; temp3 < temp2.Length; temp3++) {
         KeyPurposeId temp4 = new KeyPurposeId();

@@ -1593,8 +1593,8 @@ internal sealed class ExtensionsList:Asn1ConstructedElement{
       return new ExtensionEntry();
    }
 }
-internal sealed class ExtensionsSetList:Asn1ConstructedElement{
-   public ExtensionsSetList() {
+internal sealed class ExtKeyUsageSyntax:Asn1ConstructedElement{
+   public ExtKeyUsageSyntax() {
       base.Tag = 48;
    }
 
