@@ -376,13 +376,13 @@ internal sealed class PemCodec {
     keyBag.s.Body = pbeOptions;
     keyBag.abr.Content = PemCodec.EncryptWithPassword(keyInfo.GetEncodedBytes(), OidCatalog.Js, pbeOptions.s.Content, pbeOptions.abs.Value, password);
 
-    AttributeSet localKeyId = new AttributeSet();
+    Attribute localKeyId = new Attribute();
     localKeyId.s.Identifier = OidCatalog.h;
     Asn1OctetString keyIdValue = new Asn1OctetString();
     keyIdValue.Content = ByteSegments.Int32ToBytes(0x1000000);
     localKeyId.abm.AddChild(keyIdValue);
 
-    AttributeSet friendlyName = new AttributeSet();
+    Attribute friendlyName = new Attribute();
     friendlyName.s.Identifier = OidCatalog.Q;
 
     string friendlyNameText = CodecBase.EmptyString;
@@ -699,7 +699,7 @@ internal sealed class PemCodec {
     return value;
   }
 
-  private static void AddCertBag(SafeContentsBuilder contents, AttributeSet attribute, ContextValue value) {
+  private static void AddCertBag(SafeContentsBuilder contents, Attribute attribute, ContextValue value) {
     CertBagValue certBag = new CertBagValue();
 
     certBag.s.Identifier = OidCatalog.l;

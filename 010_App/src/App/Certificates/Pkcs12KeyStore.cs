@@ -122,7 +122,7 @@ internal sealed class Pkcs12KeyStore :  CertStoreBase  {
 	/// </summary>
 	private String GetAttributeValue(NativeObjectList attributes, String oid) {
 		for (int i = 0; i < attributes.GetCount(); i++) {
-			AttributeSet attr = (AttributeSet) attributes.GetItem(i);
+			Attribute attr = (Attribute) attributes.GetItem(i);
 			if (attr.s.Identifier.Equals(oid)) {
 				Asn1Element asset = attr.abm.GetChild(0);
 				byte[] jw = asset.Content;

@@ -3,12 +3,12 @@ namespace App.Certificates{
 /// Attribute ::= SEQUENCE { type OBJECT IDENTIFIER, values SET OF ANY } (PKCS#9 / PKCS#12 bag
 /// attributes such as localKeyId and friendlyName).
 /// </summary>
-internal sealed class AttributeSet:Asn1Element{
+internal sealed class Attribute:Asn1Element{
    internal Asn1ObjectIdentifier s = new Asn1ObjectIdentifier();
 
    internal AttributeValueSet abm = new AttributeValueSet();
 
-   public AttributeSet(){
+   public Attribute(){
       base.Tag = 48;
    }
 
