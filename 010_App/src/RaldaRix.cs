@@ -213,7 +213,7 @@ using System; using System.Collections; using System.Windows.Forms; using System
       if (lower.Equals("aes")) return new AesCore();
       if (lower.Equals("3des") || lower.Equals("tripledes")) return new TripleDesAlgorithm();
       if (lower.Equals("des")) return new CheckedDes();
-      if (lower.Equals("rc2")) return new BlockCipher();
+      if (lower.Equals("rc2")) return new Rc2Cipher();
       throw new CryptographicException("Could not create symmetric algorithm: \"" + name + "\" not supported.");
     }
   }

@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 namespace App.Certificates {
 
 /// <summary>
-/// Base of the 64-bit block ciphers CheckedDes (DES) and BlockCipher (RC2). Key and IV pass through
+/// Base of the 64-bit block ciphers CheckedDes (DES) and Rc2Cipher (RC2). Key and IV pass through
 /// SetKey and w, so a subclass can check a key before it is kept (CheckedDes refuses weak and
 /// semi-weak keys), also when a caller assigns Key.
 /// </summary>

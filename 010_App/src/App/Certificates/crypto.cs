@@ -652,8 +652,8 @@ internal sealed class Pkcs12ByteDeriver {
 /// Symmetric algorithm with a 64-bit block whose transforms run Rc2Algorithm block operations; it
 /// defaults to CBC without padding, so callers must supply whole 8-byte blocks.
 /// </summary>
-internal class BlockCipher : DesBase {
-    public BlockCipher() {
+internal class Rc2Cipher : DesBase {
+    public Rc2Cipher() {
         // Keys from 8 to 128 bits in 8-bit steps; the default key size below is 64 bits.
         LegalKeySizesValue = new System.Security.Cryptography.KeySizes[1] { new System.Security.Cryptography.KeySizes(8, 128, 8) };
         LegalBlockSizesValue = new System.Security.Cryptography.KeySizes[1] { new System.Security.Cryptography.KeySizes(64, 64, 0) };
