@@ -73,70 +73,70 @@ namespace nsoftware.Sys.Internal.Private {
       return new IP_ADDRESS_STRING(false, ptr);
     }     
 
-    protected IP_ADAPTER_ADDRESSES readPMIB_ADAPTERINDEXMAP(int offset) {
-      return getPMIB_ADAPTERINDEXMAP(ReadStruct(offset, IP_ADAPTER_ADDRESSES.StructSize));
+    protected IP_ADAPTER_ADDRESSES readPIP_ADAPTER_ADDRESSES(int offset) {
+      return getPIP_ADAPTER_ADDRESSES(ReadStruct(offset, IP_ADAPTER_ADDRESSES.StructSize));
     }
-    protected IP_ADAPTER_ADDRESSES getPMIB_ADAPTERINDEXMAP(IntPtr ptr) {
+    protected IP_ADAPTER_ADDRESSES getPIP_ADAPTER_ADDRESSES(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
       return new IP_ADAPTER_ADDRESSES(false, ptr);
     }     
 
-    protected IP_ADAPTER_UNICAST_ADDRESS readPMIB_ADAPTEROR_ADDRMAP(int offset) {
-      return getPMIB_ADAPTEROR_ADDRMAP(ReadStruct(offset, IP_ADAPTER_UNICAST_ADDRESS.StructSize));
+    protected IP_ADAPTER_UNICAST_ADDRESS readPIP_ADAPTER_UNICAST_ADDRESS(int offset) {
+      return getPIP_ADAPTER_UNICAST_ADDRESS(ReadStruct(offset, IP_ADAPTER_UNICAST_ADDRESS.StructSize));
     }
-    protected IP_ADAPTER_UNICAST_ADDRESS getPMIB_ADAPTEROR_ADDRMAP(IntPtr ptr) {
+    protected IP_ADAPTER_UNICAST_ADDRESS getPIP_ADAPTER_UNICAST_ADDRESS(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
       return new IP_ADAPTER_UNICAST_ADDRESS(false, ptr);
     }     
 
-    protected IP_ADAPTER_ANYCAST_ADDRESS readPMIB_ARP6TABLE(int offset) {
-      return getPMIB_ARP6TABLE(ReadStruct(offset, IP_ADAPTER_ANYCAST_ADDRESS.StructSize));
+    protected IP_ADAPTER_ANYCAST_ADDRESS readPIP_ADAPTER_ANYCAST_ADDRESS(int offset) {
+      return getPIP_ADAPTER_ANYCAST_ADDRESS(ReadStruct(offset, IP_ADAPTER_ANYCAST_ADDRESS.StructSize));
     }
-    protected IP_ADAPTER_ANYCAST_ADDRESS getPMIB_ARP6TABLE(IntPtr ptr) {
+    protected IP_ADAPTER_ANYCAST_ADDRESS getPIP_ADAPTER_ANYCAST_ADDRESS(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
       return new IP_ADAPTER_ANYCAST_ADDRESS(false, ptr);
     }     
 
-    protected IP_ADAPTER_MULTICAST_ADDRESS readPMIB_ARPTABLE(int offset) {
-      return getPMIB_ARPTABLE(ReadStruct(offset, IP_ADAPTER_MULTICAST_ADDRESS.StructSize));
+    protected IP_ADAPTER_MULTICAST_ADDRESS readPIP_ADAPTER_MULTICAST_ADDRESS(int offset) {
+      return getPIP_ADAPTER_MULTICAST_ADDRESS(ReadStruct(offset, IP_ADAPTER_MULTICAST_ADDRESS.StructSize));
     }
-    protected IP_ADAPTER_MULTICAST_ADDRESS getPMIB_ARPTABLE(IntPtr ptr) {
+    protected IP_ADAPTER_MULTICAST_ADDRESS getPIP_ADAPTER_MULTICAST_ADDRESS(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
       return new IP_ADAPTER_MULTICAST_ADDRESS(false, ptr);
     }     
 
-    protected IP_ADAPTER_DNS_SERVER_ADDRESS readPMIB_IFROW(int offset) {
-      return getPMIB_IFROW(ReadStruct(offset, IP_ADAPTER_DNS_SERVER_ADDRESS.StructSize));
+    protected IP_ADAPTER_DNS_SERVER_ADDRESS readPIP_ADAPTER_DNS_SERVER_ADDRESS(int offset) {
+      return getPIP_ADAPTER_DNS_SERVER_ADDRESS(ReadStruct(offset, IP_ADAPTER_DNS_SERVER_ADDRESS.StructSize));
     }
-    protected IP_ADAPTER_DNS_SERVER_ADDRESS getPMIB_IFROW(IntPtr ptr) {
+    protected IP_ADAPTER_DNS_SERVER_ADDRESS getPIP_ADAPTER_DNS_SERVER_ADDRESS(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
       return new IP_ADAPTER_DNS_SERVER_ADDRESS(false, ptr);
     }     
 
-    protected IP_ADAPTER_PREFIX readPMIB_IPADDRTABLE(int offset) {
-      return getPMIB_IPADDRTABLE(ReadStruct(offset, IP_ADAPTER_PREFIX.StructSize));
+    protected IP_ADAPTER_PREFIX readPIP_ADAPTER_PREFIX(int offset) {
+      return getPIP_ADAPTER_PREFIX(ReadStruct(offset, IP_ADAPTER_PREFIX.StructSize));
     }
-    protected IP_ADAPTER_PREFIX getPMIB_IPADDRTABLE(IntPtr ptr) {
+    protected IP_ADAPTER_PREFIX getPIP_ADAPTER_PREFIX(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }
       return new IP_ADAPTER_PREFIX(false, ptr);
     }     
 
-    protected IP_ADAPTER_DNS_SUFFIX readPMIB_PERADAPTER_ADDRMAPTABLE(int offset) {
-      return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadStruct(offset, IP_ADAPTER_DNS_SUFFIX.StructSize));
+    protected IP_ADAPTER_DNS_SUFFIX readPIP_ADAPTER_DNS_SUFFIX(int offset) {
+      return getPIP_ADAPTER_DNS_SUFFIX(ReadStruct(offset, IP_ADAPTER_DNS_SUFFIX.StructSize));
     }
-    protected IP_ADAPTER_DNS_SUFFIX getPMIB_PERADAPTER_ADDRMAPTABLE(IntPtr ptr) {
+    protected IP_ADAPTER_DNS_SUFFIX getPIP_ADAPTER_DNS_SUFFIX(IntPtr ptr) {
       if (ptr == IntPtr.Zero) {
         return null;
       }

@@ -118,7 +118,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_ADDRESSES getNext() {
-				return getPMIB_ADAPTERINDEXMAP(ReadIntPtr(NextOffset));
+				return getPIP_ADAPTER_ADDRESSES(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal String getAdapterId() {
@@ -126,19 +126,19 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_UNICAST_ADDRESS getUniqueAddresses() {
-				return getPMIB_ADAPTEROR_ADDRMAP(ReadIntPtr(UniqueAddressesOffset));
+				return getPIP_ADAPTER_UNICAST_ADDRESS(ReadIntPtr(UniqueAddressesOffset));
 			}
 
 [SpecialName] internal IP_ADAPTER_ANYCAST_ADDRESS getAnycastAddresses() {
-				return getPMIB_ARP6TABLE(ReadIntPtr(AnycastAddressesOffset));
+				return getPIP_ADAPTER_ANYCAST_ADDRESS(ReadIntPtr(AnycastAddressesOffset));
 			}
 
 [SpecialName] internal IP_ADAPTER_MULTICAST_ADDRESS getMulticastAddresses() {
-				return getPMIB_ARPTABLE(ReadIntPtr(MulticastAddressesOffset));
+				return getPIP_ADAPTER_MULTICAST_ADDRESS(ReadIntPtr(MulticastAddressesOffset));
 			}
 
 [SpecialName] internal IP_ADAPTER_DNS_SERVER_ADDRESS getDnsServerAddresses() {
-				return getPMIB_IFROW(ReadIntPtr(DnsServerAddressesOffset));
+				return getPIP_ADAPTER_DNS_SERVER_ADDRESS(ReadIntPtr(DnsServerAddressesOffset));
 			}
 
 [SpecialName] internal String getDnsSuffix() {
@@ -192,7 +192,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_PREFIX getFirstPrefix() {
-				return getPMIB_IPADDRTABLE(ReadIntPtr(FirstPrefixOffset));
+				return getPIP_ADAPTER_PREFIX(ReadIntPtr(FirstPrefixOffset));
 			}
 
 [SpecialName] internal long getTransmitLinkSpeed() {
@@ -206,11 +206,11 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_DNS_SERVER_ADDRESS getWinsServerAddresses() {
-				if (dotnetver) return getPMIB_IFROW(ReadIntPtr(WinsServerAddressesOffset)); else return null;
+				if (dotnetver) return getPIP_ADAPTER_DNS_SERVER_ADDRESS(ReadIntPtr(WinsServerAddressesOffset)); else return null;
 			}
 
 [SpecialName] internal IP_ADAPTER_DNS_SERVER_ADDRESS getGatewayAddresses() {
-				if (dotnetver) return getPMIB_IFROW(ReadIntPtr(GatewayAddressesOffset)); else return null;
+				if (dotnetver) return getPIP_ADAPTER_DNS_SERVER_ADDRESS(ReadIntPtr(GatewayAddressesOffset)); else return null;
 			}
 
 [SpecialName] internal int getIpv4Metric() {
@@ -280,7 +280,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_UNICAST_ADDRESS getNext() {
-				return getPMIB_ADAPTEROR_ADDRMAP(ReadIntPtr(NextOffset));
+				return getPIP_ADAPTER_UNICAST_ADDRESS(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
@@ -342,7 +342,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_ANYCAST_ADDRESS getNext() {
-				return getPMIB_ARP6TABLE(ReadIntPtr(NextOffset));
+				return getPIP_ADAPTER_ANYCAST_ADDRESS(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
@@ -373,7 +373,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_MULTICAST_ADDRESS getNext() {
-				return getPMIB_ARPTABLE(ReadIntPtr(NextOffset));
+				return getPIP_ADAPTER_MULTICAST_ADDRESS(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
@@ -404,7 +404,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_DNS_SERVER_ADDRESS getNext() {
-				return getPMIB_IFROW(ReadIntPtr(NextOffset));
+				return getPIP_ADAPTER_DNS_SERVER_ADDRESS(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
@@ -436,7 +436,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 
 [SpecialName] internal IP_ADAPTER_PREFIX getNext() {
-				return getPMIB_IPADDRTABLE(ReadIntPtr(NextOffset));
+				return getPIP_ADAPTER_PREFIX(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal IPAddress getAddress() {
@@ -466,7 +466,7 @@ internal IP_ADAPTER_ADDRESSES() {
 			}
 			
 		[SpecialName] internal IP_ADAPTER_DNS_SUFFIX getNext() {
-				return getPMIB_PERADAPTER_ADDRMAPTABLE(ReadIntPtr(NextOffset));
+				return getPIP_ADAPTER_DNS_SUFFIX(ReadIntPtr(NextOffset));
 			}
 
 [SpecialName] internal String getString() {
