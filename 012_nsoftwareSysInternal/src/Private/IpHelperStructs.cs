@@ -790,42 +790,42 @@ internal IP_INTERFACE_INFO() {
 				getAddress().setIpAddress(ip);
 			}
 
-		[SpecialName] internal int getPortRange() {
-				return ReadInt32(PortRangeOffset);
+		[SpecialName] internal int getInterfaceIndex() {
+				return ReadInt32(InterfaceIndexOffset);
 			}
 
-		[SpecialName] internal void setPortRange(int iPort) {
-				WriteInt32(PortRangeOffset, iPort);
+		[SpecialName] internal void setInterfaceIndex(int index) {
+				WriteInt32(InterfaceIndexOffset, index);
 			}
 
-		[SpecialName] internal long getLeaseDuration() {
-				return ReadInt64(LeaseDurationOffset);
+		[SpecialName] internal long getInterfaceLuid() {
+				return ReadInt64(InterfaceLuidOffset);
 			}
 
-		[SpecialName] internal void setLeaseDuration(long duration) {
-				WriteInt64(LeaseDurationOffset, duration);
+		[SpecialName] internal void setInterfaceLuid(long luid) {
+				WriteInt64(InterfaceLuidOffset, luid);
 			}
 
-		[SpecialName] internal Byte[] getNonce() {
-				// The number of bytes read comes from the stored length field. The nonce area
+		[SpecialName] internal Byte[] getPhysicalAddress() {
+				// The number of bytes read comes from the stored length field. The physical address area
 				// itself is 32 bytes.
-				return ReadBString(NonceOffset, getNonceLength());
+				return ReadBString(PhysicalAddressOffset, getPhysicalAddressLength());
 			}
-		[SpecialName] internal int getNonceLength() {
-				return ReadInt32(NonceLengthOffset);
+		[SpecialName] internal int getPhysicalAddressLength() {
+				return ReadInt32(PhysicalAddressLengthOffset);
 			}
 		public MIB_IPNETROW2() {}
 
 		/// <summary>
-		/// Layout: a 28-byte address union, 4-byte port range, 8-byte lease duration, 32-byte nonce
+		/// Layout: a 28-byte address union, 4-byte interface index, 8-byte interface LUID, 32-byte physical address
 		/// area, its 4-byte length, then trailing fields of 4, 2 and 4 bytes.
 		/// </summary>
 		internal static int AddressOffset = 0;
-		internal static int PortRangeOffset = AddressOffset + SOCKADDR_INET.StructSize;
-		internal static int LeaseDurationOffset = PortRangeOffset + 4;
-		internal static int NonceOffset = LeaseDurationOffset + 8;
-		internal static int NonceLengthOffset = NonceOffset + 32;
-		internal static int Extra1Offset = NonceLengthOffset + 4;
+		internal static int InterfaceIndexOffset = AddressOffset + SOCKADDR_INET.StructSize;
+		internal static int InterfaceLuidOffset = InterfaceIndexOffset + 4;
+		internal static int PhysicalAddressOffset = InterfaceLuidOffset + 8;
+		internal static int PhysicalAddressLengthOffset = PhysicalAddressOffset + 32;
+		internal static int Extra1Offset = PhysicalAddressLengthOffset + 4;
 		internal static int Extra2Offset = Extra1Offset + 4;
 		internal static int Extra3Offset = Extra2Offset + 2;
 		internal static int StructSize = Extra3Offset + 4;
