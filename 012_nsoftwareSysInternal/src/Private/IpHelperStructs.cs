@@ -333,11 +333,11 @@ internal IP_ADAPTER_ADDRESSES() {
 		protected override int Size {
 			get { return StructSize; }
 		}
-		[SpecialName] internal long getIfIndex() {
+		[SpecialName] internal long getAlignment() {
 				return ReadLong(LengthOffset, 0x8);
 			}
 
-[SpecialName] internal int getZoneIndex() {
+[SpecialName] internal int getLength() {
 				return ReadInt32(LengthOffset);
 			}
 
@@ -364,11 +364,11 @@ internal IP_ADAPTER_ADDRESSES() {
 		protected override int Size {
 			get { return StructSize; }
 		}
-		[SpecialName] internal long getIfIndex() {
+		[SpecialName] internal long getAlignment() {
 				return ReadLong(LengthOffset, 0x8);
 			}
 
-[SpecialName] internal int getZoneIndex() {
+[SpecialName] internal int getLength() {
 				return ReadInt32(LengthOffset);
 			}
 
@@ -395,11 +395,11 @@ internal IP_ADAPTER_ADDRESSES() {
 		protected override int Size {
 			get { return StructSize; }
 		}
-		[SpecialName] internal long getIfIndex() {
+		[SpecialName] internal long getAlignment() {
 				return ReadLong(LengthOffset, 0x8);
 			}
 
-[SpecialName] internal int getZoneIndex() {
+[SpecialName] internal int getLength() {
 				return ReadInt32(LengthOffset);
 			}
 
@@ -427,11 +427,11 @@ internal IP_ADAPTER_ADDRESSES() {
 		protected override int Size {
 			get { return StructSize; }
 		}
-		[SpecialName] internal long getIfIndex() {
+		[SpecialName] internal long getAlignment() {
 				return ReadLong(LengthOffset, 0x8);
 			}
 
-[SpecialName] internal int getZoneIndex() {
+[SpecialName] internal int getLength() {
 				return ReadInt32(LengthOffset);
 			}
 
