@@ -86,7 +86,7 @@ namespace CertificateInterop
 			}
 
 			adapter.PhysicalAddress = macAddress.ToString();
-			adapter.Index = tptr.getOtherIfIndex();
+			adapter.Index = tptr.getIfIndex();
 			adapter.Luid = tptr.getLuid();
 
 			IP_ADAPTER_UNICAST_ADDRESS ipAddress = tptr.getUniqueAddresses();
@@ -168,7 +168,7 @@ namespace CertificateInterop
 			// These fields are read only when the record length (its first field) covers the DHCPv4
 			// server address, the socket address the view reads as getMldsQuerier; smaller records
 			// leave them at their defaults.
-			if (tptr.getIfIndex() >= IP_ADAPTER_ADDRESSES.MldsQuerierUptimeOffset)
+			if (tptr.getLength() >= IP_ADAPTER_ADDRESSES.MldsQuerierUptimeOffset)
 			{
 				if (tptr.getMldsQuerier() != null)
 				{

@@ -24,9 +24,9 @@ namespace nsoftware.Sys.Internal.Private
         /// layout order. Inserting, removing or resizing any entry shifts every offset after it,
         /// and they all change together between 32-bit and 64-bit processes through PTR_SIZE.
         /// </summary>
-        internal static int IfIndexOffset = 0;
-        internal static int OtherIfIndexOffset = IfIndexOffset + 4;
-        internal static int NextOffset = OtherIfIndexOffset + 4;
+        internal static int LengthOffset = 0;
+        internal static int IfIndexOffset = LengthOffset + 4;
+        internal static int NextOffset = IfIndexOffset + 4;
         internal static int AdapterIdOffset = NextOffset + StructBase.PTR_SIZE;
         internal static int UniqueAddressesOffset = AdapterIdOffset + StructBase.PTR_SIZE;
         internal static int AnycastAddressesOffset = UniqueAddressesOffset + StructBase.PTR_SIZE;
@@ -109,12 +109,12 @@ internal IP_ADAPTER_ADDRESSES() {
 			internal IP_ADAPTER_ADDRESSES(bool o, IntPtr p) : base(false, p) {
 			}
 			
-[SpecialName] internal int getIfIndex() {
-				return ReadInt32(IfIndexOffset);
+[SpecialName] internal int getLength() {
+				return ReadInt32(LengthOffset);
 			}
 
-[SpecialName] internal int getOtherIfIndex() {
-				return ReadInt32(OtherIfIndexOffset);
+[SpecialName] internal int getIfIndex() {
+				return ReadInt32(IfIndexOffset);
 			}
 
 [SpecialName] internal IP_ADAPTER_ADDRESSES getNext() {
