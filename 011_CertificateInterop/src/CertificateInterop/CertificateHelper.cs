@@ -797,7 +797,7 @@ namespace CertificateInterop {
                     for (int i = 0; i < count; i++)
                     {
                         subjects.Add(GetSubjectName(CryptHelper.GetCertContext(element)));
-                        element = CryptHelper.PointerPastEntry(element);
+                        element = CryptHelper.GetNextChainElement(element);
                     }
                 }
             }

@@ -59,11 +59,11 @@ internal partial class CryptHelper {
   /// </summary>
   internal static unsafe nsoftware.Sys.Internal.Public.CERT_REQUEST_INFO ReadRequestInfo (byte[] data) {nsoftware.Sys.Internal.Public.CERT_REQUEST_INFO requestInfo; fixed (byte *dataPtr = data) {requestInfo = *(nsoftware.Sys.Internal.Public.CERT_REQUEST_INFO *)dataPtr;}return requestInfo;}
   /// <summary>
-  /// Returns the address just past one header struct, where the following data begins.
+  /// Returns the address of the next slot of CERT_CHAIN_CONTEXT.rgpChain, one pointer past chain.
   /// </summary>
-  internal static unsafe System.IntPtr PointerPastHeader (System.IntPtr ptr) {PCERT_SIMPLE_CHAIN* header; header = (PCERT_SIMPLE_CHAIN*)(void*)ptr; header+=1; return (System.IntPtr)(void*)header;}
+  internal static unsafe System.IntPtr GetNextChain (System.IntPtr chain) {PCERT_SIMPLE_CHAIN* slot; slot = (PCERT_SIMPLE_CHAIN*)(void*)chain; slot+=1; return (System.IntPtr)(void*)slot;}
   /// <summary>
-  /// Advances by exactly one entry struct size, for stepping through a packed array.
+  /// Returns the address of the next slot of CERT_SIMPLE_CHAIN.rgpElement, one pointer past element.
   /// </summary>
-  internal static unsafe System.IntPtr PointerPastEntry (System.IntPtr ptr) {PCERT_CHAIN_ELEMENT* entry; entry = (PCERT_CHAIN_ELEMENT*)(void*)ptr; entry+=1; return (System.IntPtr)(void*)entry;}
+  internal static unsafe System.IntPtr GetNextChainElement (System.IntPtr element) {PCERT_CHAIN_ELEMENT* slot; slot = (PCERT_CHAIN_ELEMENT*)(void*)element; slot+=1; return (System.IntPtr)(void*)slot;}
 }}

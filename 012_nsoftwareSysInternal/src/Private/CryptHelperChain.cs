@@ -8,7 +8,7 @@ using nsoftware.Sys.Internal.Public;
 /// Chain building and the field readers CertMgrLib walks a chain with. A chain context holds an
 /// array of pointers to simple chains and each simple chain an array of pointers to elements; the
 /// "chain" and "element" values handed out below are addresses of slots in those arrays, so
-/// PointerPastHeader and PointerPastEntry step to the next slot.
+/// GetNextChain and GetNextChainElement step to the next slot.
 /// </summary>
 internal partial class CryptHelper {
   /// <summary>

@@ -99,7 +99,7 @@ namespace nsoftware.Sys.Internal.Public
 		/// </summary>
 		public static IntPtr GetNextChain(IntPtr chain)
 		{
-			return CryptHelper.PointerPastHeader(chain);
+			return CryptHelper.GetNextChain(chain);
 		}
 
 		public static IntPtr GetChainElem(IntPtr pChain)
@@ -123,7 +123,7 @@ namespace nsoftware.Sys.Internal.Public
 		/// </summary>
 		public static IntPtr GetNextChainElem(IntPtr elem)
 		{
-			return CryptHelper.PointerPastEntry(elem);
+			return CryptHelper.GetNextChainElement(elem);
 		}
 
 		public static CERT_TRUST_STATUS GetTrustStatus(IntPtr pChainContext)
