@@ -704,12 +704,14 @@ namespace VisionUpdate
 				{
 					MessageBox.Show("Your account and/or password are incorrect");
 					int tries=0;
+					bool verified;
 					do
 					{
 
 						tries=tries+1;
-					}while(!Verify() && tries<3);
-					if(tries==3 && (vconnect.ValidateCustomer(updaccount)!="Found" || vconnect.ValidatePassword(updaccount,updpass)!="Authenticated"))
+						verified=Verify();
+					}while(!verified && tries<3);
+					if(!verified)
 					{
 						linkLabel1.Text="Check Updates";
 						linkLabel1.Enabled=true;
