@@ -57,10 +57,6 @@ namespace CertificateInterop {
 		private static extern int FormatMessage(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId, ref IntPtr lpBuffer, int nSize, IntPtr Arguments);
 		[DllImport("coredll.dll", EntryPoint = "FormatMessage", CharSet = CharSet.Auto, SetLastError = false)]
 		private static extern int FormatMessage_coredll(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId, ref IntPtr lpBuffer, int nSize, IntPtr Arguments);
-		[DllImport("kernel32.dll", SetLastError = false)]
-		private static extern IntPtr LocalFree(IntPtr hMem);
-		[DllImport("coredll.dll", EntryPoint = "LocalFree", SetLastError = false)]
-		private static extern IntPtr LocalFree_coredll(IntPtr hMem);
 
 		/*
 		 * Converts a MYFILETIME to an SYSTEMTIME object and prints it out using the format provided. The format can use these parameterized replacements:
@@ -218,8 +214,7 @@ namespace CertificateInterop {
 
 			if (sOBuf != IntPtr.Zero) {
 				sO = Marshal.PtrToStringAuto(sOBuf);
-				if (Environment.OSVersion.Platform == PlatformID.WinCE) LocalFree_coredll(sOBuf);
-				else LocalFree(sOBuf);
+				NativeHelpers.FreeHLocal(ref sOBuf);
 			}
 
 			return sO;
