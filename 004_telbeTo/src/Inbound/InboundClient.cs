@@ -340,16 +340,17 @@ namespace telbeTo.Inbound
 		private XmlDocument StringToDOM()
 		{
 			XmlDocument xmlDoc = new XmlDocument();
-			// With no resolver, external DTDs and entities referenced by the posted XML are not
-			// fetched.
+			// With no resolver, on the document and (once the schema is added) on the text reader,
+			// external DTDs and entities referenced by the posted XML are not fetched.
 			xmlDoc.XmlResolver = null;
 			if( hasXSD )
 			{
 				System.IO.StringReader inString = new System.IO.StringReader( xmlString );
-				XmlReader xmlReader = new XmlTextReader( inString );
+				XmlTextReader xmlReader = new XmlTextReader( inString );
 				XmlValidatingReader reader = new XmlValidatingReader( xmlReader );
 				reader.ValidationType = ValidationType.Schema;
 				reader.Schemas.Add( null, xsdPath );
+				xmlReader.XmlResolver = null;
 				xmlDoc.Load( reader );
 				xmlReader.Close();
 				reader.Close();
