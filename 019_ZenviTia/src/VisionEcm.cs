@@ -105,11 +105,12 @@ namespace ZenviTia
             }
         }
         /// <summary>
-        /// The return value is haderrors, so true means a failure was recorded, with its text in
+        /// The return value is haderrors, so true means this send failed, with its text in
         /// ecm_mailerror. Call createmail and connect before this.
         /// </summary>
         public bool Send()
         {
+                haderrors = false;
                 try
                 {
                     // The sender, subject and body are read from the public fields at send time.

@@ -52,6 +52,12 @@ namespace Tests
             ecm.add_bcc("bcc@example.com");
             ecm.set_delivery(false);
 
+            // A send that failed (no server on the port) does not mark the next, delivered one as failed.
+            ecm.ecm_serverport = VisionEcmHosts.FreePort();
+            ecm.connect();
+            Assert.True(ecm.Send());
+            ecm.ecm_serverport = hosts.SmtpPort;
+            ecm.connect();
             Assert.False(ecm.Send(), ecm.ecm_mailerror);
 
             string newDir = Path.Combine(hosts.SmtpMaildir, "new");
