@@ -207,7 +207,7 @@ internal class ByteBuffer {
     }
 
     protected internal void EnsureAvailable(int count) {
-        if (Position + count > Length)
+        if (count > Length - Position)
             throw new EngineException(0, "Packet too short.");
     }
 
