@@ -151,6 +151,8 @@ namespace Tests
             SftpAttributes attributes = engine.GetCertificateKeySize();
             Assert.Equal(5L, attributes.Size());
             Assert.False(attributes.IsDirectory());
+            // From protocol 4 a type byte follows the flags: 2 is a directory, 3 a symbolic link.
+            Assert.False(new SftpAttributes(new ByteBuffer(new byte[] { 0, 0, 0, 0, 3 }), 4).IsDirectory());
             // A length prefix past the end of the packet is a short packet, up to int.MaxValue.
             Assert.Throws<EngineException>(() => new ByteBuffer(new byte[] { 0x7f, 0xff, 0xff, 0xff }).ReadPrefixedBytes());
         }

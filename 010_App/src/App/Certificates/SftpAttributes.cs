@@ -32,7 +32,7 @@ namespace App.Certificates
 
 		if(protocolVersion >= 4){
 			this.version = buffer.ReadByte();
-			this.isDirectory = (this.version & 2) == 2;
+			this.isDirectory = this.version == 2;
 
 		}
 		if((this.flags & 1) == 1){
