@@ -41,13 +41,16 @@ namespace Tests
         {
             XmlTextParser parser = new XmlTextParser(new object(), new object());
             parser.SetBuildTree(true);
-            parser.AppendText("<root xmlns:p=\"urn:p\"><a><p:b k=\"v\">x</p:b></a><c/></root>");
+            parser.AppendText("<root xmlns:p=\"urn:p\"><a><p:b k=\"v\">x</p:b></a><c d/><e f /></root>");
 
             Assert.True(parser.ResolvesPath("/root/a/p:b"));
             Assert.True(parser.ResolvesPath("a/b"));
             Assert.True(parser.ResolvesPath("a/b/../../c"));
             Assert.False(parser.ResolvesPath("/root/x"));
             Assert.False(parser.ResolvesPath("/a"));
+            // A value-less attribute before "/>" is the element's one attribute.
+            Assert.Equal(1, parser.FindNodeByPath("/root/c").aar.GetCount());
+            Assert.Equal(1, parser.FindNodeByPath("/root/e").aar.GetCount());
         }
     }
 }

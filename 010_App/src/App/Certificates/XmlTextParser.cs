@@ -1392,7 +1392,7 @@ internal sealed class XmlTextParser : TimedCodec
                                                 state = 8;
                                                 break;
                                         }
-                                        state = c != '=' ? 5 : 6;
+                                        state = c != '=' ? 3 : 6;
                                 }
                         }
                         break;
@@ -1420,6 +1420,11 @@ internal sealed class XmlTextParser : TimedCodec
 
                                         case '=':
                                                 state = 6;
+                                                break;
+
+                                        case '/':
+                                                EndAttribute ();
+                                                state = 3;
                                                 break;
 
                                         default:
