@@ -41,16 +41,17 @@ namespace Tests
         {
             XmlTextParser parser = new XmlTextParser(new object(), new object());
             parser.SetBuildTree(true);
-            parser.AppendText("<root xmlns:p=\"urn:p\"><a><p:b k=\"v\">x</p:b></a><c d/><e f /></root>");
+            parser.AppendText("<root xmlns:p=\"urn:p\" xml:lang=\"en\"><a><p:b k=\"v\">x</p:b></a><c d/><e f /></root>");
 
             Assert.True(parser.ResolvesPath("/root/a/p:b"));
             Assert.True(parser.ResolvesPath("a/b"));
             Assert.True(parser.ResolvesPath("a/b/../../c"));
             Assert.False(parser.ResolvesPath("/root/x"));
             Assert.False(parser.ResolvesPath("/a"));
-            // A value-less attribute before "/>" is the element's one attribute.
+            // A value-less attribute before "/>" is the element's one attribute; xml: needs no declaration.
             Assert.Equal(1, parser.FindNodeByPath("/root/c").aar.GetCount());
             Assert.Equal(1, parser.FindNodeByPath("/root/e").aar.GetCount());
+            Assert.Equal("http://www.w3.org/XML/1998/namespace", ((QualifiedName)parser.qualifiedNameCache["xml:lang"]).k);
         }
     }
 }

@@ -802,6 +802,8 @@ internal sealed class XmlTextParser : TimedCodec
         {
                 if (prefix == null || prefix.Length == 0)
                         return "";
+                if (prefix.Equals ("xml"))
+                        return "http://www.w3.org/XML/1998/namespace";
                 NamespaceEntry entry = FindNamespace (prefix);
                 if (entry == null)
                 {
