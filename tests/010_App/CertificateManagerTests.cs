@@ -58,6 +58,19 @@ namespace Tests
         }
 
         [Fact]
+        public void DsaKey_ExportedAsOpenSshPublicKey_IsTheLineSshKeygenWrites()
+        {
+            string key = Path.Combine(dir, "dsa"), line = Path.Combine(dir, "dsa.line");
+            int rc;
+            SftpserverTests.Run("ssh-keygen", "-q -t dsa -m PEM -N \"\" -C \"\" -f " + key, out rc);
+            CertificateManager mgr = new CertificateManager(null, new object());
+            mgr.SetCertificate(new CertificateData(7, File.ReadAllBytes(key), "", "*"));
+            mgr.ApplyConfigText("CertificateOutputFormat=OpenSSHPublicKey");
+            mgr.ExportCertificate(line);
+            Assert.Equal(File.ReadAllText(key + ".pub").Trim(), File.ReadAllText(line));
+        }
+
+        [Fact]
         public void SigningRequest_OpensslVerifiesItsSignature()
         {
             CertificateManager mgr = UserStore();

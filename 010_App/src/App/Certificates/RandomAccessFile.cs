@@ -321,7 +321,7 @@ namespace App.Certificates
                         }
                         else if (certificate.GetKeyType() == 2)
                         {
-                            blob.WriteString("");
+                            blob.WriteString("ssh-dss");
                             IDsaPublicKey dsaKey = (IDsaPublicKey)certificate.GetPublicKeyInfo();
                             blob.WriteLengthPrefixed(dsaKey.GetDomainParams().GetPrime().V());
                             blob.WriteLengthPrefixed(dsaKey.GetDomainParams().GetSubprime().V());
@@ -344,7 +344,7 @@ namespace App.Certificates
                             }
                             else if (certificate.GetKeyType() == 2)
                             {
-                                line = "ssh-dsa ";
+                                line = "ssh-dss ";
                             }
                             line += ByteSegments.GetString(ByteSegments.kd(blob.ToArray())).Replace("\r\n", "");
                             if (certComment.Length > 0)
