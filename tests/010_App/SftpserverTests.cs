@@ -161,7 +161,8 @@ namespace Tests
             server.OnDirList += (s, e) => connectionId = e.ConnectionId;
             server.Listening = true;
             File.WriteAllText(Path.Combine(root, "keep.txt"), "x");
-            ProcessStartInfo psi = new ProcessStartInfo("sshpass", "-p pw sftp -o BatchMode=no -b - -P " + server.LocalPort + " " + SshOptions + " tester@127.0.0.1");
+            // The client comes from 127.0.0.2, so the server's end of the connection differs from the client's.
+            ProcessStartInfo psi = new ProcessStartInfo("sshpass", "-p pw sftp -o BatchMode=no -o BindAddress=127.0.0.2 -b - -P " + server.LocalPort + " " + SshOptions + " tester@127.0.0.1");
             psi.UseShellExecute = false;
             psi.RedirectStandardInput = true;
             psi.RedirectStandardOutput = true;
@@ -176,6 +177,7 @@ namespace Tests
                     return false;
                 });
                 Assert.True(listed.Wait(60000) && listed.Result);
+                Assert.Equal("127.0.0.1", server.Connections[connectionId].LocalAddress);
                 server.Disconnect(connectionId);
                 // The next command finds the connection gone.
                 client.StandardInput.WriteLine("ls");

@@ -25,7 +25,7 @@ namespace App.Certificates {
       return connectionId;
     }
     public string GetReadTimeout() {
-      return GetRemoteHost();
+      return GetLocalHost();
     }
     public int GetCompressionAlgorithms() {
       return gssMechanismFlags;
