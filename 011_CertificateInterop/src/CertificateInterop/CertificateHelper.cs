@@ -664,10 +664,12 @@ namespace CertificateInterop {
 
                 credentials.supportedAlgorithmCount = ( uint) algorithms.Length;
 
-                fixed(uint* _ptr = algorithms)
-                {
-                    credentials.supportedAlgorithms = _ptr;
-                }
+                // Copied to the stack: a pointer from a fixed block would not stay pinned until
+                // AcquireCredentialsHandle reads it below.
+                uint* _ptr = stackalloc uint[algorithms.Length];
+                for (int i = 0; i < algorithms.Length; i++)
+                    _ptr[i] = algorithms[i];
+                credentials.supportedAlgorithms = _ptr;
             }
 
             // Now create the security context
