@@ -481,7 +481,9 @@ namespace CertificateInterop {
 
         internal static unsafe void DeleteKeyContainers(IntPtr hCollection)
         {
-            CryptProviderInfo info;
+            // The property holds the container and provider names after the struct, so it gets 512 bytes.
+            byte* buffer = stackalloc byte[512];
+            CryptProviderInfo* info = (CryptProviderInfo*) buffer;
             CERT_CONTEXT* hCert = null;
             int cbData;
 
@@ -495,9 +497,9 @@ namespace CertificateInterop {
                 IntPtr hProv = IntPtr.Zero;
                 if (SecurityInterop.CertGetCertificateContextProperty(hCert,
                         CERT_KEY_PROV_INFO_PROP_ID,
-                        &info, ref cbData) )
-                    WinSSL.CryptAcquireContext.Invoke(ref hProv, new string(info.pwszContainerName),
-                       new string(info.pwszProvName), info.dwProvType, info.dwFlags | CRYPT_DELETEKEYSET);
+                        info, ref cbData) )
+                    WinSSL.CryptAcquireContext.Invoke(ref hProv, new string(info->pwszContainerName),
+                       new string(info->pwszProvName), info->dwProvType, info->dwFlags | CRYPT_DELETEKEYSET);
             }
         }
 
