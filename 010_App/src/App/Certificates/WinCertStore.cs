@@ -1097,7 +1097,7 @@ namespace App.Certificates {
 
 				nsoftware.Sys.Internal.Public.CRYPT_BLOB pfxData = pfxBlob.GetBlob();
 				// The password "-" only ties this export to the reopen just below.
-				flag = nsoftware.Sys.Internal.Public.WinSSL.PFXExportCertStore(memoryStore, pfxData, "-", 4u);
+				flag = nsoftware.Sys.Internal.Public.WinSSL.PFXExportCertStore(memoryStore, ref pfxData, "-", 4u);
 				if (!flag) {
 					throw new TaggedValue(nsoftware.Sys.Internal.Public.NSSystem.GetLastError(), "Can't export certificate.");
 				}

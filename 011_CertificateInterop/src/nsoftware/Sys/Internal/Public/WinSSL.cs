@@ -382,13 +382,13 @@ namespace nsoftware.Sys.Internal.Public
 			return SecurityInterop.CryptFindOIDInfoReturnString(dwKeyType, pvKey, dwGroupId);
 		}
 
-		public static bool PFXExportCertStore(IntPtr hCertStore, CRYPT_BLOB blob, string password, uint flags)
+		public static bool PFXExportCertStore(IntPtr hCertStore, ref CRYPT_BLOB blob, string password, uint flags)
 		{
 			unsafe
 			{
-				// blob is a by-value copy, so &blob points at this method's local. Any size or
-				// data the call writes into the struct is not seen by the caller's CRYPT_BLOB.
-				return SecurityInterop.PFXExportCertStoreEx(hCertStore, (void*)&blob, password, null, flags);
+				// blob is the caller's CRYPT_BLOB, so the size the call writes into cbData reaches it.
+				fixed (CRYPT_BLOB* pBlob = &blob)
+					return SecurityInterop.PFXExportCertStoreEx(hCertStore, (void*)pBlob, password, null, flags);
 			}
 		}
 
