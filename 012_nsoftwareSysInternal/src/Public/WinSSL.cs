@@ -446,8 +446,9 @@ namespace nsoftware.Sys.Internal.Public{
 
 		[CLSCompliantAttribute(false)]
 		public static
-		unsafe bool PFXExportCertStore(IntPtr hCertStore, CRYPT_BLOB blob, String password, uint flags) {
-			return NativeMethods.PFXExportCertStoreEx(hCertStore, &blob, password, null, flags);
+		unsafe bool PFXExportCertStore(IntPtr hCertStore, ref CRYPT_BLOB blob, String password, uint flags) {
+			fixed (CRYPT_BLOB* pBlob = &blob)
+				return NativeMethods.PFXExportCertStoreEx(hCertStore, pBlob, password, null, flags);
 		}
 
 		/// <summary>
