@@ -6,11 +6,11 @@ using nsoftware.Sys.Internal.Public;
 
 
 /// <summary>
-/// Pins the OID bytes only while the pointer is stored, so certInfo.SignatureAlgorithm.pszObjId is
-/// left pointing into a managed array that the collector may move once the fixed block ends.
+/// Copies the OID bytes to unmanaged memory, so certInfo.SignatureAlgorithm.pszObjId stays valid
+/// until signing; the caller frees it with FreeHGlobal.
 /// </summary>
 internal partial class CryptHelper {
-  internal static unsafe void SetSignatureAlgorithm (byte[] objectId, ref CERT_INFO certInfo) { fixed (byte *objectIdPtr = objectId) {certInfo.SignatureAlgorithm.pszObjId = objectIdPtr;}}
+  internal static unsafe void SetSignatureAlgorithm (byte[] objectId, ref CERT_INFO certInfo) {System.IntPtr objectIdPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(objectId.Length); System.Runtime.InteropServices.Marshal.Copy(objectId, 0, objectIdPtr, objectId.Length); certInfo.SignatureAlgorithm.pszObjId = (byte*)objectIdPtr;}
   /// <summary>
   /// The char buffer serves only as raw memory for the variable-length CERT_PUBLIC_KEY_INFO; only
   /// the struct header is copied out, so its inner pointers still refer into that buffer.

@@ -803,11 +803,14 @@ namespace App.Certificates {
 					nsoftware.Sys.Internal.Public.WinSSL.CertFreeCertificateContext(cert);
 				}
 
-				// The serial number buffer is unmanaged memory from CreateCertInfo and is released
-				// here whether or not creation worked.
+				// The serial number and signature OID buffers are unmanaged memory from CreateCertInfo
+				// and are released here whether or not creation worked.
 				flag = !(IntPtr.Zero != certInfo.SerialNumber.pbData);
 				if (!flag) {
 					System.Runtime.InteropServices.Marshal.FreeHGlobal(certInfo.SerialNumber.pbData);
+				}
+				unsafe {
+					System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr) certInfo.SignatureAlgorithm.pszObjId);
 				}
 			}
 		}
@@ -819,7 +822,7 @@ namespace App.Certificates {
 		
 		/// <summary>
 		/// Builds a version 3 certificate body, since dwVersion 2 means v3, with no extensions. The
-		/// caller owns SerialNumber.pbData and must free it with FreeHGlobal.
+		/// caller owns SerialNumber.pbData and SignatureAlgorithm.pszObjId and must free them with FreeHGlobal.
 		/// </summary>
 		nsoftware.Sys.Internal.Public.CERT_INFO CreateCertInfo(nsoftware.Sys.Internal.Public.CRYPT_BLOB subject, long serialNumber, int validityDays, string signatureOid) {
 			nsoftware.Sys.Internal.Public.CERT_INFO certInfo = new nsoftware.Sys.Internal.Public.CERT_INFO();
@@ -881,6 +884,9 @@ namespace App.Certificates {
 			
 			//Create DER-encoded certificate signed by the issuer
 			byte[] encoded = SignCertificate(certInfo);
+			unsafe {
+				System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr) certInfo.SignatureAlgorithm.pszObjId);
+			}
 			
 			//Convert to PEM-format
 			byte[] pem = ByteSegments.B(encoded, "CERTIFICATE");
