@@ -51,9 +51,8 @@ namespace CertificateInterop
 
 			for (int i = 0; i < xifInfo.Count(); ++i)
 			{
-				// The index must be greater than 0, so a match at the very start of the stored
-				// name is not counted.
-				if (xifInfo.Adapters()[i].AdapterName().ToUpper().IndexOf(adapterName) > 0)
+				// The given name may be the whole stored name or any part of it, its start included.
+				if (xifInfo.Adapters()[i].AdapterName().ToUpper().IndexOf(adapterName) >= 0)
 				{
 					int ret = 0;
 					if (release)
