@@ -39,13 +39,16 @@ namespace Tests
         [InlineData("stream")]
         public void LoadsTheDeliveryFromEachSource(string source)
         {
+            // The root's attribute stands on a line of its own.
+            string sample = Path.Combine(outDir, "inbound.xml");
+            File.WriteAllText(sample, File.ReadAllText(SampleFile).Replace("<InboundFax>", "<InboundFax\nVersion=\"1\">"));
             InboundClient client = new InboundClient();
             if (source == "string")
-                client.LoadXML(File.ReadAllText(SampleFile));
+                client.LoadXML(File.ReadAllText(sample));
             else if (source == "file")
-                client.LoadXML(new java.io.File(SampleFile));
+                client.LoadXML(new java.io.File(sample));
             else
-                client.LoadXML(new StreamReader(SampleFile));
+                client.LoadXML(new StreamReader(sample));
 
             Assert.Equal("acme", client.GetUserName());
             Assert.Equal("1001", client.GetAccountID());

@@ -294,11 +294,11 @@ namespace telbeTo.Inbound
 				StringBuffer buffer = new StringBuffer();
 				BufferedReader reader = new BufferedReader( new FileReader( xmlFile ) );
 				System.String line;
-				// Lines are appended without their line breaks. Whitespace-sensitive text that
-				// spans lines in the file is joined together.
+				// Each line is appended with a line break, so a tag or text that spans lines keeps
+				// its separation.
 				while( ( line = reader.readLine()) != System.Convert.ToString( null ) )
 				{
-					buffer.append( line );
+					buffer.append( line + "\n" );
 				}
 				reader.close();
 				this.xmlString = buffer.ToString();
@@ -317,11 +317,11 @@ namespace telbeTo.Inbound
 			{
 				StringBuffer buffer = new StringBuffer();
 				System.String line;
-				// Lines are appended without their line breaks, just as in the file overload. The
-				// stream is closed here, so the caller must not reuse it.
+				// Lines are appended with a line break, just as in the file overload. The stream is
+				// closed here, so the caller must not reuse it.
 				while( ( line = xmlStream.ReadLine() ) != System.Convert.ToString( null ) )
 				{
-					buffer.append( line );
+					buffer.append( line + "\n" );
 				}
 				xmlStream.Close();
 				this.xmlString = buffer.ToString();
