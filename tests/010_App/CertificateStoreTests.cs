@@ -119,6 +119,12 @@ namespace Tests
             Assert.Equal(1024, key.PublicKeyLength);
             Certificate blob = new Certificate(CertStoreTypes.cstSSHPublicKeyBlob, SshBlob(), "", "");
             Assert.Equal(blob.PublicKey, key.PublicKey);
+            // Set through the properties, with no store password set, the subject opens the store.
+            Certificate set = new Certificate();
+            set.StoreType = CertStoreTypes.cstPEMKeyBlob;
+            set.StoreB = Encoding.ASCII.GetBytes(PemKey);
+            set.Subject = "*";
+            Assert.Equal(key.PublicKey, set.PublicKey);
         }
 
         [Fact]

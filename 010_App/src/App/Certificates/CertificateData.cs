@@ -240,8 +240,9 @@ namespace App.Certificates {
         throw new EngineException(290, "This field cannot be set if a certificate is already loaded.");
       }
       this.subject = subjectText;
-      // store is set only by Load or SetStorePassword; without one of them, store is still null
-      // here.
+      // store is set by Load or SetStorePassword; without one of them, it is opened here with the
+      // password so far.
+      if (store == null) SetStorePassword(storePasswordText);
       certData = store.FindCertificate(subjectText, encoded); // Sets Subject.
       isLoaded = true;   // setLoaded
     }
@@ -255,6 +256,7 @@ namespace App.Certificates {
       }
       encoded = ByteSegments.kt(data);
       // The lookup gets the caller's buffer, which matches the copy stored in encoded.
+      if (store == null) SetStorePassword(storePasswordText);
       certData = store.FindCertificate(this.subject, data); // Sets Subject.
       isLoaded = true;  // setLoaded
     }
@@ -267,6 +269,7 @@ namespace App.Certificates {
         throw new EngineException(290, "This field cannot be set if a certificate is already loaded.");
       }
       encoded = ByteSegments.CopyRange(data, offset, length);
+      if (store == null) SetStorePassword(storePasswordText);
       certData = store.FindCertificate(this.subject, encoded); // Sets Subject.
       isLoaded = true;  // setLoaded
     }
