@@ -155,6 +155,13 @@ namespace Tests
             Assert.False(new SftpAttributes(new ByteBuffer(new byte[] { 0, 0, 0, 0, 3 }), 4).IsDirectory());
             // A length prefix past the end of the packet is a short packet, up to int.MaxValue.
             Assert.Throws<EngineException>(() => new ByteBuffer(new byte[] { 0x7f, 0xff, 0xff, 0xff }).ReadPrefixedBytes());
+            // Protocol 6 writes the 64-bit field that flag 1024 claims, so the owner after it reads back in place.
+            SftpAttributes written = new SftpAttributes();
+            written.SetFlags(1024 | 128);
+            written.SetOwner("owner");
+            ByteBuffer wire = new ByteBuffer();
+            written.WriteTo(wire, 6);
+            Assert.Equal("owner", new SftpAttributes(new ByteBuffer(wire.ToArray()), 6).Owner());
         }
 
         [Fact]

@@ -151,6 +151,9 @@ namespace App.Certificates
 			buffer.WriteByte(this.version);
 
 		}
+		if(protocolVersion >= 6 && (validFlags & 1024) == 1024){
+			buffer.WriteInt64(this.createTime);
+		}
 
 		if(protocolVersion < 4){
 			if((validFlags & 2)== 2){
