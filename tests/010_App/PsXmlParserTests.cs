@@ -52,6 +52,13 @@ namespace Tests
             Assert.Equal(1, parser.FindNodeByPath("/root/c").aar.GetCount());
             Assert.Equal(1, parser.FindNodeByPath("/root/e").aar.GetCount());
             Assert.Equal("http://www.w3.org/XML/1998/namespace", ((QualifiedName)parser.qualifiedNameCache["xml:lang"]).k);
+
+            // With HTML comments, a comment closed by "--->" ends there, and the element after it is read.
+            parser = new XmlTextParser(new object(), new object());
+            parser.SetBuildTree(true);
+            parser.ApplyConfigText("HTMLComments=true");
+            parser.AppendText("<root><!-- note ---><g/></root>");
+            Assert.True(parser.ResolvesPath("/root/g"));
         }
     }
 }

@@ -1143,13 +1143,14 @@ internal sealed class XmlTextParser : TimedCodec
                         break;
 
                     // After "--" only '>' is accepted. With HTML comments on, extra '-' characters
-                    // and whitespace are also tolerated before the '>'.
+                    // and whitespace are also tolerated before the '>'; a '-' after whitespace
+                    // starts another comment.
                     case 31: // w/in comment, just found '--'
                         if (htmlComments) 
                         {
                                 if (c == '-')
                                 {
-                                        state = 19;
+                                        state = previousChar == '-' ? 31 : 19;
                                         break;
                                 }
                                 else
