@@ -166,10 +166,15 @@ namespace nsoftware.Sys.Internal.Public {
 						if (sigSize == 0) throw new NSSystemException("Could not sign data.");
 					}
 
-					// CryptoAPI returns signatures little-endian. When keyType has bit 2 set
-					// (AT_SIGNATURE), the two equal halves are reversed separately, as for an r||s
-					// pair. Otherwise the whole buffer is reversed into big-endian order.
-					if ((keyType & 2) != 0) {
+					// CryptoAPI returns signatures little-endian. A DSS provider's (PP_PROVTYPE 3 or
+					// 13) signature is an r||s pair, so the two equal halves are reversed separately.
+					// Otherwise, as for RSA with either key spec, the whole buffer is reversed into
+					// big-endian order.
+					byte[] provType = new byte[4];
+					int provTypeLength = provType.Length;
+					WinSSL.CryptGetProvParam(hProv, 16, provType, ref provTypeLength, 0);
+					int providerType = BitConverter.ToInt32(provType, 0);
+					if (providerType == 3 || providerType == 13) {
 						int keyLen = sigSize / 2;
 						Array.Reverse(sig, 0, keyLen);
 						Array.Reverse(sig, keyLen, keyLen);
