@@ -294,7 +294,8 @@ namespace CertificateInterop {
                         X509_PKCS7_ENCODING, certificate, certificate.Length));
 
 
-                    while ( ((certContext=SecurityInterop.CertFindCertificateInStore(hCertStore,
+                    // Bytes that are no certificate give no context, and no certificate is found.
+                    while ( temp != null && ((certContext=SecurityInterop.CertFindCertificateInStore(hCertStore,
                         X509_PKCS7_ENCODING,
                         0, //must be zero
                         CERT_FIND_ANY,
