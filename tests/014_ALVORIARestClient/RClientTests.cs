@@ -151,6 +151,8 @@ namespace Tests
         {
             try { var name = domain.FriendlyName; return false; }
             catch (AppDomainUnloadedException) { return true; }
+            // Mono may instead find the domain's remoting server gone.
+            catch (System.Runtime.Remoting.RemotingException) { return true; }
         }
 
         [Fact]
