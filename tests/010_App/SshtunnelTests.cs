@@ -23,6 +23,12 @@ namespace Tests
             this.server = server;
         }
 
+        /// <summary>The log so far, read under its lock, as the tunnel's threads may still add to it.</summary>
+        private static string Joined(List<string> log)
+        {
+            lock (log) return string.Join(", ", log);
+        }
+
         private Sshtunnel Listen(int forwardPort, List<string> log)
         {
             Sshtunnel tunnel = new Sshtunnel();
@@ -98,7 +104,7 @@ namespace Tests
                     // The open connection, copied out of Connections (ToArray goes through CopyTo).
                     Assert.Single(tunnel.Connections.ToArray());
                 }
-                Assert.True(WaitFor(() => { lock (log) return log.Count == 2; }, tunnel), string.Join(", ", log));
+                Assert.True(WaitFor(() => { lock (log) return log.Count == 2; }, tunnel), Joined(log));
                 Assert.StartsWith("connected ", log[0]);
                 Assert.Equal("dis" + log[0], log[1]);
             }
@@ -152,7 +158,7 @@ namespace Tests
                     client.GetStream().ReadTimeout = 10000;
                     Assert.Equal(0, client.GetStream().Read(new byte[8], 0, 8));
                 }
-                Assert.True(WaitFor(() => { lock (log) return log.Contains("error 1201"); }, tunnel), string.Join(", ", log));
+                Assert.True(WaitFor(() => { lock (log) return log.Contains("error 1201"); }, tunnel), Joined(log));
             }
             finally
             {
