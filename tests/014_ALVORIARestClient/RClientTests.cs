@@ -8,11 +8,6 @@ using ALVORIARestClient;
 using RestSharp;
 using Xunit;
 
-// Mono 6.8 can crash (SIGSEGV in a thread pool worker) when an app domain unloads while other tests run; several
-// jobs unload domains (UnloadApp here and in 019, the script host of 003, the ASP.NET host of the SOAP stand-ins),
-// so the suite's test classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
     /// <summary>
